@@ -1,0 +1,12 @@
+/// <summary>
+/// Top-level deco groups; COUNT is last.
+/// </summary>
+public enum DecoClass
+{
+	undef = 0,
+	decoObject,
+	furniture,
+	material,
+
+	COUNT
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Visibility events for flying rewards.
+/// </summary>
+public enum FlyingRewardEventType
+{
+	visible,
+	hidden,
+}

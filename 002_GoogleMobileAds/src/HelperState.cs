@@ -1,0 +1,11 @@
+/// <summary>
+/// Availability state of a helper.
+/// </summary>
+public enum HelperState
+{
+	undef = 0,
+	active,
+	available,
+	lowMoney,
+	disabled,
+}

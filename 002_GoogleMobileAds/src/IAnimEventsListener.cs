@@ -1,0 +1,7 @@
+/// <summary>
+/// For objects that receive UI animation events.
+/// </summary>
+interface IAnimEventsListener
+{
+	void OnAnimEvent(UIAnimEventType _type);
+}

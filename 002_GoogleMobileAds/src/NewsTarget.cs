@@ -1,0 +1,8 @@
+/// <summary>
+/// Where news leads to.
+/// </summary>
+public enum NewsTarget
+{
+	off = 0,
+	store,
+}

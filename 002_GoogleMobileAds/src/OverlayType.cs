@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of overlay.
+/// </summary>
+public enum OverlayType
+{
+	standard,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How permission requests are handled.
+/// </summary>
+public enum PermissionRequestMode
+{
+	off = 0,
+	request,
+	warning,
+}

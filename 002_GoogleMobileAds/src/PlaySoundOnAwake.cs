@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlaySoundOnAwake : MonoBehaviour
+{
+    [SerializeField]
+    protected SoundType type;
+
+	private void Start()
+	{
+        Game.PlaySound(type);
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Answers a popup can return.
+/// </summary>
+public enum PopupRetval
+{
+	undef = 0,
+	yes,
+	no,
+	later,
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Kinds of popup.
+/// </summary>
+public enum PopupType
+{
+	simpleText,
+	simpleRequest,
+	iconText,
+	iconRequest,
+	buyDeco,
+	news,
+	options,
+	quest,
+	rateMyApp,
+}
