@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// The player's hands: buttons and sliders on screen pressed by their name, and the back key.
+	/// Only what is on screen can be pressed: an active object with its click, a button only when it
+	/// is interactable.
+	/// </summary>
+	public static class Player
+	{
+		/// <summary>
+		/// Presses the button of that name (or path "Parent/name") on screen, then runs a frame.
+		/// </summary>
+		public static void Press(string _name)
+		{
+			Click click = Find(_name);
+			Button button = click.GetComponent<Button>();
+			if(button != null && !button.interactable){
+				throw new InvalidOperationException("button " + _name + " is not interactable");
+			}
+			click.action();
+			Session.Frames(1);
+		}
+
+		/// <summary>
+		/// Moves the slider of that name to the value and lets it go, then runs a frame.
+		/// </summary>
+		public static void Slide(string _name, float _value)
+		{
+			Click click = Find(_name);
+			click.GetComponent<Slider>().value = _value;
+			click.action();
+			Session.Frames(1);
+		}
+
+		/// <summary>
+		/// Presses the back key for one frame.
+		/// </summary>
+		public static void Back()
+		{
+			Input.PressKey(KeyCode.Escape);
+			Session.Frames(1);
+		}
+
+		/// <summary>
+		/// Whether a button of that name is on screen.
+		/// </summary>
+		public static bool Sees(string _name)
+		{
+			return Matches(_name).Count > 0;
+		}
+
+		static Click Find(string _name)
+		{
+			List<Click> found = Matches(_name);
+			if(found.Count != 1){
+				throw new InvalidOperationException(found.Count + " buttons named " + _name + " on screen");
+			}
+			return found[0];
+		}
+
+		static List<Click> Matches(string _name)
+		{
+			List<Click> found = new List<Click>();
+			string[] path = _name.Split('/');
+			foreach(Click click in UnityEngine.Object.FindObjectsOfType<Click>())
+			{
+				Transform t = click.transform;
+				bool match = true;
+				for(int i=path.Length-1; i>=0 && match; --i, t=t.parent)
+				{
+					match = t != null && t.name == path[i];
+				}
+				if(match && click.gameObject.activeInHierarchy){
+					found.Add(click);
+				}
+			}
+			return found;
+		}
+	}
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// Makes the objects of a scene as the scene file holds them: objects in a hierarchy, their
+	/// components, the serialized fields left empty filled as the engine fills them on load
+	/// (strings empty, arrays and lists empty, serializable classes constructed) and every widget or
+	/// asset slot the scene fills given a blank child or placeholder.
+	/// </summary>
+	public static class Build
+	{
+		private static List<KeyValuePair<GameObject, bool>> roots = new List<KeyValuePair<GameObject, bool>>();
+
+		/// <summary>
+		/// A new object. A root object waits inactive until Activate, so every component of the
+		/// scene gets its fields before its Awake, as when the engine loads a scene file.
+		/// </summary>
+		public static GameObject Object(string _name, Transform _parent, bool _active = true)
+		{
+			GameObject obj = new GameObject(_name);
+			if(_parent != null){
+				obj.transform.SetParent(_parent, false);
+				obj.SetActive(_active);
+			}
+			else{
+				obj.SetActive(false);
+				roots.Add(new KeyValuePair<GameObject, bool>(obj, _active));
+			}
+			return obj;
+		}
+
+		/// <summary>
+		/// Ends building a scene: fills what is left of every game component of the scene's objects,
+		/// then wakes the roots that are active, in the order they were made, and starts their
+		/// animators.
+		/// </summary>
+		public static void Activate()
+		{
+			List<KeyValuePair<GameObject, bool>> built = new List<KeyValuePair<GameObject, bool>>(roots);
+			roots.Clear();
+			foreach(KeyValuePair<GameObject, bool> root in built)
+			{
+				foreach(MonoBehaviour component in root.Key.GetComponentsInChildren<MonoBehaviour>(true))
+				{
+					if(component.GetType().Assembly == typeof(Game).Assembly){
+						Fill(component);
+					}
+				}
+			}
+			foreach(KeyValuePair<GameObject, bool> root in built)
+			{
+				root.Key.SetActive(root.Value);
+			}
+			// The engine puts each animator of the loaded scene in its default state.
+			foreach(KeyValuePair<GameObject, bool> root in built)
+			{
+				foreach(Animator animator in root.Key.GetComponentsInChildren<Animator>())
+				{
+					animator.Update(0f);
+				}
+			}
+		}
+
+		public static T Child<T>(Transform _parent, string _name, bool _active = true) where T : Component
+		{
+			return Object(_name, _parent, _active).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// A button the player can press: the scene wires its click to the given call.
+		/// </summary>
+		public static Button Button(Transform _parent, string _name, Action _onClick)
+		{
+			Button button = Child<Button>(_parent, _name);
+			button.gameObject.AddComponent<Click>().action = _onClick;
+			return button;
+		}
+
+		/// <summary>
+		/// Fills what the scene leaves to defaults or to blank widgets; fields already set and the
+		/// names given stay as they are.
+		/// </summary>
+		public static T Fill<T>(T _component, params string[] _keep) where T : Component
+		{
+			Fill(_component, _component.transform, new List<string>(_keep), 0);
+			return _component;
+		}
+
+		private static void Fill(object _target, Transform _owner, List<string> _keep, int _depth)
+		{
+			for(Type t=_target.GetType(); t!=null && t!=typeof(MonoBehaviour) && t!=typeof(object); t=t.BaseType)
+			{
+				foreach(FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if(_keep.Contains(field.Name) || !IsSerialized(field) || field.GetValue(_target) != null){
+						continue;
+					}
+					object value = Blank(field.FieldType, field.Name, _owner, _depth);
+					if(value != null){
+						field.SetValue(_target, value);
+					}
+				}
+			}
+		}
+
+		private static bool IsSerialized(FieldInfo _field)
+		{
+			if(_field.IsInitOnly || _field.IsDefined(typeof(NonSerializedAttribute), false)){
+				return false;
+			}
+			return _field.IsPublic || _field.IsDefined(typeof(SerializeField), false);
+		}
+
+		private static object Blank(Type _type, string _name, Transform _owner, int _depth)
+		{
+			if(_type == typeof(string)){
+				return string.Empty;
+			}
+			if(_type.IsArray){
+				return Array.CreateInstance(_type.GetElementType(), 0);
+			}
+			if(_type.IsGenericType && _type.GetGenericTypeDefinition() == typeof(List<>)){
+				return Activator.CreateInstance(_type);
+			}
+			if(_type == typeof(GameObject)){
+				return Object(_name, _owner);
+			}
+			if(_type == typeof(Transform)){
+				return Object(_name, _owner).transform;
+			}
+			if(typeof(Component).IsAssignableFrom(_type)){
+				if(_type.IsAbstract || _type == typeof(Animator) || _type == typeof(Camera)){
+					return null;
+				}
+				Component widget = Object(_name, _owner).AddComponent(_type);
+				if(_depth < 2 && widget is MonoBehaviour){
+					Fill(widget, widget.transform, new List<string>(), _depth + 1);
+				}
+				return widget;
+			}
+			if(typeof(UnityEngine.Object).IsAssignableFrom(_type)){
+				return Assets.Blank(_type, _name);
+			}
+			if(_type.IsClass && !_type.IsAbstract && _type.IsDefined(typeof(SerializableAttribute), false) && _type.GetConstructor(Type.EmptyTypes) != null){
+				object item = Activator.CreateInstance(_type);
+				if(_depth < 3){
+					Fill(item, _owner, new List<string>(), _depth + 1);
+				}
+				return item;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using Store;
+
+namespace Host
+{
+	/// <summary>
+	/// The scene's small data set. An area adds its data in a partial file of its own
+	/// (Data.Hospital.cs, ...) and hands it to its objects from its MainScene hook.
+	/// </summary>
+	public static partial class Data
+	{
+		/// <summary>The store item the news popup leads to.</summary>
+		public const string newsItem = "animal_cat";
+
+		public static SeasonData[] Seasons()
+		{
+			return new SeasonData[]{
+				Serialized.New<SeasonData>("editorID", "easter", "seasonType", Season.easter, "enabled", true, "dateType", SeasonDateType.relativToEaster, "offset", -7, "duration", 14),
+				Serialized.New<SeasonData>("editorID", "xmas", "seasonType", Season.xmas, "enabled", true, "dateType", SeasonDateType.fixDate, "day", 1, "month", 12, "duration", 30),
+			};
+		}
+
+		public static SeasonDependentID[] SeasonDependentIds()
+		{
+			return new SeasonDependentID[]{
+				Serialized.New<SeasonDependentID>("id", "deco_xmas_tree", "allowedSeasons", new Season[]{ Season.xmas }),
+				Serialized.New<SeasonDependentID>("id", "deco_easter_egg", "allowedSeasons", new Season[]{ Season.easter }),
+			};
+		}
+
+		public static IapCategory[] StoreCategories()
+		{
+			return new IapCategory[]{
+				Category("coins", 0, IapCategoryType.currency),
+				Category("diamonds", 1, IapCategoryType.currency),
+				Category("animals", 2, IapCategoryType.standard),
+				Category("decorations", 3, IapCategoryType.preview),
+			};
+		}
+
+		static IapCategory Category(string _id, int _index, IapCategoryType _style)
+		{
+			IapCategory category = Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "style", _style);
+			category.subCategories = new IapSubCategory[]{ Serialized.New<IapSubCategory>("id", _id, "index", _index, "locaID", "STORE_CATEGORY_" + _id.ToUpper()) };
+			return category;
+		}
+
+		public static IapItem[] StoreItems()
+		{
+			return new IapItem[]{
+				Item("coins_small", 0, IapType.currency, -1, -1, 500, 0),
+				Item("diamonds_small", 1, IapType.currency, -1, -1, 0, 20),
+				Item(newsItem, 2, IapType.item, -1, 30, 0, 0),
+				Item("deco_xmas_tree", 3, IapType.item, 200, -1, 0, 0),
+				Item("deco_easter_egg", 3, IapType.item, 200, -1, 0, 0),
+				Item("fullversion", 2, IapType.item, -1, -1, 0, 0),
+			};
+		}
+
+		static IapItem Item(string _id, int _subCategory, IapType _type, int _coins, int _diamonds, int _packCoins, int _packDiamonds)
+		{
+			Contents contents = new Contents();
+			contents.coins = _packCoins;
+			contents.diamonds = _packDiamonds;
+			contents.ids = new string[0];
+			IapItem item = Serialized.New<IapItem>("id", _id, "subCategory", _subCategory, "type", _type, "priceCoins", _coins, "priceDiamonds", _diamonds, "contents", contents,
+				"locaIdTitle", "STORE_" + _id.ToUpper(), "locaIdDescription", "STORE_" + _id.ToUpper() + "_DESC", "specialOfferTimes", new SpecialOfferTime[0]);
+			item.sku = new SkuData();
+			item.tracking = new TrackingData();
+			return item;
+		}
+	}
+}

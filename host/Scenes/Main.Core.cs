@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Host
+{
+	/// <summary>
+	/// The main scene's core: Game with News, RateMyApp and its AudioSource, the globals object,
+	/// the camera with CamControl and CamOrbit, SceneInput, the EventSystem, music, seasons, the
+	/// photo studio and the clock.
+	/// </summary>
+	public static partial class MainScene
+	{
+		public static Camera camera;
+		public static MusicPlayer music;
+		public static SeasonManager seasons;
+		public static News news;
+		public static RateMyApp rateMyApp;
+
+		static void Core()
+		{
+			game = Build.Child<Game>(null, "Game");
+			game.gameObject.AddComponent<AudioSource>();
+			news = game.gameObject.AddComponent<News>();
+			rateMyApp = game.gameObject.AddComponent<RateMyApp>().Set("showRateMyAppPopup", true).Set("showAfterNStarts", 3);
+			Build.Fill(news.Set("mode", NewsMode.on).Set("targetType", NewsTarget.store).Set("storeTargetItem", Data.newsItem));
+
+			globals = Build.Object("Globals", null).transform;
+			Build.Child<Timer>(globals, "Timer");
+			Build.Fill(Global<PlayerData>(GlobalID.playerData).Set("iconMissedLevelUpReward", Assets.Sprite("icon_levelup")));
+
+			camera = Build.Child<Camera>(null, "Main Camera");
+			camera.tag = "MainCamera";
+			Build.Fill(camera.gameObject.AddComponent<CamControl>());
+			Build.Fill(Build.Child<CamOrbit>(globals, "CamOrbit"));
+
+			Build.Child<EventSystem>(null, "EventSystem");
+
+			music = Build.Child<MusicPlayer>(null, "Music");
+			music.gameObject.AddComponent<AudioSource>();
+			music.sounds = new MusicInfo[]{
+				Serialized.New<MusicInfo>("type", MusicType.mainTheme, "sound", Assets.Clip("music_main", 60f), "volume", 1f),
+				Serialized.New<MusicInfo>("type", MusicType.ingame, "sound", Assets.Clip("music_ingame", 60f), "volume", 0.8f),
+				Serialized.New<MusicInfo>("type", MusicType.room, "sound", Assets.Clip("music_ingame", 60f), "volume", 0.6f),
+			};
+
+			seasons = Build.Child<SeasonManager>(null, "Seasons");
+			seasons.Set("seasons", Data.Seasons()).Set("seasonDependentIds", Data.SeasonDependentIds());
+
+			PhotoStudio studio = Build.Child<PhotoStudio>(null, "PhotoStudio");
+			Camera photoCam = Build.Child<Camera>(studio.transform, "PhotoCamera");
+			Build.Fill(studio.Set("photoCam", photoCam));
+
+			game.Set("globalObject", globals.gameObject)
+				.Set("sounds", new SoundInfo[]{
+					Serialized.New<SoundInfo>("type", SoundType.button, "clip", Assets.Clip("click", 0.2f)),
+					Serialized.New<SoundInfo>("type", SoundType.buy, "clip", Assets.Clip("buy", 0.5f)),
+					Serialized.New<SoundInfo>("type", SoundType.page, "clip", Assets.Clip("page", 0.2f)),
+					Serialized.New<SoundInfo>("type", SoundType.unlock, "clip", Assets.Clip("unlock", 0.5f)),
+					Serialized.New<SoundInfo>("type", SoundType.healed, "clip", Assets.Clip("healed", 1f)),
+				});
+			CrossPromo.CrossPromo promo = Build.Child<CrossPromo.CrossPromo>(null, "CrossPromo");
+			game.Set("crossPromoObject", promo).Set("crossPromoWrapper", Build.Fill(promo.gameObject.AddComponent<CrossPromoWrapper>()));
+			Build.Fill(game, "qualityIndicator", "camPreview", "ingameStoreObject");
+		}
+
+		/// <summary>
+		/// An IGlobal on its own object under the globals object, under its id.
+		/// </summary>
+		public static T Global<T>(GlobalID _id) where T : IGlobal
+		{
+			T global = Build.Child<T>(globals, typeof(T).Name);
+			global.Set("__id", _id);
+			return global;
+		}
+	}
+}

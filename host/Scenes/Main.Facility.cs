@@ -1,0 +1,48 @@
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// The hospital's global systems and the facility: a house holding a reception, boxes and
+	/// treatment rooms, each with its furniture under its deco anchor.
+	/// </summary>
+	public static partial class MainScene
+	{
+		public static Facility facility;
+		public static House house;
+
+		static void Facility()
+		{
+			Global<AnimalFactory>(GlobalID.animalFactory);
+			Global<Diseases>(GlobalID.diseases);
+			Global<MinigameManager>(GlobalID.minigames);
+			Global<LootSpawner>(GlobalID.loot);
+			Global<DecoManager>(GlobalID.decoSystem);
+			Global<BoxTimer>(GlobalID.timerBox).Set("animatorBox", Animators.Plain(Build.Object("TimerBox", globals)));
+
+			facility = Global<Facility>(GlobalID.facility);
+			house = Build.Child<House>(facility.transform, "House").Set("__id", 1);
+			Room(DecoType.furnitureEntrance, 1);
+			Room(DecoType.furnitureBox, 2);
+			Room(DecoType.furnitureBox, 3);
+			Room(DecoType.furnitureExaminationroom, 4);
+			Room(DecoType.furnitureXrayroom, 5);
+			facility.Set("houses", new House[]{ house });
+		}
+
+		/// <summary>
+		/// A room of the house with its furniture (variation 0, level 1) under its deco anchor.
+		/// </summary>
+		public static Room Room(DecoType _type, int _id)
+		{
+			GameObject obj = Build.Object(_type + "_" + _id, house.transform);
+			Room room = _type == DecoType.furnitureBox ? obj.AddComponent<AnimalBox>() : obj.AddComponent<Room>();
+			Transform anchor = Build.Object("DecoAnchor", obj.transform).transform;
+			room.Set("__id", _id).Set("__decoType", _type).Set("__decoAnchor", anchor).Set("__animalFamilies", new AnimalClass[]{ AnimalClass.all });
+			room.Set("__decoCamTarget", Build.Child<CameraTarget>(obj.transform, "CamTarget"));
+			Furniture furniture = Build.Child<Furniture>(anchor, "Furniture");
+			furniture.Set("__id", _type).Set("__level", 1).Set("__variation", 0).Set("__standard", true);
+			return room;
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// Scene 1, the main scene, built as the scene file holds it. Each area builds its part in its
+	/// own file (Main.Core, Main.UI, Main.Store, Main.Facility, Main.Data); a later area adds its
+	/// part by implementing one of the partial hooks below in a file of its own.
+	/// </summary>
+	public static partial class MainScene
+	{
+		/// <summary>The object that holds Game, News, RateMyApp and the game's AudioSource.</summary>
+		public static Game game;
+		/// <summary>Game.globalObject: every IGlobal that is not a UI group, and the facility.</summary>
+		public static Transform globals;
+		/// <summary>The canvas under UISystem: every UI group.</summary>
+		public static Transform canvas;
+		public static UISystem ui;
+
+		public static void Build()
+		{
+			Core();
+			Data();
+			Ui();
+			Store();
+			Facility();
+			Hospital();
+			Minigames();
+			Deco();
+			Progression();
+			Shop();
+		}
+
+		/// <summary>Patients, rooms and their furniture beyond the base facility (H jobs).</summary>
+		static partial void Hospital();
+		/// <summary>Minigame prefabs, screens and their data (M jobs).</summary>
+		static partial void Minigames();
+		/// <summary>Deco variations, inventory items and helpers (D jobs).</summary>
+		static partial void Deco();
+		/// <summary>Quests, daily rewards, lexicon, loot, rewards, postcards (P jobs).</summary>
+		static partial void Progression();
+		/// <summary>Store categories, items and the store UI's pages (T jobs).</summary>
+		static partial void Shop();
+	}
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What a player sees: the UI state and its visible groups, the HUD's coins, diamonds, level
+	/// and XP bar, the patients and their rooms, the open popup and its text, the music playing.
+	/// </summary>
+	public static class View
+	{
+		public static string Describe()
+		{
+			StringBuilder text = new StringBuilder();
+			text.AppendLine("state:    " + UISystem.currentState + " (game state " + UISystem.currentGamestate + ")");
+			text.AppendLine("visible:  " + string.Join(", ", VisibleGroups()));
+			if(MainScene.ingameUI != null && MainScene.ingameUI.uiActive)
+			{
+				text.AppendLine("coins:    " + MainScene.ingameUI.valueCoins.txtValue.text);
+				text.AppendLine("diamonds: " + MainScene.ingameUI.valueDiamonds.txtValue.text);
+				text.AppendLine("level:    " + MainScene.ingameUI.txtLevel.text + " (xp " + PlayerData.playerXP + ", bar " + MainScene.ingameUI.imgXpfill.fillAmount.ToString("0.00") + ")");
+			}
+			text.AppendLine("patients: " + string.Join(", ", Patients()));
+			text.AppendLine("popup:    " + Popup());
+			text.AppendLine("music:    " + Music());
+			return text.ToString();
+		}
+
+		public static List<string> VisibleGroups()
+		{
+			List<string> names = new List<string>();
+			if(UISystem.groups == null){
+				return names;
+			}
+			foreach(UIGroup group in UISystem.groups)
+			{
+				if(group.uiActive){
+					names.Add(group.name);
+				}
+			}
+			return names;
+		}
+
+		public static List<string> Patients()
+		{
+			List<string> list = new List<string>();
+			foreach(AnimalData animal in Object.FindObjectsOfType<AnimalData>())
+			{
+				list.Add(animal.animalName + " (" + animal.disease + ") in " + (animal.currentRoom != null ? animal.currentRoom.roomName : "none"));
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// The popup on screen and its text, or "none".
+		/// </summary>
+		public static string Popup()
+		{
+			if(MainScene.popups == null || !MainScene.popups.IsPopupOpen()){
+				return "none";
+			}
+			foreach(Popup popup in MainScene.popups.GetComponentsInChildren<Popup>())
+			{
+				return popup.type + (popup.texts.Length > 0 && !string.IsNullOrEmpty(popup.texts[0].text) ? ": " + popup.texts[0].text : "");
+			}
+			return "none";
+		}
+
+		public static string Music()
+		{
+			AudioSource source = MainScene.music != null ? MainScene.music.GetComponent<AudioSource>() : null;
+			return source != null && source.isPlaying && source.clip != null ? source.clip.name : "none";
+		}
+	}
+}
