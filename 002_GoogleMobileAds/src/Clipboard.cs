@@ -250,7 +250,7 @@ public class Clipboard : UIGroup
 		}
 		else if(_id.Equals("store") && Room.selected != null && Room.selected.animal != null && Room.selected.animal.box != null)
 		{
-			Store.IngameStoreUI.OnCurrencyLow(Store.CurrencyType.Coins);
+			Store.IngameStoreUI.OnCurrencyLow(Store.CurrencyType.coins);
 		}
 
 		base.OnButton(_id);

@@ -532,7 +532,7 @@ public class Game : MonoBehaviour
 		// SeasonManager returns TimeSpan.MinValue for ids outside their season; those are shown as
 		// unavailable.
 		return SeasonManager.GetTimeLeft(_id, Date.GetDate()) == TimeSpan.MinValue ?
-				Store.Availability.Unavailable : Store.Availability.Available;
+				Store.Availability.expired : Store.Availability.available;
 	}
 	public void OnPurchase(string _id, string _sku, string _currency, float _price)
 	{
@@ -653,8 +653,8 @@ public class Game : MonoBehaviour
 	{
 		switch(_sound)
 		{
-			case Store.IngameStoreSound.click:	PlayClickSound();					break;
-			case Store.IngameStoreSound.page:	PlaySound(SoundType.page);			break;
+			case Store.IngameStoreSound.button1:	PlayClickSound();					break;
+			case Store.IngameStoreSound.button2:	PlaySound(SoundType.page);			break;
 			default: Debug.LogWarning("Game.OnStoreSound: undefined sound "+_sound); break;
 		}
 	}

@@ -280,7 +280,7 @@ namespace Store
 		}
 
 
-		static public void ShowCategory(string _cat, int _sub, string _item, bool _showBtnOverview)
+		static public void ShowCategory(string _cat, int _sub, string _item, bool _showBtnOverview = true)
 		{
 			if(instance.currentCategory == null || !instance.currentCategory.id.Equals(_cat))
 				instance.currentCategory = IngameStore.GetCategory(_cat);

@@ -1,0 +1,10 @@
+namespace Store
+{
+	/// <summary>
+	/// State of a purchase button variant.
+	/// </summary>
+	public enum ButtonState
+	{
+		undef = 0
+	}
+}
