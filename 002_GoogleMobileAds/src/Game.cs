@@ -135,7 +135,7 @@ public class Game : MonoBehaviour
 		{
 			Load();
 			UISystem.SetState(UIStateID.ingame, UIStateStyle.standard);
-			CamControl.SetMode(CamMode.FreeView, CameraTargetType.Nothing);
+			CamControl.SetMode(CamMode.FreeView, CameraTargetType.none);
 			Timer.timeStopped = false;
 			Store.IngameStore.CountNewItems();
 			AnalyticsEvent.Custom("StartPlaying");

@@ -150,7 +150,7 @@ public class MinigameUltrasonic : IMinigame
 		// only interact if no ui objects below or only the scene input object
 		if(castList==null || castList.Count<1 || (castList.Count==1 && castList[0].gameObject==SceneInput.instanceGameObject))
 		{
-			GameObject obj = SceneInput.Raycast(_data.position, 1024, out hitInfo);
+			GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
 			if(obj!=null && phase==MinigamePhase.waitForPlayer && obj==objPlane)
 			{
 				SetDrag(true);

@@ -253,7 +253,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 				SetProgress(0);
 				if(toolAnimator!=null)
 				{
-					if(SceneInput.Raycast(_data.position, 1024, out hitInfo) == curPlane)
+					if(SceneInput.Raycast(_data.position, 1024, ref hitInfo) == curPlane)
 						toolAnimator.transform.position = hitInfo.point;
 				}
 			}
@@ -276,7 +276,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 				SetDrag(true);
 				ShowHelp(false);
 				idleCounter = 0f;
-				GameObject obj = SceneInput.Raycast(_data.position, 1024, out hitInfo);
+				GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
 				if(obj == curPlane)
 				{
 					// set animator and move object

@@ -265,7 +265,7 @@ public class MinigameWeigh : IMinigame {
 		// Scene raycasting runs only when no UI element other than the scene input catcher is
 		// under the pointer.
 		if (ray == null || ray.Count < 1 || (ray.Count == 1 && ray[0].gameObject == SceneInput.instanceGameObject)){
-			GameObject hitTest = SceneInput.Raycast(_data.position, LayerMask.GetMask("Minigame"), out hitInfo);
+			GameObject hitTest = SceneInput.Raycast(_data.position, LayerMask.GetMask("Minigame"), ref hitInfo);
 			// Dragging starts only on the slider plane and only while waiting for the player.
 			if (hitTest != null && phase == MinigamePhase.waitForPlayer && hitTest == objPlane) {
 				SetDrag(true);
