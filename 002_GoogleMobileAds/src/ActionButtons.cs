@@ -26,8 +26,8 @@ public class ActionButtons : UIGroup
   /// Indexed by (int)ActionButtonType, so every enum value below count must stay a valid slot;
   /// types with no child button stay null and are skipped by ShowButton and HighlightButton.
   /// </summary>
-  ActionButton[] buttons = new ActionButton[(int)ActionButtonType.count];
-  bool[] buttonHighlighted = new bool[(int)ActionButtonType.count];
+  ActionButton[] buttons = new ActionButton[(int)ActionButtonType.COUNT];
+  bool[] buttonHighlighted = new bool[(int)ActionButtonType.COUNT];
 
   void Awake()
   {
@@ -113,7 +113,7 @@ public class ActionButtons : UIGroup
       //on/off highlight (do not with static calls)
       //therapy
       bool napping = SetTherapy(Facility.IsNextTherapyPossibile(Room.selected.animal) ?
-        Diseases.therapies[(int)Room.selected.animal.nextTherapy] : Diseases.therapies[(int)TherapyID.wait]);
+        Diseases.therapies[(int)Room.selected.animal.nextTherapy] : Diseases.therapies[(int)TherapyID.wait_standard]);
       if(_updateHghtlights)
       { 
         // Highlighting happens only on full updates; the once-per-second refresh from Update only
@@ -200,7 +200,7 @@ public class ActionButtons : UIGroup
     }
 
     //play sound
-    Game.PlaySound(_button.type == ActionButtonType.clipboard ? SoundType.uiClipboard : SoundType.uiButton);
+    Game.PlaySound(_button.type == ActionButtonType.clipboard ? SoundType.page : SoundType.button);
     selectedAction = _button.type;
   }
 

@@ -202,7 +202,7 @@ public class AnimalData : MonoBehaviour
 	/// conditionPositives counts how many of the three needs were met this tick (0..3) and feeds
 	/// the report trend.
 	/// </summary>
-	public void Consume(float _dTime)
+	public void Consume(float _dTime = 0f)
 	{
 		if (box != currentRoom || box == null)
 			return;
@@ -352,7 +352,7 @@ public class AnimalData : MonoBehaviour
 	/// <summary>
 	/// Returns true only for treats; food, water, clean and other items return false.
 	/// </summary>
-	public virtual bool OnItem(Item _item, Vector3 _pos2D, bool fromHelper)
+	public virtual bool OnItem(Item _item, Vector3 _pos2D, bool fromHelper = false)
 	{
 		switch (_item.type)
 		{
@@ -439,7 +439,7 @@ public class AnimalData : MonoBehaviour
 	/// Returns false when a finished minigame was the wrong therapy or failed, and only refreshes
 	/// the visuals then; a discharge minigame is accepted even when it is not the next therapy.
 	/// </summary>
-	public bool OnMinigame(TherapyID _therapy, bool _finished, bool _success, int _animatorMinigame)
+	public bool OnMinigame(TherapyID _therapy, bool _finished, bool _success, int _animatorMinigame = -1)
 	{
 		mover.SetMinigame(_finished ? -1 : _animatorMinigame);
 		if (_success && nextTherapy == TherapyID.report)
@@ -455,7 +455,7 @@ public class AnimalData : MonoBehaviour
 		return _finished ? OnTherapy(false) : true;
 	}
 
-	public void LeaveMinigameState(bool _gotoBox)
+	public void LeaveMinigameState(bool _gotoBox = false)
 	{
 		if (_gotoBox)
 			BackToBox();

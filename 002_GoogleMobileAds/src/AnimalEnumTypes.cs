@@ -1,17 +1,3 @@
-/// <summary>
-/// These are the event kinds sent from animal animation clips.
-/// </summary>
-public enum AnimalAnimEventType
-{
-	animationDone,
-	animationStart,
-	generateRandom,
-	leaveAnimState,
-	checkIdle,
-	clearItem,
-	spirometry,
-}
-
 public enum AnimalClass
 {
 	/// <summary>
@@ -79,6 +65,7 @@ public enum AnimalTargetType
 	cardiogram,
 	weigh,
 	spirometry,
+	cage,
 }
 
 public enum AnimalObjectPosition

@@ -61,7 +61,7 @@ public class AnimalTypeInfo
 
     /// <summary>
     /// Symptoms are tried in list order and the first with a material wins; if none matches (or the
-    /// list is null) the entry with Symptom.undef serves as default.
+    /// list is null) the entry with Symptom.none serves as default.
     /// </summary>
     public DiseaseMaterial GetDiseaseMaterial(ReadOnlyCollection<Symptom> _symptoms)
     {
@@ -79,7 +79,7 @@ public class AnimalTypeInfo
 
         for (int a = 0; a < diseaseMaterials.Length; a++)
         {
-            if (diseaseMaterials[a].symptom == Symptom.undef)
+            if (diseaseMaterials[a].symptom == Symptom.none)
                 return diseaseMaterials[a];
         }
         return null;
@@ -105,10 +105,10 @@ public class AnimalFactorySaveData
     public int lastMaleName = -1;
     public int lastFemaleName = -1;
     /// <summary>
-    /// Indexed by AnimalType; the horse slot also serves as the running total of all generated
-    /// animals (see GenerateAnimal), not only horses.
+    /// Indexed by AnimalType; the all slot serves as the running total of all generated
+    /// animals (see GenerateAnimal).
     /// </summary>
-    public int[] animalTypeCount = new int[(int) AnimalType.count];
+    public int[] animalTypeCount = new int[(int) AnimalType.COUNT];
     public List<string> purchased = default;
     /// <summary>
     /// Seconds accumulated towards the next one-second spawn check and towards the next spawn;
@@ -169,7 +169,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
         Game.AddStoreConnectible(this);
 
         // build ReadOnlyCollections
-        AnimalTypeInfo[] _animalInfos = new AnimalTypeInfo[(int) AnimalType.count];
+        AnimalTypeInfo[] _animalInfos = new AnimalTypeInfo[(int) AnimalType.COUNT];
         if (animalTypeInfos != null)
         {
             for (int a = 0; a < animalTypeInfos.Length; a++)
@@ -252,8 +252,8 @@ public class AnimalFactory : IGlobal, IStoreConnectible
                 }
 
                 // some tweak for version updates
-                if (savedata.animalTypeCount.Length < ((int) AnimalType.count))
-                    Array.Resize(ref savedata.animalTypeCount, (int) AnimalType.count);
+                if (savedata.animalTypeCount.Length < ((int) AnimalType.COUNT))
+                    Array.Resize(ref savedata.animalTypeCount, (int) AnimalType.COUNT);
             }
             catch (Exception e)
             {
@@ -283,7 +283,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
         savedata = new AnimalFactorySaveData();
         // Set explicitly so a fresh save has both collections filled before availability is
         // rebuilt from them.
-        savedata.animalTypeCount = new int[(int) AnimalType.count];
+        savedata.animalTypeCount = new int[(int) AnimalType.COUNT];
         savedata.purchased = new List<string>();
 
         base.InitSaveGame();
@@ -333,12 +333,12 @@ public class AnimalFactory : IGlobal, IStoreConnectible
 
         // Until the first animal exists, the shorter first-animal delay from Balancing applies;
         // afterwards the facility decides the interval.
-        float time = savedata.animalTypeCount[(int) AnimalType.horse] < 1 ? Balancing.timeFirstAnimal : Facility.GetNextAnimalTime();
+        float time = savedata.animalTypeCount[(int) AnimalType.all] < 1 ? Balancing.timeFirstAnimal : Facility.GetNextAnimalTime();
         if (savedata.timeNextAnimal >= time && IsAnimalSpawnPossible())
         {
             // Total generated so far; it picks the next scripted entry from firstAnimals, e.g.
             // total 1 uses firstAnimals[1].
-            int animalCount = savedata.animalTypeCount[(int) AnimalType.horse];
+            int animalCount = savedata.animalTypeCount[(int) AnimalType.all];
             // No new animal while a portrait is still pending, but the timer below is reset
             // anyway, so that spawn slot is skipped.
             if (waiting.Count <= 0)
@@ -437,7 +437,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
             animalSavedata = new AnimalSaveData();
             // The id is the total count before incrementing, so ids run 0, 1, 2… in spawn order
             // and also key the portrait files.
-            animalSavedata.id = instance.savedata.animalTypeCount[(int) AnimalType.horse];
+            animalSavedata.id = instance.savedata.animalTypeCount[(int) AnimalType.all];
             animalSavedata.type = _type;
             animalSavedata.family = animalInfos[(int) _type].family;
             animalSavedata.variationID = _variationID;
@@ -487,7 +487,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
             Debug.Log("AnimalFactory.GenerateAnimal: " + animalSavedata.type.ToString() + " - " + animalSavedata.disease.ToString());
 
             // count
-            instance.savedata.animalTypeCount[(int) AnimalType.horse]++;
+            instance.savedata.animalTypeCount[(int) AnimalType.all]++;
             instance.savedata.animalTypeCount[(int) _type]++;
         }
 
@@ -505,7 +505,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
             icon = PhotoStudio.LoadPhoto(animalSavedata.id, AnimalPhotoType.portrait);
 
         // creating an animal icon (this will set the animal's texture as soon as it's available)
-        bool postcard = Game.editorMode && instance.postcardTest && instance.savedata.animalTypeCount[(int) AnimalType.horse] == 1;
+        bool postcard = Game.editorMode && instance.postcardTest && instance.savedata.animalTypeCount[(int) AnimalType.all] == 1;
         if (icon != null && !postcard)
             newAnimal.SetIcon(icon);
         else
@@ -728,7 +728,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
     // count the number of animals of the given type that have ever been generated since the game start
     public static int GetTotalAnimalCount(AnimalType _type)
     {
-        // Passing AnimalType.horse returns the total over all types, because that slot holds the
+        // Passing AnimalType.all returns the total over all types, because that slot holds the
         // total.
         return instance.savedata.animalTypeCount[(int) _type];
     }

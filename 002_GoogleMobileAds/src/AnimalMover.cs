@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// These are the event kinds sent from animal animation clips.
+/// </summary>
 public enum AnimalAnimEventType
 {
 	animationStart,

@@ -33,7 +33,7 @@ public class AnimalStatusChecker : MonoBehaviour
             if (_comfort > comfort)
                 UIRewards.AddStatus(FlyingObjectType.comfortPlus, ActionButtons.statusIconsOrigin);
             if (_food != food)
-                UIRewards.AddStatus(_food > food ? FlyingObjectType.foodPlus : FlyingObjectType.foodMinus, ActionButtons.statusIconsOrigin);
+                UIRewards.AddStatus(_food > food ? FlyingObjectType.foodQualityPlus : FlyingObjectType.foodQualityMinus, ActionButtons.statusIconsOrigin);
             if (_care != care)
                 UIRewards.AddStatus(_care > care ? FlyingObjectType.carePlus : FlyingObjectType.careMinus, ActionButtons.statusIconsOrigin);
         }

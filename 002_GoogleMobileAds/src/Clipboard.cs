@@ -192,7 +192,7 @@ public class Clipboard : UIGroup
 		// Inside a minigame, the game may veto closing; the page sound plays either way.
 		if(MinigameManager.activeGame == null)
 		{
-			UISystem.SetState(UIStateID.room, _instant ? UIStateStyle.skipIn : UIStateStyle.standard);
+			UISystem.SetState(UIStateID.room, _instant ? UIStateStyle.instant : UIStateStyle.standard);
 		}
 		else if(MinigameManager.activeGame.OnUIWantsToClose(false))
 		{

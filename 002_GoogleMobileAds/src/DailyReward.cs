@@ -47,7 +47,7 @@ public class DailyReward : Switchable
     {
         switch (_type)
         {
-            case UIAnimEventType.show:
+            case UIAnimEventType.visible:
                 break;
 
             case UIAnimEventType.leftHide:

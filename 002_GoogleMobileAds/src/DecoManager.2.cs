@@ -264,7 +264,7 @@ public class DecoManager : IGlobal, IStoreConnectible
                   if (!_restored && (instance.decos[i].container[k] is Room))
                   {
                      // Index 0 is the first build step of a room; later indices are upgrades.
-                     QuestSystem.OnAction(j == 0 ? ActionType.build_room : ActionType.upgrade_room, ((Room)instance.decos[i].container[k]).roomType);
+                     QuestSystem.OnAction(j == 0 ? ActionType.buy_room : ActionType.room_upgrade, ((Room)instance.decos[i].container[k]).roomType);
                   }
 
                   instance.decos[i].container[k].SetDecoVariation(var, j + 1, false, true);
@@ -286,7 +286,7 @@ public class DecoManager : IGlobal, IStoreConnectible
 
                   if (!_restored && (instance.decos[i].container[k] is Room))
                   {
-                     QuestSystem.OnAction(j == 0 ? ActionType.build_room : ActionType.upgrade_room, ((Room)instance.decos[i].container[k]).roomType);
+                     QuestSystem.OnAction(j == 0 ? ActionType.buy_room : ActionType.room_upgrade, ((Room)instance.decos[i].container[k]).roomType);
                   }
 
                   instance.decos[i].container[k].SetDecoVariation(var, j + 1, false, true);

@@ -12,8 +12,6 @@ public delegate void FadeDelegateOv(bool _finished);
 /// </summary>
 public delegate ClosePopupRetval OnPopupButtonDelegate(PopupRetval _retval);
 
-public delegate void PhotoDelegate(AnimalData _animal, Texture2D _texture);
-
 /// <summary>
 /// Callback with no arguments.
 /// </summary>

@@ -15,7 +15,7 @@ public class DisplayCosts : MonoBehaviour
 
 	protected int					value = 0;
 
-	protected FlyingObjectType		currency = FlyingObjectType.none;
+	protected FlyingObjectType		currency = FlyingObjectType.undef;
 
 
 

@@ -76,7 +76,7 @@ public class Game : MonoBehaviour
 
 		// quality is static, so a second Awake in the same session keeps the level already chosen
 		// instead of rereading PlayerPrefs.
-		if(quality == QualityLevel.undefined){
+		if(quality == QualityLevel.undef){
 			if(PlayerPrefs.HasKey("quality") == true){
 				string q = UnityEngine.PlayerPrefs.GetString("quality");
 				if(q.Equals("high") == true){
@@ -273,7 +273,7 @@ public class Game : MonoBehaviour
 				_array[i].Init();
 				// Components with id none are still initialised but get no slot, so they are never
 				// saved or loaded.
-				if(_array[i].id != GlobalID.none)
+				if(_array[i].id != GlobalID.undef)
 				{
 					globals[(int)id] = _array[i];
 				}
@@ -291,7 +291,7 @@ public class Game : MonoBehaviour
 	/// Does nothing until Load has set playing, so the empty state before loading can never
 	/// overwrite a stored save.
 	/// </summary>
-	public static void Save(bool _forceWrite)
+	public static void Save(bool _forceWrite = true)
 	{
 		if(instance == null || instance.playing == false){
 			return;
@@ -482,7 +482,7 @@ public class Game : MonoBehaviour
 		spawn.SetActive(_active);
 		return spawn;
 	}
-	public static T InstantiatePrefab<T>(GameObject _prefab, Transform _parent, bool _active)
+	public static T InstantiatePrefab<T>(GameObject _prefab, Transform _parent, bool _active = true)
 	{
 		GameObject spawn = Instantiate(_prefab);
 		if(_parent != null)

@@ -159,9 +159,9 @@ public class Helpers : Switchable
 
 				// Saves written with fewer helper types are padded with zeros so every HelperType
 				// can be indexed; the existing counts are kept.
-				if (savedata.leftActions.Length < (int)HelperType.helpers_num)
+				if (savedata.leftActions.Length < (int)HelperType.COUNT)
 				{
-					int[] tmp = new int[(int)HelperType.helpers_num];
+					int[] tmp = new int[(int)HelperType.COUNT];
 					for (int i = 0; i < savedata.leftActions.Length; i++)
 					{
 						tmp[i] = savedata.leftActions[i];
@@ -183,7 +183,7 @@ public class Helpers : Switchable
 	{
 		savedata = new HelpersSaveData();
 		// One slot per helper type, all zero, so no helper starts out active.
-		savedata.leftActions = new int[(int)HelperType.helpers_num];
+		savedata.leftActions = new int[(int)HelperType.COUNT];
 		savedata.helperAnimal = -1;
 
 		SetSelectedAnimal(null);
@@ -220,7 +220,7 @@ public class Helpers : Switchable
 		// Entries are collected, inactive ones included, into a table indexed by their type; a
 		// second entry of the same type is logged and ignored.
 		HelperEntry[] tmp = GetComponentsInChildren<HelperEntry>(true);
-		HelperEntry[] ini = new HelperEntry[(int)HelperType.helpers_num];
+		HelperEntry[] ini = new HelperEntry[(int)HelperType.COUNT];
 		if (tmp != null)
 		{
 			for (int i = 0; i < tmp.Length; i++)
@@ -503,7 +503,7 @@ public class Helpers : Switchable
 				}
 				else
 				{
-					entries[(int)_type].SetState(IngameStore.diamonds >= Balancing.diamondsHelperAnimal ? HelperState.available : HelperState.not_available);
+					entries[(int)_type].SetState(IngameStore.diamonds >= Balancing.diamondsHelperAnimal ? HelperState.available : HelperState.lowMoney);
 				}
 
 				selectedAnimalObject.SetActive(true);
@@ -528,7 +528,7 @@ public class Helpers : Switchable
 				}
 				else
 				{
-					entries[(int)_type].SetState(IngameStore.diamonds >= Balancing.diamondsHelperAnimal ? HelperState.available : HelperState.not_available);
+					entries[(int)_type].SetState(IngameStore.diamonds >= Balancing.diamondsHelperAnimal ? HelperState.available : HelperState.lowMoney);
 				}
 			}
 		}
@@ -542,7 +542,7 @@ public class Helpers : Switchable
 			else
 			{
 				// Affordable when the diamonds cover the price set on the entry in Init.
-				entries[(int)_type].SetState((IngameStore.diamonds >= entries[(int)_type].value) ? HelperState.available : HelperState.not_available);
+				entries[(int)_type].SetState((IngameStore.diamonds >= entries[(int)_type].value) ? HelperState.available : HelperState.lowMoney);
 			}
 		}
 	}

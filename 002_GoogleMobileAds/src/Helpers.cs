@@ -77,7 +77,7 @@ public class HelperEntry : MonoBehaviour
     /// empty.
     /// </summary>
     public void                             SetState        ( HelperState _state,
-                                                              string _text)
+                                                              string _text = null)
     {
         SetActive( objActive, _state == HelperState.active);
         SetActive( objAvailable, _state == HelperState.available);
@@ -116,10 +116,3 @@ public class HelperEntry : MonoBehaviour
     }
 }
 
-
-[Serializable]
-public class HelpersSaveData
-{
-    public int[]                            leftActions;
-    public int                              helperAnimal;
-}

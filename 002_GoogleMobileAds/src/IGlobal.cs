@@ -2,7 +2,7 @@ using UnityEngine;
 
 public abstract class IGlobal : MonoBehaviour
 {
-	[SerializeField] protected GlobalID __id = GlobalID.none;
+	[SerializeField] protected GlobalID __id = GlobalID.undef;
 
 	public GlobalID id
 	{

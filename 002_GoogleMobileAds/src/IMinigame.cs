@@ -199,7 +199,7 @@ public class IMinigame : MonoBehaviour
 	/// <param name="_pos">point on screen to cast ray from</param>
 	/// <param name="_press"></param>
 	/// <returns></returns>
-	public Button3DType GetButtonUnderFinger(Vector2 _pos, bool _press)
+	public Button3DType GetButtonUnderFinger(Vector2 _pos, bool _press = false)
 	{
 		// The 1024 argument restricts the raycast; the pressed state is set only from normal, so a
 		// held button reports once.

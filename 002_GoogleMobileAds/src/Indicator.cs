@@ -24,7 +24,7 @@ public class Indicator : MonoBehaviour
 
 	void Awake(){
 		// Indexed by enum value; a second entry of the same type is logged and ignored.
-		indicators = new IndicatorInfo[(int)IndicatorType.count];
+		indicators = new IndicatorInfo[(int)IndicatorType.COUNT];
 
 		for (int i = 0; i < __indicators.Length; i++) {
 			if (indicators [(int)__indicators[i].type] == null) {
@@ -36,12 +36,12 @@ public class Indicator : MonoBehaviour
 				indicators [(int)__indicators [i].type].indicator.SetActive (false);
 			}
 		}
-		indicatorStates 			= new bool[(int)IndicatorType.count];
+		indicatorStates 			= new bool[(int)IndicatorType.COUNT];
 
 		TherapyIndicator[] _indicators = GetComponentsInChildren<TherapyIndicator> (true);
 		// Indexed by therapy enum value; needs a therapy indicator for undef, used below as the
 		// fallback.
-		therapyIndicators = new GameObject[(int)TherapyType.count];
+		therapyIndicators = new GameObject[(int)TherapyType.COUNT];
 
 		for(int i=0; i<_indicators.Length; i++){
 			if (therapyIndicators [(int)_indicators [i].therapy] == null) {
@@ -80,7 +80,7 @@ public class Indicator : MonoBehaviour
 	/// With _updateAll false only the state is stored, so several values can be set before one
 	/// refresh.
 	/// </summary>
-	public void SetValue(IndicatorType _type, bool _active, bool _updateAll){
+	public void SetValue(IndicatorType _type, bool _active, bool _updateAll = false){
 		indicatorStates [(int)_type] = _active;
 
 		if (_updateAll == true) {

@@ -246,7 +246,7 @@ public class IngameUI : UIGroup
 				break;
 		}
 	}
-	public static void ShowEventButton(EventButtonType _type, int _count, bool _overrideCount, bool _playSoundIfAlreadyVisible)
+	public static void ShowEventButton(EventButtonType _type, int _count = 1, bool _overrideCount = true, bool _playSoundIfAlreadyVisible = true)
 	{
 		instance.eventButtons.AddButton(_type, _count, _overrideCount, _playSoundIfAlreadyVisible);
 	}

@@ -419,7 +419,7 @@ public class Inventory : UIGroup, IStoreConnectible
 	/// Indices are collected in items order and de-duplicated, so an item matching several types
 	/// appears once.
 	/// </summary>
-	public static void SetItems(ItemType[] _types, AnimalType _aType, AnimalClass _aFamily)
+	public static void SetItems(ItemType[] _types, AnimalType _aType = AnimalType.none, AnimalClass _aFamily = AnimalClass.none)
 	{
 		instance.nextItems = new List<int>();
 		if (_types != null)

@@ -275,7 +275,7 @@ public class Lexicon : Switchable
     }
 
     //-----------------------------------------------------------------------------
-    public static void UnlockID(string _id, bool _fromSavegame)
+    public static void UnlockID(string _id, bool _fromSavegame = false)
     {
         LexiconCategory cat;
         LexiconEntryInfo entry;

@@ -9,6 +9,7 @@ public enum LootBoxType
 	bigBox,
 	easterEgg,
 	xmasPresent,
+	basic,
 
 	COUNT
 }

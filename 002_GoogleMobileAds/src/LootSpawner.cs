@@ -179,7 +179,7 @@ public class LootSpawner : IGlobal
 			return false;
 		}
 
-		bool[] avTypes = new bool[(int)LootBoxType.count];
+		bool[] avTypes = new bool[(int)LootBoxType.COUNT];
 
 		for(int i=0; i<prefabs.Length; i++){
 			if (ConditionChecker.Check (prefabs [i].conditions, "lootBoxPrefab" + i.ToString())) {
@@ -188,7 +188,7 @@ public class LootSpawner : IGlobal
 		}
 
 		// get allowed positions
-		bool[] 		allowedAtAnyPosition	= new bool[(int)LootBoxType.count];
+		bool[] 		allowedAtAnyPosition	= new bool[(int)LootBoxType.COUNT];
 		List<int>	allowedIndices			= new List<int>();
 		for (int i = 0; i < spawnPoints.Length; i++) {
 			// A spawn point already holding loot is never reused.

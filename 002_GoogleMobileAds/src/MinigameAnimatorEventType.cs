@@ -9,4 +9,6 @@ public enum MinigameAnimatorEventType
 	stitch3,
 	down,
 	up,
+	Remove,
+	start,
 }

@@ -319,7 +319,7 @@ public class MinigameBandage : MinigameSimpleItemDrop
 				UIRewards.Add(FlyingObjectType.xp, rewardXP, posCenter);
 				MinigameUI.HideHint();
 				curAnimation.Play(clips[2]);
-				if (targetSymptom != Symptom.undef) {
+				if (targetSymptom != Symptom.none) {
 					Room.selected.animal.SetExtensionActive(targetSymptom, true);
 				}
 				break;

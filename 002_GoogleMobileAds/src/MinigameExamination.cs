@@ -125,7 +125,7 @@ public class MinigameExamination : IMinigame
 				// With no required item the area only needs looking at, so the effect plays at
 				// once; otherwise the item is handed to the inventory and the effect waits for a
 				// correct drop.
-				if(requiredItem == ItemType.undef) {
+				if(requiredItem == ItemType.none) {
 					CreateFx();
 				} else {
 					Inventory.SetItem(requiredItem, animal.type, animal.family);

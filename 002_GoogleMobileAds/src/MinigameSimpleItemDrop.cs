@@ -101,7 +101,7 @@ public class MinigameSimpleItemDrop : IMinigame
 		{
 			// When item targets are set, the drop must hit an AnimalObject collider, or it fails
 			// with a bad sound.
-			if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != AnimalObjectPosition.none)
+			if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != AnimalObjectPosition.undef)
 			{
 				GameObject gobj = SceneInput.Raycast(_mousePos, 512);
 				if (gobj == null)

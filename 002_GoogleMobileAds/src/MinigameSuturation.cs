@@ -81,7 +81,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
     if (_uiTarget != DropTargetType.inventory)
     {
       // Only a drop target other than the inventory needs the pointer to hit an animal object.
-      if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != DropTargetType.inventory)
+      if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != AnimalObjectPosition.undef)
       {
         GameObject obj = SceneInput.Raycast(_mousePos, 512);
         if (obj == null)

@@ -115,7 +115,7 @@ public class MinigameXRay : IMinigame {
 				scanButton = buttons[i];
 			}			
 			// The scan button starts disabled until the sensor reaches the target.
-			buttons[i].SetState(buttons[i].type == Button3DType.xray_scan ? Button3DState.disabled : Button3DState.normal);
+			buttons[i].SetState(buttons[i].type == Button3DType.xray_scan ? Button3DState.deactivated : Button3DState.normal);
 		}	
 
 		// get the correct xray dataset depending on the current animal and its disease
@@ -269,7 +269,7 @@ public class MinigameXRay : IMinigame {
 		List<RaycastResult> ray = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(_data, ray);
 		if (ray == null || ray.Count < 1 || (ray.Count == 1 && ray[0].gameObject == SceneInput.instanceGameObject)){
-			lastButton = GetButtonUnderFinger(_data.position);
+			lastButton = GetButtonUnderFinger(_data.position, true);
 			if (lastButton == Button3DType.xray_scan) {
 				// Scanning lowers the sensor and fades out the console; Update moves on once
 				// either finishes.
@@ -324,7 +324,7 @@ public class MinigameXRay : IMinigame {
 			if (buttons[i].type == Button3DType.xray_scan){
 				// The scan button's state depends on the sensor position, so releasing another
 				// button does not enable scanning by mistake.
-				buttons[i].SetState(sensorAtPosition && phase == MinigamePhase.waitForPlayer ? Button3DState.normal : Button3DState.disabled);
+				buttons[i].SetState(sensorAtPosition && phase == MinigamePhase.waitForPlayer ? Button3DState.normal : Button3DState.deactivated);
 			}
 			else {
 				buttons[i].SetState(Button3DState.normal);
@@ -396,7 +396,7 @@ public class MinigameXRay : IMinigame {
 
 		useAlternateHelpObject = sensorAtPosition;
 		SetHelpAnchor(sensorAtPosition ? helpAnchorReady : helpAnchorDirection);
-		scanButton.SetState(sensorAtPosition ? Button3DState.normal : Button3DState.disabled);
+		scanButton.SetState(sensorAtPosition ? Button3DState.normal : Button3DState.deactivated);
 
 		// The ready sound plays only on the frame the sensor enters the green zone, not every
 		// frame it stays there.

@@ -19,7 +19,7 @@ public class News : MonoBehaviour
         forceInEditor &= Game.editorMode;
         if (!forceInEditor)
         {
-			if (mode == NewsMode.none || (mode == NewsMode.season && season != SeasonManager.GetActiveSeason()))
+			if (mode == NewsMode.off || (mode == NewsMode.season && season != SeasonManager.GetActiveSeason()))
 				return (false);
 		}
 		string version = Application.version.ToString();

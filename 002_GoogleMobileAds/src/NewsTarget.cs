@@ -5,4 +5,6 @@ public enum NewsTarget
 {
 	off = 0,
 	store,
+	initial,
+	nature,
 }

@@ -137,7 +137,7 @@ public class PhotoStudio : MonoBehaviour
     //---------------------------------------------------------------------------------//
     //	MakePhoto
     //---------------------------------------------------------------------------------//
-    public static void MakePhoto(AnimalData _animal, AnimalPhotoType _type, PhotoDelegate _callback, PhotoDelegate _callbackPostCardTest)
+    public static void MakePhoto(AnimalData _animal, AnimalPhotoType _type, PhotoDelegate _callback, PhotoDelegate _callbackPostCardTest = null)
     {
         AnimalPhotoSetup setupInfo = null;
         // When a test callback is given, one postcard is queued for every postcard set, ahead of

@@ -9,9 +9,9 @@ public class QuestObjective
     public QuestCountMode mode;
     public AnimalType animal = AnimalType.none;
     public TherapyType therapy = TherapyType.none;
-    public HelperType helper = HelperType.none;
+    public HelperType helper = HelperType.undef;
     public RoomType room = RoomType.none;
-    public LootBoxType lootBoxType = LootBoxType.none;
+    public LootBoxType lootBoxType = LootBoxType.undef;
     public DiseaseID[] diseases = null;
 
     // The amount the counter will be increased if this quest is repeated

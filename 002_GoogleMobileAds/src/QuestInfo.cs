@@ -130,7 +130,7 @@ public class QuestInfo
 		   __objective.room != 		   _room)
 			return false;
 
-		if(__objective.helper != 	   HelperType.none &&
+		if(__objective.helper != 	   HelperType.undef &&
 		   __objective.helper != 	   _helper)
 			return false;
 		
@@ -215,7 +215,7 @@ public class QuestInfo
 		return (rewards != null && _index < rewards.Length) ? rewards[_index].type : RewardType.undef;
 	}
 
-	public int GetRewardIntValue(int _index, int _repetition)
+	public int GetRewardIntValue(int _index, int _repetition = 0)
 	{
 		return (rewards != null && _index < rewards.Length) ? rewards[_index].GetIntValue(_repetition) : 0;
 	}

@@ -810,7 +810,7 @@ public class QuestSystem : Switchable
 
 			// Slots only show the season time left when their own season matches the one being
 			// updated.
-			slots[i].SetTimer((slots[i].season != Season.undef && slots[i].season == _season) ? _timeLeftString : string.Empty);
+			slots[i].SetTimer((slots[i].season != Season.none && slots[i].season == _season) ? _timeLeftString : string.Empty);
 		}
 	}
 

@@ -94,7 +94,7 @@ public class Report : IMinigameScreen
         txtType.text = LocaManager.GetString(AnimalFactory.animalInfos[(int)animal.type].locaID);
         txtDiagnosis.text = Diseases.GetDiagnosisString(animal.disease, animal.diseasePhase);
 
-        Game.PlaySound(animal.healed ? SoundType.happy : SoundType.sad);
+        Game.PlaySound(animal.healed ? SoundType.healed : SoundType.referral);
 
         indicatorHealed.SetActive(animal.healed);
         indicatorReferral.SetActive(!animal.healed);

@@ -373,7 +373,7 @@ public class Room : DecoContainer
         {
             // The callback resets the report and restores the room UI only if the teleport did not
             // reach its target.
-            Facility.TeleportTo(animalReport.currentRoom, delegate (bool _done) { Room.OnReportTeleport(_done); });
+            Facility.TeleportTo(animalReport.currentRoom, null, delegate (bool _done) { Room.OnReportTeleport(_done); });
         }
         else
         {
@@ -623,7 +623,7 @@ public class Room : DecoContainer
     //---------------------------------------------------------------------------------//
     //  GetSpecialObjectComponent
     //---------------------------------------------------------------------------------//
-    public T GetSpecialObjectComponent<T>(SpecialObjectType _type, bool _optional)
+    public T GetSpecialObjectComponent<T>(SpecialObjectType _type, bool _optional = false)
     {
         SpecialObject[] specialObjects = GetComponentsInChildren<SpecialObject>();
         // A single null check is enough here: GetComponentsInChildren returns an empty array when

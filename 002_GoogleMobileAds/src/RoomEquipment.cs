@@ -89,7 +89,7 @@ public class RoomEquipment : MonoBehaviour
 
 	/// <summary>
 	/// Rejects the item when its type does not match or when a variation other than none is already
-	/// stored; a cleared slot holds empty, not none, so it still accepts items.
+	/// stored; a cleared slot holds none, so it still accepts items.
 	/// </summary>
 	public bool				OnItem							(Item _item, AnimalType _currentAnimalType, AnimalClass _currentAnimalClass, bool _dropped)
 	{
@@ -116,7 +116,7 @@ public class RoomEquipment : MonoBehaviour
 	/// Returns true only when the item was stored; a null item or a charge of zero or less clears
 	/// the slot and returns false.
 	/// </summary>
-	public bool				SetItem							(Item _item, float _charge, bool _dropped)
+	public bool				SetItem							(Item _item, float _charge, bool _dropped = false)
 	{
 		// check if item is allowed here
 		if(_item != null && __requiredItemType != _item.type)
@@ -231,7 +231,7 @@ public class RoomEquipment : MonoBehaviour
 		if(gameObject.activeInHierarchy)
 		{
 			data.charge = (_cleanUp && __type == RoomEquipmentType.clean) ? 1f : 0f;
-			data.item = (_cleanUp && __type == RoomEquipmentType.clean) ? ItemVariation.clean_std : ItemVariation.empty;
+			data.item = (_cleanUp && __type == RoomEquipmentType.clean) ? ItemVariation.clean_std : ItemVariation.none;
 			GetComponent<Animator>().SetBool("full", _cleanUp && __type == RoomEquipmentType.clean);
 			reset = false;
 		}

@@ -9,5 +9,6 @@ public enum UIAnimEventType
     initialization,
     reinitialization,
     hidden,
-    selected
+    selected,
+    postAppear
 }

@@ -199,7 +199,7 @@ public class UISystem : MonoBehaviour
 
 	}
 
-	public static void SetState(UIStateID _state, UIStateStyle _style) 
+	public static void SetState(UIStateID _state, UIStateStyle _style = UIStateStyle.standard) 
 	{
 		// Additive changes are dropped while another change is pending.
 		if(_style == UIStateStyle.additive && nextState != currentState)
@@ -354,12 +354,12 @@ public class UISystem : MonoBehaviour
 
 	
 
-	public static void ShowPopup(PopupType _type, string _text, OnPopupButtonDelegate _callback)
+	public static void ShowPopup(PopupType _type, string _text, OnPopupButtonDelegate _callback = null)
 	{
 		ShowPopup(_type, _text, new Sprite[]{}, _callback);
 	}
 
-	public static void ShowPopup(PopupType _type, string _text, Sprite _sprite, OnPopupButtonDelegate _callback)
+	public static void ShowPopup(PopupType _type, string _text, Sprite _sprite, OnPopupButtonDelegate _callback = null)
 	{
 		ShowPopup(_type, new string[]{_text}, new Sprite[]{_sprite}, _callback);
 	}

@@ -6,6 +6,7 @@ public enum UnlockType {
 	none,
 
 	deco,
-	item
+	item,
+	error
 
 }

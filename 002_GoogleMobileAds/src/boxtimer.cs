@@ -281,8 +281,8 @@ public class BoxTimer : IGlobal
                 { "accepted", _retval.ToString() }
             });
 		
-        // A yes closes the popup. Any other answer keeps it open.
-        return _retval == PopupRetval.yes ? ClosePopupRetval.close : ClosePopupRetval.keepOpen;
+        // Any answer closes the popup.
+        return ClosePopupRetval.std;
     }
 
     //==========================================================================================================

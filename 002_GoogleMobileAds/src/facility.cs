@@ -252,7 +252,7 @@ public class Facility : IGlobal
 
     //==========================================================================================================
 
-    public static bool TeleportTo (Room _room, AnimalData _animal)
+    public static bool TeleportTo (Room _room = null, AnimalData _animal = null)
     {
         return TeleportTo (_room, _animal, null);
     }
