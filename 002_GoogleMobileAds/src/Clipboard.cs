@@ -192,7 +192,7 @@ public class Clipboard : UIGroup
 		// Inside a minigame, the game may veto closing; the page sound plays either way.
 		if(MinigameManager.activeGame == null)
 		{
-			UISystem.SetState(UIStateID.room, _instant ? UIStateStyle.skipIn : UIStateStyle.standard);
+			UISystem.SetState(UIStateID.room, _instant ? UIStateStyle.instant : UIStateStyle.standard);
 		}
 		else if(MinigameManager.activeGame.OnUIWantsToClose(false))
 		{
@@ -250,7 +250,7 @@ public class Clipboard : UIGroup
 		}
 		else if(_id.Equals("store") && Room.selected != null && Room.selected.animal != null && Room.selected.animal.box != null)
 		{
-			Store.IngameStoreUI.OnCurrencyLow(Store.CurrencyType.Coins);
+			Store.IngameStoreUI.OnCurrencyLow(Store.CurrencyType.coins);
 		}
 
 		base.OnButton(_id);

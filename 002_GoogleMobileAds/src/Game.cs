@@ -76,7 +76,7 @@ public class Game : MonoBehaviour
 
 		// quality is static, so a second Awake in the same session keeps the level already chosen
 		// instead of rereading PlayerPrefs.
-		if(quality == QualityLevel.undefined){
+		if(quality == QualityLevel.undef){
 			if(PlayerPrefs.HasKey("quality") == true){
 				string q = UnityEngine.PlayerPrefs.GetString("quality");
 				if(q.Equals("high") == true){
@@ -135,7 +135,7 @@ public class Game : MonoBehaviour
 		{
 			Load();
 			UISystem.SetState(UIStateID.ingame, UIStateStyle.standard);
-			CamControl.SetMode(CamMode.FreeView, CameraTargetType.Nothing);
+			CamControl.SetMode(CamMode.FreeView, CameraTargetType.none);
 			Timer.timeStopped = false;
 			Store.IngameStore.CountNewItems();
 			AnalyticsEvent.Custom("StartPlaying");
@@ -273,7 +273,7 @@ public class Game : MonoBehaviour
 				_array[i].Init();
 				// Components with id none are still initialised but get no slot, so they are never
 				// saved or loaded.
-				if(_array[i].id != GlobalID.none)
+				if(_array[i].id != GlobalID.undef)
 				{
 					globals[(int)id] = _array[i];
 				}
@@ -291,7 +291,7 @@ public class Game : MonoBehaviour
 	/// Does nothing until Load has set playing, so the empty state before loading can never
 	/// overwrite a stored save.
 	/// </summary>
-	public static void Save(bool _forceWrite)
+	public static void Save(bool _forceWrite = true)
 	{
 		if(instance == null || instance.playing == false){
 			return;
@@ -482,7 +482,7 @@ public class Game : MonoBehaviour
 		spawn.SetActive(_active);
 		return spawn;
 	}
-	public static T InstantiatePrefab<T>(GameObject _prefab, Transform _parent, bool _active)
+	public static T InstantiatePrefab<T>(GameObject _prefab, Transform _parent, bool _active = true)
 	{
 		GameObject spawn = Instantiate(_prefab);
 		if(_parent != null)
@@ -532,7 +532,7 @@ public class Game : MonoBehaviour
 		// SeasonManager returns TimeSpan.MinValue for ids outside their season; those are shown as
 		// unavailable.
 		return SeasonManager.GetTimeLeft(_id, Date.GetDate()) == TimeSpan.MinValue ?
-				Store.Availability.Unavailable : Store.Availability.Available;
+				Store.Availability.expired : Store.Availability.available;
 	}
 	public void OnPurchase(string _id, string _sku, string _currency, float _price)
 	{
@@ -653,8 +653,8 @@ public class Game : MonoBehaviour
 	{
 		switch(_sound)
 		{
-			case Store.IngameStoreSound.click:	PlayClickSound();					break;
-			case Store.IngameStoreSound.page:	PlaySound(SoundType.page);			break;
+			case Store.IngameStoreSound.button1:	PlayClickSound();					break;
+			case Store.IngameStoreSound.button2:	PlaySound(SoundType.page);			break;
 			default: Debug.LogWarning("Game.OnStoreSound: undefined sound "+_sound); break;
 		}
 	}
