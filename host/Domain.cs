@@ -1,11 +1,12 @@
 using System;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace Host
 {
 	/// <summary>
 	/// What the engine does when it loads the scripts anew (a fresh start of the app): every static
-	/// field of the game's scripts back to its initial value.
+	/// field of the game's scripts back to its initial value, its static initialisers run again.
 	/// </summary>
 	public static class Domain
 	{
@@ -23,7 +24,12 @@ namespace Host
 					}
 				}
 				if(type.TypeInitializer != null){
-					type.TypeInitializer.Invoke(null, null);
+					// Reflection runs a type initialiser only once; a call from emitted code runs it again.
+					DynamicMethod rerun = new DynamicMethod("Reload", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					((Action)rerun.CreateDelegate(typeof(Action)))();
 				}
 			}
 		}

@@ -23,9 +23,23 @@ namespace Host
 			EngineHost.Reset();
 			Domain.Reload();
 			Application.persistentDataPath = _dataPath;
-			SceneManager.Register(0, "loader", () => { LoaderScene.Build(); Build.Activate(); });
-			SceneManager.Register(1, "main", () => { MainScene.Build(); Build.Activate(); });
+			RegisterResources();
+			SceneManager.Register(0, "loader", () => { LoaderScene.Build(); Make.Activate(); });
+			SceneManager.Register(1, "main", () => { MainScene.Build(); Make.Activate(); });
 			SceneManager.LoadScene(0);
+		}
+
+		/// <summary>
+		/// The game's text resources (Resources/*.txt, copied beside the program) as the engine
+		/// ships them: loadable by their name.
+		/// </summary>
+		static void RegisterResources()
+		{
+			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+			foreach(string file in Directory.GetFiles(folder, "*.txt"))
+			{
+				Resources.Register(Path.GetFileNameWithoutExtension(file), new TextAsset(File.ReadAllText(file)));
+			}
 		}
 
 		public static void Frames(int _count)

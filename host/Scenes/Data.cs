@@ -11,6 +11,21 @@ namespace Host
 		/// <summary>The store item the news popup leads to.</summary>
 		public const string newsItem = "animal_cat";
 
+		/// <summary>
+		/// xp, coins and diamonds paid for each origin (the level-up pays 2 diamonds and 100 coins).
+		/// </summary>
+		public static RewardDataSet[] Rewards()
+		{
+			System.Collections.Generic.List<RewardDataSet> sets = new System.Collections.Generic.List<RewardDataSet>();
+			for(RewardOrigin origin = RewardOrigin.animalDischargeReferral; origin < RewardOrigin.COUNT; ++origin)
+			{
+				RewardTriplet reward = origin == RewardOrigin.levelUp ? Serialized.New<RewardTriplet>("xp", 0, "coins", 100, "diamonds", 2)
+					: Serialized.New<RewardTriplet>("xp", 10, "coins", 20, "diamonds", origin == RewardOrigin.video ? 1 : 0);
+				sets.Add(Serialized.New<RewardDataSet>("editorID", origin.ToString(), "__origin", origin, "__rewards", new RewardTriplet[]{ reward }));
+			}
+			return sets.ToArray();
+		}
+
 		public static SeasonData[] Seasons()
 		{
 			return new SeasonData[]{

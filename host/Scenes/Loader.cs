@@ -13,13 +13,13 @@ namespace Host
 
 		public static void Build()
 		{
-			qualitySetter = Host.Build.Child<QualitySetter>(null, "Loader");
-			Canvas canvas = Host.Build.Child<Canvas>(qualitySetter.transform, "Canvas");
-			qualitySetter.objRequest = Host.Build.Object("PermissionPanel", canvas.transform);
-			qualitySetter.requestPopupText = Host.Build.Child<Text>(qualitySetter.objRequest.transform, "Text");
-			Host.Build.Button(qualitySetter.objRequest.transform, "ok", () => qualitySetter.OnPopup(true));
-			Host.Build.Button(qualitySetter.objRequest.transform, "cancel", () => qualitySetter.OnPopup(false));
-			qualitySetter.progressBar = Host.Build.Child<Slider>(canvas.transform, "ProgressBar");
+			qualitySetter = Make.Child<QualitySetter>(null, "Loader");
+			Canvas canvas = Make.Child<Canvas>(qualitySetter.transform, "Canvas");
+			qualitySetter.objRequest = Make.Object("PermissionPanel", canvas.transform);
+			qualitySetter.requestPopupText = Make.Child<Text>(qualitySetter.objRequest.transform, "Text");
+			Make.Button(qualitySetter.objRequest.transform, "ok", () => qualitySetter.OnPopup(true));
+			Make.Button(qualitySetter.objRequest.transform, "cancel", () => qualitySetter.OnPopup(false));
+			qualitySetter.progressBar = Make.Child<Slider>(canvas.transform, "ProgressBar");
 		}
 	}
 }

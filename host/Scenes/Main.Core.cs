@@ -16,26 +16,38 @@ namespace Host
 		public static News news;
 		public static RateMyApp rateMyApp;
 
-		static void Core()
+		static void BuildCore()
 		{
-			game = Build.Child<Game>(null, "Game");
+			game = Make.Child<Game>(null, "Game");
 			game.gameObject.AddComponent<AudioSource>();
 			news = game.gameObject.AddComponent<News>();
 			rateMyApp = game.gameObject.AddComponent<RateMyApp>().Set("showRateMyAppPopup", true).Set("showAfterNStarts", 3);
-			Build.Fill(news.Set("mode", NewsMode.on).Set("targetType", NewsTarget.store).Set("storeTargetItem", Data.newsItem));
+			Make.Fill(news.Set("mode", NewsMode.on).Set("targetType", NewsTarget.store).Set("storeTargetItem", Data.newsItem));
 
-			globals = Build.Object("Globals", null).transform;
-			Build.Child<Timer>(globals, "Timer");
-			Build.Fill(Global<PlayerData>(GlobalID.playerData).Set("iconMissedLevelUpReward", Assets.Sprite("icon_levelup")));
+			globals = Make.Object("Globals", null).transform;
+			Make.Child<Timer>(globals, "Timer");
+			Make.Child<Date>(globals, "Date");
+			Make.Child<Balancing>(globals, "Balancing")
+				.Set("statusByCareCount", new int[]{ 1, 3, 6, 10 })
+				.Set("statusByComfortLevel", new int[]{ 1, 2, 3, 4 })
+				.Set("statusByFoodQuality", new float[]{ 0.25f, 0.5f, 0.75f, 1f })
+				.Set("statusByCondition", new float[]{ 0.25f, 0.5f, 0.75f, 1f });
+			Make.Child<RewardData>(globals, "RewardData").Set("data", Data.Rewards());
+			Make.Child<DecoMaterialManager>(globals, "DecoMaterials");
+			Make.Child<DiseaseMaterialManager>(globals, "DiseaseMaterials");
+			Make.Child<FontManager>(globals, "Fonts");
+			Make.Child<FxManager>(globals, "Fx");
+			Make.Child<StoreStudio>(globals, "StoreStudio");
+			Make.Fill(Global<PlayerData>(GlobalID.playerData).Set("iconMissedLevelUpReward", Assets.Sprite("icon_levelup")));
 
-			camera = Build.Child<Camera>(null, "Main Camera");
+			camera = Make.Child<Camera>(null, "Main Camera");
 			camera.tag = "MainCamera";
-			Build.Fill(camera.gameObject.AddComponent<CamControl>());
-			Build.Fill(Build.Child<CamOrbit>(globals, "CamOrbit"));
+			Make.Fill(camera.gameObject.AddComponent<CamControl>());
+			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit"));
 
-			Build.Child<EventSystem>(null, "EventSystem");
+			Make.Child<EventSystem>(null, "EventSystem");
 
-			music = Build.Child<MusicPlayer>(null, "Music");
+			music = Make.Child<MusicPlayer>(null, "Music");
 			music.gameObject.AddComponent<AudioSource>();
 			music.sounds = new MusicInfo[]{
 				Serialized.New<MusicInfo>("type", MusicType.mainTheme, "sound", Assets.Clip("music_main", 60f), "volume", 1f),
@@ -43,12 +55,12 @@ namespace Host
 				Serialized.New<MusicInfo>("type", MusicType.room, "sound", Assets.Clip("music_ingame", 60f), "volume", 0.6f),
 			};
 
-			seasons = Build.Child<SeasonManager>(null, "Seasons");
+			seasons = Make.Child<SeasonManager>(null, "Seasons");
 			seasons.Set("seasons", Data.Seasons()).Set("seasonDependentIds", Data.SeasonDependentIds());
 
-			PhotoStudio studio = Build.Child<PhotoStudio>(null, "PhotoStudio");
-			Camera photoCam = Build.Child<Camera>(studio.transform, "PhotoCamera");
-			Build.Fill(studio.Set("photoCam", photoCam));
+			PhotoStudio studio = Make.Child<PhotoStudio>(null, "PhotoStudio");
+			Camera photoCam = Make.Child<Camera>(studio.transform, "PhotoCamera");
+			Make.Fill(studio.Set("photoCam", photoCam));
 
 			game.Set("globalObject", globals.gameObject)
 				.Set("sounds", new SoundInfo[]{
@@ -58,9 +70,9 @@ namespace Host
 					Serialized.New<SoundInfo>("type", SoundType.unlock, "clip", Assets.Clip("unlock", 0.5f)),
 					Serialized.New<SoundInfo>("type", SoundType.healed, "clip", Assets.Clip("healed", 1f)),
 				});
-			CrossPromo.CrossPromo promo = Build.Child<CrossPromo.CrossPromo>(null, "CrossPromo");
-			game.Set("crossPromoObject", promo).Set("crossPromoWrapper", Build.Fill(promo.gameObject.AddComponent<CrossPromoWrapper>()));
-			Build.Fill(game, "qualityIndicator", "camPreview", "ingameStoreObject");
+			CrossPromo.CrossPromo promo = Make.Child<CrossPromo.CrossPromo>(null, "CrossPromo");
+			game.Set("crossPromoObject", promo).Set("crossPromoWrapper", Make.Fill(promo.gameObject.AddComponent<CrossPromoWrapper>()));
+			Make.Fill(game, "qualityIndicator", "camPreview", "ingameStoreObject");
 		}
 
 		/// <summary>
@@ -68,7 +80,7 @@ namespace Host
 		/// </summary>
 		public static T Global<T>(GlobalID _id) where T : IGlobal
 		{
-			T global = Build.Child<T>(globals, typeof(T).Name);
+			T global = Make.Child<T>(globals, typeof(T).Name);
 			global.Set("__id", _id);
 			return global;
 		}

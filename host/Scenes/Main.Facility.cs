@@ -11,36 +11,40 @@ namespace Host
 		public static Facility facility;
 		public static House house;
 
-		static void Facility()
+		static void BuildFacility()
 		{
 			Global<AnimalFactory>(GlobalID.animalFactory);
 			Global<Diseases>(GlobalID.diseases);
 			Global<MinigameManager>(GlobalID.minigames);
-			Global<LootSpawner>(GlobalID.loot);
+			Global<LootSpawner>(GlobalID.loot).Set("maxSimultaneousBoxes", new SeasonDependentMaximum[]{
+				Serialized.New<SeasonDependentMaximum>("season", Season.none, "maximum", 0),
+				Serialized.New<SeasonDependentMaximum>("season", Season.easter, "maximum", 0),
+				Serialized.New<SeasonDependentMaximum>("season", Season.xmas, "maximum", 0),
+			});
 			Global<DecoManager>(GlobalID.decoSystem);
-			Global<BoxTimer>(GlobalID.timerBox).Set("animatorBox", Animators.Plain(Build.Object("TimerBox", globals)));
+			Global<BoxTimer>(GlobalID.timerBox).Set("animatorBox", Animators.Plain(Make.Object("TimerBox", globals)));
 
 			facility = Global<Facility>(GlobalID.facility);
-			house = Build.Child<House>(facility.transform, "House").Set("__id", 1);
-			Room(DecoType.furnitureEntrance, 1);
-			Room(DecoType.furnitureBox, 2);
-			Room(DecoType.furnitureBox, 3);
-			Room(DecoType.furnitureExaminationroom, 4);
-			Room(DecoType.furnitureXrayroom, 5);
+			house = Make.Child<House>(facility.transform, "House").Set("__id", 1);
+			AddRoom(DecoType.furnitureEntrance, 1);
+			AddRoom(DecoType.furnitureBox, 2);
+			AddRoom(DecoType.furnitureBox, 3);
+			AddRoom(DecoType.furnitureExaminationroom, 4);
+			AddRoom(DecoType.furnitureXrayroom, 5);
 			facility.Set("houses", new House[]{ house });
 		}
 
 		/// <summary>
 		/// A room of the house with its furniture (variation 0, level 1) under its deco anchor.
 		/// </summary>
-		public static Room Room(DecoType _type, int _id)
+		public static Room AddRoom(DecoType _type, int _id)
 		{
-			GameObject obj = Build.Object(_type + "_" + _id, house.transform);
+			GameObject obj = Make.Object(_type + "_" + _id, house.transform);
 			Room room = _type == DecoType.furnitureBox ? obj.AddComponent<AnimalBox>() : obj.AddComponent<Room>();
-			Transform anchor = Build.Object("DecoAnchor", obj.transform).transform;
+			Transform anchor = Make.Object("DecoAnchor", obj.transform).transform;
 			room.Set("__id", _id).Set("__decoType", _type).Set("__decoAnchor", anchor).Set("__animalFamilies", new AnimalClass[]{ AnimalClass.all });
-			room.Set("__decoCamTarget", Build.Child<CameraTarget>(obj.transform, "CamTarget"));
-			Furniture furniture = Build.Child<Furniture>(anchor, "Furniture");
+			room.Set("__decoCamTarget", Make.Child<CameraTarget>(obj.transform, "CamTarget"));
+			Furniture furniture = Make.Child<Furniture>(anchor, "Furniture");
 			furniture.Set("__id", _type).Set("__level", 1).Set("__variation", 0).Set("__standard", true);
 			return room;
 		}

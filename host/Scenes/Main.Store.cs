@@ -11,9 +11,9 @@ namespace Host
 		public static Store.IngameStore store;
 		public static Store.IngameStoreUI storeUI;
 
-		static void Store()
+		static void BuildStore()
 		{
-			store = Build.Child<Store.IngameStore>(null, "IngameStore", false);
+			store = Make.Child<Store.IngameStore>(null, "IngameStore", false);
 			store.categories = Data.StoreCategories();
 			store.items = Data.StoreItems();
 			store.coinsCategory = "coins";
@@ -21,7 +21,7 @@ namespace Host
 			store.fullVersionItem = "fullversion";
 			game.Set("ingameStoreObject", store.gameObject);
 
-			storeUI = Build.Child<Store.IngameStoreUI>(canvas, "IngameStoreUI");
+			storeUI = Make.Child<Store.IngameStoreUI>(canvas, "IngameStoreUI");
 			storeUI.Set("animator", Animators.Plain(storeUI.gameObject));
 		}
 	}

@@ -16,32 +16,36 @@ namespace Host
 		public static PopupOptions popupOptions;
 		public static OverlaySwitcher overlay;
 
-		static void Ui()
+		static void BuildUi()
 		{
-			ui = Build.Child<UISystem>(null, "UISystem");
-			Canvas c = Build.Child<Canvas>(ui.transform, "Canvas");
+			ui = Make.Child<UISystem>(null, "UISystem");
+			Canvas c = Make.Child<Canvas>(ui.transform, "Canvas");
 			canvas = c.transform;
 			ui.canvas = c;
 			ui.eventSystem = Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();
-			ui.dragItem = Build.Object("DragItem", canvas, false);
+			ui.dragItem = Make.Object("DragItem", canvas, false);
 			ui.dragItemImage = ui.dragItem.AddComponent<Image>();
 
 			StartMenuGroup();
 			IngameGroup();
 			PopupGroup();
 			overlay = Group<OverlaySwitcher>("Overlay");
-			overlay.variations = new OverlayPicture[]{ Serialized.New<OverlayPicture>("type", OverlayType.standard, "obj", Build.Object("OverlayPicture", overlay.transform)) };
+			overlay.variations = new OverlayPicture[]{ Serialized.New<OverlayPicture>("type", OverlayType.standard, "obj", Make.Object("OverlayPicture", overlay.transform)) };
 			ui.overlayGroup = overlay;
 
 			UIRewards rewards = Group<UIRewards>("Rewards", GlobalID.rewards);
-			rewards.centerObj = Build.Child<RectTransform>(rewards.transform, "Center");
-			Build.Fill(rewards);
+			rewards.centerObj = Make.Child<RectTransform>(rewards.transform, "Center");
+			Make.Fill(rewards);
 
 			QuestSystem quests = Panel<QuestSystem>("Quests", GlobalID.quests, UIStateID.quests);
 			Lexicon lexicon = Panel<Lexicon>("Lexicon", GlobalID.lexicon, UIStateID.lexicon);
 			DailyReward daily = Panel<DailyReward>("DailyReward", GlobalID.dailyReward, UIStateID.dailyReward);
 			Postcards postcards = Panel<Postcards>("Postcards", GlobalID.postcards, UIStateID.postcards);
 			Helpers helpers = Panel<Helpers>("Helpers", GlobalID.helper, UIStateID.helper);
+			foreach(HelperType type in new HelperType[]{ HelperType.food, HelperType.water, HelperType.clean, HelperType.box })
+			{
+				Make.Child<HelperEntry>(helpers.transform, "helper_" + type).Set("__type", type);
+			}
 			Switchable[] ring = new Switchable[]{ quests, lexicon, daily, postcards, helpers };
 			for(int i=0; i<ring.Length; ++i)
 			{
@@ -72,73 +76,73 @@ namespace Host
 				State(UIStateID.lootBox, false, ingameUI),
 			});
 			ui.switchOrder = new UIStateID[]{ UIStateID.quests, UIStateID.lexicon, UIStateID.dailyReward, UIStateID.postcards, UIStateID.helper };
-			Build.Fill(ui);
+			Make.Fill(ui);
 		}
 
 		static void StartMenuGroup()
 		{
 			startMenu = Group<StartMenu>("StartMenu");
-			startMenu.btnCrosspromo = Build.Button(startMenu.transform, "crosspromo", () => startMenu.OnButton("crosspromo"));
-			startMenu.txtCrosspromoButton = Build.Child<Text>(startMenu.btnCrosspromo.transform, "Label");
-			startMenu.notifierCrosspromo = Build.Fill(Build.Child<Notifier>(startMenu.btnCrosspromo.transform, "Notifier"));
-			Build.Button(startMenu.transform, "start", () => startMenu.OnButton("start"));
-			Build.Button(startMenu.transform, "options", () => startMenu.OnButton("options"));
+			startMenu.btnCrosspromo = Make.Button(startMenu.transform, "crosspromo", () => startMenu.OnButton("crosspromo"));
+			startMenu.txtCrosspromoButton = Make.Child<Text>(startMenu.btnCrosspromo.transform, "Label");
+			startMenu.notifierCrosspromo = Make.Fill(Make.Child<Notifier>(startMenu.btnCrosspromo.transform, "Notifier"));
+			Make.Button(startMenu.transform, "start", () => startMenu.OnButton("start"));
+			Make.Button(startMenu.transform, "options", () => startMenu.OnButton("options"));
 		}
 
 		static void IngameGroup()
 		{
-			ingameUI = Group<IngameUI>("IngameUI", GlobalID.none, UIAnimEventType.postAppear);
+			ingameUI = Group<IngameUI>("IngameUI", GlobalID.undef, UIAnimEventType.postAppear);
 			Transform t = ingameUI.transform;
-			ingameUI.btnStore = Build.Button(t, "store", () => ingameUI.OnButton("store"));
-			ingameUI.btnHelper = Build.Button(t, "helper", () => ingameUI.OnButton("helper"));
-			ingameUI.btnQuest = Build.Button(t, "quests", () => ingameUI.OnButton("quests"));
-			ingameUI.btnDeco = Build.Button(t, "deco", () => ingameUI.OnButton("deco"));
-			ingameUI.btnDecoRoom = Build.Button(t, "decoRoom", () => ingameUI.OnButton("deco"));
-			Build.Button(t, "home", () => ingameUI.OnButton("home"));
-			ingameUI.notifierStore = Build.Fill(Build.Child<Notifier>(ingameUI.btnStore.transform, "Notifier"));
-			ingameUI.notifierQuests = Build.Fill(Build.Child<Notifier>(ingameUI.btnQuest.transform, "Notifier"));
-			ingameUI.notifierDeco = Build.Fill(Build.Child<Notifier>(ingameUI.btnDeco.transform, "Notifier"));
+			ingameUI.btnStore = Make.Button(t, "store", () => ingameUI.OnButton("store"));
+			ingameUI.btnHelper = Make.Button(t, "helper", () => ingameUI.OnButton("helper"));
+			ingameUI.btnQuest = Make.Button(t, "quests", () => ingameUI.OnButton("quests"));
+			ingameUI.btnDeco = Make.Button(t, "deco", () => ingameUI.OnButton("deco"));
+			ingameUI.btnDecoRoom = Make.Button(t, "decoRoom", () => ingameUI.OnButton("deco"));
+			Make.Button(t, "home", () => ingameUI.OnButton("home"));
+			ingameUI.notifierStore = Make.Fill(Make.Child<Notifier>(ingameUI.btnStore.transform, "Notifier"));
+			ingameUI.notifierQuests = Make.Fill(Make.Child<Notifier>(ingameUI.btnQuest.transform, "Notifier"));
+			ingameUI.notifierDeco = Make.Fill(Make.Child<Notifier>(ingameUI.btnDeco.transform, "Notifier"));
 
-			ingameUI.anchorDisplay = Build.Child<RectTransform>(t, "DisplayAnchor");
-			ingameUI.display = Build.Child<RectTransform>(t, "Display");
+			ingameUI.anchorDisplay = Make.Child<RectTransform>(t, "DisplayAnchor");
+			ingameUI.display = Make.Child<RectTransform>(t, "Display");
 			IngameUIDisplay display = ingameUI.display.gameObject.AddComponent<IngameUIDisplay>();
 			ingameUI.valueCoins = Value(ingameUI.display, "coins", display.OnCoins);
 			ingameUI.valueDiamonds = Value(ingameUI.display, "diamonds", display.OnDiamonds);
-			ingameUI.txtLevel = Build.Child<Text>(ingameUI.display, "level");
-			ingameUI.imgXpfill = Build.Child<Image>(ingameUI.display, "xp");
+			ingameUI.txtLevel = Make.Child<Text>(ingameUI.display, "level");
+			ingameUI.imgXpfill = Make.Child<Image>(ingameUI.display, "xp");
 
-			ingameUI.eventButtons = Build.Child<EventButtons>(t, "EventButtons");
+			ingameUI.eventButtons = Make.Child<EventButtons>(t, "EventButtons");
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
-				EventButton button = Build.Child<EventButton>(ingameUI.eventButtons.transform, "event_" + type);
+				EventButton button = Make.Child<EventButton>(ingameUI.eventButtons.transform, "event_" + type);
 				button.gameObject.AddComponent<Click>().action = button.OnClick;
 				button.gameObject.AddComponent<Animation>().AddClip(Assets.Animation("remove", 0.3f), "remove");
 				button.Set("__type", type).Set("removeClipName", "remove").Set("__sound", Assets.Clip("event", 0.3f));
-				button.Set("notifier", Build.Fill(Build.Child<Notifier>(button.transform, "Notifier")));
+				button.Set("notifier", Make.Fill(Make.Child<Notifier>(button.transform, "Notifier")));
 			}
-			GlobalIndicators indicators = Build.Child<GlobalIndicators>(t, "GlobalIndicators");
+			GlobalIndicators indicators = Make.Child<GlobalIndicators>(t, "GlobalIndicators");
 			List<GlobalIndicator> list = new List<GlobalIndicator>();
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
-				list.Add(Serialized.New<GlobalIndicator>("type", type, "obj", Build.Object("indicator_" + type, indicators.transform)));
+				list.Add(Serialized.New<GlobalIndicator>("type", type, "obj", Make.Object("indicator_" + type, indicators.transform)));
 			}
 			indicators.Set("indicators", list.ToArray());
-			Build.Fill(ingameUI);
+			Make.Fill(ingameUI);
 		}
 
 		static AnimatedValue Value(Transform _parent, string _name, System.Action _onClick)
 		{
-			AnimatedValue value = Build.Button(_parent, _name, _onClick).gameObject.AddComponent<AnimatedValue>();
-			value.txtValue = Build.Child<Text>(value.transform, "Text");
+			AnimatedValue value = Make.Button(_parent, _name, _onClick).gameObject.AddComponent<AnimatedValue>();
+			value.txtValue = Make.Child<Text>(value.transform, "Text");
 			return value;
 		}
 
 		static void PopupGroup()
 		{
-			popups = Build.Child<PopupManager>(canvas, "Popups");
+			popups = Make.Child<PopupManager>(canvas, "Popups");
 			popups.animator = Animators.Popups(popups.gameObject);
 			ui.popupGroup = popups;
-			popups.windowsParent = Build.Object("Windows", popups.transform);
+			popups.windowsParent = Make.Object("Windows", popups.transform);
 			Popup(PopupType.simpleText);
 			Popup(PopupType.simpleRequest);
 			Popup(PopupType.iconText);
@@ -146,21 +150,21 @@ namespace Host
 			Popup(PopupType.buyDeco);
 			Popup(PopupType.news);
 			Popup(PopupType.quest);
-			Build.Button(Popup(PopupType.rateMyApp).transform, "later", () => popups.OnButton("later"));
+			Make.Button(Popup(PopupType.rateMyApp).transform, "later", () => popups.OnButton("later"));
 
 			popupOptions = Popup<PopupOptions>(PopupType.options);
 			Transform t = popupOptions.transform;
-			popupOptions.objButtons = Build.Object("Buttons", t);
-			popupOptions.objCredits = Build.Object("Credits", t);
-			popupOptions.btnMusicOn = Build.Button(popupOptions.objButtons.transform, "music_on", () => popupOptions.OnClick("music_on"));
-			popupOptions.btnMusicOff = Build.Button(popupOptions.objButtons.transform, "music_off", () => popupOptions.OnClick("music_off"));
-			popupOptions.btnSoundOn = Build.Button(popupOptions.objButtons.transform, "sound_on", () => popupOptions.OnClick("sound_on"));
-			popupOptions.btnSoundOff = Build.Button(popupOptions.objButtons.transform, "sound_off", () => popupOptions.OnClick("sound_off"));
-			Build.Button(popupOptions.objButtons.transform, "policy", () => popupOptions.OnClick("policy"));
-			Build.Button(popupOptions.objButtons.transform, "contact", () => popupOptions.OnClick("contact"));
-			Build.Button(popupOptions.objButtons.transform, "credits", () => popupOptions.OnClick("credits"));
-			Build.Button(popupOptions.objCredits.transform, "buttons", () => popupOptions.OnClick("buttons"));
-			popupOptions.qualitySlider = Build.Child<Slider>(popupOptions.objButtons.transform, "quality");
+			popupOptions.objButtons = Make.Object("Buttons", t);
+			popupOptions.objCredits = Make.Object("Credits", t);
+			popupOptions.btnMusicOn = Make.Button(popupOptions.objButtons.transform, "music_on", () => popupOptions.OnClick("music_on"));
+			popupOptions.btnMusicOff = Make.Button(popupOptions.objButtons.transform, "music_off", () => popupOptions.OnClick("music_off"));
+			popupOptions.btnSoundOn = Make.Button(popupOptions.objButtons.transform, "sound_on", () => popupOptions.OnClick("sound_on"));
+			popupOptions.btnSoundOff = Make.Button(popupOptions.objButtons.transform, "sound_off", () => popupOptions.OnClick("sound_off"));
+			Make.Button(popupOptions.objButtons.transform, "policy", () => popupOptions.OnClick("policy"));
+			Make.Button(popupOptions.objButtons.transform, "contact", () => popupOptions.OnClick("contact"));
+			Make.Button(popupOptions.objButtons.transform, "credits", () => popupOptions.OnClick("credits"));
+			Make.Button(popupOptions.objCredits.transform, "buttons", () => popupOptions.OnClick("buttons"));
+			popupOptions.qualitySlider = Make.Child<Slider>(popupOptions.objButtons.transform, "quality");
 			popupOptions.qualitySlider.gameObject.AddComponent<Click>().action = popupOptions.OnQualitySlider;
 		}
 
@@ -171,13 +175,13 @@ namespace Host
 
 		static T Popup<T>(PopupType _type) where T : Popup
 		{
-			T popup = Build.Child<T>(popups.windowsParent.transform, "popup_" + _type);
+			T popup = Make.Child<T>(popups.windowsParent.transform, "popup_" + _type);
 			popup.type = _type;
-			popup.texts = new Text[]{ Build.Child<Text>(popup.transform, "Text") };
-			popup.icons = new Image[]{ Build.Child<Image>(popup.transform, "Icon") };
-			popup.btnClose = Build.Button(popup.transform, "close", () => popups.OnButton("close"));
-			popup.btnYes = Build.Button(popup.transform, "yes", () => popups.OnButton("yes"));
-			popup.btnNo = Build.Button(popup.transform, "no", () => popups.OnButton("no"));
+			popup.texts = new Text[]{ Make.Child<Text>(popup.transform, "Text") };
+			popup.icons = new Image[]{ Make.Child<Image>(popup.transform, "Icon") };
+			popup.btnClose = Make.Button(popup.transform, "close", () => popups.OnButton("close"));
+			popup.btnYes = Make.Button(popup.transform, "yes", () => popups.OnButton("yes"));
+			popup.btnNo = Make.Button(popup.transform, "no", () => popups.OnButton("no"));
 			return popup;
 		}
 
@@ -185,9 +189,9 @@ namespace Host
 		/// A UI group under the canvas with its animator (hidden and visible states and the
 		/// UIAnimEvents the group waits for) and its id.
 		/// </summary>
-		public static T Group<T>(string _name, GlobalID _id = GlobalID.none, params UIAnimEventType[] _appearEvents) where T : UIGroup
+		public static T Group<T>(string _name, GlobalID _id = GlobalID.undef, params UIAnimEventType[] _appearEvents) where T : UIGroup
 		{
-			T group = Build.Child<T>(canvas, _name);
+			T group = Make.Child<T>(canvas, _name);
 			group.animator = Animators.UiGroup(group.gameObject, _appearEvents);
 			group.Set("__id", _id);
 			return group;
@@ -201,9 +205,9 @@ namespace Host
 		{
 			T panel = Group<T>(_name, _id);
 			panel.Set("__uiState", _state);
-			Build.Button(panel.transform, "close", panel.OnClose);
-			Build.Button(panel.transform, "next", panel.OnNext);
-			Build.Button(panel.transform, "previous", panel.OnPrevious);
+			Make.Button(panel.transform, "close", panel.OnClose);
+			Make.Button(panel.transform, "next", panel.OnNext);
+			Make.Button(panel.transform, "previous", panel.OnPrevious);
 			return panel;
 		}
 

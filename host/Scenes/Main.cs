@@ -19,27 +19,26 @@ namespace Host
 
 		public static void Build()
 		{
-			Core();
-			Data();
-			Ui();
-			Store();
-			Facility();
-			Hospital();
-			Minigames();
-			Deco();
-			Progression();
-			Shop();
+			BuildCore();
+			BuildUi();
+			BuildStore();
+			BuildFacility();
+			BuildHospital();
+			BuildMinigames();
+			BuildDeco();
+			BuildProgression();
+			BuildShop();
 		}
 
 		/// <summary>Patients, rooms and their furniture beyond the base facility (H jobs).</summary>
-		static partial void Hospital();
+		static partial void BuildHospital();
 		/// <summary>Minigame prefabs, screens and their data (M jobs).</summary>
-		static partial void Minigames();
+		static partial void BuildMinigames();
 		/// <summary>Deco variations, inventory items and helpers (D jobs).</summary>
-		static partial void Deco();
+		static partial void BuildDeco();
 		/// <summary>Quests, daily rewards, lexicon, loot, rewards, postcards (P jobs).</summary>
-		static partial void Progression();
+		static partial void BuildProgression();
 		/// <summary>Store categories, items and the store UI's pages (T jobs).</summary>
-		static partial void Shop();
+		static partial void BuildShop();
 	}
 }

@@ -13,7 +13,7 @@ namespace Host
 	/// (strings empty, arrays and lists empty, serializable classes constructed) and every widget or
 	/// asset slot the scene fills given a blank child or placeholder.
 	/// </summary>
-	public static class Build
+	public static class Make
 	{
 		private static List<KeyValuePair<GameObject, bool>> roots = new List<KeyValuePair<GameObject, bool>>();
 

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests that play the game from the host's scenes: each test has its own data
+/// folder; Boot starts the app on it (scene 0, then the main scene up to the start menu), a second
+/// Boot after Quit is the next run on the same saved data.
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+	protected readonly string dataPath;
+
+	protected HostTest()
+	{
+		dataPath = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+		UnityEngine.Debug.echo = false;
+	}
+
+	/// <summary>
+	/// Starts the app and runs frames until the start menu takes input.
+	/// </summary>
+	protected void Boot()
+	{
+		Session.Start(dataPath);
+		Assert.True(Session.Until(Session.InStartMenu), "the start menu did not appear");
+	}
+
+	/// <summary>
+	/// Presses "start" in the start menu and runs frames until the HUD takes input.
+	/// </summary>
+	protected void StartPlaying()
+	{
+		Player.Press("start");
+		Assert.True(Session.Until(Session.InGame), "the HUD did not appear");
+	}
+
+	/// <summary>
+	/// Closes the app as the player does (the game saves) and starts it again on the same data.
+	/// </summary>
+	protected void Restart()
+	{
+		Session.Quit();
+		Boot();
+	}
+
+	public virtual void Dispose()
+	{
+		EngineHost.Reset();
+		if(Directory.Exists(dataPath)){
+			Directory.Delete(dataPath, true);
+		}
+	}
+}

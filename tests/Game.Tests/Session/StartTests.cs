@@ -1,0 +1,91 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// S1-S5: loader, boot, start playing, save and load, back to the start menu.
+/// </summary>
+public class StartTests : HostTest
+{
+	[Fact]
+	public void LoaderPicksQualityAndLoadsTheMainScene()
+	{
+		Session.Start(dataPath);
+		Assert.NotNull(LoaderScene.qualitySetter);
+		Assert.False(LoaderScene.qualitySetter.objRequest.activeSelf);
+		Session.Frames(1);
+		Assert.Equal("high", PlayerPrefs.GetString("quality"));
+		Assert.Equal(1, PlayerPrefs.GetInt(QualitySetter.keyNew));
+
+		Assert.True(Session.Until(() => MainScene.game != null && MainScene.game.gameObject.activeInHierarchy));
+		Assert.Equal("main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.False((bool)LoaderScene.qualitySetter);
+	}
+
+	[Fact]
+	public void BootShowsTheStartMenu()
+	{
+		Boot();
+		Assert.Equal(new string[]{ "StartMenu" }, View.VisibleGroups().ToArray());
+		Assert.Equal(LocaManager.GetString("BUTTON_NEWS"), MainScene.startMenu.txtCrosspromoButton.text);
+		Assert.NotEqual("BUTTON_NEWS", MainScene.startMenu.txtCrosspromoButton.text);
+		Assert.Equal(CamMode.menu, CamControl.mode);
+		Assert.Equal("music_main", View.Music());
+		Assert.True(Facebook.Unity.FB.IsInitialized);
+		Assert.True(Store.IngameStore.initialized);
+		Assert.True(Timer.timeStopped);
+	}
+
+	[Fact]
+	public void StartShowsTheHudAndThenTheNews()
+	{
+		Boot();
+		StartPlaying();
+		Assert.Contains("IngameUI", View.VisibleGroups());
+		Assert.DoesNotContain("StartMenu", View.VisibleGroups());
+		Assert.Equal("0", MainScene.ingameUI.valueCoins.txtValue.text);
+		Assert.Equal("1", MainScene.ingameUI.txtLevel.text);
+		Assert.Equal(CamMode.FreeView, CamControl.mode);
+		Assert.False(Timer.timeStopped);
+		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
+		Assert.StartsWith("news", View.Popup());
+	}
+
+	[Fact]
+	public void TheSavedGameComesBackInTheNextRun()
+	{
+		Boot();
+		StartPlaying();
+		Session.Seconds(10f);
+		double played = PlayerData.totalGameTime;
+		Assert.True(played >= 9.0);
+
+		Restart();
+		Assert.Equal(0.0, PlayerData.totalGameTime);
+		StartPlaying();
+		Assert.True(PlayerData.totalGameTime >= played);
+
+		Session.Quit();
+		PlayerPrefs.SetString(Game.savekeyData, "broken");
+		PlayerPrefs.Save();
+		Boot();
+		StartPlaying();
+		Assert.True(PlayerData.totalGameTime < 1.0);
+	}
+
+	[Fact]
+	public void HomeSavesAndReturnsToTheStartMenu()
+	{
+		Boot();
+		StartPlaying();
+		Session.Seconds(2f);
+		Player.Press("home");
+		Assert.True(Session.Until(Session.InStartMenu));
+		Assert.Equal(new string[]{ "StartMenu" }, View.VisibleGroups().ToArray());
+		Assert.True(Timer.timeStopped);
+		Assert.Equal(Game.savedataVersion, PlayerPrefs.GetInt(Game.savekeyVersion));
+		Assert.Contains("totalGameTime", PlayerPrefs.GetString(Game.savekeyData));
+		Assert.Equal(0.0, PlayerData.totalGameTime);
+		Assert.Equal("music_main", View.Music());
+	}
+}
