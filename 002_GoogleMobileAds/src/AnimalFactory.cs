@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using System.IO;
 using System;
-using GameID;
 
 /// <summary>
 /// Pulse thresholds per animal type; a null type info yields a new instance with all values 0.

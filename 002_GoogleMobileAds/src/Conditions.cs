@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Common;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameID;
 
 /// <summary>
 /// Maps each examination area onto a fixed slot indexed by its AnimalObjectPosition, and switches

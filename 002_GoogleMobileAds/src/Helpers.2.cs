@@ -7,7 +7,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using Smooth;
 
 //-----------------------------------------------------------------------------
 [Serializable]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CnControls;
 
 [System.Serializable]
 public class LootBoxPrefabInfo{

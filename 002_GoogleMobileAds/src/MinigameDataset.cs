@@ -1,7 +1,4 @@
 using System;
-using Smooth.Collections;
-using Smooth.Pools;
-using Smooth.Slinq;
 using UnityEngine;
 
 //----------------------------------------------------------------------------

@@ -1,0 +1,29 @@
+// Stands in for UnityEngine.AsyncOperation: a load that completes over frames.
+using System;
+
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		public float progress { get; internal set; }
+		public bool isDone { get; internal set; }
+		public bool allowSceneActivation = true;
+		public int priority;
+		public event Action<AsyncOperation> completed;
+
+		internal static AsyncOperation Done()
+		{
+			AsyncOperation op = new AsyncOperation();
+			op.Finish();
+			return op;
+		}
+
+		internal void Finish()
+		{
+			progress = 1f;
+			isDone = true;
+			if (completed != null)
+				completed(this);
+		}
+	}
+}

@@ -1,0 +1,315 @@
+// Stands in for the engine's player loop: what the host calls to run frames, plus the stand-in's own bookkeeping.
+//
+// Host-facing API:
+//   EngineHost.Step(float _dt)       runs one frame of _dt seconds: Start, physics triggers, Update, Invoke,
+//                                    coroutines, animators/animations/particles/audio, LateUpdate,
+//                                    end-of-frame coroutines, then the Destroy calls due.
+//   EngineHost.Run(float _seconds, float _dt = 1/30)   Step until _seconds have passed.
+//   EngineHost.Reset()               drops every object, scene and prefab registration, resource, the in-memory
+//                                    PlayerPrefs, the clock, input, recorded calls: a fresh engine.
+//   EngineHost.NewPrefab(string)     a GameObject that is an asset (no scene, no messages) for Resources.Register
+//                                    or a prefab field; children parented under it become assets too.
+//   EngineHost.BuildAssets(Action)   runs the action with every new GameObject made an asset.
+//   EngineHost.exceptions            what scripts threw (the engine logs and goes on); EngineHost.throwErrors = true
+//                                    rethrows at once instead.
+//   EngineHost.Quit() / Pause(bool)  sends OnApplicationQuit / OnApplicationPause to every active script.
+// Other host calls live beside what they feed: Screen.SetResolution, Application.persistentDataPath (settable),
+// Resources.Register, SceneManager.Register, Input.PressKey/SetMouse, EventSystem pointer calls
+// (EventSystem.PointerDown/Move/Up), LayerMask.SetLayerName, Animator.runtimeAnimatorController (AnimatorController).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		internal struct Pending
+		{
+			public Object target;
+			public float time;
+			public Pending(Object _target, float _time) { target = _target; time = _time; }
+		}
+
+		internal class Invocation
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public float time;
+			public float repeat;
+			public Invocation(MonoBehaviour _owner, string _method, float _time, float _repeat) { owner = _owner; method = _method; time = _time; repeat = _repeat; }
+		}
+
+		internal static List<GameObject> objects = new List<GameObject>();
+		internal static List<Pending> destroyQueue = new List<Pending>();
+		internal static List<Coroutine> routines = new List<Coroutine>();
+		internal static List<Invocation> invokes = new List<Invocation>();
+		internal static bool buildingAssets;
+		static Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+
+		public static List<Exception> exceptions = new List<Exception>();
+		public static bool throwErrors;
+		/// Called by Reset so that other parts (resources, scenes, prefs, input, ...) can drop their state.
+		internal static event Action onReset;
+		/// Called at the end of each frame, before the due Destroy calls (scene loads go on here).
+		internal static event Action onFrameEnd;
+
+		#region Host calls
+		public static void Reset()
+		{
+			objects.Clear();
+			destroyQueue.Clear();
+			routines.Clear();
+			invokes.Clear();
+			exceptions.Clear();
+			buildingAssets = false;
+			onFrameEnd = null;
+			Time.Reset();
+			if (onReset != null)
+				onReset();
+		}
+
+		public static GameObject NewPrefab(string _name) { return new GameObject(_name, false, true); }
+		public static void BuildAssets(Action _build)
+		{
+			bool was = buildingAssets;
+			buildingAssets = true;
+			try { _build(); }
+			finally { buildingAssets = was; }
+		}
+
+		public static void Run(float _seconds, float _dt = 1f / 30f)
+		{
+			for (float t = 0f; t < _seconds - 1E-5f; t += _dt)
+				Step(_dt);
+		}
+
+		public static void Step(float _dt)
+		{
+			Time.Advance(_dt);
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+				if (!mb.started && mb.live)
+				{
+					mb.started = true;
+					mb.Send("Start");
+				}
+			Physics.UpdateTriggers();
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+				if (mb.live)
+					mb.Send("Update");
+			foreach (Invocation i in invokes.ToArray())
+				if (i.time <= Time.time && invokes.Contains(i))
+				{
+					if (i.repeat > 0f)
+						i.time += i.repeat;
+					else
+						invokes.Remove(i);
+					if (i.owner)
+						Call(i.owner, FindMessage(i.owner.GetType(), i.method, 0), null);
+				}
+			RunRoutines(false);
+			foreach (Component c in Live<Component>())
+				c.Tick();
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+				if (mb.live)
+					mb.Send("LateUpdate");
+			RunRoutines(true);
+			if (onFrameEnd != null)
+				onFrameEnd();
+			foreach (Pending p in destroyQueue.ToArray())
+				if (p.time <= Time.time)
+				{
+					destroyQueue.Remove(p);
+					DestroyNow(p.target);
+				}
+			Input.EndFrame();
+		}
+
+		public static void Quit()
+		{
+			Broadcast("OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+		public static void Pause(bool _paused) { Broadcast("OnApplicationPause", _paused); }
+		#endregion
+
+		#region Frame loop
+		static void Broadcast(string _message, params object[] _args)
+		{
+			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+				mb.Send(_message, _args);
+		}
+
+		/// Components of active objects, in creation order, taken before any of them runs.
+		internal static List<T> Live<T>() where T : Component
+		{
+			List<T> list = new List<T>();
+			foreach (GameObject go in objects)
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T)
+							list.Add((T)c);
+			return list;
+		}
+
+		static void RunRoutines(bool _endOfFrame)
+		{
+			foreach (Coroutine c in routines.ToArray())
+				if (!c.done && c.Ready(_endOfFrame))
+					c.Advance();
+		}
+
+		internal static int RootIndex(GameObject _go)
+		{
+			int i = 0;
+			foreach (GameObject go in objects)
+			{
+				if (go == _go)
+					return i;
+				if (go.transform.parentT == null)
+					i++;
+			}
+			return -1;
+		}
+		#endregion
+
+		#region Messages
+		internal static MethodInfo FindMessage(Type _type, string _name, int _args)
+		{
+			string key = _type.FullName + ":" + _name + ":" + _args;
+			MethodInfo m;
+			if (messages.TryGetValue(key, out m))
+				return m;
+			for (Type t = _type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (mi.Name == _name && mi.GetParameters().Length == _args)
+					{
+						m = mi;
+						break;
+					}
+			messages[key] = m;
+			return m;
+		}
+
+		internal static void Send(MonoBehaviour _target, string _name, object[] _args)
+		{
+			MethodInfo m = FindMessage(_target.GetType(), _name, _args == null ? 0 : _args.Length);
+			if (m != null)
+				Call(_target, m, _args);
+		}
+
+		static void Call(object _target, MethodInfo _m, object[] _args)
+		{
+			if (_m == null)
+				return;
+			try
+			{
+				object r = _m.Invoke(_target, _args != null && _args.Length > 0 ? _args : null);
+				if (r is System.Collections.IEnumerator && _target is MonoBehaviour)
+					((MonoBehaviour)_target).StartCoroutine((System.Collections.IEnumerator)r);
+			}
+			catch (TargetInvocationException e)
+			{
+				Report(e.InnerException);
+			}
+		}
+
+		/// What a script threw: the engine logs it and goes on.
+		internal static void Report(Exception _e)
+		{
+			exceptions.Add(_e);
+			if (throwErrors)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(_e).Throw();
+			Debug.LogException(_e);
+		}
+		#endregion
+
+		#region Activation and destruction
+		/// Sends the messages due when _go's active-in-hierarchy state changed from _was.
+		internal static void ActivationChanged(GameObject _go, bool _was)
+		{
+			bool now = _go.activeInHierarchy;
+			if (now == _was)
+				return;
+			List<GameObject> tree = new List<GameObject>();
+			Subtree(_go, tree);
+			foreach (GameObject go in tree)
+			{
+				if (!go.active)
+					continue;
+				foreach (Component c in go.components.ToArray())
+					if (c.go == go && !c.destroyed && go.activeInHierarchy == now)
+					{
+						if (now)
+							c.Activate();
+						else
+							c.Deactivate();
+					}
+			}
+		}
+
+		internal static void Subtree(GameObject _go, List<GameObject> _list)
+		{
+			_list.Add(_go);
+			foreach (Transform t in _go.transform.children.ToArray())
+				Subtree(t.gameObject, _list);
+		}
+
+		internal static void MakeAsset(GameObject _go)
+		{
+			List<GameObject> tree = new List<GameObject>();
+			Subtree(_go, tree);
+			foreach (GameObject go in tree)
+			{
+				go.isAsset = true;
+				objects.Remove(go);
+			}
+		}
+
+		internal static void DestroyNow(Object _o)
+		{
+			if ((object)_o == null || _o.destroyed)
+				return;
+			if (_o is Component)
+			{
+				Component c = (Component)_o;
+				if (c is Transform)
+				{
+					DestroyNow(c.gameObject);
+					return;
+				}
+				c.Deactivate();
+				c.Destroyed();
+				c.destroyed = true;
+				c.go.components.Remove(c);
+				return;
+			}
+			GameObject go = _o as GameObject;
+			if (go == null)
+			{
+				_o.destroyed = true;
+				return;
+			}
+			if (go.activeInHierarchy)
+			{
+				go.active = false;
+				ActivationChanged(go, true);
+			}
+			List<GameObject> tree = new List<GameObject>();
+			Subtree(go, tree);
+			foreach (GameObject g in tree)
+			{
+				foreach (Component c in g.components.ToArray())
+				{
+					c.Destroyed();
+					c.destroyed = true;
+				}
+				g.destroyed = true;
+				objects.Remove(g);
+			}
+			if (go.transform.parentT != null)
+				go.transform.parentT.children.Remove(go.transform);
+		}
+		#endregion
+	}
+}

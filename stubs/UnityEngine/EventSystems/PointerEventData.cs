@@ -1,0 +1,69 @@
+// Stands in for UnityEngine.EventSystems' event data: BaseEventData, PointerEventData and RaycastResult.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public class BaseEventData
+	{
+		readonly EventSystem system;
+		public BaseEventData(EventSystem _eventSystem) { system = _eventSystem; }
+		public bool used { get; private set; }
+		public void Use() { used = true; }
+		public void Reset() { used = false; }
+		public GameObject selectedObject { get; set; }
+		public EventSystem eventSystem { get { return system; } }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+
+		public PointerEventData(EventSystem _eventSystem) : base(_eventSystem) { }
+
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+		public Vector2 pressPosition { get; set; }
+		public Vector2 scrollDelta { get; set; }
+		public RaycastResult pointerCurrentRaycast { get; set; }
+		public RaycastResult pointerPressRaycast { get; set; }
+		public GameObject pointerEnter { get; set; }
+		public GameObject pointerPress { get; set; }
+		public GameObject rawPointerPress { get; set; }
+		public GameObject pointerDrag { get; set; }
+		public GameObject lastPress { get; private set; }
+		public List<GameObject> hovered = new List<GameObject>();
+		public bool dragging { get; set; }
+		public bool eligibleForClick { get; set; }
+		public bool useDragThreshold { get; set; }
+		public int clickCount { get; set; }
+		public float clickTime { get; set; }
+		public int pointerId { get; set; }
+		public InputButton button { get; set; }
+		public Camera enterEventCamera { get { return pointerCurrentRaycast.module; } }
+		public Camera pressEventCamera { get { return pointerPressRaycast.module; } }
+		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
+
+		internal void SetPress(GameObject _press)
+		{
+			if (pointerPress != null)
+				lastPress = pointerPress;
+			pointerPress = _press;
+		}
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+		/// The camera that sees the hit UI (null for overlay canvases).
+		public Camera module;
+		public float distance;
+		public int index;
+		public int depth;
+		public int sortingOrder;
+		public Vector2 screenPosition;
+		public Vector3 worldPosition;
+		public Vector3 worldNormal;
+		public bool isValid { get { return gameObject != null; } }
+		public void Clear() { this = new RaycastResult(); }
+	}
+}

@@ -1,0 +1,79 @@
+// Stands in for UnityEngine.Events.UnityEvent: listeners added in code, plus persistent ones (target and method
+// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 _arg0);
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		[SerializeField] List<Object> targets = new List<Object>();
+		[SerializeField] List<string> methods = new List<string>();
+		[SerializeField] List<string> arguments = new List<string>();
+
+		/// Host call: calls _method on _target (with a string argument, if given) when the event is invoked.
+		public void AddPersistentListener(Object _target, string _method, string _argument = null)
+		{
+			targets.Add(_target);
+			methods.Add(_method);
+			arguments.Add(_argument);
+		}
+		public int GetPersistentEventCount() { return targets.Count; }
+
+		protected void InvokePersistent(object[] _args)
+		{
+			for (int i = 0; i < targets.Count; i++)
+			{
+				if (targets[i] == null)
+					continue;
+				object[] args = arguments[i] != null ? new object[] { arguments[i] } : _args;
+				System.Reflection.MethodInfo m = null;
+				foreach (System.Reflection.MethodInfo mi in targets[i].GetType().GetMethods())
+					if (mi.Name == methods[i] && mi.GetParameters().Length == args.Length)
+						m = mi;
+				if (m != null)
+				{
+					if (args.Length == 1 && m.GetParameters()[0].ParameterType.IsEnum && args[0] is string)
+						args = new object[] { Enum.Parse(m.GetParameters()[0].ParameterType, (string)args[0]) };
+					m.Invoke(targets[i], args.Length > 0 ? args : null);
+				}
+			}
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		[NonSerialized] List<UnityAction> calls = new List<UnityAction>();
+
+		public void AddListener(UnityAction _call) { calls.Add(_call); }
+		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public void Invoke()
+		{
+			InvokePersistent(new object[0]);
+			foreach (UnityAction a in calls.ToArray())
+				a();
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		[NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
+		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public void Invoke(T0 _arg0)
+		{
+			InvokePersistent(new object[] { _arg0 });
+			foreach (UnityAction<T0> a in calls.ToArray())
+				a(_arg0);
+		}
+	}
+}

@@ -1,0 +1,99 @@
+// Stands in for UnityEngine.MonoBehaviour: script messages found by name, coroutines and Invoke.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		[NonSerialized] internal bool awoken;
+		[NonSerialized] internal bool started;
+
+		/// Sends the message _name (private ones included) if the script declares it.
+		internal void Send(string _name, params object[] _args) { EngineHost.Send(this, _name, _args); }
+
+		internal override void Activate()
+		{
+			if (!awoken)
+			{
+				awoken = true;
+				Send("Awake");
+				if (destroyed || go == null || !go.activeInHierarchy)
+					return;
+			}
+			base.Activate();
+		}
+		internal override void Enable()
+		{
+			base.Enable();
+			Send("OnEnable");
+		}
+		internal override void Disable()
+		{
+			base.Disable();
+			Send("OnDisable");
+		}
+		internal override void Deactivate()
+		{
+			base.Deactivate();
+			StopAllCoroutines();
+		}
+		internal override void Destroyed()
+		{
+			StopAllCoroutines();
+			CancelInvoke();
+			if (awoken)
+				Send("OnDestroy");
+		}
+
+		#region Coroutines
+		public Coroutine StartCoroutine(IEnumerator _routine)
+		{
+			if (go == null || !go.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, _routine);
+			EngineHost.routines.Add(c);
+			c.Advance();
+			return c;
+		}
+		public Coroutine StartCoroutine(string _methodName)
+		{
+			return StartCoroutine((IEnumerator)EngineHost.FindMessage(GetType(), _methodName, 0).Invoke(this, null));
+		}
+		public void StopCoroutine(Coroutine _routine)
+		{
+			if (_routine != null)
+				_routine.Stop();
+		}
+		public void StopCoroutine(IEnumerator _routine)
+		{
+			foreach (Coroutine c in EngineHost.routines.ToArray())
+				if (c.owner == this && c.root == _routine)
+					c.Stop();
+		}
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in EngineHost.routines.ToArray())
+				if (c.owner == this)
+					c.Stop();
+		}
+		#endregion
+
+		#region Invoke
+		public void Invoke(string _methodName, float _time) { InvokeRepeating(_methodName, _time, 0f); }
+		public void InvokeRepeating(string _methodName, float _time, float _repeatRate)
+		{
+			EngineHost.invokes.Add(new EngineHost.Invocation(this, _methodName, Time.time + _time, _repeatRate));
+		}
+		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
+		public void CancelInvoke(string _methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == _methodName); }
+		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == this); }
+		public bool IsInvoking(string _methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == _methodName); }
+		#endregion
+
+		public static void print(object _message) { Debug.Log(_message); }
+	}
+}

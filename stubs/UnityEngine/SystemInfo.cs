@@ -1,0 +1,10 @@
+// Stands in for UnityEngine.SystemInfo: the device's facts (settable by the host).
+namespace UnityEngine
+{
+	public static class SystemInfo
+	{
+		public static int systemMemorySize = 4096;
+		public static string deviceUniqueIdentifier = "0000";
+		public static string deviceModel = "stand-in";
+	}
+}

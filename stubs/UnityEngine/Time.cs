@@ -1,0 +1,38 @@
+// Stands in for UnityEngine.Time: the frame clock, advanced by EngineHost.Step.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		static float scale = 1f;
+
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		public static int frameCount { get; internal set; }
+		public static float smoothDeltaTime { get { return deltaTime; } }
+		public static float fixedDeltaTime { get; set; }
+		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
+		internal static float levelLoadTime;
+
+		internal static void Reset()
+		{
+			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+			frameCount = 0;
+			scale = 1f;
+			fixedDeltaTime = 0.02f;
+		}
+
+		internal static void Advance(float _dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = _dt;
+			unscaledTime += _dt;
+			realtimeSinceStartup += _dt;
+			deltaTime = _dt * scale;
+			time += deltaTime;
+		}
+	}
+}

@@ -1,0 +1,43 @@
+// Stands in for UnityEngine.UI.Selectable: a UI control that can be made non-interactable.
+using System;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[Serializable]
+	public struct SpriteState
+	{
+		public Sprite highlightedSprite;
+		public Sprite pressedSprite;
+		public Sprite selectedSprite;
+		public Sprite disabledSprite;
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public Transition transition = Transition.ColorTint;
+		public SpriteState spriteState;
+
+		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+
+		/// Whether a pointer may use it: interactable, and every CanvasGroup above lets it.
+		public bool IsInteractable()
+		{
+			if (!interactable)
+				return false;
+			for (Transform t = transform; t != null; t = t.parent)
+				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+				{
+					if (!g.interactable)
+						return false;
+					if (g.ignoreParentGroups)
+						return true;
+				}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,39 @@
+// Stands in for UnityEngine.UI.Slider: a value between min and max; a change calls onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float> { }
+
+		public float minValue;
+		public float maxValue = 1f;
+		public bool wholeNumbers;
+		[SerializeField] float m_Value;
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		public float value
+		{
+			get { return m_Value; }
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (wholeNumbers)
+					v = Mathf.Round(v);
+				if (v == m_Value)
+					return;
+				m_Value = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+		public float normalizedValue
+		{
+			get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
+			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+		}
+		public void SetValueWithoutNotify(float _value) { m_Value = Mathf.Clamp(_value, minValue, maxValue); }
+	}
+}

@@ -1,0 +1,27 @@
+// Stands in for UnityEngine.UI.Text: holds the text it would show.
+namespace UnityEngine.UI
+{
+	public class Text : MaskableGraphic
+	{
+		[SerializeField] string m_Text = "";
+		public Font font;
+		public int fontSize = 14;
+		public TextAnchor alignment;
+		public bool supportRichText = true;
+		public bool resizeTextForBestFit;
+
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+	}
+}
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	/// Stands in for UnityEngine.Font: a named placeholder.
+	public sealed class Font : Object
+	{
+		public Font() { }
+		public Font(string _name) { name = _name; }
+	}
+}
