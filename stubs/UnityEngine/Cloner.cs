@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+#pragma warning disable SYSLIB0050 // the field flag NotSerialized is what [NonSerialized] sets
+
 namespace UnityEngine
 {
 	internal static class Cloner

@@ -70,7 +70,13 @@ namespace UnityEngine
 					if (stack.Count > 0)
 						stack.Pop();
 					if (stack.Count == 0)
+					{
 						Stop();
+						// who waits for this one goes on at once
+						foreach (Coroutine c in EngineHost.routines.ToArray())
+							if (c.wait == this)
+								c.Advance();
+					}
 					continue;
 				}
 				if (top.Current is IEnumerator)

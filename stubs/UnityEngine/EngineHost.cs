@@ -57,6 +57,12 @@ namespace UnityEngine
 		#region Host calls
 		public static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				foreach (Component c in go.components)
+					c.destroyed = true;
+				go.destroyed = true;
+			}
 			objects.Clear();
 			destroyQueue.Clear();
 			routines.Clear();
@@ -109,7 +115,16 @@ namespace UnityEngine
 				}
 			RunRoutines(false);
 			foreach (Component c in Live<Component>())
-				c.Tick();
+			{
+				try
+				{
+					c.Tick();
+				}
+				catch (Exception e)
+				{
+					Report(e);
+				}
+			}
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb.live)
 					mb.Send("LateUpdate");
@@ -229,23 +244,27 @@ namespace UnityEngine
 		internal static void ActivationChanged(GameObject _go, bool _was)
 		{
 			bool now = _go.activeInHierarchy;
-			if (now == _was)
+			if (now != _was)
+				Propagate(_go, now, true);
+		}
+
+		static void Propagate(GameObject _go, bool _now, bool _root)
+		{
+			if (!_root && !_go.active)
 				return;
-			List<GameObject> tree = new List<GameObject>();
-			Subtree(_go, tree);
-			foreach (GameObject go in tree)
+			foreach (Component c in _go.components.ToArray())
 			{
-				if (!go.active)
+				if (_now && !_go.activeInHierarchy)
+					return;
+				if (c.go != _go || c.destroyed)
 					continue;
-				foreach (Component c in go.components.ToArray())
-					if (c.go == go && !c.destroyed && go.activeInHierarchy == now)
-					{
-						if (now)
-							c.Activate();
-						else
-							c.Deactivate();
-					}
+				if (_now)
+					c.Activate();
+				else
+					c.Deactivate();
 			}
+			foreach (Transform t in _go.transform.children.ToArray())
+				Propagate(t.gameObject, _now, false);
 		}
 
 		internal static void Subtree(GameObject _go, List<GameObject> _list)
