@@ -139,7 +139,7 @@ namespace UnityEngine
 						l.Add(Copy(e, _type.GetGenericArguments()[0], _map));
 				return l;
 			}
-			if (_type.IsPrimitive || _type.IsEnum || _type == typeof(string) || _type.Assembly == engine || !IsSerializable(_type))
+			if (_type.IsPrimitive || _type.IsEnum || _type == typeof(string) || (_type.Assembly == engine && _type.IsValueType) || !IsSerializable(_type))
 				return _value;
 			if (_value == null && (_type.IsInterface || typeof(Object).IsAssignableFrom(_type)))
 				return null;

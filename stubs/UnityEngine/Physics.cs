@@ -63,11 +63,20 @@ namespace UnityEngine
 		internal static void UpdateTriggers()
 		{
 			List<Collider> live = Live();
+			if (!live.Exists(c => c.isTrigger))
+			{
+				touching.Clear();
+				return;
+			}
+			Bounds[] bounds = new Bounds[live.Count];
+			for (int i = 0; i < live.Count; i++)
+				bounds[i] = live[i].bounds;
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < live.Count; i++)
-				for (int j = i + 1; j < live.Count; j++)
-					if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject && live[i].bounds.Intersects(live[j].bounds))
-						now.Add(new KeyValuePair<Collider, Collider>(live[i], live[j]));
+				if (live[i].isTrigger)
+					for (int j = 0; j < live.Count; j++)
+						if (j != i && !(live[j].isTrigger && j < i) && live[i].gameObject != live[j].gameObject && bounds[i].Intersects(bounds[j]))
+							now.Add(new KeyValuePair<Collider, Collider>(live[i], live[j]));
 			foreach (KeyValuePair<Collider, Collider> p in now)
 				if (!touching.Contains(p))
 					Tell(p, "OnTriggerEnter");
