@@ -353,7 +353,7 @@ public class AnimalMover : MonoBehaviour {
 	public void SetStroke(bool _stroke) {
 		animator.SetBool ("stroke", _stroke);
 	}
-	public void OnTrigger (MoverTigger _trigger, bool _set ) {
+	public void OnTrigger (MoverTigger _trigger, bool _set = true) {
 		if (animator == null){
 			return;
 		}

@@ -18,7 +18,7 @@ public class MinigameDataset
 	protected int __animatorState = 0;
 	public int animatorState { get { return __animatorState; } }
 	[SerializeField]
-	protected AnimalObjectPosition __dockingPosition = null;
+	protected AnimalObjectPosition __dockingPosition = AnimalObjectPosition.undef;
 	public AnimalObjectPosition dockingPosition { get { return __dockingPosition; } }
 
 	//----------------------------------------------------------------------------
