@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float Max(float _a, float _b) { return _a > _b ? _a : _b; }
 		public static int Max(int _a, int _b) { return _a > _b ? _a : _b; }
 		public static float Max(params float[] _v) { float m = _v[0]; foreach (float f in _v) m = Max(m, f); return m; }
+		public static int Max(params int[] _v) { int m = _v[0]; foreach (int i in _v) m = Max(m, i); return m; }
 		public static float Clamp(float _v, float _min, float _max) { return _v < _min ? _min : (_v > _max ? _max : _v); }
 		public static int Clamp(int _v, int _min, int _max) { return _v < _min ? _min : (_v > _max ? _max : _v); }
 		public static float Clamp01(float _v) { return Clamp(_v, 0f, 1f); }

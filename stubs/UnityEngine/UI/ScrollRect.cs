@@ -1,15 +1,21 @@
-// Stands in for UnityEngine.UI.ScrollRect: a content rectangle scrolled inside the viewport (no inertia).
+// Stands in for UnityEngine.UI.ScrollRect: a content rectangle that a drag moves inside the view (no inertia, no elasticity).
+using System;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
+		[Serializable]
+		public class ScrollRectEvent : UnityEvent<Vector2> { }
+
 		public RectTransform content;
 		public RectTransform viewport;
 		public bool horizontal = true;
 		public bool vertical = true;
 		public Vector2 velocity;
+		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
 		RectTransform View { get { return viewport != null ? viewport : transform as RectTransform; } }
 
@@ -22,7 +28,7 @@ namespace UnityEngine.UI
 		public float horizontalNormalizedPosition { get { return Get(0); } set { Set(0, value); } }
 		public float verticalNormalizedPosition { get { return Get(1); } set { Set(1, value); } }
 
-		/// How much of the content the view hides on the axis (content assumed a direct child of the view).
+		/// How much of the content the view hides on the axis (content taken as a direct child of the view).
 		float Hidden(int _axis) { return content == null ? 0f : content.rect.size[_axis] - View.rect.size[_axis]; }
 		float Get(int _axis)
 		{
@@ -38,8 +44,35 @@ namespace UnityEngine.UI
 				return;
 			Vector3 p = content.localPosition;
 			p[_axis] = View.rect.min[_axis] - _value * Mathf.Max(0f, Hidden(_axis)) - content.rect.min[_axis];
-			content.localPosition = p;
+			Move(p);
+		}
+		void Move(Vector3 _localPosition)
+		{
+			Vector2 before = normalizedPosition;
+			content.localPosition = _localPosition;
+			if (normalizedPosition != before)
+				onValueChanged.Invoke(normalizedPosition);
 		}
 		public void StopMovement() { velocity = Vector2.zero; }
+
+		public virtual void OnBeginDrag(PointerEventData _eventData) { velocity = Vector2.zero; }
+		public virtual void OnEndDrag(PointerEventData _eventData) { velocity = Vector2.zero; }
+		/// Moves the content with the pointer, kept inside the view.
+		public virtual void OnDrag(PointerEventData _eventData)
+		{
+			if (!isActiveAndEnabled || content == null)
+				return;
+			Canvas c = GetComponentInParent<Canvas>();
+			Vector2 d = _eventData.delta / (c != null && c.scaleFactor > 0f ? c.scaleFactor : 1f);
+			Vector3 p = content.localPosition;
+			for (int axis = 0; axis < 2; axis++)
+				if (axis == 0 ? horizontal : vertical)
+				{
+					float h = Mathf.Max(0f, Hidden(axis)), min = View.rect.min[axis] - content.rect.min[axis];
+					p[axis] = Mathf.Clamp(p[axis] + d[axis], min - h, min);
+				}
+			velocity = d / Mathf.Max(Time.unscaledDeltaTime, 1E-3f);
+			Move(p);
+		}
 	}
 }
