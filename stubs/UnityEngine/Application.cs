@@ -5,6 +5,8 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXPlayer, WindowsEditor }
 
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
 	public static class Application
 	{
 		static string dataFolder;
@@ -35,12 +37,14 @@ namespace UnityEngine
 		public static string version = "1.0";
 		public static string identifier = "com.example.hospital";
 		public static int targetFrameRate = -1;
+		/// The device's network (settable by the host).
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// The URLs opened and how often Quit was called, for the host to read.
 		public static readonly List<string> openedURLs = new List<string>();
 		public static int quitCalls;
 
-		static Application() { EngineHost.onReset += () => { openedURLs.Clear(); quitCalls = 0; targetFrameRate = -1; }; }
+		static Application() { EngineHost.onReset += () => { openedURLs.Clear(); quitCalls = 0; targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }; }
 
 		public static void OpenURL(string _url) { openedURLs.Add(_url); }
 		public static void Quit() { quitCalls++; }
