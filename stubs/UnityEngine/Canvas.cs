@@ -25,5 +25,28 @@ namespace UnityEngine
 		}
 
 		public static void ForceUpdateCanvases() { }
+
+		/// A root overlay canvas covers the screen: its rectangle is the screen in pixels, divided by the scale factor.
+		void Drive()
+		{
+			RectTransform rt = transform as RectTransform;
+			if (rt == null || renderMode != RenderMode.ScreenSpaceOverlay || !isRootCanvas)
+				return;
+			rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0.5f, 0.5f);
+			rt.sizeDelta = new Vector2(Screen.width, Screen.height) / scaleFactor;
+			rt.localScale = Vector3.one * scaleFactor;
+			rt.rotation = Quaternion.identity;
+			rt.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		}
+		internal override void Enable()
+		{
+			base.Enable();
+			Drive();
+		}
+		internal override void Tick()
+		{
+			if (live)
+				Drive();
+		}
 	}
 }
