@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXPlayer, WindowsEditor }
-
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXPlayer, WindowsEditor }
 
 	public static class Application
 	{
@@ -37,12 +37,12 @@ namespace UnityEngine
 		public static string version = "1.0";
 		public static string identifier = "com.example.hospital";
 		public static int targetFrameRate = -1;
-		/// The device's network (settable by the host).
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// The URLs opened and how often Quit was called, for the host to read.
 		public static readonly List<string> openedURLs = new List<string>();
 		public static int quitCalls;
+		/// The device is online unless the host says otherwise.
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		static Application() { EngineHost.onReset += () => { openedURLs.Clear(); quitCalls = 0; targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }; }
 
