@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static string version = "1.0";
 		public static string identifier = "com.example.hospital";
 		public static int targetFrameRate = -1;
+		/// The device is online unless the host says otherwise.
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// The URLs opened and how often Quit was called, for the host to read.
 		public static readonly List<string> openedURLs = new List<string>();
