@@ -1,11 +1,11 @@
-// Stands in for UnityEngine.TextAsset: a text resource, as the host registers it.
+// Stands in for UnityEngine.TextAsset: a text resource, as the host registers it with Resources.
 namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public string text { get; private set; }
-
-		/// Host call: a text resource with that content.
+		public TextAsset() : this(string.Empty) { }
 		public TextAsset(string _text) { text = _text; }
+
+		public string text { get; private set; }
 	}
 }
