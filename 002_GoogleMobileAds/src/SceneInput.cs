@@ -29,7 +29,7 @@ public class SceneInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 
 	public void OnPointerDown(PointerEventData _data)
 	{
-		GameObject obj = Raycast(_data.position, ~0);
+		GameObject obj = Raycast(_data.position, Physics.DefaultRaycastLayers);
 		pressed = (obj != null) ? obj.GetComponentInParent<IClickable>() : null;
 		onPointerDown(_data, pressed);
 	}
@@ -41,7 +41,7 @@ public class SceneInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 
 	public void OnPointerClick(PointerEventData _data)
 	{
-		GameObject obj = Raycast(_data.position, ~0);
+		GameObject obj = Raycast(_data.position, Physics.DefaultRaycastLayers);
 		onTap(_data, obj);
 		if(obj == null)
 		{
@@ -73,7 +73,7 @@ public class SceneInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 
 	public void OnEndDrag(PointerEventData _data)
 	{
-		onDragEnd(_data, Raycast(_data.position, ~0), pressed);
+		onDragEnd(_data, Raycast(_data.position, Physics.DefaultRaycastLayers), pressed);
 	}
 
 	/// <summary>

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class LocaManagerTests
+{
+	public LocaManagerTests()
+	{
+		EngineHost.Reset();
+		string dir = AppContext.BaseDirectory;
+		while(!File.Exists(Path.Combine(dir, "002_GoogleMobileAds/src/Resources/loca.txt")))
+		{
+			dir = Path.GetDirectoryName(dir);
+		}
+		Resources.Register("loca", new TextAsset(File.ReadAllText(Path.Combine(dir, "002_GoogleMobileAds/src/Resources/loca.txt"))));
+	}
+
+	[Fact]
+	public void GivesTheTextOfAKeyAndTheKeyWhenMissing()
+	{
+		Assert.Equal("Patient: %NAME%", LocaManager.GetString("CLIPBOARD_TITLE"));
+		Assert.Equal("NO_SUCH_KEY", LocaManager.GetString("NO_SUCH_KEY"));
+		Assert.False(LocaManager.Exists("NO_SUCH_KEY"));
+	}
+
+	[Fact]
+	public void NameListsEndAtTheFirstMissingNumber()
+	{
+		Assert.True(LocaManager.Exists("NAME_FEMALE_1"));
+		Assert.True(LocaManager.Exists("NAME_MALE_8"));
+		Assert.False(LocaManager.Exists("NAME_MALE_9"));
+	}
+}
