@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
+[Collection("Engine")]
 public class CamControlTests
 {
 	private readonly Camera cam;

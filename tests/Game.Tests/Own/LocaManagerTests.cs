@@ -1,14 +1,17 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
+[Collection("Engine")]
 public class LocaManagerTests
 {
 	public LocaManagerTests()
 	{
+		// A fresh start of the app: the texts are read again from the registered resource.
 		EngineHost.Reset();
+		typeof(LocaManager).GetField("texts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string dir = AppContext.BaseDirectory;
 		while(!File.Exists(Path.Combine(dir, "002_GoogleMobileAds/src/Resources/loca.txt")))
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-[Collection("engine")]
+[Collection("Engine")]
 public class NotifierTests
 {
 	[Fact]

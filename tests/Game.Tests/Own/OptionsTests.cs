@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
+[Collection("Engine")]
 public class OptionsTests
 {
 	[Fact]

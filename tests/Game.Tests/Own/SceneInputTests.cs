@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-[Collection("engine")]
+[Collection("Engine")]
 public class SceneInputTests
 {
 	private class Tappable : IClickable
