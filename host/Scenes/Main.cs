@@ -21,6 +21,7 @@ namespace Host
 		{
 			BuildCore();
 			BuildUi();
+			BuildInventory();
 			BuildStore();
 			BuildFacility();
 			BuildHospital();
