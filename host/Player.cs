@@ -7,8 +7,8 @@ namespace Host
 {
 	/// <summary>
 	/// The player's hands: buttons and sliders on screen pressed by their name, and the back key.
-	/// Only what is on screen can be pressed: an active object with its click, a button only when it
-	/// is interactable.
+	/// Only what is on screen can be pressed: an active object with its click in a UI group that is
+	/// shown, a button only when it is interactable.
 	/// </summary>
 	public static class Player
 	{
@@ -75,7 +75,8 @@ namespace Host
 				{
 					match = t != null && t.name == path[i];
 				}
-				if(match && click.gameObject.activeInHierarchy){
+				UIGroup group = click.GetComponentInParent<UIGroup>();
+				if(match && click.gameObject.activeInHierarchy && (group == null || View.Shows(group))){
 					found.Add(click);
 				}
 			}

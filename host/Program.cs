@@ -17,6 +17,7 @@ namespace Host
 		public static int Main(string[] _args)
 		{
 			string data = _args.Length > 0 ? _args[0] : DefaultDataPath();
+			UnityEngine.Debug.echo = false;
 			Session.Start(data);
 			if(!Session.Until(Session.InStartMenu)){
 				Console.WriteLine("the start menu did not appear");
@@ -27,7 +28,7 @@ namespace Host
 			Session.Seconds(playSeconds);
 			Console.Write(View.Describe());
 			Session.Quit();
-			Console.WriteLine("script errors: " + EngineHost.exceptions.Count);
+			Console.WriteLine("log:      " + UnityEngine.Debug.lines.FindAll(l => l.StartsWith("Error")).Count + " errors, " + EngineHost.exceptions.Count + " script exceptions");
 			return 0;
 		}
 

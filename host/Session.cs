@@ -75,7 +75,7 @@ namespace Host
 		/// </summary>
 		public static bool InStartMenu()
 		{
-			return MainScene.startMenu != null && MainScene.startMenu.uiActive && UISystem.currentState == UIStateID.start && !UISystem.IsTransitionActive();
+			return MainScene.startMenu != null && View.Shows(MainScene.startMenu) && UISystem.currentState == UIStateID.start && !UISystem.IsTransitionActive();
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace Host
 		/// </summary>
 		public static bool InGame()
 		{
-			return MainScene.ingameUI != null && MainScene.ingameUI.uiActive && UISystem.currentState == UIStateID.ingame && !UISystem.IsTransitionActive();
+			return MainScene.ingameUI != null && View.Shows(MainScene.ingameUI) && UISystem.currentState == UIStateID.ingame && !UISystem.IsTransitionActive();
 		}
 
 		/// <summary>

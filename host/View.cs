@@ -16,7 +16,7 @@ namespace Host
 			StringBuilder text = new StringBuilder();
 			text.AppendLine("state:    " + UISystem.currentState + " (game state " + UISystem.currentGamestate + ")");
 			text.AppendLine("visible:  " + string.Join(", ", VisibleGroups()));
-			if(MainScene.ingameUI != null && MainScene.ingameUI.uiActive)
+			if(MainScene.ingameUI != null && Shows(MainScene.ingameUI))
 			{
 				text.AppendLine("coins:    " + MainScene.ingameUI.valueCoins.txtValue.text);
 				text.AppendLine("diamonds: " + MainScene.ingameUI.valueDiamonds.txtValue.text);
@@ -36,11 +36,26 @@ namespace Host
 			}
 			foreach(UIGroup group in UISystem.groups)
 			{
-				if(group.uiActive){
+				if(Shows(group)){
 					names.Add(group.name);
 				}
 			}
 			return names;
+		}
+
+		/// <summary>
+		/// Whether the group is on screen: its animator has brought it in and not yet out.
+		/// </summary>
+		public static bool Shows(UIGroup _group)
+		{
+			if(!_group.gameObject.activeInHierarchy){
+				return false;
+			}
+			if(_group.animator == null){
+				return true;
+			}
+			AnimatorStateInfo state = _group.animator.GetCurrentAnimatorStateInfo(0);
+			return state.IsName("visible") || state.IsName("switch");
 		}
 
 		public static List<string> Patients()
@@ -58,7 +73,7 @@ namespace Host
 		/// </summary>
 		public static string Popup()
 		{
-			if(MainScene.popups == null || !MainScene.popups.IsPopupOpen()){
+			if(MainScene.popups == null || !MainScene.popups.IsPopupOpen() || !Shows(MainScene.popups)){
 				return "none";
 			}
 			foreach(Popup popup in MainScene.popups.GetComponentsInChildren<Popup>())

@@ -4,10 +4,10 @@ namespace Host
 {
 	/// <summary>
 	/// The animator controllers of the scene. A UI group's controller: "init" (the default state,
-	/// sends initialization as it is left), "hidden" (sends hidden as it is entered), "appear"
-	/// (sends visible, and the extra events given, as it is left), "visible", "disappear"; "show"
-	/// moves between them and "hide_instant" hides at once. The popups' controller adds "switch"
-	/// (sends switched as it is left).
+	/// also after a Rebind: sends initialization as it is left), "hidden", "appear" (sends visible,
+	/// and the extra events given, as it is left), "visible", "disappear" (sends leftHide as it is
+	/// left); "show" moves between them; "hide_instant" goes to "hidden_instant" at once (sends
+	/// hidden as it is entered). The popups' controller adds "switch" (sends switched as it is left).
 	/// </summary>
 	public static class Animators
 	{
@@ -43,17 +43,19 @@ namespace Host
 		{
 			AnimatorController controller = new AnimatorController();
 			AnimatorState init = controller.AddState("init", 0f, false, Event(UIAnimEventType.initialization));
-			AnimatorState hidden = controller.AddState("hidden", 1f, true, Event(UIAnimEventType.hidden));
+			AnimatorState hidden = controller.AddState("hidden", 1f, true);
 			AnimatorState appear = controller.AddState("appear", fadeTime, false, Event(UIAnimEventType.visible));
 			foreach(UIAnimEventType type in _appearEvents)
 			{
 				appear.behaviours.Add(Event(type));
 			}
 			AnimatorState visible = controller.AddState("visible", 1f, true);
-			AnimatorState disappear = controller.AddState("disappear", fadeTime, false);
+			AnimatorState disappear = controller.AddState("disappear", fadeTime, false, Event(UIAnimEventType.leftHide));
+			AnimatorState hiddenInstant = controller.AddState("hidden_instant", 1f, true, Event(UIAnimEventType.hidden));
 			controller.AddTransition(init, hidden, 0f);
-			controller.AddTransition(null, hidden, -1f, new AnimatorCondition(AnimatorConditionMode.If, "hide_instant"));
+			controller.AddTransition(null, hiddenInstant, -1f, new AnimatorCondition(AnimatorConditionMode.If, "hide_instant"));
 			controller.AddTransition(hidden, appear, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
+			controller.AddTransition(hiddenInstant, appear, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
 			controller.AddTransition(appear, visible, 1f);
 			controller.AddTransition(visible, disappear, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "show"));
 			controller.AddTransition(disappear, hidden, 1f);

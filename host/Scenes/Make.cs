@@ -11,7 +11,8 @@ namespace Host
 	/// Makes the objects of a scene as the scene file holds them: objects in a hierarchy, their
 	/// components, the serialized fields left empty filled as the engine fills them on load
 	/// (strings empty, arrays and lists empty, serializable classes constructed) and every widget or
-	/// asset slot the scene fills given a blank child or placeholder.
+	/// asset slot the scene fills given a blank child or placeholder (an animator slot: the object's
+	/// own animator, else one that only keeps its parameters).
 	/// </summary>
 	public static class Make
 	{
@@ -134,8 +135,12 @@ namespace Host
 			if(_type == typeof(Transform)){
 				return Object(_name, _owner).transform;
 			}
+			if(_type == typeof(Animator)){
+				Animator animator = _owner.GetComponent<Animator>();
+				return animator != null ? animator : Animators.Plain(_owner.gameObject);
+			}
 			if(typeof(Component).IsAssignableFrom(_type)){
-				if(_type.IsAbstract || _type == typeof(Animator) || _type == typeof(Camera)){
+				if(_type.IsAbstract || _type == typeof(Camera)){
 					return null;
 				}
 				Component widget = Object(_name, _owner).AddComponent(_type);

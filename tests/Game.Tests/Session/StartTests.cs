@@ -78,6 +78,8 @@ public class StartTests : HostTest
 	{
 		Boot();
 		StartPlaying();
+		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
+		Player.Press("close");
 		Session.Seconds(2f);
 		Player.Press("home");
 		Assert.True(Session.Until(Session.InStartMenu));
@@ -86,6 +88,6 @@ public class StartTests : HostTest
 		Assert.Equal(Game.savedataVersion, PlayerPrefs.GetInt(Game.savekeyVersion));
 		Assert.Contains("totalGameTime", PlayerPrefs.GetString(Game.savekeyData));
 		Assert.Equal(0.0, PlayerData.totalGameTime);
-		Assert.Equal("music_main", View.Music());
+		Assert.True(Session.Until(() => View.Music() == "music_main", 3f));
 	}
 }
