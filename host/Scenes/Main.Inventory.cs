@@ -38,10 +38,10 @@ namespace Host
 		/// </summary>
 		static GameObject SlotPrefab(string _name, Transform _parent)
 		{
-			Slot slot = Make.Child<Slot>(_parent, _name);
+			Slot slot = Make.Child<RectTransform>(_parent, _name).gameObject.AddComponent<Slot>();
 			slot.image = slot.gameObject.AddComponent<Image>();
 			slot.canvasGroup = slot.gameObject.AddComponent<CanvasGroup>();
-			slot.slotCounter = Make.Object("Counter", slot.transform);
+			slot.slotCounter = Make.Child<RectTransform>(slot.transform, "Counter").gameObject;
 			slot.txtCounter = slot.slotCounter.AddComponent<Text>();
 			slot.txtCounter.raycastTarget = false;
 			EventTrigger trigger = slot.gameObject.AddComponent<EventTrigger>();

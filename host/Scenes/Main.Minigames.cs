@@ -52,7 +52,7 @@ namespace Host
 		/// </summary>
 		static void SceneInputCatcher()
 		{
-			Image catcher = Make.Child<Image>(canvas, "SceneInput");
+			Image catcher = Make.Child<RectTransform>(canvas, "SceneInput").gameObject.AddComponent<Image>();
 			RectTransform rect = catcher.rectTransform;
 			rect.anchorMin = Vector2.zero;
 			rect.anchorMax = Vector2.one;
