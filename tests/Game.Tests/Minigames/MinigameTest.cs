@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// Base of the minigame tests: the player's finger on the screen (taps, swipes, items dragged
+/// from the inventory bar), each step one frame through the event system.
+/// </summary>
+public abstract class MinigameTest : HostTest
+{
+	/// <summary>
+	/// A screen point over the collider of the object (on its layer) where no UI but the scene
+	/// input lies on top; the grid is searched from the collider's centre outwards.
+	/// </summary>
+	protected static Vector2 Over(GameObject _obj)
+	{
+		Collider collider = _obj.GetComponent<Collider>();
+		Bounds bounds = collider.bounds;
+		Vector3 centre = Camera.main.WorldToScreenPoint(bounds.center);
+		List<Vector2> points = new List<Vector2>();
+		for(int r=0; r<=400; r+=8)
+		{
+			for(int a=0; a<16; ++a)
+			{
+				points.Add(new Vector2(centre.x, centre.y) + new Vector2(Mathf.Cos(a * Mathf.PI / 8f), Mathf.Sin(a * Mathf.PI / 8f)) * r);
+				if(r == 0){
+					break;
+				}
+			}
+		}
+		foreach(Vector2 point in points)
+		{
+			if(SceneInput.Raycast(point, 1 << _obj.layer) == _obj && SceneOnly(point)){
+				return point;
+			}
+		}
+		throw new Xunit.Sdk.XunitException(_obj.name + " is nowhere to be touched on screen");
+	}
+
+	/// <summary>
+	/// No UI over the point but the scene input.
+	/// </summary>
+	protected static bool SceneOnly(Vector2 _point)
+	{
+		PointerEventData data = new PointerEventData(EventSystem.current);
+		data.position = _point;
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(data, results);
+		return results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject;
+	}
+
+	protected static void Tap(Vector2 _point)
+	{
+		Finger(_point, true);
+		Finger(_point, false);
+	}
+
+	/// <summary>
+	/// Presses at the first point, moves through the others (in _steps frames each) and lifts
+	/// the finger at the last, if _lift.
+	/// </summary>
+	protected static void Swipe(Vector2[] _path, int _steps = 4, bool _lift = true)
+	{
+		Finger(_path[0], true);
+		for(int i=1; i<_path.Length; ++i)
+		{
+			for(int s=1; s<=_steps; ++s)
+			{
+				Finger(Vector2.Lerp(_path[i-1], _path[i], (float)s / _steps), true);
+			}
+		}
+		if(_lift){
+			Finger(_path[_path.Length - 1], false);
+		}
+	}
+
+	protected static void Finger(Vector2 _point, bool _down)
+	{
+		Input.SetMouse(_point, _down);
+		Session.Frames(1);
+	}
+
+	/// <summary>
+	/// The slot of the item in the inventory bar on screen.
+	/// </summary>
+	protected static Slot SlotOf(ItemVariation _item)
+	{
+		foreach(Slot slot in MainScene.inventory.GetComponentsInChildren<Slot>())
+		{
+			if(slot.item != null && slot.item.variation == _item){
+				return slot;
+			}
+		}
+		throw new Xunit.Sdk.XunitException("no slot of " + _item + " in the inventory bar");
+	}
+
+	/// <summary>
+	/// Drags the item from its slot in the inventory bar and drops it at the point.
+	/// </summary>
+	protected static void DragItem(ItemVariation _item, Vector2 _to)
+	{
+		Vector2 from = SlotOf(_item).transform.position;
+		Swipe(new Vector2[]{ from, from + new Vector2(0f, 15f), _to });
+	}
+
+	/// <summary>
+	/// Runs frames until the minigame of the therapy is the active one.
+	/// </summary>
+	protected static void WaitForMinigame(TherapyID _therapy)
+	{
+		Assert.True(Session.Until(() => MinigameManager.activeGame != null && MinigameManager.activeGame.therapy == _therapy && !UISystem.IsTransitionActive()), "the minigame " + _therapy + " did not start");
+	}
+}
