@@ -1,14 +1,32 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
 {
 	/// <summary>
-	/// The click a scene wires to a button (the engine's persistent listener): what the game's
-	/// handler gets when the player presses it.
+	/// The click a scene wires to a button (the engine's persistent listener): the method of a
+	/// component called by name, with its argument if it takes one. A copy made by Instantiate calls
+	/// the copy of its target.
 	/// </summary>
 	public class Click : MonoBehaviour
 	{
-		public Action action;
+		public Component target;
+		public string method;
+		public string argument;
+
+		public void Invoke()
+		{
+			foreach(MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				ParameterInfo[] parameters = m.GetParameters();
+				if(m.Name != method || parameters.Length != (argument == null ? 0 : 1)){
+					continue;
+				}
+				m.Invoke(target, argument == null ? null : new object[]{ Convert.ChangeType(argument, parameters[0].ParameterType) });
+				return;
+			}
+			throw new MissingMethodException(target.GetType().Name, method);
+		}
 	}
 }

@@ -8,12 +8,13 @@ namespace Host
 	/// <summary>
 	/// The player's hands: buttons and sliders on screen pressed by their name, and the back key.
 	/// Only what is on screen can be pressed: an active object with its click in a UI group that is
-	/// shown, a button only when it is interactable.
+	/// shown (while a popup is open, only in the popup), a button only when it is interactable.
 	/// </summary>
 	public static class Player
 	{
 		/// <summary>
-		/// Presses the button of that name (or path "Parent/name") on screen, then runs a frame.
+		/// Presses the button of that name (or path "Parent/name"; a copy made by Instantiate goes by
+		/// its original's name) on screen, then runs a frame.
 		/// </summary>
 		public static void Press(string _name)
 		{
@@ -22,7 +23,7 @@ namespace Host
 			if(button != null && !button.interactable){
 				throw new InvalidOperationException("button " + _name + " is not interactable");
 			}
-			click.action();
+			click.Invoke();
 			Session.Frames(1);
 		}
 
@@ -33,7 +34,7 @@ namespace Host
 		{
 			Click click = Find(_name);
 			click.GetComponent<Slider>().value = _value;
-			click.action();
+			click.Invoke();
 			Session.Frames(1);
 		}
 
@@ -67,15 +68,20 @@ namespace Host
 		{
 			List<Click> found = new List<Click>();
 			string[] path = _name.Split('/');
+			// An open popup covers the screen: only its own buttons can be reached.
+			bool modal = View.Popup() != "none";
 			foreach(Click click in UnityEngine.Object.FindObjectsOfType<Click>())
 			{
 				Transform t = click.transform;
 				bool match = true;
 				for(int i=path.Length-1; i>=0 && match; --i, t=t.parent)
 				{
-					match = t != null && t.name == path[i];
+					match = t != null && (t.name == path[i] || t.name == path[i] + "(Clone)");
 				}
 				UIGroup group = click.GetComponentInParent<UIGroup>();
+				if(modal && group != MainScene.popups){
+					continue;
+				}
 				if(match && click.gameObject.activeInHierarchy && (group == null || View.Shows(group))){
 					found.Add(click);
 				}

@@ -24,6 +24,7 @@ namespace Host
 			}
 			text.AppendLine("patients: " + string.Join(", ", Patients()));
 			text.AppendLine("popup:    " + Popup());
+			text.AppendLine("store:    " + (StoreShown() ? "open" : "closed"));
 			text.AppendLine("music:    " + Music());
 			return text.ToString();
 		}
@@ -83,10 +84,18 @@ namespace Host
 			return "none";
 		}
 
-		public static string Music()
+		/// <summary>
+		/// Whether the store is on screen: its animator's "mode" is a page's (hidden is below 0).
+		/// </summary>
+		public static bool StoreShown()
+		{
+			return MainScene.storeUI != null && MainScene.storeUI.GetComponent<Animator>().GetInteger("mode") >= 0;
+		}
+
+				public static string Music()
 		{
 			AudioSource source = MainScene.music != null ? MainScene.music.GetComponent<AudioSource>() : null;
-			return source != null && source.isPlaying && source.clip != null ? source.clip.name : "none";
+			return source != null && source.isActiveAndEnabled && source.isPlaying && source.clip != null ? source.clip.name : "none";
 		}
 	}
 }

@@ -29,8 +29,8 @@ public class News : MonoBehaviour
         {
 			UISystem.ShowPopup(PopupType.news, string.Empty, OnNewsPopup);
 			PlayerPrefs.SetString("news", version);
+			return (true);
         }
-		// Always returns false, whether or not the popup was shown.
 		return (false);
 	}
 

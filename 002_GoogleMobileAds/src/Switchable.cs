@@ -27,6 +27,7 @@ public class Switchable : UIGroup
 	{
 		if(_show)
 		{
+			activeSwitchable = this;
 			previous.SetAnimator(false, false);
 			next.SetAnimator(false, false);
 		}
@@ -59,8 +60,6 @@ public class Switchable : UIGroup
 
 	public static bool		OnBack							()
 	{
-		// activeSwitchable is never assigned in this class, so this only acts when it is set from
-		// elsewhere.
 		if(activeSwitchable != null && activeSwitchable.uiActive)
 		{
 			activeSwitchable.OnClose();

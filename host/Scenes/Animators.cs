@@ -30,6 +30,32 @@ namespace Host
 		}
 
 		/// <summary>
+		/// A flying reward icon: "idle"; the trigger "start" plays "grow" (sends visible as it is
+		/// left) into "fly"; "fly" off plays "shrink" (sends hidden as it is left) into "gone".
+		/// </summary>
+		public static Animator RewardIcon(GameObject _obj)
+		{
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState grow = controller.AddState("grow", fadeTime, false, RewardEvent(FlyingRewardEventType.visible));
+			AnimatorState fly = controller.AddState("fly", 1f, true);
+			AnimatorState shrink = controller.AddState("shrink", fadeTime, false, RewardEvent(FlyingRewardEventType.hidden));
+			AnimatorState gone = controller.AddState("gone", 1f, true);
+			controller.AddTransition(idle, grow, -1f, new AnimatorCondition(AnimatorConditionMode.If, "start"));
+			controller.AddTransition(grow, fly, 1f);
+			controller.AddTransition(fly, shrink, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "fly"));
+			controller.AddTransition(shrink, gone, 1f);
+			return Attach(_obj, controller);
+		}
+
+		static FlyingRewardEvent RewardEvent(FlyingRewardEventType _type)
+		{
+			FlyingRewardEvent behaviour = ScriptableObject.CreateInstance<FlyingRewardEvent>();
+			behaviour.animEvent = _type;
+			return behaviour;
+		}
+
+		/// <summary>
 		/// An animator whose controller has one idle state: it only keeps its parameters.
 		/// </summary>
 		public static Animator Plain(GameObject _obj)

@@ -17,8 +17,8 @@ namespace Host
 			Canvas canvas = Make.Child<Canvas>(qualitySetter.transform, "Canvas");
 			qualitySetter.objRequest = Make.Object("PermissionPanel", canvas.transform);
 			qualitySetter.requestPopupText = Make.Child<Text>(qualitySetter.objRequest.transform, "Text");
-			Make.Button(qualitySetter.objRequest.transform, "ok", () => qualitySetter.OnPopup(true));
-			Make.Button(qualitySetter.objRequest.transform, "cancel", () => qualitySetter.OnPopup(false));
+			Make.Button(qualitySetter.objRequest.transform, "ok", qualitySetter, "OnPopup", "true");
+			Make.Button(qualitySetter.objRequest.transform, "cancel", qualitySetter, "OnPopup", "false");
 			qualitySetter.progressBar = Make.Child<Slider>(canvas.transform, "ProgressBar");
 		}
 	}

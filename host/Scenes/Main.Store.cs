@@ -22,7 +22,10 @@ namespace Host
 			game.Set("ingameStoreObject", store.gameObject);
 
 			storeUI = Make.Child<Store.IngameStoreUI>(canvas, "IngameStoreUI");
-			storeUI.Set("animator", Animators.Plain(storeUI.gameObject));
+			Animator animator = Animators.Plain(storeUI.gameObject);
+			// The controller's "mode" starts at -1: the store is hidden.
+			animator.SetInteger("mode", -1);
+			storeUI.Set("animator", animator);
 		}
 	}
 }

@@ -35,9 +35,22 @@ namespace Host
 
 			UIRewards rewards = Group<UIRewards>("Rewards", GlobalID.rewards);
 			rewards.centerObj = Make.Child<RectTransform>(rewards.transform, "Center");
+			foreach(FlyingObjectType type in new FlyingObjectType[]{ FlyingObjectType.coin, FlyingObjectType.xp, FlyingObjectType.diamond, FlyingObjectType.item, FlyingObjectType.unlock })
+			{
+				RewardIcon icon = Make.Child<RewardIcon>(rewards.transform, "reward_" + type);
+				icon.type = type;
+				icon.icon = icon.gameObject.AddComponent<Image>();
+				Animators.RewardIcon(icon.gameObject);
+			}
 			Make.Fill(rewards);
 
+			LevelUp levelUp = Make.Child<LevelUp>(canvas, "LevelUp");
+			levelUp.gameObject.AddComponent<Animation>().clip = Assets.Animation("levelup", 2f);
+			levelUp.gameObject.AddComponent<AudioSource>().clip = Assets.Clip("levelup", 2f);
+
 			QuestSystem quests = Panel<QuestSystem>("Quests", GlobalID.quests, UIStateID.quests);
+			Transform questList = Make.Object("List", quests.transform).transform;
+			quests.Set("entryPrefab", QuestSlot(questList, "QuestSlot")).Set("entryPrefabVideo", QuestSlot(questList, "QuestSlotVideo"));
 			Lexicon lexicon = Panel<Lexicon>("Lexicon", GlobalID.lexicon, UIStateID.lexicon);
 			DailyReward daily = Panel<DailyReward>("DailyReward", GlobalID.dailyReward, UIStateID.dailyReward);
 			Postcards postcards = Panel<Postcards>("Postcards", GlobalID.postcards, UIStateID.postcards);
@@ -82,23 +95,23 @@ namespace Host
 		static void StartMenuGroup()
 		{
 			startMenu = Group<StartMenu>("StartMenu");
-			startMenu.btnCrosspromo = Make.Button(startMenu.transform, "crosspromo", () => startMenu.OnButton("crosspromo"));
+			startMenu.btnCrosspromo = Make.Button(startMenu.transform, "crosspromo", startMenu, "OnButton", "crosspromo");
 			startMenu.txtCrosspromoButton = Make.Child<Text>(startMenu.btnCrosspromo.transform, "Label");
 			startMenu.notifierCrosspromo = Make.Fill(Make.Child<Notifier>(startMenu.btnCrosspromo.transform, "Notifier"));
-			Make.Button(startMenu.transform, "start", () => startMenu.OnButton("start"));
-			Make.Button(startMenu.transform, "options", () => startMenu.OnButton("options"));
+			Make.Button(startMenu.transform, "start", startMenu, "OnButton", "start");
+			Make.Button(startMenu.transform, "options", startMenu, "OnButton", "options");
 		}
 
 		static void IngameGroup()
 		{
 			ingameUI = Group<IngameUI>("IngameUI", GlobalID.undef, UIAnimEventType.postAppear);
 			Transform t = ingameUI.transform;
-			ingameUI.btnStore = Make.Button(t, "store", () => ingameUI.OnButton("store"));
-			ingameUI.btnHelper = Make.Button(t, "helper", () => ingameUI.OnButton("helper"));
-			ingameUI.btnQuest = Make.Button(t, "quests", () => ingameUI.OnButton("quests"));
-			ingameUI.btnDeco = Make.Button(t, "deco", () => ingameUI.OnButton("deco"));
-			ingameUI.btnDecoRoom = Make.Button(t, "decoRoom", () => ingameUI.OnButton("deco"));
-			Make.Button(t, "home", () => ingameUI.OnButton("home"));
+			ingameUI.btnStore = Make.Button(t, "store", ingameUI, "OnButton", "store");
+			ingameUI.btnHelper = Make.Button(t, "helper", ingameUI, "OnButton", "helper");
+			ingameUI.btnQuest = Make.Button(t, "quests", ingameUI, "OnButton", "quests");
+			ingameUI.btnDeco = Make.Button(t, "deco", ingameUI, "OnButton", "deco");
+			ingameUI.btnDecoRoom = Make.Button(t, "decoRoom", ingameUI, "OnButton", "deco");
+			Make.Button(t, "home", ingameUI, "OnButton", "home");
 			ingameUI.notifierStore = Make.Fill(Make.Child<Notifier>(ingameUI.btnStore.transform, "Notifier"));
 			ingameUI.notifierQuests = Make.Fill(Make.Child<Notifier>(ingameUI.btnQuest.transform, "Notifier"));
 			ingameUI.notifierDeco = Make.Fill(Make.Child<Notifier>(ingameUI.btnDeco.transform, "Notifier"));
@@ -106,8 +119,8 @@ namespace Host
 			ingameUI.anchorDisplay = Make.Child<RectTransform>(t, "DisplayAnchor");
 			ingameUI.display = Make.Child<RectTransform>(t, "Display");
 			IngameUIDisplay display = ingameUI.display.gameObject.AddComponent<IngameUIDisplay>();
-			ingameUI.valueCoins = Value(ingameUI.display, "coins", display.OnCoins);
-			ingameUI.valueDiamonds = Value(ingameUI.display, "diamonds", display.OnDiamonds);
+			ingameUI.valueCoins = Value(ingameUI.display, "coins", display, "OnCoins");
+			ingameUI.valueDiamonds = Value(ingameUI.display, "diamonds", display, "OnDiamonds");
 			ingameUI.txtLevel = Make.Child<Text>(ingameUI.display, "level");
 			ingameUI.imgXpfill = Make.Child<Image>(ingameUI.display, "xp");
 
@@ -115,12 +128,15 @@ namespace Host
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
 				EventButton button = Make.Child<EventButton>(ingameUI.eventButtons.transform, "event_" + type);
-				button.gameObject.AddComponent<Click>().action = button.OnClick;
+				Make.Wire(button, button, "OnClick");
 				button.gameObject.AddComponent<Animation>().AddClip(Assets.Animation("remove", 0.3f), "remove");
 				button.Set("__type", type).Set("removeClipName", "remove").Set("__sound", Assets.Clip("event", 0.3f));
 				button.Set("notifier", Make.Fill(Make.Child<Notifier>(button.transform, "Notifier")));
 			}
-			GlobalIndicators indicators = Make.Child<GlobalIndicators>(t, "GlobalIndicators");
+			SpecialOfferButtonControl offer = Make.Child<SpecialOfferButtonControl>(t, "SpecialOffer");
+			offer.Set("objectToDisplay", Make.Button(offer.transform, "specialOffer", offer, "OnButton").gameObject).Set("season", Season.xmas)
+				.Set("targetType", NewsTarget.store).Set("storeTargetItem", "deco_xmas_tree");
+						GlobalIndicators indicators = Make.Child<GlobalIndicators>(t, "GlobalIndicators");
 			List<GlobalIndicator> list = new List<GlobalIndicator>();
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
@@ -130,9 +146,20 @@ namespace Host
 			Make.Fill(ingameUI);
 		}
 
-		static AnimatedValue Value(Transform _parent, string _name, System.Action _onClick)
+		/// <summary>
+		/// A quest slot template in the quest list (the panel copies it for each quest).
+		/// </summary>
+		static GameObject QuestSlot(Transform _list, string _name)
 		{
-			AnimatedValue value = Make.Button(_parent, _name, _onClick).gameObject.AddComponent<AnimatedValue>();
+			QuestSlot slot = Make.Child<QuestSlot>(_list, _name);
+			Animators.Plain(slot.gameObject);
+			Make.Button(slot.transform, "collect", slot, "OnCollect");
+			return slot.gameObject;
+		}
+
+		static AnimatedValue Value(Transform _parent, string _name, Component _target, string _method)
+		{
+			AnimatedValue value = Make.Button(_parent, _name, _target, _method).gameObject.AddComponent<AnimatedValue>();
 			value.txtValue = Make.Child<Text>(value.transform, "Text");
 			return value;
 		}
@@ -150,22 +177,22 @@ namespace Host
 			Popup(PopupType.buyDeco);
 			Popup(PopupType.news);
 			Popup(PopupType.quest);
-			Make.Button(Popup(PopupType.rateMyApp).transform, "later", () => popups.OnButton("later"));
+			Make.Button(Popup(PopupType.rateMyApp).transform, "later", popups, "OnButton", "later");
 
 			popupOptions = Popup<PopupOptions>(PopupType.options);
 			Transform t = popupOptions.transform;
 			popupOptions.objButtons = Make.Object("Buttons", t);
 			popupOptions.objCredits = Make.Object("Credits", t);
-			popupOptions.btnMusicOn = Make.Button(popupOptions.objButtons.transform, "music_on", () => popupOptions.OnClick("music_on"));
-			popupOptions.btnMusicOff = Make.Button(popupOptions.objButtons.transform, "music_off", () => popupOptions.OnClick("music_off"));
-			popupOptions.btnSoundOn = Make.Button(popupOptions.objButtons.transform, "sound_on", () => popupOptions.OnClick("sound_on"));
-			popupOptions.btnSoundOff = Make.Button(popupOptions.objButtons.transform, "sound_off", () => popupOptions.OnClick("sound_off"));
-			Make.Button(popupOptions.objButtons.transform, "policy", () => popupOptions.OnClick("policy"));
-			Make.Button(popupOptions.objButtons.transform, "contact", () => popupOptions.OnClick("contact"));
-			Make.Button(popupOptions.objButtons.transform, "credits", () => popupOptions.OnClick("credits"));
-			Make.Button(popupOptions.objCredits.transform, "buttons", () => popupOptions.OnClick("buttons"));
+			popupOptions.btnMusicOn = Make.Button(popupOptions.objButtons.transform, "music_on", popupOptions, "OnClick", "music_on");
+			popupOptions.btnMusicOff = Make.Button(popupOptions.objButtons.transform, "music_off", popupOptions, "OnClick", "music_off");
+			popupOptions.btnSoundOn = Make.Button(popupOptions.objButtons.transform, "sound_on", popupOptions, "OnClick", "sound_on");
+			popupOptions.btnSoundOff = Make.Button(popupOptions.objButtons.transform, "sound_off", popupOptions, "OnClick", "sound_off");
+			Make.Button(popupOptions.objButtons.transform, "policy", popupOptions, "OnClick", "policy");
+			Make.Button(popupOptions.objButtons.transform, "contact", popupOptions, "OnClick", "contact");
+			Make.Button(popupOptions.objButtons.transform, "credits", popupOptions, "OnClick", "credits");
+			Make.Button(popupOptions.objCredits.transform, "buttons", popupOptions, "OnClick", "buttons");
 			popupOptions.qualitySlider = Make.Child<Slider>(popupOptions.objButtons.transform, "quality");
-			popupOptions.qualitySlider.gameObject.AddComponent<Click>().action = popupOptions.OnQualitySlider;
+			Make.Wire(popupOptions.qualitySlider, popupOptions, "OnQualitySlider");
 		}
 
 		static Popup Popup(PopupType _type)
@@ -179,9 +206,9 @@ namespace Host
 			popup.type = _type;
 			popup.texts = new Text[]{ Make.Child<Text>(popup.transform, "Text") };
 			popup.icons = new Image[]{ Make.Child<Image>(popup.transform, "Icon") };
-			popup.btnClose = Make.Button(popup.transform, "close", () => popups.OnButton("close"));
-			popup.btnYes = Make.Button(popup.transform, "yes", () => popups.OnButton("yes"));
-			popup.btnNo = Make.Button(popup.transform, "no", () => popups.OnButton("no"));
+			popup.btnClose = Make.Button(popup.transform, "close", popups, "OnButton", "close");
+			popup.btnYes = Make.Button(popup.transform, "yes", popups, "OnButton", "yes");
+			popup.btnNo = Make.Button(popup.transform, "no", popups, "OnButton", "no");
 			return popup;
 		}
 
@@ -205,9 +232,9 @@ namespace Host
 		{
 			T panel = Group<T>(_name, _id);
 			panel.Set("__uiState", _state);
-			Make.Button(panel.transform, "close", panel.OnClose);
-			Make.Button(panel.transform, "next", panel.OnNext);
-			Make.Button(panel.transform, "previous", panel.OnPrevious);
+			Make.Button(panel.transform, "close", panel, "OnClose");
+			Make.Button(panel.transform, "next", panel, "OnNext");
+			Make.Button(panel.transform, "previous", panel, "OnPrevious");
 			return panel;
 		}
 

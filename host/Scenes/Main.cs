@@ -4,7 +4,7 @@ namespace Host
 {
 	/// <summary>
 	/// Scene 1, the main scene, built as the scene file holds it. Each area builds its part in its
-	/// own file (Main.Core, Main.UI, Main.Store, Main.Facility, Main.Data); a later area adds its
+	/// own file (Main.Core, Main.UI, Main.Store, Main.Facility; the data in Data); a later area adds its
 	/// part by implementing one of the partial hooks below in a file of its own.
 	/// </summary>
 	public static partial class MainScene
@@ -28,7 +28,15 @@ namespace Host
 			BuildDeco();
 			BuildProgression();
 			BuildShop();
+			if(customize != null){
+				customize();
+			}
 		}
+
+		/// <summary>
+		/// Run after the scene is built and before it wakes: a test's own change of the scene's data.
+		/// </summary>
+		public static System.Action customize;
 
 		/// <summary>Patients, rooms and their furniture beyond the base facility (H jobs).</summary>
 		static partial void BuildHospital();

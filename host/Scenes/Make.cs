@@ -74,13 +74,23 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A button the player can press: the scene wires its click to the given call.
+		/// A button the player can press: the scene wires its click to the target's method (with
+		/// the argument, for a method that takes one).
 		/// </summary>
-		public static Button Button(Transform _parent, string _name, Action _onClick)
+		public static Button Button(Transform _parent, string _name, Component _target, string _method, string _argument = null)
 		{
 			Button button = Child<Button>(_parent, _name);
-			button.gameObject.AddComponent<Click>().action = _onClick;
+			Wire(button, _target, _method, _argument);
 			return button;
+		}
+
+		public static Click Wire(Component _control, Component _target, string _method, string _argument = null)
+		{
+			Click click = _control.gameObject.AddComponent<Click>();
+			click.target = _target;
+			click.method = _method;
+			click.argument = _argument;
+			return click;
 		}
 
 		/// <summary>
@@ -99,7 +109,12 @@ namespace Host
 			{
 				foreach(FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if(_keep.Contains(field.Name) || !IsSerialized(field) || field.GetValue(_target) != null){
+					if(_keep.Contains(field.Name) || !IsSerialized(field)){
+						continue;
+					}
+					object current = field.GetValue(_target);
+					if(current != null){
+						FillInside(current, _owner, _depth);
 						continue;
 					}
 					object value = Blank(field.FieldType, field.Name, _owner, _depth);
@@ -108,6 +123,33 @@ namespace Host
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The data entries already there (serializable classes, alone or in arrays) get their
+		/// empty fields filled too.
+		/// </summary>
+		private static void FillInside(object _value, Transform _owner, int _depth)
+		{
+			if(_depth >= 3 || _value is string || _value is UnityEngine.Object){
+				return;
+			}
+			if(_value is Array){
+				foreach(object item in (Array)_value)
+				{
+					if(item != null && IsData(item.GetType())){
+						Fill(item, _owner, new List<string>(), _depth + 1);
+					}
+				}
+			}
+			else if(IsData(_value.GetType())){
+				Fill(_value, _owner, new List<string>(), _depth + 1);
+			}
+		}
+
+		private static bool IsData(Type _type)
+		{
+			return _type.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(_type) && _type.IsDefined(typeof(SerializableAttribute), false) && _type.Assembly == typeof(Game).Assembly;
 		}
 
 		private static bool IsSerialized(FieldInfo _field)

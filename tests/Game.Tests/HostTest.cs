@@ -22,10 +22,12 @@ public abstract class HostTest : IDisposable
 	}
 
 	/// <summary>
-	/// Starts the app and runs frames until the start menu takes input.
+	/// Starts the app and runs frames until the start menu takes input; _scene, when given,
+	/// changes the main scene's data before it wakes.
 	/// </summary>
-	protected void Boot()
+	protected void Boot(Action _scene = null)
 	{
+		MainScene.customize = _scene;
 		Session.Start(dataPath);
 		Assert.True(Session.Until(Session.InStartMenu), "the start menu did not appear");
 	}
@@ -37,6 +39,15 @@ public abstract class HostTest : IDisposable
 	{
 		Player.Press("start");
 		Assert.True(Session.Until(Session.InGame), "the HUD did not appear");
+	}
+
+	/// <summary>
+	/// Runs frames until a popup is on screen and returns what View shows of it.
+	/// </summary>
+	protected string WaitForPopup()
+	{
+		Assert.True(Session.Until(() => View.Popup() != "none", 3f), "no popup appeared");
+		return View.Popup();
 	}
 
 	/// <summary>
