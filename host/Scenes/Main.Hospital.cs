@@ -1,0 +1,270 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// The hospital (H jobs): the patients' prefabs, the animal types, diseases and therapies, the
+	/// rooms furnished (animal targets, camera targets, indicator, collider to tap; boxes with food,
+	/// water and clean equipment, flap and outdoor area), the scene input for taps, the portrait set
+	/// of the photo studio, the action buttons, the clipboard and the timer box.
+	/// Entry points for other areas: animalPrefab and catPrefab (add AnimalObjects to them with
+	/// AnimalPart before the scene is activated), Room(RoomType), actionButtons, clipboard, timerBox.
+	/// </summary>
+	public static partial class MainScene
+	{
+		/// <summary>The labrador's prefab (free type, the first patient).</summary>
+		public static GameObject animalPrefab;
+		/// <summary>The cat's prefab (bought in the store).</summary>
+		public static GameObject catPrefab;
+		public static AnimalFactory animalFactory;
+		public static ActionButtons actionButtons;
+		public static Clipboard clipboard;
+		public static TimerBox timerBox;
+		public static SceneInput sceneInput;
+
+		static partial void BuildHospital()
+		{
+			animalPrefab = AnimalPrefab("animal_labrador", AnimalClass.large_dog);
+			catPrefab = AnimalPrefab("animal_cat", AnimalClass.small_cat);
+			animalFactory = globals.GetComponentInChildren<AnimalFactory>(true);
+			animalFactory.Set("animalTypeInfos", new AnimalTypeInfo[]{
+				Data.AnimalType(AnimalType.labrador, AnimalClass.large_dog, "animal_labrador", true, false, animalPrefab),
+				Data.AnimalType(AnimalType.cat, AnimalClass.small_cat, Data.catItem, false, true, catPrefab),
+			}).Set("firstAnimals", new AnimalSpawnSet[]{ Serialized.New<AnimalSpawnSet>("type", AnimalType.labrador, "disease", Data.firstDisease, "variation", 0) });
+			globals.GetComponentInChildren<Diseases>(true).Set("__therapies", Data.Therapies()).Set("__diseases", Data.Diseases());
+			globals.GetComponentInChildren<Balancing>(true).Set("animalFoodTimes", Data.NeedsTimes()).Set("animalWaterTimes", Data.NeedsTimes()).Set("animalCleanTimes", Data.NeedsTimes());
+
+			for(int i=0; i<house.transform.childCount; ++i)
+			{
+				Furnish(house.transform.GetChild(i).GetComponent<Room>(), i);
+			}
+			Room(RoomType.reception).Set("__animalFamilies", new AnimalClass[]{ AnimalClass.large_dog, AnimalClass.small_cat });
+
+			PhotoSet portrait = Serialized.New<PhotoSet>("editorID", "portrait", "camPosition", AnimalObjectType.photoPositionPortrait,
+				"animalPosition", Make.Object("AnimalPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
+			studio.Set("setupInfos", new AnimalPhotoSetup[]{ Serialized.New<AnimalPhotoSetup>("editorID", "portrait", "type", AnimalPhotoType.portrait, "photoWidth", 64, "photoHeight", 64, "aspect", 1f, "photoSets", new PhotoSet[]{ portrait }) });
+
+			SceneInputLayer();
+			ActionButtonsGroup();
+			ClipboardGroup();
+			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
+			timerBox.transform.position = new Vector3(-6f, 0f, 0f);
+			timerBox.gameObject.AddComponent<BoxCollider>();
+		}
+
+		/// <summary>
+		/// The first room of the type in the house.
+		/// </summary>
+		public static Room Room(RoomType _type)
+		{
+			foreach(Room room in house.GetComponentsInChildren<Room>(true))
+			{
+				if(RoomTypeOf((DecoType)room.Get("__decoType")) == _type){
+					return room;
+				}
+			}
+			return null;
+		}
+
+		static RoomType RoomTypeOf(DecoType _type)
+		{
+			switch(_type)
+			{
+				case DecoType.furnitureBox: return RoomType.box;
+				case DecoType.furnitureEntrance: return RoomType.reception;
+				case DecoType.furnitureExaminationroom: return RoomType.examination;
+				case DecoType.furnitureXrayroom: return RoomType.xray;
+				default: return RoomType.undef;
+			}
+		}
+
+		/// <summary>
+		/// A patient's prefab (an asset): AnimalData, AnimalMover, its sound player and animator,
+		/// the orbit box, the animal objects (portrait camera, a collider per body position).
+		/// </summary>
+		static GameObject AnimalPrefab(string _name, AnimalClass _family)
+		{
+			GameObject prefab = EngineHost.NewPrefab(_name);
+			prefab.AddComponent<Animator>().runtimeAnimatorController = AnimalController();
+			prefab.AddComponent<AudioSource>();
+			AnimalMover mover = prefab.AddComponent<AnimalMover>();
+			RotationInfo rotation = Serialized.New<RotationInfo>("rotateSpeed", 360f, "directionSpeedIn", 2f, "directionSpeedOut", 2f, "directionMax", 1f);
+			mover.Set("rotationInfoWalk", rotation).Set("rotationInfoStand", rotation);
+			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<SkinnedMeshRenderer>());
+			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
+			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
+			Make.Child<AnimalObjects>(prefab.transform, "Objects");
+			AnimalPart(prefab, AnimalObjectType.photoPositionPortrait, AnimalObjectPosition.undef).gameObject.AddComponent<CameraTarget>();
+			for(AnimalObjectPosition pos = AnimalObjectPosition.back; pos <= AnimalObjectPosition.head; ++pos)
+			{
+				AnimalPart(prefab, AnimalObjectType.collider, pos).gameObject.AddComponent<BoxCollider>();
+			}
+			foreach(MonoBehaviour component in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+			{
+				Make.Fill(component);
+			}
+			return prefab;
+		}
+
+		/// <summary>
+		/// An AnimalObject of the type at the position under the prefab's AnimalObjects.
+		/// </summary>
+		public static AnimalObject AnimalPart(GameObject _prefab, AnimalObjectType _type, AnimalObjectPosition _pos)
+		{
+			AnimalObject part = Make.Child<AnimalObject>(_prefab.GetComponentInChildren<AnimalObjects>(true).transform, _type + "_" + _pos);
+			return part.Set("__type", _type).Set("__position", _pos);
+		}
+
+		/// <summary>
+		/// The animal's controller: one state per value of "state" (idle, walk, drink, eat, sleep,
+		/// minigame, busy, wakeup), entered from any state; the resting ones tell the mover at each
+		/// loop (checkIdle); "photo" is played by the photo studio.
+		/// </summary>
+		static AnimatorController AnimalController()
+		{
+			AnimatorController controller = new AnimatorController();
+			string[] names = new string[]{ "idle", "walk", "drink", "eat", "sleep", "minigame", "busy", "wakeup" };
+			for(int i=0; i<names.Length; ++i)
+			{
+				AnimatorState state = i == 1 || i == 5 || i == 6 ? controller.AddState(names[i], 1f, true) : controller.AddState(names[i], 2f, true, AnimalEvent(AnimalAnimEventType.checkIdle));
+				controller.AddTransition(null, state, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "state", i));
+			}
+			controller.AddState("photo", 1f, true);
+			return controller;
+		}
+
+		static AnimalAnimEvent AnimalEvent(AnimalAnimEventType _type)
+		{
+			AnimalAnimEvent behaviour = ScriptableObject.CreateInstance<AnimalAnimEvent>();
+			behaviour.animEvent = _type;
+			return behaviour;
+		}
+
+		/// <summary>
+		/// Furnishes a room of the house: its place, the tap collider, the camera targets, the
+		/// indicator; the furniture's one compatibility set with the animal targets, and in a box the
+		/// food, water and clean equipment, the flap with its targets and the outdoor area.
+		/// </summary>
+		static void Furnish(Room _room, int _index)
+		{
+			Transform t = _room.transform;
+			t.position = new Vector3(_index * 4f - 6f, 0f, 10f);
+			GameObject collider = Make.Object("Collider", t);
+			collider.AddComponent<BoxCollider>();
+			CameraTarget cam = Make.Child<CameraTarget>(t, "CamRoom");
+			cam.transform.localPosition = new Vector3(0f, 2f, -4f);
+			_room.Set("colliderObject", collider).Set("camTargets", new CompatibleCamTarget[]{ Serialized.New<CompatibleCamTarget>("target", cam, "family", AnimalClass.all) });
+			_room.Set("camTargetLeave", Make.Child<CameraTarget>(t, "CamLeave"));
+
+			Indicator indicator = Make.Child<Indicator>(t, "Indicator");
+			List<IndicatorInfo> markers = new List<IndicatorInfo>();
+			foreach(IndicatorType type in new IndicatorType[]{ IndicatorType.hunger, IndicatorType.thirst, IndicatorType.dirty, IndicatorType.therapy, IndicatorType.privateHelper })
+			{
+				markers.Add(Serialized.New<IndicatorInfo>("type", type, "indicator", Make.Object("marker_" + type, indicator.transform)));
+			}
+			indicator.Set("__indicators", markers.ToArray());
+			for(TherapyType type = TherapyType.undef; type < TherapyType.COUNT; ++type)
+			{
+				Make.Child<TherapyIndicator>(indicator.transform, "therapy_" + type).therapy = type;
+			}
+
+			Furniture furniture = _room.GetComponentInChildren<Furniture>(true);
+			GameObject set = Make.Object("Set", furniture.transform);
+			List<AnimalTarget> targets = new List<AnimalTarget>();
+			targets.Add(Target(set.transform, AnimalTargetType.std, new Vector3(0f, 0f, 0f)));
+			targets.Add(Target(set.transform, AnimalTargetType.cage, new Vector3(0f, 0f, 1f)));
+			AnimalBox box = _room as AnimalBox;
+			if(box != null)
+			{
+				targets.Add(Target(set.transform, AnimalTargetType.sleep, new Vector3(-1f, 0f, 1f)));
+				targets.Add(Target(set.transform, AnimalTargetType.food, new Vector3(1f, 0f, 1f)));
+				targets.Add(Target(set.transform, AnimalTargetType.drink, new Vector3(1f, 0f, -1f)));
+				targets.Add(Target(set.transform, AnimalTargetType.idle, new Vector3(-1f, 0f, -1f)));
+				Equipment(set.transform, RoomEquipmentType.food, ItemType.food);
+				Equipment(set.transform, RoomEquipmentType.water, ItemType.water);
+				Equipment(set.transform, RoomEquipmentType.clean, ItemType.clean);
+
+				BoxFlap flap = Make.Child<BoxFlap>(t, "Flap");
+				Animators.Plain(flap.gameObject);
+				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
+				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 2.5f));
+				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 3.5f));
+				OutdoorArea area = Make.Child<OutdoorArea>(t, "Outdoor");
+				area.transform.localPosition = new Vector3(0f, 0f, 5f);
+				area.transform.localScale = new Vector3(3f, 2f, 1f);
+				box.Set("outdoorArea", area);
+			}
+			AnimalCompabilitySet compability = Serialized.New<AnimalCompabilitySet>("__editorID", "all", "type", AnimalType.all, "__AnimalClass", AnimalClass.all,
+				"__objects", new GameObject[]{ set }, "__animalTargets", targets.ToArray(), "__camStroke", cam);
+			furniture.Set("__compabilitySets", new AnimalCompabilitySet[]{ compability });
+		}
+
+		static AnimalTarget Target(Transform _parent, AnimalTargetType _type, Vector3 _pos)
+		{
+			AnimalTarget target = Make.Child<AnimalTarget>(_parent, "target_" + _type);
+			target.transform.localPosition = _pos;
+			return target.Set("__type", _type);
+		}
+
+		static RoomEquipment Equipment(Transform _parent, RoomEquipmentType _type, ItemType _item)
+		{
+			RoomEquipment equipment = Make.Child<RoomEquipment>(_parent, "equipment_" + _type);
+			Animators.Plain(equipment.gameObject);
+			return equipment.Set("__type", _type).Set("__requiredItemType", _item).Set("contentParent", Make.Object("Content", equipment.transform).transform);
+		}
+
+		/// <summary>
+		/// The scene input: a full-screen image behind every UI group that passes taps and drags on
+		/// the 3D scene on to what lies under them.
+		/// </summary>
+		static void SceneInputLayer()
+		{
+			RectTransform layer = Make.Child<RectTransform>(canvas, "SceneInput");
+			layer.SetAsFirstSibling();
+			layer.anchorMin = Vector2.zero;
+			layer.anchorMax = Vector2.one;
+			layer.gameObject.AddComponent<Image>();
+			sceneInput = layer.gameObject.AddComponent<SceneInput>();
+		}
+
+		/// <summary>
+		/// The room's action buttons, each wired to ActionButtons.OnAction.
+		/// </summary>
+		static void ActionButtonsGroup()
+		{
+			actionButtons = canvas.GetComponentInChildren<ActionButtons>(true);
+			for(ActionButtonType type = ActionButtonType.therapy; type < ActionButtonType.COUNT; ++type)
+			{
+				ActionButton button = null;
+				button = Make.Button(actionButtons.transform, "action_" + type, () => actionButtons.OnAction(button)).gameObject.AddComponent<ActionButton>().Set("__type", type);
+				button.gameObject.AddComponent<Image>();
+				button.button.image = button.GetComponent<Image>();
+				button.gameObject.AddComponent<Animation>();
+			}
+		}
+
+		/// <summary>
+		/// The clipboard: its texts, the therapy step templates (a tap on a step calls OnStep),
+		/// the status list, the helper costs, and its close, helper and store buttons.
+		/// </summary>
+		static void ClipboardGroup()
+		{
+			clipboard = canvas.GetComponentInChildren<Clipboard>(true);
+			Transform t = clipboard.transform;
+			Transform steps = Make.Object("Steps", t).transform;
+			foreach(string name in new string[]{ "therapyStepPrefab", "therapyStepUnavailable" })
+			{
+				GameObject step = Make.Object(name, steps);
+				step.AddComponent<Image>();
+				step.AddComponent<ClipboardTherapyStep>();
+				Make.Object("check", step.transform);
+				clipboard.Set(name, step);
+			}
+			Make.Button(t, "close", () => clipboard.OnClose(false));
+			Make.Button(t, "helper", () => clipboard.OnButton("helper"));
+			Make.Button(t, "store", () => clipboard.OnButton("store"));
+		}
+	}
+}
