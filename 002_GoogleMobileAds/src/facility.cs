@@ -247,7 +247,7 @@ public class Facility : IGlobal
         }
 
         // The target search accepts any animal class and applies no search filter.
-        return TeleportTo (FindFirstRoomOfType (_type, AnimalClass.all, RoomSearchParameter.undef), null, null);
+        return TeleportTo (FindFirstRoomOfType (_type, AnimalClass.undef, RoomSearchParameter.undef), null, null);
     }
 
     //==========================================================================================================

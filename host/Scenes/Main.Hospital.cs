@@ -46,6 +46,8 @@ namespace Host
 				"animalPosition", Make.Object("AnimalPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
 			studio.Set("setupInfos", new AnimalPhotoSetup[]{ Serialized.New<AnimalPhotoSetup>("editorID", "portrait", "type", AnimalPhotoType.portrait, "photoWidth", 64, "photoHeight", 64, "aspect", 1f, "photoSets", new PhotoSet[]{ portrait }) });
 
+			// EventButtons plays its sound through an AudioSource of its own.
+			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
 			SceneInputLayer();
 			ActionButtonsGroup();
 			ClipboardGroup();
@@ -237,10 +239,10 @@ namespace Host
 			actionButtons = canvas.GetComponentInChildren<ActionButtons>(true);
 			for(ActionButtonType type = ActionButtonType.therapy; type < ActionButtonType.COUNT; ++type)
 			{
-				ActionButton button = null;
-				button = Make.Button(actionButtons.transform, "action_" + type, () => actionButtons.OnAction(button)).gameObject.AddComponent<ActionButton>().Set("__type", type);
-				button.gameObject.AddComponent<Image>();
-				button.button.image = button.GetComponent<Image>();
+				Button control = Make.Child<Button>(actionButtons.transform, "action_" + type);
+				ActionButton button = control.gameObject.AddComponent<ActionButton>().Set("__type", type);
+				Make.Wire(control, actionButtons, "OnAction").objectArgument = button;
+				control.image = control.gameObject.AddComponent<Image>();
 				button.gameObject.AddComponent<Animation>();
 			}
 		}
@@ -258,13 +260,13 @@ namespace Host
 			{
 				GameObject step = Make.Object(name, steps);
 				step.AddComponent<Image>();
-				step.AddComponent<ClipboardTherapyStep>();
+				Make.Wire(step.transform, clipboard, "OnStep").objectArgument = step.AddComponent<ClipboardTherapyStep>();
 				Make.Object("check", step.transform);
 				clipboard.Set(name, step);
 			}
-			Make.Button(t, "close", () => clipboard.OnClose(false));
-			Make.Button(t, "helper", () => clipboard.OnButton("helper"));
-			Make.Button(t, "store", () => clipboard.OnButton("store"));
+			Make.Button(t, "close", clipboard, "OnClose", "false");
+			Make.Button(t, "helper", clipboard, "OnButton", "helper");
+			Make.Button(t, "store", clipboard, "OnButton", "store");
 		}
 	}
 }
