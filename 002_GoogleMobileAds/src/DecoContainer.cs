@@ -230,10 +230,9 @@ public class DecoContainer : ClickTarget
 
 		currentDecoObject = DecoManager.GetDecoObject(decoType, _var, _level, decoAnchor, _fromSavegame);
 
-		Lexicon.UnlockID(currentDecoObject.lexiconID, _fromSavegame);
-
 		if (currentDecoObject != null)
 		{
+			Lexicon.UnlockID(currentDecoObject.lexiconID, _fromSavegame);
 			for (int i = 0; i < textureTargets.Length; i++)
 			{
 				Texture2D mainTex = currentDecoObject.GetDecoTexture(textureTargets[i].target);

@@ -28,7 +28,7 @@ namespace Host
 			}
 			decos.Add(Deco(DecoType.carpet, new string[0], 0, 1, 2));
 			decos.Add(Deco(DecoType.plantsindoor, new string[0], 0));
-			decoManager.Set("decos", decos.ToArray()).Set("placeHolderPrefabs", new GameObject[]{ Model<DecoObject>(DecoType.undef, -1, 0), Model<DecoObject>(DecoType.undef, -1, 1) });
+			decoManager.Set("decos", decos.ToArray()).Set("placeHolderPrefabs", new GameObject[]{ Model<DecoObject>(DecoType.undef, -1, 0).gameObject, Model<DecoObject>(DecoType.undef, -1, 1).gameObject });
 
 			Furniture upgraded = Model<Furniture>(DecoType.furnitureExaminationroom, 0, 2);
 			upgraded.Set("__standard", true);
@@ -38,7 +38,7 @@ namespace Host
 			}
 			Model<DecoObject>(DecoType.plantsindoor, 0, 1).Set("__lexiconID", "lexicon_plant");
 
-			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 0f, 10f), string.Empty);
+			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 0f, 10f), string.Empty).Set("__allowEmpty", true);
 			Make.Child<DecoObject>(carpet.decoAnchor, "carpet").Set("__id", DecoType.carpet).Set("__level", 1).Set("__variation", 0).Set("__lexiconID", "lexicon_carpet_0");
 			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 0f, 10f), Data.plantUnlock);
 
@@ -95,13 +95,15 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The full-screen catcher behind every UI group that hands taps on the scene to SceneInput.
+		/// The full-screen catcher behind the UI (on an overlay canvas of its own, drawn below the
+		/// others) that hands taps on the scene to SceneInput.
 		/// </summary>
 		static void SceneInputLayer()
 		{
+			GameObject root = new GameObject("SceneInputCanvas", typeof(RectTransform));
+			root.AddComponent<Canvas>().sortingOrder = -1;
 			GameObject obj = new GameObject("SceneInput", typeof(RectTransform));
-			obj.transform.SetParent(canvas, false);
-			obj.transform.SetAsFirstSibling();
+			obj.transform.SetParent(root.transform, false);
 			RectTransform rect = (RectTransform)obj.transform;
 			rect.anchorMin = Vector2.zero;
 			rect.anchorMax = Vector2.one;
@@ -145,11 +147,7 @@ namespace Host
 			obj.transform.SetParent(_bar, false);
 			obj.AddComponent<Slot>();
 			if(_method != null){
-				obj.AddComponent<Button>();
-				Click click = obj.AddComponent<Click>();
-				click.target = decoMode;
-				click.method = _method;
-				click.objectArgument = obj;
+				obj.AddComponent<Button>().onClick.AddPersistentListener(decoMode, _method, obj);
 			}
 			return obj;
 		}
