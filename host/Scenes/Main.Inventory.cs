@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// The inventory bar at the bottom of the screen: its items, the slot prefabs whose drag is
+	/// The inventory bar at the left edge of the screen: its items, the slot prefabs whose drag is
 	/// wired to the inventory (begin, drag, end), the bar as a drop target of type inventory, and
 	/// its animator (the bar comes in while "active" is set and sends switched as it goes out).
 	/// </summary>
@@ -17,11 +17,8 @@ namespace Host
 		{
 			inventory = canvas.GetComponentInChildren<Inventory>(true);
 			RectTransform bar = inventory.transform as RectTransform ?? inventory.gameObject.AddComponent<RectTransform>();
-			bar.anchorMin = Vector2.zero;
-			bar.anchorMax = new Vector2(1f, 0f);
-			bar.pivot = new Vector2(0.5f, 0f);
-			bar.sizeDelta = new Vector2(0f, 120f);
-			bar.anchoredPosition = Vector2.zero;
+			bar.sizeDelta = new Vector2(120f, Screen.height);
+			bar.localPosition = new Vector3(60f - Screen.width * 0.5f, 0f, 0f);
 			inventory.gameObject.AddComponent<Image>();
 			inventory.gameObject.AddComponent<DropTarget>().Set("__type", DropTargetType.inventory);
 
@@ -93,6 +90,10 @@ namespace Host
 				Item(ItemType.stamp, ItemVariation.stamp_std, false, 1, 0),
 				Item(ItemType.treat, ItemVariation.treat_std, true, 3, 5),
 				Item(ItemType.antibiotic, ItemVariation.antibiotic_std, true, 5, 2),
+				Item(ItemType.antacid, ItemVariation.antacid_std, true, 5, 2),
+				Item(ItemType.painkiller, ItemVariation.painkiller_std, true, 5, 2),
+				Item(ItemType.anthelmintic, ItemVariation.anthelmintic_std, true, 5, 2),
+				Item(ItemType.vaccine, ItemVariation.vaccine_std, true, 5, 2),
 				Item(ItemType.bandage, ItemVariation.bandage_std, true, 5, 2),
 				Item(ItemType.germicide, ItemVariation.germicide_std, true, 5, 2),
 				Item(ItemType.tweezers, ItemVariation.tweezers_std, false, 1, 0),

@@ -11,6 +11,23 @@ using Xunit;
 public abstract class MinigameTest : HostTest
 {
 	/// <summary>
+	/// Starts playing with a first patient of the disease, closes the news, enters the patient's
+	/// room through the new-animal button and runs frames until the room takes input.
+	/// </summary>
+	protected AnimalData Patient(DiseaseID _disease)
+	{
+		Boot(() => MainScene.animalFactory.Set("firstAnimals", new AnimalSpawnSet[]{ Serialized.New<AnimalSpawnSet>("type", AnimalType.labrador, "disease", _disease, "variation", 0) }));
+		StartPlaying();
+		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
+		Player.Press("close");
+		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 10f), "no patient arrived");
+		Player.Press("event_newAnimal");
+		AnimalData animal = Facility.GetAllAnimals(false)[0];
+		Assert.True(Session.Until(() => Room.selected == animal.currentRoom && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive(), 5f), "the room was not entered");
+		return animal;
+	}
+
+	/// <summary>
 	/// A screen point over the collider of the object (on its layer) where no UI but the scene
 	/// input lies on top; the grid is searched from the collider's centre outwards.
 	/// </summary>
