@@ -100,8 +100,9 @@ namespace UnityEngine
 					mb.Send("Start");
 				}
 			Physics.UpdateTriggers();
+			// A script enabled during the frame gets Start before its first Update or LateUpdate.
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-				if (mb.live)
+				if (mb.live && mb.started)
 					mb.Send("Update");
 			foreach (Invocation i in invokes.ToArray())
 				if (i.time <= Time.time && invokes.Contains(i))
@@ -126,7 +127,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-				if (mb.live)
+				if (mb.live && mb.started)
 					mb.Send("LateUpdate");
 			RunRoutines(true);
 			if (onFrameEnd != null)
