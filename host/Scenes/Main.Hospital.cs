@@ -7,7 +7,7 @@ namespace Host
 	/// <summary>
 	/// The hospital (H jobs): the patients' prefabs, the animal types, diseases and therapies, the
 	/// rooms furnished (animal targets, camera targets, indicator, collider to tap; boxes with food,
-	/// water and clean equipment, flap and outdoor area), the scene input for taps, the portrait set
+	/// water and clean equipment, flap and outdoor area), the portrait set
 	/// of the photo studio, the action buttons, the clipboard and the timer box.
 	/// Entry points for other areas: animalPrefab and catPrefab (add AnimalObjects to them with
 	/// AnimalPart before the scene is activated), Room(RoomType), actionButtons, clipboard, timerBox.
@@ -22,7 +22,6 @@ namespace Host
 		public static ActionButtons actionButtons;
 		public static Clipboard clipboard;
 		public static TimerBox timerBox;
-		public static SceneInput sceneInput;
 
 		static partial void BuildHospital()
 		{
@@ -48,7 +47,6 @@ namespace Host
 
 			// EventButtons plays its sound through an AudioSource of its own.
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
-			SceneInputLayer();
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
@@ -215,20 +213,6 @@ namespace Host
 			RoomEquipment equipment = Make.Child<RoomEquipment>(_parent, "equipment_" + _type);
 			Animators.Plain(equipment.gameObject);
 			return equipment.Set("__type", _type).Set("__requiredItemType", _item).Set("contentParent", Make.Object("Content", equipment.transform).transform);
-		}
-
-		/// <summary>
-		/// The scene input: a full-screen image behind every UI group that passes taps and drags on
-		/// the 3D scene on to what lies under them.
-		/// </summary>
-		static void SceneInputLayer()
-		{
-			RectTransform layer = Make.Child<RectTransform>(canvas, "SceneInput");
-			layer.SetAsFirstSibling();
-			layer.anchorMin = Vector2.zero;
-			layer.anchorMax = Vector2.one;
-			layer.gameObject.AddComponent<Image>();
-			sceneInput = layer.gameObject.AddComponent<SceneInput>();
 		}
 
 		/// <summary>

@@ -20,7 +20,6 @@ namespace Host
 		{
 			ui = Make.Child<UISystem>(null, "UISystem");
 			Canvas c = Make.Child<Canvas>(ui.transform, "Canvas");
-			c.gameObject.AddComponent<RectTransform>();
 			canvas = c.transform;
 			ui.canvas = c;
 			ui.eventSystem = Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();

@@ -1,0 +1,48 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// H1 a patient arrives, H2 rooms are entered and left.
+/// </summary>
+public class ArrivalTests : HospitalTest
+{
+	[Fact]
+	public void ANewPatientArrivesWithNameAgeDiseaseAndPortraitInTheReception()
+	{
+		AnimalData patient = FirstPatient();
+		Assert.Contains(patient.animalName, new string[]{ "Max", "Charlie", "Buddy", "Oscar", "Rocky", "Toby", "Jack", "Felix" });
+		Assert.InRange(patient.age, 2, 59);
+		Assert.Equal(Data.firstDisease, patient.disease);
+		Assert.Equal(TherapyID.examination, patient.nextTherapy);
+		Assert.Same(MainScene.Room(RoomType.reception), patient.currentRoom);
+		Assert.NotNull(patient.icon);
+		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 5f));
+	}
+
+	[Fact]
+	public void TheNewAnimalButtonEntersTheReceptionAndBackLeavesIt()
+	{
+		AnimalData patient = FirstPatient();
+		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 5f));
+		Player.Press("event_newAnimal");
+		UntilInRoom(patient.currentRoom);
+		Assert.Contains("ActionButtons", View.VisibleGroups());
+		Assert.True(Session.Until(() => Player.Sees("action_therapy"), 3f));
+		Assert.False(Player.Sees("event_newAnimal"));
+
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		Assert.Equal(CamMode.facility, CamControl.mode);
+	}
+
+	[Fact]
+	public void ATapOnABoxEntersItAndAnEmptyBoxOpensDecoMode()
+	{
+		FirstPatient();
+		Room box = MainScene.Room(RoomType.box);
+		Tap(box.transform.Find("Collider").position);
+		Assert.True(Session.Until(() => Room.selected == box && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
+		Assert.Equal(UIStateID.decoMode, UISystem.currentState);
+	}
+}
