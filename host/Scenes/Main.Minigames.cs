@@ -29,11 +29,16 @@ namespace Host
 					part.gameObject.layer = layerAnimal;
 				}
 			}
+			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
+			UIRewards rewards = canvas.GetComponentInChildren<UIRewards>(true);
+			if(rewards.GetComponent<AudioSource>() == null){
+				rewards.gameObject.AddComponent<AudioSource>();
+			}
 			MinigameScreens();
 
 			foreach(TherapyID care in new TherapyID[]{ TherapyID.giveFood, TherapyID.giveWater, TherapyID.giveTreat, TherapyID.cleanBox })
 			{
-				Minigame<MinigameSimpleItemDrop>(care, MinigameScreenID.none, 5, "__itemType", CareItem(care));
+				Minigame<MinigameSimpleItemDrop>(care, MinigameScreenID.none, 5, "__itemType", CareItem(care), "__startNextTherapy", false);
 			}
 			Medication(TherapyID.medication_Antibiotic, ItemType.antibiotic);
 			Medication(TherapyID.medication_Antacid, ItemType.antacid);
@@ -41,7 +46,7 @@ namespace Host
 			Medication(TherapyID.medication_Anthelmintic, ItemType.anthelmintic);
 			Medication(TherapyID.vaccination, ItemType.vaccine);
 
-			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5);
+			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
 			Minigame<MinigameReport>(TherapyID.report, MinigameScreenID.report, 0, "__animalTarget", AnimalTargetType.undef);
 
@@ -144,12 +149,15 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box.
+		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
+		/// heartburn a wait in the box, a mosquito bite only the report.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
 			return new DiseaseInfo[]{
 				Disease(DiseaseID.G_gastritis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Antibiotic, TherapyID.medication_Antacid, TherapyID.medication_Painkiller, TherapyID.report),
+				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wait_standard, TherapyID.report),
+				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 			};
 		}
 	}

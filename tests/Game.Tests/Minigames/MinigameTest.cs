@@ -29,31 +29,41 @@ public abstract class MinigameTest : HostTest
 
 	/// <summary>
 	/// A screen point over the collider of the object (on its layer) where no UI but the scene
-	/// input lies on top; the grid is searched from the collider's centre outwards.
+	/// input lies on top.
 	/// </summary>
 	protected static Vector2 Over(GameObject _obj)
 	{
-		Collider collider = _obj.GetComponent<Collider>();
-		Bounds bounds = collider.bounds;
-		Vector3 centre = Camera.main.WorldToScreenPoint(bounds.center);
-		List<Vector2> points = new List<Vector2>();
-		for(int r=0; r<=400; r+=8)
+		return Over(_obj.GetComponent<Collider>().bounds.center, 1 << _obj.layer, hit => hit == _obj, _obj.name);
+	}
+
+	/// <summary>
+	/// A screen point over one of the animal's colliders where no UI but the scene input lies on
+	/// top.
+	/// </summary>
+	protected static Vector2 Over(AnimalData _animal)
+	{
+		return Over(_animal.transform.position, Game.layerMaskAnimal, hit => hit.GetComponentInParent<AnimalData>() == _animal, _animal.animalName);
+	}
+
+	/// <summary>
+	/// Searches the screen from the world point outwards for a point whose ray on the layers hits
+	/// what _match takes, with no UI but the scene input on top.
+	/// </summary>
+	static Vector2 Over(Vector3 _world, int _layers, System.Func<GameObject, bool> _match, string _name)
+	{
+		Vector3 centre = Camera.main.WorldToScreenPoint(_world);
+		for(int r=0; r<=400; r+=6)
 		{
-			for(int a=0; a<16; ++a)
+			for(int a=0; a<(r == 0 ? 1 : 24); ++a)
 			{
-				points.Add(new Vector2(centre.x, centre.y) + new Vector2(Mathf.Cos(a * Mathf.PI / 8f), Mathf.Sin(a * Mathf.PI / 8f)) * r);
-				if(r == 0){
-					break;
+				Vector2 point = new Vector2(centre.x, centre.y) + new Vector2(Mathf.Cos(a * Mathf.PI / 12f), Mathf.Sin(a * Mathf.PI / 12f)) * r;
+				GameObject hit = SceneInput.Raycast(point, _layers);
+				if(hit != null && _match(hit) && SceneOnly(point)){
+					return point;
 				}
 			}
 		}
-		foreach(Vector2 point in points)
-		{
-			if(SceneInput.Raycast(point, 1 << _obj.layer) == _obj && SceneOnly(point)){
-				return point;
-			}
-		}
-		throw new Xunit.Sdk.XunitException(_obj.name + " is nowhere to be touched on screen");
+		throw new Xunit.Sdk.XunitException(_name + " is nowhere to be touched on screen");
 	}
 
 	/// <summary>
@@ -91,6 +101,20 @@ public abstract class MinigameTest : HostTest
 		if(_lift){
 			Finger(_path[_path.Length - 1], false);
 		}
+	}
+
+	/// <summary>
+	/// Presses at the point and rubs to and fro across it (_reach pixels each way) for the
+	/// seconds given, then lifts the finger.
+	/// </summary>
+	protected static void Rub(Vector2 _point, float _seconds, float _reach = 30f)
+	{
+		Finger(_point, true);
+		for(int i=0; i*Session.frameTime<_seconds; ++i)
+		{
+			Finger(_point + new Vector2(i % 2 == 0 ? _reach : -_reach, 0f), true);
+		}
+		Finger(_point, false);
 	}
 
 	protected static void Finger(Vector2 _point, bool _down)

@@ -1,0 +1,33 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// M0: the therapy button starts the next therapy's minigame, success chains the next one in the
+/// same room, the back key closes a minigame.
+/// </summary>
+public class FrameworkTests : MinigameTest
+{
+	[Fact]
+	public void TwoTherapiesChainAndTheBackKeyClosesTheThird()
+	{
+		AnimalData patient = Patient(DiseaseID.G_gastritis);
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.medication_Antibiotic);
+		Assert.Equal(RoomType.box, Room.selected.roomType);
+		Assert.Equal(UIStateID.minigame, UISystem.currentState);
+		DragItem(ItemVariation.antibiotic_std, Over(patient));
+
+		WaitForMinigame(TherapyID.medication_Antacid);
+		Assert.Equal(1, patient.diseasePhase);
+		DragItem(ItemVariation.antacid_std, Over(patient));
+
+		WaitForMinigame(TherapyID.medication_Painkiller);
+		Assert.Equal(2, patient.diseasePhase);
+		Player.Back();
+		Assert.True(Session.Until(() => MinigameManager.activeGame == null && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive()));
+		Assert.Equal(TherapyID.medication_Painkiller, patient.nextTherapy);
+		Assert.Equal(5, Inventory.GetItem(ItemVariation.painkiller_std).count);
+		Assert.True(Session.Until(() => Player.Sees("action_therapy"), 3f));
+	}
+}
