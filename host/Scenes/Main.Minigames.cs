@@ -46,11 +46,50 @@ namespace Host
 			Medication(TherapyID.medication_Anthelmintic, ItemType.anthelmintic);
 			Medication(TherapyID.vaccination, ItemType.vaccine);
 
+			Spirometry();
+
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
 			Minigame<MinigameReport>(TherapyID.report, MinigameScreenID.report, 0, "__animalTarget", AnimalTargetType.undef);
 
 			Minigame<MinigameDischarge>(TherapyID.discharge, MinigameScreenID.none, 0, "fxPrefabHealed", FxPrefab("FxHealed"), "fxPrefabReferred", FxPrefab("FxReferred"));
+		}
+
+		/// <summary>
+		/// Spirometry: the device docks in front of the animal's spirometry camera target; its plane
+		/// (on the minigame layer) sets the slider by the height of the finger.
+		/// </summary>
+		static void Spirometry()
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform target = AnimalPart(animal, AnimalObjectType.spirometryPosition, AnimalObjectPosition.animal).transform;
+				target.gameObject.AddComponent<CameraTarget>();
+				target.localPosition = new Vector3(0f, 0.5f, -3f);
+			}
+			MinigameSpirometry game = Minigame<MinigameSpirometry>(TherapyID.spirometry, MinigameScreenID.spirometry, 10, "targetValueGood", 0.7f,
+				"clipGood", Assets.Animation("ball_good", 1f));
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			Animation slider = Make.Child<Animation>(dock, "Slider");
+			slider.clip = Assets.Animation("slider", 1f);
+			Animation ball = Make.Child<Animation>(dock, "Ball");
+			ball.AddClip(Assets.Animation("ball_good", 1f), "ball_good");
+			ParticleSystem particles = Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f);
+			game.Set("dockingPoint", dock).Set("objPlane", Plane(dock)).Set("animationSlider", slider).Set("animationBall", ball).Set("particlesSuccess", particles);
+		}
+
+		/// <summary>
+		/// A plane the finger moves on: a thin box on the minigame layer, two units in front of the
+		/// docking point (where the camera stands), one unit wide and high.
+		/// </summary>
+		static GameObject Plane(Transform _dock)
+		{
+			GameObject plane = Make.Object("Plane", _dock);
+			plane.layer = layerMinigame;
+			plane.transform.localPosition = new Vector3(0f, 0f, 2f);
+			plane.transform.localScale = new Vector3(1f, 1f, 0.01f);
+			plane.AddComponent<BoxCollider>();
+			return plane;
 		}
 
 		static T[] Join<T>(T[] _first, T[] _second)
@@ -145,12 +184,13 @@ namespace Host
 				Therapy(TherapyID.medication_Antibiotic, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.medication_Antacid, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.medication_Painkiller, TherapyType.medication, RoomType.box),
+				Therapy(TherapyID.spirometry, TherapyType.examination, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -158,6 +198,7 @@ namespace Host
 				Disease(DiseaseID.G_gastritis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Antibiotic, TherapyID.medication_Antacid, TherapyID.medication_Painkiller, TherapyID.report),
 				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wait_standard, TherapyID.report),
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
+				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
 			};
 		}
 	}
