@@ -52,7 +52,7 @@ public class AnimalSaveData
 
 	public bool fresh;
 
-	public int box;
+	public int box = -1;
 
 	/// <summary>
 	/// Needs start half full and are kept in 0..1 by Clamp01 in Consume.

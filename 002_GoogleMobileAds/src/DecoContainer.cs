@@ -38,14 +38,14 @@ public class DecoContainerSavedata
 	}
 
 
-	public int id { get; protected set; }
-	public int level { get; protected set; }
-	public int decoVariation { get; protected set; }
-	public bool unlocked { get; protected set; }
+	public int id { get; set; }
+	public int level { get; set; }
+	public int decoVariation { get; set; }
+	public bool unlocked { get; set; }
 
 
-	public RoomEquipmentSaveData[] items { get; protected set; }
-	public AnimalSaveData animal { get; protected set; }
+	public RoomEquipmentSaveData[] items { get; set; }
+	public AnimalSaveData animal { get; set; }
 
 	public void SetItems(RoomEquipmentSaveData[] _items)
 	{

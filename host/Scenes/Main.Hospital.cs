@@ -50,7 +50,7 @@ namespace Host
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
-			timerBox.transform.position = new Vector3(-6f, 0f, 0f);
+			timerBox.transform.position = new Vector3(6f, 2f, 10f);
 			timerBox.gameObject.AddComponent<BoxCollider>();
 		}
 
@@ -150,7 +150,7 @@ namespace Host
 		static void Furnish(Room _room, int _index)
 		{
 			Transform t = _room.transform;
-			t.position = new Vector3(_index * 4f - 6f, 0f, 10f);
+			t.position = new Vector3(_index * 4f - 8f, 0f, 20f);
 			GameObject collider = Make.Object("Collider", t);
 			collider.AddComponent<BoxCollider>();
 			CameraTarget cam = Make.Child<CameraTarget>(t, "CamRoom");
