@@ -3,7 +3,8 @@ namespace Host
 	/// <summary>
 	/// The hospital's data: two animal types (the labrador free, the cat bought in the store), the
 	/// therapies the diseases use with the rooms they take, and three diseases: an outpatient one
-	/// found after its first therapy, a preventive one and an inpatient one with a wait in the box.
+	/// found after its first therapy, a preventive one and an inpatient one (a medication, then a
+	/// wait in the box).
 	/// </summary>
 	public static partial class Data
 	{
@@ -45,7 +46,7 @@ namespace Host
 			return new DiseaseInfo[]{
 				Disease(DiseaseID.D_tick_back, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.examination, TherapyID.pickTick_back, TherapyID.report),
 				Disease(DiseaseID.P_vaccination, DiagnosisType.preventive, TherapyID.examination, TherapyID.vaccination, TherapyID.report),
-				Disease(DiseaseID.G_intestinalparasite, DiagnosisType.diagnosisAfterTherapy2, TherapyID.examination, TherapyID.xray, TherapyID.medication_Anthelmintic, TherapyID.wait_standard, TherapyID.report),
+				Disease(DiseaseID.G_intestinalparasite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Anthelmintic, TherapyID.wait_standard, TherapyID.report),
 			};
 		}
 

@@ -160,11 +160,12 @@ namespace Host
 
 			Indicator indicator = Make.Child<Indicator>(t, "Indicator");
 			List<IndicatorInfo> markers = new List<IndicatorInfo>();
-			foreach(IndicatorType type in new IndicatorType[]{ IndicatorType.hunger, IndicatorType.thirst, IndicatorType.dirty, IndicatorType.therapy, IndicatorType.privateHelper })
+			foreach(IndicatorType type in new IndicatorType[]{ IndicatorType.hunger, IndicatorType.thirst, IndicatorType.dirty, IndicatorType.privateHelper })
 			{
 				markers.Add(Serialized.New<IndicatorInfo>("type", type, "indicator", Make.Object("marker_" + type, indicator.transform)));
 			}
 			indicator.Set("__indicators", markers.ToArray());
+			// The therapy marker is the icon of the next therapy's type.
 			for(TherapyType type = TherapyType.undef; type < TherapyType.COUNT; ++type)
 			{
 				Make.Child<TherapyIndicator>(indicator.transform, "therapy_" + type).therapy = type;

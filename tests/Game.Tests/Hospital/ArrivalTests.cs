@@ -41,7 +41,7 @@ public class ArrivalTests : HospitalTest
 	{
 		FirstPatient();
 		Room box = MainScene.Room(RoomType.box);
-		Tap(box.transform.Find("Collider").position);
+		Tap(Camera.main.WorldToScreenPoint(box.transform.Find("Collider").position));
 		Assert.True(Session.Until(() => Room.selected == box && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
 		Assert.Equal(UIStateID.decoMode, UISystem.currentState);
 	}

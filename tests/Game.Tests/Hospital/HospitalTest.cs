@@ -6,7 +6,7 @@ using Xunit;
 /// Base of the hospital tests: playing with the first patient arrived, a tap on the scene, a
 /// room entered.
 /// </summary>
-public abstract class HospitalTest : HostTest
+public abstract class HospitalTest : MinigameTest
 {
 	/// <summary>
 	/// Starts playing, closes the news and waits for the first patient in the reception.
@@ -22,15 +22,42 @@ public abstract class HospitalTest : HostTest
 	}
 
 	/// <summary>
-	/// A tap with the finger on what the main camera shows at the world position.
+	/// A first patient of the disease (whose first therapy is in a box) taken to its box by the
+	/// therapy button; its minigame closed by the back key, the box's room view on screen.
 	/// </summary>
-	protected static void Tap(Vector3 _world)
+	protected AnimalData PatientInBox(DiseaseID _disease)
 	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(_world);
-		Input.SetMouse(screen, true);
-		Session.Frames(1);
-		Input.SetMouse(screen, false);
-		Session.Frames(1);
+		AnimalData animal = Patient(_disease);
+		Player.Press("action_therapy");
+		WaitForMinigame(animal.nextTherapy);
+		Player.Back();
+		UntilInRoom(animal.box);
+		return animal;
+	}
+
+	/// <summary>
+	/// Plays the medication minigame of the next therapy: the item dragged onto the head.
+	/// </summary>
+	protected static void GiveMedication(AnimalData _animal, ItemVariation _item)
+	{
+		Player.Press("action_therapy");
+		WaitForMinigame(_animal.nextTherapy);
+		DragItem(_item, Over(_animal.animalObjects.GetObjectComponent<Collider>(AnimalObjectType.collider, AnimalObjectPosition.head).gameObject));
+	}
+
+	/// <summary>
+	/// A point of the screen where only the scene lies under the finger.
+	/// </summary>
+	protected static Vector2 SceneSpot()
+	{
+		for(float x=0.5f; x<1f; x+=0.05f)
+		{
+			Vector2 point = new Vector2(Screen.width * x, Screen.height * 0.5f);
+			if(SceneOnly(point)){
+				return point;
+			}
+		}
+		throw new Xunit.Sdk.XunitException("the scene is covered");
 	}
 
 	/// <summary>
@@ -38,6 +65,6 @@ public abstract class HospitalTest : HostTest
 	/// </summary>
 	protected static void UntilInRoom(Room _room)
 	{
-		Assert.True(Session.Until(() => Room.selected == _room && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive(), 5f), "the room was not entered");
+		Assert.True(Session.Until(() => Room.selected == _room && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive() && View.Shows(MainScene.actionButtons), 5f), "the room was not entered");
 	}
 }

@@ -1,0 +1,57 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// H4 care, H5 needs and indicators, H6 the box flap.
+/// </summary>
+public class CareTests : HospitalTest
+{
+	[Fact]
+	public void FoodAndATreatFillTheBowlAndRaiseTheStatuses()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		Assert.False(animal.box.IsEquipmentFilled(RoomEquipmentType.food));
+		Player.Press("action_giveFood");
+		WaitForMinigame(TherapyID.giveFood);
+		DragItem(ItemVariation.food_std, SceneSpot());
+		Assert.True(Session.Until(() => animal.box.IsEquipmentFilled(RoomEquipmentType.food) && UISystem.currentState == UIStateID.room, 5f));
+		Assert.Equal(1, animal.statusFood);
+
+		Player.Press("action_giveTreat");
+		WaitForMinigame(TherapyID.giveTreat);
+		DragItem(ItemVariation.treat_std, SceneSpot());
+		Assert.True(Session.Until(() => animal.treatCount > 0, 5f));
+		Assert.Equal(0, animal.GetSaveData().strokeCount);
+		Assert.True(animal.statusCare > 0);
+	}
+
+	[Fact]
+	public void NeedsDrainOverTimeAndTheIndicatorShowsTheNextTherapy()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		float water = animal.GetSaveData().statusWater;
+		Session.Seconds(6f);
+		Assert.True(animal.GetSaveData().statusWater < water);
+		Assert.True(animal.GetSaveData().statusClean > 0.5f);
+
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		Session.Frames(10);
+		Transform indicator = animal.box.transform.Find("Indicator");
+		Assert.True(indicator.Find("therapy_medication").gameObject.activeSelf);
+		Assert.False(indicator.Find("marker_thirst").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheFlapOpensAndClosesWithTheAnimalInside()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		AnimalBox box = animal.box;
+		Player.Press("action_flap");
+		Assert.True(box.IsFlapOpen());
+		Assert.True(box.GetComponentInChildren<BoxFlap>().GetComponent<Animator>().GetBool("open"));
+		Player.Press("action_flap");
+		Assert.False(box.IsFlapOpen());
+	}
+}
