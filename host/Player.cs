@@ -22,7 +22,13 @@ namespace Host
 			if(button != null && !button.interactable){
 				throw new InvalidOperationException("button " + _name + " is not interactable");
 			}
-			click.action();
+			// A copy of a prefab's button has no click of the scene: its button's wired calls run.
+			if(click.action != null){
+				click.action();
+			}
+			else{
+				button.onClick.Invoke();
+			}
 			Session.Frames(1);
 		}
 

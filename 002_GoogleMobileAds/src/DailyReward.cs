@@ -132,10 +132,10 @@ public class DailyReward : Switchable
         {
             int day = offset + i;
             bool collected = day < savedata.numCollected;
-            // Only the next uncollected day can be active, and only on a different day or month
-            // than the last collection; checking that now is later than lastCollected stops a
+            // Only the next uncollected day can be active, and only on another calendar day than
+            // the last collection; checking that now is later than lastCollected stops a
             // clock set back from unlocking a reward.
-            bool active = (day == savedata.numCollected) && (DateTime.Now.Day != savedata.lastCollected.Day || DateTime.Now.Month != savedata.lastCollected.Month) && DateTime.Now > savedata.lastCollected;
+            bool active = (day == savedata.numCollected) && DateTime.Now.Date != savedata.lastCollected.Date && DateTime.Now > savedata.lastCollected;
             if (active)
             {
                 activReward = i;
@@ -192,7 +192,7 @@ public class DailyReward : Switchable
         {
             if (!Timer.timeStopped && !uiActive && savedata != null)
             {
-                if ((DateTime.Now.Day != savedata.lastCollected.Day || DateTime.Now.Month != savedata.lastCollected.Month) && DateTime.Now > savedata.lastCollected)
+                if (DateTime.Now.Date != savedata.lastCollected.Date && DateTime.Now > savedata.lastCollected)
                 {
                     IngameUI.ShowEventButton(EventButtonType.dailyBonus, 1, true, true);
                 }

@@ -37,7 +37,6 @@ public class LootBox : Clickable
 	public override bool OnClick (){
 		if (LootSpawner.OnLootClicked (this)) {
 			GetComponent<Animator> ().SetBool ("open", true);
-			LootSpawner.OnLootClicked (this);
 		}
 
 		return true;

@@ -162,7 +162,7 @@ public class QuestSystem : Switchable
 			// updates slot timers.
 			SeasonManager.OnSeasonUpdate += OnSeasonUpdate;
 
-			StartNextQuests(false);
+			StartNextQuests(true);
 			UpdateCompleted();
 
 			SeasonManager.UpdateSeasons();
@@ -630,6 +630,7 @@ public class QuestSystem : Switchable
 			// Stores the time the video was watched, so AddVideoSlot adds no new video slot for
 			// the rest of the same calendar day.
 			instance.savedata.lastDailyVideo = System.DateTime.Now;
+			instance.videoComplete = false;
 		}
 		q.OnCollected();
         instance.savedata.active.Remove(q.id);

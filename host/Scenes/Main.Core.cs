@@ -15,6 +15,7 @@ namespace Host
 		public static SeasonManager seasons;
 		public static News news;
 		public static RateMyApp rateMyApp;
+		public static PhotoStudio studio;
 
 		static void BuildCore()
 		{
@@ -58,7 +59,7 @@ namespace Host
 			seasons = Make.Child<SeasonManager>(null, "Seasons");
 			seasons.Set("seasons", Data.Seasons()).Set("seasonDependentIds", Data.SeasonDependentIds());
 
-			PhotoStudio studio = Make.Child<PhotoStudio>(null, "PhotoStudio");
+			studio = Make.Child<PhotoStudio>(null, "PhotoStudio");
 			Camera photoCam = Make.Child<Camera>(studio.transform, "PhotoCamera");
 			Make.Fill(studio.Set("photoCam", photoCam));
 
