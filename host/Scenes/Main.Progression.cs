@@ -29,6 +29,12 @@ namespace Host
 				layer.gameObject.AddComponent<Image>();
 				layer.gameObject.AddComponent<SceneInput>();
 			}
+			// The event buttons' own buttons, so that their copies call their own EventButton.
+			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
+			foreach(EventButton button in ingameUI.eventButtons.GetComponentsInChildren<EventButton>(true))
+			{
+				button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(button, "OnClick");
+			}
 			QuestPanel();
 			DailyRewardPanel();
 			LexiconPanel();

@@ -1,0 +1,50 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Base of the progression tests: the slots of the quest panel, buttons inside one of several
+/// copies of a prefab, and the rewards landing on the HUD.
+/// </summary>
+public abstract class ProgressionTest : HostTest
+{
+	/// <summary>
+	/// Starts playing and closes the news popup that greets the player in the first run.
+	/// </summary>
+	protected void Play()
+	{
+		StartPlaying();
+		if(Session.Until(() => View.Popup() != "none", 2f))
+		{
+			Player.Press("popup_news/close");
+			Assert.True(Session.Until(() => View.Popup() == "none", 2f));
+		}
+	}
+
+	protected static QuestSlot Slot(string _quest)
+	{
+		return Object.FindObjectsOfType<QuestSlot>().FirstOrDefault(_slot => _slot.quest == _quest);
+	}
+
+	/// <summary>
+	/// Presses the button of that name inside the given object (one copy among several), as the
+	/// player does when it is on screen.
+	/// </summary>
+	protected static void PressIn(Component _within, string _name)
+	{
+		Button button = _within.transform.Find(_name).GetComponent<Button>();
+		Assert.True(button.gameObject.activeInHierarchy && button.interactable, _name + " is not on screen");
+		button.onClick.Invoke();
+		Session.Frames(1);
+	}
+
+	/// <summary>
+	/// Runs frames until every flying reward has landed.
+	/// </summary>
+	protected static void Land()
+	{
+		Assert.True(Session.Until(() => UIRewards.isEmpty, 5f), "rewards still flying");
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using Host;
+using Store;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// P1: quests start, count the player's actions, pay when collected; the daily video quest; kept
+/// across runs.
+/// </summary>
+public class QuestTests : ProgressionTest
+{
+	[Fact]
+	public void CoinsFromTheVideoQuestCompleteTheCoinQuestWhoseRewardIsCollected()
+	{
+		Boot();
+		Play();
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_coins") != null && Slot("pool_coins") != null, 2f));
+		Assert.Equal("0/20", Slot("quest_coins").txtProgress.text);
+		Assert.False(Slot("quest_coins").objCollect.activeSelf);
+
+		int videos = IronSource.Agent.videosShown;
+		PressIn(Slot("quest_video"), "collect");
+		Assert.Equal(videos + 1, IronSource.Agent.videosShown);
+		Land();
+		Assert.Equal(30, IngameStore.coins);
+		Assert.Equal("30/20", Slot("quest_coins").txtProgress.text);
+		Assert.Equal("30/40", Slot("pool_coins").txtProgress.text);
+
+		PressIn(Slot("quest_coins"), "collect");
+		Land();
+		Assert.Equal("1", MainScene.ingameUI.valueDiamonds.txtValue.text);
+		Assert.Equal(5, PlayerData.playerXP);
+		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null, 2f));
+		Assert.Null(Slot("quest_coins"));
+
+		Restart();
+		Play();
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null && Slot("pool_coins") != null, 2f));
+		Assert.Null(Slot("quest_coins"));
+		Assert.Null(Slot("quest_video"));
+		Assert.Equal("30/40", Slot("pool_coins").txtProgress.text);
+		Assert.Equal(1, QuestSystem.GetCompletionCount("quest_coins"));
+	}
+}
