@@ -143,7 +143,7 @@ namespace Host
 		static ScrollablePage Page(Transform _parent, out RectTransform _row)
 		{
 			ScrollablePage page = Make.Child<ScrollablePage>(_parent, "Page");
-			ScrollRect scroll = Make.Child<ScrollRect>(page.transform, "Scroll");
+			ScrollRect scroll = Make.Child<RectTransform>(page.transform, "Scroll").gameObject.AddComponent<ScrollRect>();
 			scroll.content = Make.Child<RectTransform>(scroll.transform, "Content");
 			_row = Make.Child<RectTransform>(scroll.content, "row");
 			return page.Set("scrollRect", scroll).Set("transContent", scroll.content).Set("prefab", _row);
