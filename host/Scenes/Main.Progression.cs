@@ -20,21 +20,6 @@ namespace Host
 
 		static partial void BuildProgression()
 		{
-			if(canvas.GetComponentInChildren<SceneInput>(true) == null)
-			{
-				RectTransform layer = Make.Child<RectTransform>(canvas, "SceneInput");
-				layer.SetAsFirstSibling();
-				layer.anchorMin = Vector2.zero;
-				layer.anchorMax = Vector2.one;
-				layer.gameObject.AddComponent<Image>();
-				layer.gameObject.AddComponent<SceneInput>();
-			}
-			// The event buttons' own buttons, so that their copies call their own EventButton.
-			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
-			foreach(EventButton button in ingameUI.eventButtons.GetComponentsInChildren<EventButton>(true))
-			{
-				button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(button, "OnClick");
-			}
 			QuestPanel();
 			DailyRewardPanel();
 			LexiconPanel();
@@ -46,26 +31,26 @@ namespace Host
 		static void QuestPanel()
 		{
 			questSystem = canvas.Find("Quests").GetComponent<QuestSystem>();
-			Transform list = Make.Object("List", questSystem.transform).transform;
-			questSystem.Set("entryPrefab", QuestSlotTemplate(list, "QuestSlot"))
-				.Set("entryPrefabVideo", QuestSlotTemplate(list, "VideoSlot"))
-				.Set("questCategories", QuestCategories())
-				.Set("dailyVideoQuest", VideoQuest());
+			QuestSlotTemplate((GameObject)questSystem.Get("entryPrefab"));
+			QuestSlotTemplate((GameObject)questSystem.Get("entryPrefabVideo"));
+			questSystem.Set("questCategories", QuestCategories()).Set("dailyVideoQuest", VideoQuest());
 		}
 
 		/// <summary>
-		/// A quest slot: its text, a label per reward type, its progress and its collect button.
+		/// What a quest slot template has beside its collect button: a label per reward type, its
+		/// collect button shown when done, and its controller ("show" brings it in; its hide sends
+		/// hidden).
 		/// </summary>
-		static GameObject QuestSlotTemplate(Transform _parent, string _name)
+		static void QuestSlotTemplate(GameObject _template)
 		{
-			QuestSlot slot = Make.Child<QuestSlot>(_parent, _name);
+			QuestSlot slot = _template.GetComponent<QuestSlot>();
 			AnimatorController controller = new AnimatorController();
 			AnimatorState idle = controller.AddState("idle", 1f, true);
 			AnimatorState shown = controller.AddState("visible", 1f, true);
 			AnimatorState hide = controller.AddState("hide", Animators.fadeTime, false, AnimEvent(UIAnimEventType.hidden));
 			controller.AddTransition(idle, shown, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
 			controller.AddTransition(shown, hide, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "show"));
-			slot.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+			slot.GetComponent<Animator>().runtimeAnimatorController = controller;
 
 			List<RewardLabel> labels = new List<RewardLabel>();
 			foreach(RewardType type in new RewardType[]{ RewardType.xp, RewardType.coins, RewardType.diamonds, RewardType.unlock, RewardType.storeItem })
@@ -73,20 +58,7 @@ namespace Host
 				labels.Add(Make.Child<RewardLabel>(slot.transform, "label_" + type).Set("type", type));
 			}
 			slot.Set("labels", labels.ToArray());
-			slot.objCollect = WiredButton(slot.transform, "collect", slot, "OnCollect", null).gameObject;
-			return slot.gameObject;
-		}
-
-		/// <summary>
-		/// A button whose click calls the method on the target as the inspector wires it, so that a
-		/// copy of its prefab calls its own copy.
-		/// </summary>
-		static Button WiredButton(Transform _parent, string _name, Object _target, string _method, Object _argument)
-		{
-			Button button = Make.Child<Button>(_parent, _name);
-			button.gameObject.AddComponent<Click>();
-			button.onClick.AddPersistentListener(_target, _method, _argument);
-			return button;
+			slot.objCollect = slot.transform.Find("collect").gameObject;
 		}
 
 		static UIAnimEvents AnimEvent(UIAnimEventType _type)
@@ -107,7 +79,7 @@ namespace Host
 			{
 				DailyRewardEntry entry = Make.Child<DailyRewardEntry>(dailyRewards.transform, "day" + day);
 				GameObject active = Make.Object("active", entry.transform);
-				Make.Button(active.transform, "collect", () => dailyRewards.OnCollect(entry));
+				Make.Button(active.transform, "collect", dailyRewards, "OnCollect").GetComponent<Click>().objectArgument = entry;
 				entry.Set("__content", DailyContent(day % 2 == 1 ? 50 * day : 0, day % 2 == 0 ? day / 2 : 0))
 					.Set("objActive", new GameObject[]{ active })
 					.Set("objInactive", new GameObject[]{ Make.Object("inactive", entry.transform) })
@@ -130,7 +102,7 @@ namespace Host
 			lexicon = canvas.Find("Lexicon").GetComponent<Lexicon>();
 			Tabs tabs = Make.Child<Tabs>(lexicon.transform, "Tabs");
 			Tab tab = Make.Child<Tab>(tabs.transform, "tab");
-			WiredButton(tab.transform, "button", tabs, "OnClick", tab);
+			Make.Wire(tab, tabs, "OnClick").objectArgument = tab;
 			tabs.Set("prefab", tab.gameObject);
 			RectTransform row;
 			lexicon.Set("categories", LexiconCategories()).Set("tabs", tabs).Set("scrollablePage", Page(lexicon.transform, out row));
@@ -197,39 +169,14 @@ namespace Host
 		}
 
 		/// <summary>
-		/// One icon prefab for each kind of flying reward: it grows, flies while "fly" is set and
-		/// shrinks, telling UIRewards as each part ends; the HUD's targets the icons fly to.
+		/// The HUD's targets the reward icons fly to.
 		/// </summary>
 		static void RewardIcons()
 		{
 			rewardIcons = canvas.GetComponentInChildren<UIRewards>(true);
-			rewardIcons.gameObject.AddComponent<AudioSource>();
-			AnimatorController controller = new AnimatorController();
-			AnimatorState idle = controller.AddState("idle", 1f, true);
-			AnimatorState grow = controller.AddState("grow", 0.2f, false, FlyEvent(FlyingRewardEventType.visible));
-			AnimatorState fly = controller.AddState("fly", 1f, true);
-			AnimatorState shrink = controller.AddState("shrink", 0.2f, false, FlyEvent(FlyingRewardEventType.hidden));
-			AnimatorState end = controller.AddState("end", 1f, true);
-			controller.AddTransition(idle, grow, -1f, new AnimatorCondition(AnimatorConditionMode.If, "start"));
-			controller.AddTransition(grow, fly, 1f);
-			controller.AddTransition(fly, shrink, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "fly"));
-			controller.AddTransition(shrink, end, 1f);
-			for(FlyingObjectType type = FlyingObjectType.coin; type < FlyingObjectType.COUNT; ++type)
-			{
-				RewardIcon icon = Make.Child<RewardIcon>(rewardIcons.transform, "icon_" + type);
-				icon.type = type;
-				icon.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
-			}
 			ingameUI.rectTargetCoins = HudTarget("targetCoins", new Vector2(200f, 1000f));
 			ingameUI.rectTargetDiamonds = HudTarget("targetDiamonds", new Vector2(400f, 1000f));
 			ingameUI.rectTargetXp = HudTarget("targetXp", new Vector2(600f, 1000f));
-		}
-
-		static FlyingRewardEvent FlyEvent(FlyingRewardEventType _type)
-		{
-			FlyingRewardEvent behaviour = ScriptableObject.CreateInstance<FlyingRewardEvent>();
-			behaviour.animEvent = _type;
-			return behaviour;
 		}
 
 		static RectTransform HudTarget(string _name, Vector2 _position)
@@ -249,7 +196,7 @@ namespace Host
 			RectTransform row;
 			postcardAlbum.Set("scrollablePage", Page(postcardAlbum.transform, out row));
 			Postcard card = row.gameObject.AddComponent<Postcard>();
-			card.Set("button", WiredButton(card.transform, "button", card, "OnClick", null));
+			card.Set("button", Make.Button(card.transform, "button", card, "OnClick"));
 
 			List<AnimalPhotoSetup> setups = new List<AnimalPhotoSetup>((AnimalPhotoSetup[])studio.Get("setupInfos") ?? new AnimalPhotoSetup[0]);
 			PhotoSet set = Serialized.New<PhotoSet>("editorID", "postcard", "camPosition", AnimalObjectType.photoPositionPortrait,

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Events.UnityEvent: listeners added in code, plus persistent ones (target and method
-// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets).
+// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets
+// and object arguments).
 using System;
 using System.Collections.Generic;
 
@@ -24,7 +25,7 @@ namespace UnityEngine.Events
 			arguments.Add(_argument);
 			objectArguments.Add(null);
 		}
-		/// Host call: calls _method on _target with an object argument (remapped by Instantiate like the target).
+		/// Host call: calls _method on _target with an object argument (e.g. the button's own object) when invoked.
 		public void AddPersistentListener(Object _target, string _method, Object _argument)
 		{
 			AddPersistentListener(_target, _method);
