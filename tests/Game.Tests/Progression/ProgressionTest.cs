@@ -1,7 +1,6 @@
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -34,9 +33,9 @@ public abstract class ProgressionTest : HostTest
 	/// </summary>
 	protected static void PressIn(Component _within, string _name)
 	{
-		Button button = _within.transform.Find(_name).GetComponent<Button>();
-		Assert.True(button.gameObject.activeInHierarchy && button.interactable, _name + " is not on screen");
-		button.onClick.Invoke();
+		Click click = _within.transform.Find(_name).GetComponent<Click>();
+		Assert.True(click.gameObject.activeInHierarchy, _name + " is not on screen");
+		click.Invoke();
 		Session.Frames(1);
 	}
 
