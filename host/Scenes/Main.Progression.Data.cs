@@ -64,16 +64,18 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The patients' animal types, whose category unlocks a deco spot when complete, and their
-		/// diseases.
+		/// The first patient's animal type, a category whose completion unlocks a badge that no
+		/// spot takes; the cat; the diseases.
 		/// </summary>
 		static LexiconCategory[] LexiconCategories()
 		{
 			return new LexiconCategory[]{
-				Serialized.New<LexiconCategory>("id", "animals", "locaID", "LEXICON_ANIMALS", "unlockOnComplete", "deco_garden", "entries", new LexiconEntryInfo[]{
-					LexiconEntry("labrador"), LexiconEntry("cat") }),
+				Serialized.New<LexiconCategory>("id", "dogs", "locaID", "LEXICON_DOGS", "unlockOnComplete", "badge_dogs", "entries", new LexiconEntryInfo[]{
+					LexiconEntry(AnimalType.labrador.ToString()) }),
+				Serialized.New<LexiconCategory>("id", "cats", "locaID", "LEXICON_CATS", "unlockOnComplete", string.Empty, "entries", new LexiconEntryInfo[]{
+					LexiconEntry(AnimalType.cat.ToString()) }),
 				Serialized.New<LexiconCategory>("id", "diseases", "locaID", "LEXICON_DISEASES", "unlockOnComplete", string.Empty, "entries", new LexiconEntryInfo[]{
-					LexiconEntry("flea"), LexiconEntry("cold") }),
+					LexiconEntry(DiseaseID.D_tick_back.ToString()), LexiconEntry(DiseaseID.P_vaccination.ToString()), LexiconEntry(DiseaseID.G_intestinalparasite.ToString()) }),
 			};
 		}
 
