@@ -50,7 +50,7 @@ namespace Host
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
-			timerBox.transform.position = new Vector3(-6f, 0f, 0f);
+			timerBox.transform.position = new Vector3(6f, 2f, 10f);
 			timerBox.gameObject.AddComponent<BoxCollider>();
 		}
 
@@ -150,7 +150,7 @@ namespace Host
 		static void Furnish(Room _room, int _index)
 		{
 			Transform t = _room.transform;
-			t.position = new Vector3(_index * 4f - 6f, 0f, 10f);
+			t.position = new Vector3(_index * 4f - 8f, 0f, 20f);
 			GameObject collider = Make.Object("Collider", t);
 			collider.AddComponent<BoxCollider>();
 			CameraTarget cam = Make.Child<CameraTarget>(t, "CamRoom");
@@ -160,11 +160,12 @@ namespace Host
 
 			Indicator indicator = Make.Child<Indicator>(t, "Indicator");
 			List<IndicatorInfo> markers = new List<IndicatorInfo>();
-			foreach(IndicatorType type in new IndicatorType[]{ IndicatorType.hunger, IndicatorType.thirst, IndicatorType.dirty, IndicatorType.therapy, IndicatorType.privateHelper })
+			foreach(IndicatorType type in new IndicatorType[]{ IndicatorType.hunger, IndicatorType.thirst, IndicatorType.dirty, IndicatorType.privateHelper })
 			{
 				markers.Add(Serialized.New<IndicatorInfo>("type", type, "indicator", Make.Object("marker_" + type, indicator.transform)));
 			}
 			indicator.Set("__indicators", markers.ToArray());
+			// The therapy marker is the icon of the next therapy's type.
 			for(TherapyType type = TherapyType.undef; type < TherapyType.COUNT; ++type)
 			{
 				Make.Child<TherapyIndicator>(indicator.transform, "therapy_" + type).therapy = type;
