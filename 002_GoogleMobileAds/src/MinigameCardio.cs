@@ -346,6 +346,14 @@ public class MinigameCardio: IMinigame
 				levelBars[i].SetActive( i < currentLevel );
 			lastButton = Button3DType.undef;
         }
+        else if (lastButton != Button3DType.undef)
+        {
+			// Released off the button: the press is dropped and the button can be pressed again.
+			foreach (Button3D button in new Button3D[] { btnStart, btnSpeed, btnStop })
+				if (button.type == lastButton)
+					button.SetState(Button3DState.normal);
+			lastButton = Button3DType.undef;
+        }
         dragActive = false;
 
 		idleCounter = 0f;

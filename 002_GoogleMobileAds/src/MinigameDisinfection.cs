@@ -92,7 +92,7 @@ public class MinigameDisinfection: MinigameSimpleItemDrop
 
 	protected override void OnItem(Item _item, Vector3 _mousePos)
 	{
-		SetPhase(MinigamePhase.waitForPlayer);
+		SetPhase(MinigamePhase.waitForCam);
 		SetDrag( false );
 		
 		Room.selected.animal.animalObjects.EnableAllColliders(false);

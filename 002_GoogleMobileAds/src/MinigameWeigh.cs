@@ -188,7 +188,7 @@ public class MinigameWeigh : IMinigame {
 
 			// overweight
 			else if (currentValue > targetValue + targetRange) {
-				if (rotation > 0.01f){
+				if (rotation < 0.99f){
 					idleCounter = 0;
 				}
 				rotation = Mathf.Clamp01(rotation + Time.deltaTime * GetRotationSpeed(1.0f - rotation));
