@@ -35,6 +35,14 @@ namespace Host
 			globals.GetComponentInChildren<Diseases>(true).Set("__therapies", Data.Therapies()).Set("__diseases", Data.Diseases());
 			globals.GetComponentInChildren<Balancing>(true).Set("animalFoodTimes", Data.NeedsTimes()).Set("animalWaterTimes", Data.NeedsTimes()).Set("animalCleanTimes", Data.NeedsTimes());
 
+			// A treat is one care point, the standard food full food quality.
+			foreach(Item item in (Item[])inventory.Get("items"))
+			{
+				if(item.type == ItemType.treat || item.type == ItemType.food){
+					item.Set("__quality", 1f);
+				}
+			}
+
 			for(int i=0; i<house.transform.childCount; ++i)
 			{
 				Furnish(house.transform.GetChild(i).GetComponent<Room>(), i);
@@ -45,8 +53,11 @@ namespace Host
 				"animalPosition", Make.Object("AnimalPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
 			studio.Set("setupInfos", new AnimalPhotoSetup[]{ Serialized.New<AnimalPhotoSetup>("editorID", "portrait", "type", AnimalPhotoType.portrait, "photoWidth", 64, "photoHeight", 64, "aspect", 1f, "photoSets", new PhotoSet[]{ portrait }) });
 
-			// EventButtons plays its sound through an AudioSource of its own.
+			// EventButtons, the minigame manager and the reward icons play their sounds through an
+			// AudioSource of their own.
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
+			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
+			canvas.GetComponentInChildren<UIRewards>(true).gameObject.AddComponent<AudioSource>();
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");

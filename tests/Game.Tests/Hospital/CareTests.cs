@@ -15,8 +15,14 @@ public class CareTests : HospitalTest
 		Player.Press("action_giveFood");
 		WaitForMinigame(TherapyID.giveFood);
 		DragItem(ItemVariation.food_std, SceneSpot());
-		Assert.True(Session.Until(() => animal.box.IsEquipmentFilled(RoomEquipmentType.food) && UISystem.currentState == UIStateID.room, 5f));
-		Assert.Equal(1, animal.statusFood);
+		Assert.True(animal.box.IsEquipmentFilled(RoomEquipmentType.food));
+		Assert.Equal(1, animal.GetSaveData().foodCount);
+		float food = animal.GetSaveData().statusFood;
+		// The care done, the next therapy follows in the same room; the back key leaves it.
+		WaitForMinigame(TherapyID.medication_Antibiotic);
+		Assert.True(animal.GetSaveData().statusFood > food);
+		Player.Back();
+		UntilInRoom(animal.box);
 
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);
