@@ -29,11 +29,6 @@ namespace Host
 					part.gameObject.layer = layerAnimal;
 				}
 			}
-			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
-			UIRewards rewards = canvas.GetComponentInChildren<UIRewards>(true);
-			if(rewards.GetComponent<AudioSource>() == null){
-				rewards.gameObject.AddComponent<AudioSource>();
-			}
 			MinigameScreens();
 
 			foreach(TherapyID care in new TherapyID[]{ TherapyID.giveFood, TherapyID.giveWater, TherapyID.giveTreat, TherapyID.cleanBox })
