@@ -42,6 +42,7 @@ namespace Host
 			Medication(TherapyID.vaccination, ItemType.vaccine);
 
 			Spirometry();
+			Weigh();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -56,21 +57,53 @@ namespace Host
 		/// </summary>
 		static void Spirometry()
 		{
-			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
-			{
-				Transform target = AnimalPart(animal, AnimalObjectType.spirometryPosition, AnimalObjectPosition.animal).transform;
-				target.gameObject.AddComponent<CameraTarget>();
-				target.localPosition = new Vector3(0f, 0.5f, -3f);
-			}
 			MinigameSpirometry game = Minigame<MinigameSpirometry>(TherapyID.spirometry, MinigameScreenID.spirometry, 10, "targetValueGood", 0.7f,
 				"clipGood", Assets.Animation("ball_good", 1f));
-			Transform dock = Make.Object("DockingPoint", game.transform).transform;
-			Animation slider = Make.Child<Animation>(dock, "Slider");
-			slider.clip = Assets.Animation("slider", 1f);
+			Transform dock = Device(game, AnimalObjectType.spirometryPosition);
 			Animation ball = Make.Child<Animation>(dock, "Ball");
 			ball.AddClip(Assets.Animation("ball_good", 1f), "ball_good");
 			ParticleSystem particles = Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f);
-			game.Set("dockingPoint", dock).Set("objPlane", Plane(dock)).Set("animationSlider", slider).Set("animationBall", ball).Set("particlesSuccess", particles);
+			game.Set("animationSlider", Clip(dock, "slider")).Set("animationBall", ball).Set("particlesSuccess", particles);
+		}
+
+		/// <summary>
+		/// Weigh: the scale docks at the animal's weigh camera target; its plane sets the slider by
+		/// the finger's sideways place; two green and two red lights.
+		/// </summary>
+		static void Weigh()
+		{
+			MinigameWeigh game = Minigame<MinigameWeigh>(TherapyID.weigh, MinigameScreenID.weigh, 10);
+			Transform dock = Device(game, AnimalObjectType.weighPosition);
+			game.Set("animationScale", Clip(dock, "scale")).Set("animationSlider", Clip(dock, "slider")).Set("animationSlider02", Clip(dock, "slider02"))
+				.Set("lightGreen", new GameObject[]{ Make.Object("Green0", dock), Make.Object("Green1", dock) })
+				.Set("lightRed", new GameObject[]{ Make.Object("Red0", dock), Make.Object("Red1", dock) });
+		}
+
+		/// <summary>
+		/// The minigame's docking point with its plane, and the animals' camera target of the type
+		/// (in front of the animal) where it docks.
+		/// </summary>
+		static Transform Device(IMinigame _game, AnimalObjectType _target)
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform target = AnimalPart(animal, _target, AnimalObjectPosition.animal).transform;
+				target.gameObject.AddComponent<CameraTarget>();
+				target.localPosition = new Vector3(0f, 0.5f, -3f);
+			}
+			Transform dock = Make.Object("DockingPoint", _game.transform).transform;
+			_game.Set("dockingPoint", dock).Set("objPlane", Plane(dock));
+			return dock;
+		}
+
+		/// <summary>
+		/// An Animation with one clip of the name.
+		/// </summary>
+		static Animation Clip(Transform _parent, string _name)
+		{
+			Animation animation = Make.Child<Animation>(_parent, _name);
+			animation.clip = Assets.Animation(_name, 1f);
+			return animation;
 		}
 
 		/// <summary>
@@ -180,12 +213,13 @@ namespace Host
 				Therapy(TherapyID.medication_Antacid, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.medication_Painkiller, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.spirometry, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.weigh, TherapyType.examination, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -194,6 +228,7 @@ namespace Host
 				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wait_standard, TherapyID.report),
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
+				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
 			};
 		}
 	}
