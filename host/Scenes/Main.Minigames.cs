@@ -43,6 +43,7 @@ namespace Host
 
 			Spirometry();
 			Weigh();
+			Cardio();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -77,6 +78,44 @@ namespace Host
 			game.Set("animationScale", Clip(dock, "scale")).Set("animationSlider", Clip(dock, "slider")).Set("animationSlider02", Clip(dock, "slider02"))
 				.Set("lightGreen", new GameObject[]{ Make.Object("Green0", dock), Make.Object("Green1", dock) })
 				.Set("lightRed", new GameObject[]{ Make.Object("Red0", dock), Make.Object("Red1", dock) });
+		}
+
+		/// <summary>
+		/// Cardio: the treadmill in the examination room; the start, speed and stop buttons and the
+		/// monitor dock at the room's camera target, in front of the camera.
+		/// </summary>
+		static void Cardio()
+		{
+			Animation treadmill = Clip(Room(RoomType.examination).transform, "Treadmill");
+			treadmill.gameObject.AddComponent<SpecialObject>().Set("__type", SpecialObjectType.cardioTreadmill);
+			MinigameCardio game = Minigame<MinigameCardio>(TherapyID.cardiogram, MinigameScreenID.cardiogram, 10, "timeForLevel", 1f,
+				"soundsTreadmill", new AudioClip[]{ Assets.Clip("treadmill_start", 1f), Assets.Clip("treadmill_loop", 1f), Assets.Clip("treadmill_stop", 1f) });
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			game.Set("dockingPoint", dock).Set("levelBars", new GameObject[]{ Make.Object("Bar1", dock), Make.Object("Bar2", dock) })
+				.Set("imgMonitor", new GameObject[]{ Monitor(dock, "Monitor0"), Monitor(dock, "Monitor1") })
+				.Set("btnStart", Button3D(dock, Button3DType.cardio_start, -0.6f)).Set("btnSpeed", Button3D(dock, Button3DType.cardio_speed, 0f)).Set("btnStop", Button3D(dock, Button3DType.cardio_stop, 0.6f))
+				.Set("particlesSuccess", Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f));
+		}
+
+		static GameObject Monitor(Transform _parent, string _name)
+		{
+			MeshRenderer renderer = Make.Child<MeshRenderer>(_parent, _name);
+			renderer.material = new Material();
+			return renderer.gameObject;
+		}
+
+		/// <summary>
+		/// A 3-D button on the minigame layer, two units in front of the docking point, beside its
+		/// middle by _x.
+		/// </summary>
+		static Button3D Button3D(Transform _dock, Button3DType _type, float _x)
+		{
+			Button3D button = Make.Child<Button3D>(_dock, _type.ToString());
+			button.gameObject.layer = layerMinigame;
+			button.transform.localPosition = new Vector3(_x, -0.3f, 2f);
+			button.transform.localScale = new Vector3(0.4f, 0.3f, 0.05f);
+			button.gameObject.AddComponent<BoxCollider>();
+			return button.Set("__type", _type);
 		}
 
 		/// <summary>
@@ -214,12 +253,13 @@ namespace Host
 				Therapy(TherapyID.medication_Painkiller, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.spirometry, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.weigh, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -229,6 +269,7 @@ namespace Host
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
 				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
+				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
 			};
 		}
 	}
