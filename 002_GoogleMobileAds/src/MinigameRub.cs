@@ -340,8 +340,8 @@ public class MinigameRub : MinigameSimpleItemDrop
 	{
 		CamControl.onTransitionFinished -= OnCamAtTarget;
 
-		// With fewer than three clips placement is skipped and the player rubs at once.
-		SetPhase((clips.Length < 3) ? MinigamePhase.waitForPlayer : MinigamePhase.waitForPlacement);
+		// With fewer than three clips placement is skipped and removal starts directly.
+		SetPhase((clips.Length < 3) ? MinigamePhase.waitForRemoval : MinigamePhase.waitForPlacement);
 	}
 
 	void SetPhase(MinigamePhase _phase)
