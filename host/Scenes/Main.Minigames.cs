@@ -44,6 +44,7 @@ namespace Host
 			Spirometry();
 			Weigh();
 			Cardio();
+			Rub();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -124,15 +125,54 @@ namespace Host
 		/// </summary>
 		static Transform Device(IMinigame _game, AnimalObjectType _target)
 		{
-			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
-			{
-				Transform target = AnimalPart(animal, _target, AnimalObjectPosition.animal).transform;
-				target.gameObject.AddComponent<CameraTarget>();
-				target.localPosition = new Vector3(0f, 0.5f, -3f);
-			}
+			DockTarget(_target, AnimalObjectPosition.animal);
 			Transform dock = Make.Object("DockingPoint", _game.transform).transform;
 			_game.Set("dockingPoint", dock).Set("objPlane", Plane(dock));
 			return dock;
+		}
+
+		/// <summary>
+		/// The animals' camera target of the type at the position: where a tool docks and the
+		/// camera looks from, in front of the animal.
+		/// </summary>
+		static void DockTarget(AnimalObjectType _type, AnimalObjectPosition _pos)
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform target = AnimalPart(animal, _type, _pos).transform;
+				target.gameObject.AddComponent<CameraTarget>();
+				target.localPosition = new Vector3(0f, 0.5f, -3f);
+			}
+		}
+
+		/// <summary>
+		/// Rub (ointment on the back): the ointment dropped on the animal, the tool's plane with its
+		/// placement, rub and removal clips docks at the back.
+		/// </summary>
+		static void Rub()
+		{
+			string[] clips = new string[]{ "place", "rub", "remove" };
+			MinigameRub game = Minigame<MinigameRub>(TherapyID.ointment_back, MinigameScreenID.rub, 10, "__itemType", ItemType.ointment,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.rubPosition,
+				"dockingPosition", AnimalObjectPosition.back, "clips", clips);
+			DockTarget(AnimalObjectType.rubPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			GameObject plane = Plane(dock);
+			plane.name = "plane";
+			Animation animation = plane.AddComponent<Animation>();
+			foreach(string clip in clips)
+			{
+				animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+			game.Set("dockingPoint", dock).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(plane) });
+		}
+
+		/// <summary>
+		/// The objects a tool minigame uses for every animal.
+		/// </summary>
+		static CompabilityObjects Compatible(params GameObject[] _objects)
+		{
+			return Serialized.New<CompabilityObjects>("__editorID", "all", "type", AnimalType.all, "__AnimalClass", AnimalClass.all, "__objects", _objects);
 		}
 
 		/// <summary>
@@ -254,12 +294,13 @@ namespace Host
 				Therapy(TherapyID.spirometry, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.weigh, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -270,6 +311,7 @@ namespace Host
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
 				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
 				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
+				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
 			};
 		}
 	}
