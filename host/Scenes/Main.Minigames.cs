@@ -45,6 +45,7 @@ namespace Host
 			Weigh();
 			Cardio();
 			Rub();
+			Disinfection();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -165,6 +166,51 @@ namespace Host
 				animation.AddClip(Assets.Animation(clip, 1f), clip);
 			}
 			game.Set("dockingPoint", dock).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(plane) });
+		}
+
+		/// <summary>
+		/// Disinfection of the back: the germicide dropped on the animal; three spots (on the
+		/// minigame layer) before the tool's plane (on the animal layer) dock at the back; the tool's
+		/// animator dabs, and its finish state sends Remove as it ends.
+		/// </summary>
+		static void Disinfection()
+		{
+			MinigameDisinfection game = Minigame<MinigameDisinfection>(TherapyID.disinfection_back, MinigameScreenID.disinfection, 10, "__itemType", ItemType.germicide,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.disinfectionPosition,
+				"dockingPosition", AnimalObjectPosition.back);
+			DockTarget(AnimalObjectType.disinfectionPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			DisinfectionSet set = Make.Child<DisinfectionSet>(dock, "Set");
+			set.plane = Plane(set.transform);
+			set.plane.layer = layerAnimal;
+			set.plane.transform.localPosition = new Vector3(0f, 0f, 2.2f);
+			set.points = new DisinfectionPoint[3];
+			for(int i=0; i<3; ++i)
+			{
+				set.points[i] = Make.Child<DisinfectionPoint>(set.transform, "Point" + i);
+				set.points[i].gameObject.layer = layerMinigame;
+				set.points[i].transform.localPosition = new Vector3(0.3f * (i - 1), 0f, 2f);
+				set.points[i].transform.localScale = new Vector3(0.15f, 0.15f, 0.05f);
+				set.points[i].gameObject.AddComponent<BoxCollider>();
+				set.points[i].Set("spot", Make.Object("Spot", set.points[i].transform, false));
+				Make.Fill(set.points[i]);
+			}
+			GameObject tool = Make.Object("Tool", dock);
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState dab = controller.AddState("dab", 0.3f, true);
+			MinigameAnimatorEvents removed = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
+			removed.type = MinigameAnimatorEventType.Remove;
+			AnimatorState finish = controller.AddState("finish", 0.5f, false, removed);
+			AnimatorState gone = controller.AddState("gone", 1f, true);
+			controller.AddTransition(idle, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
+			controller.AddTransition(dab, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
+			controller.AddTransition(idle, dab, -1f, new AnimatorCondition(AnimatorConditionMode.If, "dab"));
+			controller.AddTransition(dab, idle, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "dab"));
+			controller.AddTransition(finish, gone, 1f);
+			Animator animator = tool.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("toolAnimator", animator).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(set.gameObject) });
 		}
 
 		/// <summary>
@@ -295,12 +341,13 @@ namespace Host
 				Therapy(TherapyID.weigh, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -312,6 +359,7 @@ namespace Host
 				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
 				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
 				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
+				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
 			};
 		}
 	}
