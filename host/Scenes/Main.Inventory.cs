@@ -24,18 +24,20 @@ namespace Host
 
 			Transform slots = Make.Child<RectTransform>(inventory.transform, "Slots");
 			inventory.Set("slotParent", slots)
-				.Set("slotPrefab", SlotPrefab("Slot", inventory.transform))
-				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty", inventory.transform))
+				.Set("slotPrefab", SlotPrefab("Slot"))
+				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty"))
 				.Set("items", Data.Items());
 			BarAnimator((AnimatorController)inventory.animator.runtimeAnimatorController);
 		}
 
 		/// <summary>
-		/// A slot: its image takes the pointer, the inventory gets the slot's drag.
+		/// A slot's prefab: its image takes the pointer, the inventory gets the slot's drag.
 		/// </summary>
-		static GameObject SlotPrefab(string _name, Transform _parent)
+		static GameObject SlotPrefab(string _name)
 		{
-			Slot slot = Make.Child<RectTransform>(_parent, _name).gameObject.AddComponent<Slot>();
+			GameObject prefab = EngineHost.NewPrefab(_name);
+			prefab.AddComponent<RectTransform>();
+			Slot slot = prefab.AddComponent<Slot>();
 			slot.image = slot.gameObject.AddComponent<Image>();
 			slot.canvasGroup = slot.gameObject.AddComponent<CanvasGroup>();
 			slot.slotCounter = Make.Child<RectTransform>(slot.transform, "Counter").gameObject;

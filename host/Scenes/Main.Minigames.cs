@@ -101,7 +101,7 @@ namespace Host
 
 		static GameObject Monitor(Transform _parent, string _name)
 		{
-			MeshRenderer renderer = Make.Child<MeshRenderer>(_parent, _name);
+			Renderer renderer = Make.Child<Renderer>(_parent, _name);
 			renderer.material = new Material();
 			return renderer.gameObject;
 		}
