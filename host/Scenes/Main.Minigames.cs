@@ -46,6 +46,7 @@ namespace Host
 			Cardio();
 			Rub();
 			Disinfection();
+			Pick();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -214,6 +215,42 @@ namespace Host
 		}
 
 		/// <summary>
+		/// Picking the tick off the back: the tweezers dropped on the animal; the start, the line and
+		/// the target (on the minigame layer) and the tool with its clips dock at the back.
+		/// </summary>
+		static void Pick()
+		{
+			string[] clips = new string[]{ "place", "pick", "remove" };
+			MinigamePick game = Minigame<MinigamePick>(TherapyID.pickTick_back, MinigameScreenID.pick, 10, "__itemType", ItemType.tweezers,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.tickPosition,
+				"dockingPosition", AnimalObjectPosition.back, "clips", clips);
+			DockTarget(AnimalObjectType.tickPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			game.dockingPoint = dock;
+			game.colStart = Box(dock, "Start", new Vector3(-0.4f, 0f, 2f), new Vector3(0.15f, 0.15f, 0.05f));
+			game.colLine = Box(dock, "Line", new Vector3(0f, 0f, 2f), new Vector3(0.8f, 0.1f, 0.05f));
+			game.colTarget = Box(dock, "Target", new Vector3(0.4f, 0f, 1.95f), new Vector3(0.15f, 0.15f, 0.05f));
+			game.transReward = game.colTarget.transform;
+			game.animation = Make.Child<Animation>(dock, "Tool");
+			foreach(string clip in clips)
+			{
+				game.animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+		}
+
+		/// <summary>
+		/// A box collider on the minigame layer.
+		/// </summary>
+		static BoxCollider Box(Transform _parent, string _name, Vector3 _position, Vector3 _size)
+		{
+			BoxCollider box = Make.Child<BoxCollider>(_parent, _name);
+			box.gameObject.layer = layerMinigame;
+			box.transform.localPosition = _position;
+			box.transform.localScale = _size;
+			return box;
+		}
+
+		/// <summary>
 		/// The objects a tool minigame uses for every animal.
 		/// </summary>
 		static CompabilityObjects Compatible(params GameObject[] _objects)
@@ -347,7 +384,7 @@ namespace Host
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -360,6 +397,7 @@ namespace Host
 				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
 				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
 				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
+				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
 			};
 		}
 	}

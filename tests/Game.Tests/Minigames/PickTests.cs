@@ -1,0 +1,29 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// M4: the tweezers dropped on the animal, then dragged from the start along the line to the
+/// target; leaving the line starts over.
+/// </summary>
+public class PickTests : MinigameTest
+{
+	[Fact]
+	public void TheTweezersDraggedAlongTheLineToTheTargetPickTheTick()
+	{
+		AnimalData patient = Patient(DiseaseID.D_flea);
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.pickTick_back);
+		DragItem(ItemVariation.tweezers_std, Over(patient));
+		MinigamePick game = (MinigamePick)MinigameManager.activeGame;
+		Assert.True(Session.Until(() => game.colStart.gameObject.activeInHierarchy && !game.animation.IsPlaying("place"), 3f));
+		Vector2 start = Over(game.colStart.gameObject);
+		Vector2 target = Camera.main.WorldToScreenPoint(game.colTarget.transform.position);
+		Swipe(new Vector2[]{ start, start + new Vector2(0f, 150f) });
+		Assert.True(game.colStart.gameObject.activeInHierarchy);
+
+		Swipe(new Vector2[]{ start, target }, 8);
+		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
+		Assert.Equal(10, PlayerData.playerXP);
+	}
+}
