@@ -35,6 +35,8 @@ namespace Host
 
 			UIRewards rewards = Group<UIRewards>("Rewards", GlobalID.rewards);
 			rewards.centerObj = Make.Child<RectTransform>(rewards.transform, "Center");
+			rewards.gameObject.AddComponent<AudioSource>();
+			rewards.Set("maxValuePerCoin", 10).Set("maxValuePerDiamond", 1).Set("maxValuePerStar", 10);
 			foreach(FlyingObjectType type in new FlyingObjectType[]{ FlyingObjectType.coin, FlyingObjectType.xp, FlyingObjectType.diamond, FlyingObjectType.item, FlyingObjectType.unlock })
 			{
 				RewardIcon icon = Make.Child<RewardIcon>(rewards.transform, "reward_" + type);

@@ -113,7 +113,7 @@ public class SessionTests : HostTest
 		Assert.True(Session.Until(() => Store.IngameStore.coins == 100 && Store.IngameStore.diamonds == 2, 10f));
 		Assert.True(Session.Until(() => MainScene.ingameUI.valueCoins.txtValue.text == "100", 5f));
 
-		UIRewards.Add(FlyingObjectType.xp, 140);
+		UIRewards.Add(FlyingObjectType.xp, 141);
 		Assert.True(Session.Until(() => PlayerData.playerLevel == 2, 20f));
 		Restart();
 		StartPlaying();
@@ -159,6 +159,8 @@ public class SessionTests : HostTest
 		Assert.True(Session.Until(() => View.Music() == "music_main", 3f));
 		StartPlaying();
 		Assert.True(Session.Until(() => View.Music() == "music_ingame", 3f));
+		WaitForPopup();
+		Player.Press("close");
 		AudioSource.played.Clear();
 		Player.Press("quests");
 		Assert.Contains("click", AudioSource.played);
