@@ -12,14 +12,13 @@ namespace UnityEngine
 		public bool enabled;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
 		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		internal bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || (wrapMode == WrapMode.Default && clip.isLooping); } }
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -52,8 +51,6 @@ namespace UnityEngine
 		}
 		public AnimationClip GetClip(string _name) { AnimationState s = this[_name]; return s != null ? s.clip : null; }
 		public AnimationState this[string _name] { get { AnimationState s; return States.TryGetValue(_name, out s) ? s : null; } }
-		public int GetClipCount() { return States.Count; }
-		public IEnumerator GetEnumerator() { return States.Values.GetEnumerator(); }
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string _name) { AnimationState s = this[_name]; return s != null && s.enabled; }
@@ -74,8 +71,6 @@ namespace UnityEngine
 			s.enabled = true;
 			return true;
 		}
-		public void CrossFade(string _name) { Play(_name); }
-		public void CrossFade(string _name, float _fadeLength) { Play(_name); }
 		public void Stop()
 		{
 			foreach (AnimationState s in States.Values)
@@ -93,7 +88,6 @@ namespace UnityEngine
 				s.time = 0f;
 			}
 		}
-		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
 		public void Sample() { }
 
 		internal override void Enable()

@@ -10,14 +10,11 @@ namespace UnityEngine
 		internal string name;
 		public int shortNameHash { get; internal set; }
 		public int fullPathHash { get; internal set; }
-		public int nameHash { get { return fullPathHash; } }
-		public int tagHash { get; internal set; }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
 		public float speed { get; internal set; }
 		public bool loop { get; internal set; }
 		public bool IsName(string _name) { return name != null && (_name == name || _name == "Base Layer." + name); }
-		public bool IsTag(string _tag) { return Animator.StringToHash(_tag) == tagHash; }
 	}
 
 	public struct AnimatorClipInfo
@@ -30,7 +27,6 @@ namespace UnityEngine
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		public bool keepAnimatorControllerStateOnDisable;
 		[NonSerialized] Dictionary<int, object> parameters = new Dictionary<int, object>();
 		[NonSerialized] HashSet<int> triggers = new HashSet<int>();
 		[NonSerialized] AnimatorState current;
@@ -39,8 +35,6 @@ namespace UnityEngine
 		[NonSerialized] Dictionary<AnimatorState, StateMachineBehaviour[]> behaviours = new Dictionary<AnimatorState, StateMachineBehaviour[]>();
 
 		AnimatorController Controller { get { return runtimeAnimatorController as AnimatorController; } }
-		public bool isInitialized { get { return true; } }
-		public int layerCount { get { return 1; } }
 
 		/// The engine's hash of a state or parameter name (CRC-32).
 		public static int StringToHash(string _name)
@@ -66,15 +60,12 @@ namespace UnityEngine
 		public int GetInteger(int _id) { object v; return parameters.TryGetValue(_id, out v) && v is int ? (int)v : 0; }
 		public void SetFloat(string _name, float _value) { SetFloat(StringToHash(_name), _value); }
 		public void SetFloat(int _id, float _value) { parameters[_id] = _value; }
-		public void SetFloat(string _name, float _value, float _dampTime, float _deltaTime) { SetFloat(_name, _value); }
 		public float GetFloat(string _name) { return GetFloat(StringToHash(_name)); }
 		public float GetFloat(int _id) { object v; return parameters.TryGetValue(_id, out v) && v is float ? (float)v : 0f; }
 		public void SetTrigger(string _name) { SetTrigger(StringToHash(_name)); }
 		public void SetTrigger(int _id) { triggers.Add(_id); }
 		public void ResetTrigger(string _name) { ResetTrigger(StringToHash(_name)); }
 		public void ResetTrigger(int _id) { triggers.Remove(_id); }
-		/// Whether a trigger is set and not yet used by a transition.
-		public bool IsTriggerSet(string _name) { return triggers.Contains(StringToHash(_name)); }
 
 		float Value(string _name)
 		{
@@ -101,14 +92,12 @@ namespace UnityEngine
 			pending = s;
 			stateTime = _normalizedTime * Length(s);
 		}
-		public void CrossFade(string _stateName, float _duration) { Play(_stateName); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int _layer) { return Info(current); }
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int _layer)
 		{
 			return current == null || current.motion == null ? new AnimatorClipInfo[0] : new AnimatorClipInfo[] { new AnimatorClipInfo { clip = current.motion, weight = 1f } };
 		}
-		public bool IsInTransition(int _layer) { return false; }
 		/// Back to the default state with no parameters set.
 		public void Rebind()
 		{
@@ -130,7 +119,6 @@ namespace UnityEngine
 			i.name = _s.name;
 			i.shortNameHash = StringToHash(_s.name);
 			i.fullPathHash = StringToHash("Base Layer." + _s.name);
-			i.tagHash = StringToHash(_s.tag);
 			i.length = Length(_s);
 			i.loop = _s.loop;
 			i.speed = _s.speed;
@@ -224,8 +212,7 @@ namespace UnityEngine
 		internal override void Disable()
 		{
 			base.Disable();
-			if (!keepAnimatorControllerStateOnDisable)
-				Rebind();
+			Rebind();
 		}
 		internal override void Tick()
 		{

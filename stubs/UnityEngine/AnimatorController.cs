@@ -24,7 +24,6 @@ namespace UnityEngine
 		public AnimationClip motion;
 		public bool loop;
 		public float speed = 1f;
-		public string tag = "";
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 	}
 

@@ -8,8 +8,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
-		public event Action<AsyncOperation> completed;
 
 		internal static AsyncOperation Done()
 		{
@@ -22,8 +20,6 @@ namespace UnityEngine
 		{
 			progress = 1f;
 			isDone = true;
-			if (completed != null)
-				completed(this);
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public float time;
 		[NonSerialized] bool playing;
@@ -38,8 +37,6 @@ namespace UnityEngine
 			time = 0f;
 			oneShotLeft = 0f;
 		}
-		public void Pause() { playing = false; }
-		public void UnPause() { playing = true; }
 		public void PlayOneShot(AudioClip _clip) { PlayOneShot(_clip, 1f); }
 		public void PlayOneShot(AudioClip _clip, float _volumeScale)
 		{

@@ -3,19 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public sealed class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
 		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 		[NonSerialized] float fixedAspect = -1f;
 
@@ -25,7 +17,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in EngineHost.Live<Camera>())
-					if (c.enabled && c.CompareTag("MainCamera"))
+					if (c.enabled && c.gameObject.tag == "MainCamera")
 						return c;
 				return null;
 			}
@@ -38,15 +30,14 @@ namespace UnityEngine
 			get { return fixedAspect > 0f ? fixedAspect : (float)pixelWidth / pixelHeight; }
 			set { fixedAspect = value; }
 		}
-		public void ResetAspect() { fixedAspect = -1f; }
 		public void Render() { }
 
-		/// Half the view's height and width at distance 1 (perspective) or in units (orthographic).
+		/// Half the view's width and height at distance 1.
 		Vector2 HalfExtent
 		{
 			get
 			{
-				float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+				float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 				return new Vector2(h * aspect, h);
 			}
 		}
@@ -55,7 +46,7 @@ namespace UnityEngine
 		{
 			Vector3 c = Quaternion.Inverse(transform.rotation) * (_p - transform.position);
 			Vector2 h = HalfExtent;
-			float d = orthographic || c.z == 0f ? 1f : c.z;
+			float d = c.z == 0f ? 1f : c.z;
 			return new Vector3((c.x / d / h.x + 1f) * 0.5f, (c.y / d / h.y + 1f) * 0.5f, c.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 _p)
@@ -63,18 +54,17 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(_p);
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 _v)
+		Vector3 ViewportToWorldPoint(Vector3 _v)
 		{
 			Vector2 h = HalfExtent;
-			float d = orthographic ? 1f : _v.z;
+			float d = _v.z;
 			Vector3 c = new Vector3((_v.x * 2f - 1f) * h.x * d, (_v.y * 2f - 1f) * h.y * d, _v.z);
 			return transform.position + transform.rotation * c;
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 _s) { return ViewportToWorldPoint(ScreenToViewportPoint(_s)); }
-		public Vector3 ScreenToViewportPoint(Vector3 _s) { return new Vector3(_s.x / pixelWidth, _s.y / pixelHeight, _s.z); }
+		Vector3 ScreenToViewportPoint(Vector3 _s) { return new Vector3(_s.x / pixelWidth, _s.y / pixelHeight, _s.z); }
 		/// A ray from the near plane through the screen point.
 		public Ray ScreenPointToRay(Vector3 _s) { return ViewportPointToRay(ScreenToViewportPoint(_s)); }
-		public Ray ViewportPointToRay(Vector3 _v)
+		Ray ViewportPointToRay(Vector3 _v)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(_v.x, _v.y, nearClipPlane));
 			Vector3 far = ViewportToWorldPoint(new Vector3(_v.x, _v.y, nearClipPlane + 1f));

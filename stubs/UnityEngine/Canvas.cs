@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Camera worldCamera;
 		public float scaleFactor = 1f;
 		public int sortingOrder;
-		public bool overrideSorting;
 
 		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 		public Canvas rootCanvas

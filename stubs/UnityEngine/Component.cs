@@ -9,11 +9,9 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string _name) { if (go != null) go.name = _name; else base.SetName(_name); }
 
-		public bool CompareTag(string _tag) { return go.tag == _tag; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type _type) { return go.GetComponent(_type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }

@@ -13,9 +13,17 @@
 //   EngineHost.exceptions            what scripts threw (the engine logs and goes on); EngineHost.throwErrors = true
 //                                    rethrows at once instead.
 //   EngineHost.Quit() / Pause(bool)  sends OnApplicationQuit / OnApplicationPause to every active script.
-// Other host calls live beside what they feed: Screen.SetResolution, Application.persistentDataPath (settable),
-// Resources.Register, SceneManager.Register, Input.PressKey/SetMouse, EventSystem pointer calls
-// (EventSystem.PointerDown/Move/Up), LayerMask.SetLayerName, Animator.runtimeAnimatorController (AnimatorController).
+// Other host calls live beside what they feed:
+//   Screen.SetResolution(w, h, full); Application.persistentDataPath = dir (PlayerPrefs file); SystemInfo.systemMemorySize;
+//   Application.internetReachability; Random.InitState(seed); LayerMask.SetLayerName(layer, name);
+//   SceneManager.Register(index, name, build) then SceneManager.LoadScene(index) to start; Resources.Register(path, asset);
+//   Input.PressKey(key) for the next frame; Input.SetMouse(position, pressed), which the EventSystem turns into
+//   pointer/drag/click events on the UI under it; UnityEvent.AddPersistentListener(target, method[, argument]) and
+//   EventTrigger.triggers for handlers the inspector would wire;
+//   assets: new Sprite(name, w, h), new AudioClip(name, length), new AnimationClip(name, length, loop), new TextAsset(text),
+//   Animation.AddClip(clip, name), an AnimatorController (AddState, AddTransition) as Animator.runtimeAnimatorController.
+// What the host can read: Debug.lines, AudioSource.played, AnalyticsEvent.sent, Application.openedURLs and quitCalls,
+// Handheld.activityIndicator, QualitySettings.GetQualityLevel().
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -174,18 +182,6 @@ namespace UnityEngine
 					c.Advance();
 		}
 
-		internal static int RootIndex(GameObject _go)
-		{
-			int i = 0;
-			foreach (GameObject go in objects)
-			{
-				if (go == _go)
-					return i;
-				if (go.transform.parentT == null)
-					i++;
-			}
-			return -1;
-		}
 		#endregion
 
 		#region Messages

@@ -17,11 +17,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string _name) : this(_name, false, EngineHost.buildingAssets) { }
-		public GameObject(string _name, params Type[] _components) : this(_name)
-		{
-			foreach (Type t in _components)
-				AddComponent(t);
-		}
 		internal GameObject(string _name, bool _rect, bool _asset)
 		{
 			name = _name;
@@ -56,8 +51,6 @@ namespace UnityEngine
 			EngineHost.ActivationChanged(this, was);
 		}
 
-		public bool CompareTag(string _tag) { return tag == _tag; }
-
 		#region Components
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type _type)
@@ -75,9 +68,8 @@ namespace UnityEngine
 			Cloner.FillSerialized(c);
 			components.Add(c);
 			foreach (RequireComponent req in _type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null)
-						AddComponent(t);
+				if (GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			if (activeInHierarchy)
 				c.Activate();
 			return c;
@@ -133,32 +125,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Find
-		/// An active object of that name (or path "a/b").
-		public static GameObject Find(string _name)
-		{
-			foreach (GameObject go in EngineHost.objects)
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				if (go.name == _name)
-					return go;
-				if (_name.Contains("/") && go.transform.parentT == null)
-				{
-					Transform t = go.transform.Find(_name.Substring(_name.IndexOf('/') + 1));
-					if (_name.StartsWith(go.name + "/") && t != null && t.gameObject.activeInHierarchy)
-						return t.gameObject;
-				}
-			}
-			return null;
-		}
-		public static GameObject FindWithTag(string _tag)
-		{
-			foreach (GameObject go in EngineHost.objects)
-				if (go.activeInHierarchy && go.tag == _tag)
-					return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string _tag) { return FindWithTag(_tag); }
 		#endregion
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input
 	{
@@ -26,11 +26,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetKeyDown(KeyCode _key) { return down.Contains(_key); }
-		public static bool GetKey(KeyCode _key) { return down.Contains(_key); }
 		public static bool GetMouseButton(int _button) { return _button == 0 && mouse; }
-		public static bool GetMouseButtonDown(int _button) { return _button == 0 && mouse && !mouseBefore; }
-		public static bool GetMouseButtonUp(int _button) { return _button == 0 && !mouse && mouseBefore; }
-		public static int touchCount { get { return 0; } }
 
 		internal static void EndFrame()
 		{

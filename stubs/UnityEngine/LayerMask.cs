@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static readonly string[] names = new string[32];
 
-		public int value;
-
 		static LayerMask() { Defaults(); EngineHost.onReset += Defaults; }
 		static void Defaults()
 		{
@@ -23,7 +21,6 @@ namespace UnityEngine
 		public static void SetLayerName(int _layer, string _name) { names[_layer] = _name; }
 
 		public static int NameToLayer(string _name) { return System.Array.IndexOf(names, _name); }
-		public static string LayerToName(int _layer) { return names[_layer] ?? ""; }
 		public static int GetMask(params string[] _names)
 		{
 			int mask = 0;
@@ -35,8 +32,5 @@ namespace UnityEngine
 			}
 			return mask;
 		}
-
-		public static implicit operator int(LayerMask _mask) { return _mask.value; }
-		public static implicit operator LayerMask(int _value) { return new LayerMask { value = _value }; }
 	}
 }

@@ -21,9 +21,7 @@ namespace UnityEngine
 			textures = new Dictionary<string, Texture>(_source.textures);
 		}
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetTexture(string _name, Texture _texture) { textures[_name] = _texture; }
 		public Texture GetTexture(string _name) { Texture t; return textures.TryGetValue(_name, out t) ? t : null; }
-		public bool HasProperty(string _name) { return true; }
 	}
 }

@@ -17,23 +17,16 @@ namespace UnityEngine
 		public static int Min(int _a, int _b) { return _a < _b ? _a : _b; }
 		public static float Max(float _a, float _b) { return _a > _b ? _a : _b; }
 		public static int Max(int _a, int _b) { return _a > _b ? _a : _b; }
-		public static float Max(params float[] _v) { float m = _v[0]; foreach (float f in _v) m = Max(m, f); return m; }
 		public static int Max(params int[] _v) { int m = _v[0]; foreach (int i in _v) m = Max(m, i); return m; }
 		public static float Clamp(float _v, float _min, float _max) { return _v < _min ? _min : (_v > _max ? _max : _v); }
 		public static int Clamp(int _v, int _min, int _max) { return _v < _min ? _min : (_v > _max ? _max : _v); }
 		public static float Clamp01(float _v) { return Clamp(_v, 0f, 1f); }
 		public static float Lerp(float _a, float _b, float _t) { return _a + (_b - _a) * Clamp01(_t); }
-		public static float LerpUnclamped(float _a, float _b, float _t) { return _a + (_b - _a) * _t; }
-		public static float InverseLerp(float _a, float _b, float _v) { return _a != _b ? Clamp01((_v - _a) / (_b - _a)) : 0f; }
 		public static float SmoothStep(float _from, float _to, float _t)
 		{
 			_t = Clamp01(_t);
 			_t = -2f * _t * _t * _t + 3f * _t * _t;
 			return _to * _t + _from * (1f - _t);
-		}
-		public static float MoveTowards(float _cur, float _target, float _maxDelta)
-		{
-			return Abs(_target - _cur) <= _maxDelta ? _target : _cur + Sign(_target - _cur) * _maxDelta;
 		}
 		public static float Sign(float _v) { return _v >= 0f ? 1f : -1f; }
 		public static float Sqrt(float _v) { return (float)Math.Sqrt(_v); }
@@ -41,24 +34,13 @@ namespace UnityEngine
 		public static float Sin(float _v) { return (float)Math.Sin(_v); }
 		public static float Cos(float _v) { return (float)Math.Cos(_v); }
 		public static float Tan(float _v) { return (float)Math.Tan(_v); }
-		public static float Atan(float _v) { return (float)Math.Atan(_v); }
 		public static float Atan2(float _y, float _x) { return (float)Math.Atan2(_y, _x); }
 		public static float Asin(float _v) { return (float)Math.Asin(_v); }
 		public static float Acos(float _v) { return (float)Math.Acos(_v); }
-		public static float Floor(float _v) { return (float)Math.Floor(_v); }
 		public static float Ceil(float _v) { return (float)Math.Ceiling(_v); }
-		public static float Round(float _v) { return (float)Math.Round(_v, MidpointRounding.ToEven); }
 		public static int FloorToInt(float _v) { return (int)Math.Floor(_v); }
 		public static int CeilToInt(float _v) { return (int)Math.Ceiling(_v); }
 		public static int RoundToInt(float _v) { return (int)Math.Round(_v, MidpointRounding.ToEven); }
-		public static float Repeat(float _t, float _length) { return Clamp(_t - Floor(_t / _length) * _length, 0f, _length); }
-		public static float PingPong(float _t, float _length) { _t = Repeat(_t, _length * 2f); return _length - Abs(_t - _length); }
-		public static bool Approximately(float _a, float _b) { return Abs(_b - _a) < Max(1E-06f * Max(Abs(_a), Abs(_b)), 1.1E-44f); }
-		public static float DeltaAngle(float _cur, float _target)
-		{
-			float d = Repeat(_target - _cur, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-		public static float LerpAngle(float _a, float _b, float _t) { return _a + DeltaAngle(_a, _b) * Clamp01(_t); }
+		public static float Repeat(float _t, float _length) { return Clamp(_t - (float)Math.Floor(_t / _length) * _length, 0f, _length); }
 	}
 }

@@ -59,10 +59,6 @@ namespace UnityEngine
 			c.Advance();
 			return c;
 		}
-		public Coroutine StartCoroutine(string _methodName)
-		{
-			return StartCoroutine((IEnumerator)EngineHost.FindMessage(GetType(), _methodName, 0).Invoke(this, null));
-		}
 		public void StopCoroutine(Coroutine _routine)
 		{
 			if (_routine != null)
@@ -90,10 +86,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string _methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == _methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string _methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == _methodName); }
 		#endregion
-
-		public static void print(object _message) { Debug.Log(_message); }
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return objectName; }
 		internal virtual void SetName(string _name) { objectName = _name; }
 
-		public int GetInstanceID() { return id; }
-
 		static bool IsNull(Object _o) { return (object)_o == null || _o.destroyed; }
 		public static implicit operator bool(Object _o) { return !IsNull(_o); }
 		public static bool operator ==(Object _a, Object _b)
@@ -59,31 +57,15 @@ namespace UnityEngine
 			if (!IsNull(_o))
 				EngineHost.destroyQueue.Add(new EngineHost.Pending(_o, Time.time + _delay));
 		}
-		public static void DestroyImmediate(Object _o) { EngineHost.DestroyNow(_o); }
 		/// Keeps the object's root through scene loads.
 		public static void DontDestroyOnLoad(Object _o)
 		{
 			GameObject go = _o is Component ? ((Component)_o).gameObject : _o as GameObject;
-			if (go != null)
-				go.transform.root.gameObject.keepOnLoad = true;
-		}
-		#endregion
-
-		#region Find
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
-			foreach (GameObject go in EngineHost.objects.ToArray())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
-							list.Add((T)(object)c);
-			return list.ToArray();
+			Transform t = go != null ? go.transform : null;
+			while (t != null && t.parent != null)
+				t = t.parent;
+			if (t != null)
+				t.gameObject.keepOnLoad = true;
 		}
 		#endregion
 	}

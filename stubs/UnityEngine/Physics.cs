@@ -14,9 +14,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		/// Every layer but "Ignore Raycast".
 		public const int DefaultRaycastLayers = ~4;
-		public const int AllLayers = -1;
-		public const int IgnoreRaycastLayer = 4;
 		static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		static Physics() { EngineHost.onReset += touching.Clear; }
@@ -28,14 +27,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		public static bool Raycast(Ray _ray, out RaycastHit _hit) { return Raycast(_ray, out _hit, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _maxDistance) { return Raycast(_ray, out _hit, _maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray _ray, float _maxDistance, int _layerMask) { RaycastHit h; return Raycast(_ray, out h, _maxDistance, _layerMask); }
-		public static bool Raycast(Ray _ray, float _maxDistance) { RaycastHit h; return Raycast(_ray, out h, _maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 _origin, Vector3 _direction, out RaycastHit _hit, float _maxDistance, int _layerMask)
-		{
-			return Raycast(new Ray(_origin, _direction), out _hit, _maxDistance, _layerMask);
-		}
 		/// The nearest hit of the ray on an enabled collider of an active object in _layerMask.
 		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _maxDistance, int _layerMask)
 		{
@@ -57,7 +48,6 @@ namespace UnityEngine
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Ray _ray) { return RaycastAll(_ray, float.PositiveInfinity, DefaultRaycastLayers); }
 
 		/// Sends OnTriggerEnter/OnTriggerExit when a trigger's box starts or stops overlapping another collider's.
 		internal static void UpdateTriggers()

@@ -34,8 +34,6 @@ namespace UnityEngine
 						string key = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
 						if (p[0] == "i")
 							values[key] = int.Parse(v, CultureInfo.InvariantCulture);
-						else if (p[0] == "f")
-							values[key] = float.Parse(v, CultureInfo.InvariantCulture);
 						else
 							values[key] = v;
 					}
@@ -48,7 +46,7 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in Values)
 			{
-				string type = kv.Value is int ? "i" : (kv.Value is float ? "f" : "s");
+				string type = kv.Value is int ? "i" : "s";
 				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				lines.Add(type + "|" + Uri.EscapeDataString(kv.Key) + "|" + Uri.EscapeDataString(v));
 			}
@@ -56,17 +54,12 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string _key) { return Values.ContainsKey(_key); }
-		public static void DeleteKey(string _key) { Values.Remove(_key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void SetInt(string _key, int _value) { Values[_key] = _value; }
-		public static void SetFloat(string _key, float _value) { Values[_key] = _value; }
 		public static void SetString(string _key, string _value) { Values[_key] = _value ?? ""; }
 
 		public static int GetInt(string _key) { return GetInt(_key, 0); }
 		public static int GetInt(string _key, int _default) { object v; return Values.TryGetValue(_key, out v) && v is int ? (int)v : _default; }
-		public static float GetFloat(string _key) { return GetFloat(_key, 0f); }
-		public static float GetFloat(string _key, float _default) { object v; return Values.TryGetValue(_key, out v) && v is float ? (float)v : _default; }
 		public static string GetString(string _key) { return GetString(_key, ""); }
 		public static string GetString(string _key, string _default) { object v; return Values.TryGetValue(_key, out v) && v is string ? (string)v : _default; }
 	}

@@ -12,6 +12,5 @@ namespace UnityEngine
 
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int _index) { level = Mathf.Clamp(_index, 0, names.Length - 1); }
-		public static void SetQualityLevel(int _index, bool _applyExpensiveChanges) { SetQualityLevel(_index); }
 	}
 }

@@ -89,32 +89,14 @@ namespace UnityEngine
 			}
 			return Normalize(q);
 		}
-		public static Quaternion FromToRotation(Vector3 _from, Vector3 _to)
-		{
-			Vector3 axis = Vector3.Cross(_from, _to);
-			float angle = Vector3.Angle(_from, _to);
-			if (axis.sqrMagnitude < 1E-10f)
-			{
-				if (angle < 90f)
-					return identity;
-				axis = Vector3.Cross(_from, Mathf.Abs(_from.normalized.y) < 0.9f ? Vector3.up : Vector3.right);
-			}
-			return AngleAxis(angle, axis);
-		}
 
 		public static Quaternion Inverse(Quaternion _q) { return new Quaternion(-_q.x, -_q.y, -_q.z, _q.w); }
 		public static float Dot(Quaternion _a, Quaternion _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z + _a.w * _b.w; }
-		public static float Angle(Quaternion _a, Quaternion _b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(_a, _b)), 1f);
-			return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
 		public static Quaternion Normalize(Quaternion _q)
 		{
 			float m = Mathf.Sqrt(Dot(_q, _q));
 			return m < Mathf.Epsilon ? identity : new Quaternion(_q.x / m, _q.y / m, _q.z / m, _q.w / m);
 		}
-		public static Quaternion Lerp(Quaternion _a, Quaternion _b, float _t) { return LerpUnclamped(_a, _b, Mathf.Clamp01(_t)); }
 		public static Quaternion LerpUnclamped(Quaternion _a, Quaternion _b, float _t)
 		{
 			float s = Dot(_a, _b) < 0f ? -1f : 1f;
@@ -135,11 +117,6 @@ namespace UnityEngine
 			float th = Mathf.Acos(d), sn = Mathf.Sin(th);
 			float wa = Mathf.Sin((1f - _t) * th) / sn, wb = Mathf.Sin(_t * th) / sn;
 			return new Quaternion(_a.x * wa + _b.x * wb, _a.y * wa + _b.y * wb, _a.z * wa + _b.z * wb, _a.w * wa + _b.w * wb);
-		}
-		public static Quaternion RotateTowards(Quaternion _from, Quaternion _to, float _maxDegrees)
-		{
-			float a = Angle(_from, _to);
-			return a == 0f ? _to : SlerpUnclamped(_from, _to, Mathf.Min(1f, _maxDegrees / a));
 		}
 
 		public static Quaternion operator *(Quaternion _a, Quaternion _b)

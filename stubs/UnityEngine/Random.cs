@@ -11,22 +11,12 @@ namespace UnityEngine
 		public static int Range(int _min, int _max) { return _max <= _min ? _min : rnd.Next(_min, _max); }
 		/// Float range: the maximum is included.
 		public static float Range(float _min, float _max) { return _min + (float)rnd.NextDouble() * (_max - _min); }
-		public static float value { get { return (float)rnd.NextDouble(); } }
 		public static Vector2 insideUnitCircle
 		{
 			get
 			{
-				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
+				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt((float)rnd.NextDouble());
 				return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-			}
-		}
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-				return v;
 			}
 		}
 	}

@@ -21,11 +21,8 @@ namespace UnityEngine
 		public Vector2 max { get { return new Vector2(x + width, y + height); } }
 		public Vector2 size { get { return new Vector2(width, height); } }
 		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-		public Vector2 position { get { return new Vector2(x, y); } }
 
 		public bool Contains(Vector2 _p) { return _p.x >= xMin && _p.x < xMax && _p.y >= yMin && _p.y < yMax; }
-		public bool Contains(Vector3 _p) { return Contains(new Vector2(_p.x, _p.y)); }
-		public bool Overlaps(Rect _o) { return _o.xMax > xMin && _o.xMin < xMax && _o.yMax > yMin && _o.yMin < yMax; }
 
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}

@@ -42,7 +42,5 @@ namespace UnityEngine
 	public sealed class Projector : Behaviour
 	{
 		public Material material;
-		public float fieldOfView = 60f;
-		public float orthographicSize = 10f;
 	}
 }

@@ -4,7 +4,5 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static int systemMemorySize = 4096;
-		public static string deviceUniqueIdentifier = "0000";
-		public static string deviceModel = "stand-in";
 	}
 }

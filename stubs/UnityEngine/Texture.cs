@@ -48,7 +48,6 @@ namespace UnityEngine
 
 		public RenderTexture(int _width, int _height, int _depth) { width = _width; height = _height; }
 
-		public bool Create() { return true; }
 		public void Release() { }
 	}
 }

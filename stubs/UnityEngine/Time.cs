@@ -10,19 +10,14 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; }
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
-		internal static float levelLoadTime;
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 			scale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 
 		internal static void Advance(float _dt)

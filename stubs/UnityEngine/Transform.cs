@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentT;
@@ -17,17 +15,7 @@ namespace UnityEngine
 
 		#region Hierarchy
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int _index) { return children[_index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform _parent)
-		{
-			for (Transform t = this; t != null; t = t.parentT)
-				if (t == _parent)
-					return true;
-			return false;
-		}
 
 		public void SetParent(Transform _parent) { SetParent(_parent, true); }
 		public void SetParent(Transform _parent, bool _worldPositionStays)
@@ -57,7 +45,6 @@ namespace UnityEngine
 		}
 		static float Div(float _a, float _b) { return _b == 0f ? 0f : _a / _b; }
 
-		public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : EngineHost.RootIndex(go); }
 		public void SetSiblingIndex(int _index)
 		{
 			if (parentT == null)
@@ -66,7 +53,6 @@ namespace UnityEngine
 			parentT.children.Insert(Mathf.Clamp(_index, 0, parentT.children.Count), this);
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// A child by name, or by path "a/b".
 		public Transform Find(string _name)
@@ -108,9 +94,9 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT != null ? Vector3.Scale(parentT.lossyScale, m_LocalScale) : m_LocalScale; } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 _p)
 		{
@@ -124,44 +110,14 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 _d) { return rotation * _d; }
-		public Vector3 InverseTransformDirection(Vector3 _d) { return Quaternion.Inverse(rotation) * _d; }
-		public Vector3 TransformVector(Vector3 _v) { return TransformPoint(_v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 _v) { return InverseTransformPoint(_v) - InverseTransformPoint(Vector3.zero); }
 
 		public void LookAt(Transform _target) { LookAt(_target.position, Vector3.up); }
-		public void LookAt(Vector3 _target) { LookAt(_target, Vector3.up); }
 		public void LookAt(Vector3 _target, Vector3 _up)
 		{
 			if (_target != position)
 				rotation = Quaternion.LookRotation(_target - position, _up);
 		}
-		public void Rotate(Vector3 _euler) { Rotate(_euler, Space.Self); }
-		public void Rotate(float _x, float _y, float _z) { Rotate(new Vector3(_x, _y, _z), Space.Self); }
-		public void Rotate(Vector3 _euler, Space _space)
-		{
-			Quaternion q = Quaternion.Euler(_euler);
-			if (_space == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-		public void Rotate(Vector3 _axis, float _angle) { Rotate(_axis, _angle, Space.Self); }
-		public void Rotate(Vector3 _axis, float _angle, Space _space)
-		{
-			if (_space == Space.Self)
-				localRotation = m_LocalRotation * Quaternion.AngleAxis(_angle, _axis);
-			else
-				rotation = Quaternion.AngleAxis(_angle, _axis) * rotation;
-		}
-		public void RotateAround(Vector3 _point, Vector3 _axis, float _angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(_angle, _axis);
-			position = _point + q * (position - _point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 _v) { Translate(_v, Space.Self); }
-		public void Translate(float _x, float _y, float _z) { Translate(new Vector3(_x, _y, _z), Space.Self); }
-		public void Translate(Vector3 _v, Space _space) { position += _space == Space.Self ? TransformDirection(_v) : _v; }
+		public void Rotate(Vector3 _euler) { localRotation = m_LocalRotation * Quaternion.Euler(_euler); }
 
 		internal void CopyPlacement(Transform _o)
 		{

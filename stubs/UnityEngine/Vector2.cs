@@ -14,9 +14,7 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 
 		public float this[int _i]
 		{
@@ -27,37 +25,19 @@ namespace UnityEngine
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 		public void Normalize() { this = normalized; }
-		public void Set(float _x, float _y) { x = _x; y = _y; }
 
-		public static float Dot(Vector2 _a, Vector2 _b) { return _a.x * _b.x + _a.y * _b.y; }
-		public static float Distance(Vector2 _a, Vector2 _b) { return (_a - _b).magnitude; }
 		public static Vector2 Lerp(Vector2 _a, Vector2 _b, float _t) { _t = Mathf.Clamp01(_t); return _a + (_b - _a) * _t; }
 		public static Vector2 Scale(Vector2 _a, Vector2 _b) { return new Vector2(_a.x * _b.x, _a.y * _b.y); }
 		public static Vector2 Min(Vector2 _a, Vector2 _b) { return new Vector2(Mathf.Min(_a.x, _b.x), Mathf.Min(_a.y, _b.y)); }
 		public static Vector2 Max(Vector2 _a, Vector2 _b) { return new Vector2(Mathf.Max(_a.x, _b.x), Mathf.Max(_a.y, _b.y)); }
-		public static Vector2 MoveTowards(Vector2 _cur, Vector2 _target, float _maxDelta)
-		{
-			Vector2 d = _target - _cur;
-			float m = d.magnitude;
-			return m <= _maxDelta || m == 0f ? _target : _cur + d / m * _maxDelta;
-		}
 		/// Unsigned angle in degrees.
-		public static float Angle(Vector2 _from, Vector2 _to)
-		{
-			float d = Mathf.Sqrt(_from.sqrMagnitude * _to.sqrMagnitude);
-			return d < 1E-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(_from, _to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-		public static float SignedAngle(Vector2 _from, Vector2 _to)
-		{
-			return Angle(_from, _to) * Mathf.Sign(_from.x * _to.y - _from.y * _to.x);
-		}
+		public static float Angle(Vector2 _from, Vector2 _to) { return Vector3.Angle(_from, _to); }
 
 		public static Vector2 operator +(Vector2 _a, Vector2 _b) { return new Vector2(_a.x + _b.x, _a.y + _b.y); }
 		public static Vector2 operator -(Vector2 _a, Vector2 _b) { return new Vector2(_a.x - _b.x, _a.y - _b.y); }
 		public static Vector2 operator -(Vector2 _a) { return new Vector2(-_a.x, -_a.y); }
 		public static Vector2 operator *(Vector2 _a, float _d) { return new Vector2(_a.x * _d, _a.y * _d); }
 		public static Vector2 operator *(float _d, Vector2 _a) { return new Vector2(_a.x * _d, _a.y * _d); }
-		public static Vector2 operator *(Vector2 _a, Vector2 _b) { return new Vector2(_a.x * _b.x, _a.y * _b.y); }
 		public static Vector2 operator /(Vector2 _a, float _d) { return new Vector2(_a.x / _d, _a.y / _d); }
 		public static bool operator ==(Vector2 _a, Vector2 _b) { return (_a - _b).sqrMagnitude < 1E-10f; }
 		public static bool operator !=(Vector2 _a, Vector2 _b) { return !(_a == _b); }

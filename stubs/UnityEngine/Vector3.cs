@@ -16,11 +16,8 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float this[int _i]
 		{
@@ -31,7 +28,6 @@ namespace UnityEngine
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { return Normalize(this); } }
 		public void Normalize() { this = Normalize(this); }
-		public void Set(float _x, float _y, float _z) { x = _x; y = _y; z = _z; }
 
 		public static Vector3 Normalize(Vector3 _v) { float m = _v.magnitude; return m > 1E-05f ? _v / m : zero; }
 		public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
@@ -40,41 +36,15 @@ namespace UnityEngine
 			return new Vector3(_a.y * _b.z - _a.z * _b.y, _a.z * _b.x - _a.x * _b.z, _a.x * _b.y - _a.y * _b.x);
 		}
 		public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
-		public static float Magnitude(Vector3 _v) { return _v.magnitude; }
 		public static Vector3 Lerp(Vector3 _a, Vector3 _b, float _t) { _t = Mathf.Clamp01(_t); return _a + (_b - _a) * _t; }
-		public static Vector3 LerpUnclamped(Vector3 _a, Vector3 _b, float _t) { return _a + (_b - _a) * _t; }
 		public static Vector3 Scale(Vector3 _a, Vector3 _b) { return new Vector3(_a.x * _b.x, _a.y * _b.y, _a.z * _b.z); }
 		public static Vector3 Min(Vector3 _a, Vector3 _b) { return new Vector3(Mathf.Min(_a.x, _b.x), Mathf.Min(_a.y, _b.y), Mathf.Min(_a.z, _b.z)); }
 		public static Vector3 Max(Vector3 _a, Vector3 _b) { return new Vector3(Mathf.Max(_a.x, _b.x), Mathf.Max(_a.y, _b.y), Mathf.Max(_a.z, _b.z)); }
-		public static Vector3 Project(Vector3 _v, Vector3 _n)
-		{
-			float d = Dot(_n, _n);
-			return d < Mathf.Epsilon ? zero : _n * (Dot(_v, _n) / d);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 _v, Vector3 _n) { return _v - Project(_v, _n); }
-		public static Vector3 MoveTowards(Vector3 _cur, Vector3 _target, float _maxDelta)
-		{
-			Vector3 d = _target - _cur;
-			float m = d.magnitude;
-			return m <= _maxDelta || m == 0f ? _target : _cur + d / m * _maxDelta;
-		}
-		public static Vector3 ClampMagnitude(Vector3 _v, float _max) { return _v.magnitude > _max ? _v.normalized * _max : _v; }
 		/// Unsigned angle in degrees.
 		public static float Angle(Vector3 _from, Vector3 _to)
 		{
 			float d = Mathf.Sqrt(_from.sqrMagnitude * _to.sqrMagnitude);
 			return d < 1E-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(_from, _to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-		public static float SignedAngle(Vector3 _from, Vector3 _to, Vector3 _axis)
-		{
-			return Angle(_from, _to) * Mathf.Sign(Dot(_axis, Cross(_from, _to)));
-		}
-		public static Vector3 Slerp(Vector3 _a, Vector3 _b, float _t)
-		{
-			float ma = _a.magnitude, mb = _b.magnitude;
-			Quaternion r = Quaternion.FromToRotation(_a, _b);
-			Quaternion part = Quaternion.Slerp(Quaternion.identity, r, _t);
-			return part * _a.normalized * Mathf.Lerp(ma, mb, _t);
 		}
 
 		public static Vector3 operator +(Vector3 _a, Vector3 _b) { return new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z); }

@@ -9,8 +9,6 @@ namespace UnityEngine.EventSystems
 		public BaseEventData(EventSystem _eventSystem) { system = _eventSystem; }
 		public bool used { get; private set; }
 		public void Use() { used = true; }
-		public void Reset() { used = false; }
-		public GameObject selectedObject { get; set; }
 		public EventSystem eventSystem { get { return system; } }
 	}
 
@@ -23,7 +21,6 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public Vector2 scrollDelta { get; set; }
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 		public GameObject pointerEnter { get; set; }
@@ -31,7 +28,6 @@ namespace UnityEngine.EventSystems
 		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
 		public GameObject lastPress { get; private set; }
-		public List<GameObject> hovered = new List<GameObject>();
 		public bool dragging { get; set; }
 		public bool eligibleForClick { get; set; }
 		public bool useDragThreshold { get; set; }
@@ -39,8 +35,6 @@ namespace UnityEngine.EventSystems
 		public float clickTime { get; set; }
 		public int pointerId { get; set; }
 		public InputButton button { get; set; }
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.module; } }
-		public Camera pressEventCamera { get { return pointerPressRaycast.module; } }
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
 
 		internal void SetPress(GameObject _press)
@@ -62,8 +56,5 @@ namespace UnityEngine.EventSystems
 		public int sortingOrder;
 		public Vector2 screenPosition;
 		public Vector3 worldPosition;
-		public Vector3 worldNormal;
-		public bool isValid { get { return gameObject != null; } }
-		public void Clear() { this = new RaycastResult(); }
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 			methods.Add(_method);
 			arguments.Add(_argument);
 		}
-		public int GetPersistentEventCount() { return targets.Count; }
 
 		protected void InvokePersistent(object[] _args)
 		{
@@ -52,7 +51,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -68,7 +66,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 _arg0)
 		{
 			InvokePersistent(new object[] { _arg0 });

@@ -27,9 +27,6 @@ namespace UnityEngine.SceneManagement
 		/// Host call: _build makes the objects of scene _index (named _name).
 		public static void Register(int _index, string _name, Action _build) { scenes[_index] = new KeyValuePair<string, Action>(_name, _build); }
 
-		public static Scene GetActiveScene() { return active; }
-		public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-
 		/// Loads at once: every object not kept by DontDestroyOnLoad goes, then the scene is built.
 		public static void LoadScene(int _index)
 		{
@@ -43,7 +40,6 @@ namespace UnityEngine.SceneManagement
 				if (go.transform.parentT == null && !go.keepOnLoad)
 					EngineHost.DestroyNow(go);
 			active = new Scene(_index, scene.Key);
-			Time.levelLoadTime = Time.time;
 			scene.Value();
 			if (sceneLoaded != null)
 				sceneLoaded(active, LoadSceneMode.Single);
@@ -81,6 +77,5 @@ namespace UnityEngine.SceneManagement
 		public int buildIndex { get; private set; }
 		public string name { get; private set; }
 		public bool isLoaded { get { return buildIndex >= 0; } }
-		public bool IsValid() { return buildIndex >= 0; }
 	}
 }

@@ -12,11 +12,6 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		/// The nearest Canvas above (or on) the element.
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-		public void SetAllDirty() { }
-		public void SetVerticesDirty() { }
-		public void CrossFadeAlpha(float _alpha, float _duration, bool _ignoreTimeScale) { color = new Color(color.r, color.g, color.b, _alpha); }
-		public void CrossFadeColor(Color _color, float _duration, bool _ignoreTimeScale, bool _useAlpha) { color = _color; }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }

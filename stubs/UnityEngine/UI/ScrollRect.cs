@@ -25,8 +25,6 @@ namespace UnityEngine.UI
 			get { return new Vector2(Get(0), Get(1)); }
 			set { Set(0, value.x); Set(1, value.y); }
 		}
-		public float horizontalNormalizedPosition { get { return Get(0); } set { Set(0, value); } }
-		public float verticalNormalizedPosition { get { return Get(1); } set { Set(1, value); } }
 
 		/// How much of the content the view hides on the axis (content taken as a direct child of the view).
 		float Hidden(int _axis) { return content == null ? 0f : content.rect.size[_axis] - View.rect.size[_axis]; }
@@ -53,7 +51,6 @@ namespace UnityEngine.UI
 			if (normalizedPosition != before)
 				onValueChanged.Invoke(normalizedPosition);
 		}
-		public void StopMovement() { velocity = Vector2.zero; }
 
 		public virtual void OnBeginDrag(PointerEventData _eventData) { velocity = Vector2.zero; }
 		public virtual void OnEndDrag(PointerEventData _eventData) { velocity = Vector2.zero; }

@@ -9,17 +9,12 @@ namespace UnityEngine.UI
 	{
 		public Sprite highlightedSprite;
 		public Sprite pressedSprite;
-		public Sprite selectedSprite;
-		public Sprite disabledSprite;
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Transition transition = Transition.ColorTint;
 		public SpriteState spriteState;
 
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 
 		public float minValue;
 		public float maxValue = 1f;
-		public bool wholeNumbers;
 		[SerializeField] float m_Value;
 		public SliderEvent onValueChanged = new SliderEvent();
 
@@ -21,19 +20,11 @@ namespace UnityEngine.UI
 			set
 			{
 				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers)
-					v = Mathf.Round(v);
 				if (v == m_Value)
 					return;
 				m_Value = v;
 				onValueChanged.Invoke(v);
 			}
 		}
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
-		public void SetValueWithoutNotify(float _value) { m_Value = Mathf.Clamp(_value, minValue, maxValue); }
 	}
 }

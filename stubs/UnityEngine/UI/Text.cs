@@ -5,10 +5,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] string m_Text = "";
 		public Font font;
-		public int fontSize = 14;
-		public TextAnchor alignment;
-		public bool supportRichText = true;
-		public bool resizeTextForBestFit;
 
 		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 	}
@@ -16,8 +12,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	/// Stands in for UnityEngine.Font: a named placeholder.
 	public sealed class Font : Object
 	{
