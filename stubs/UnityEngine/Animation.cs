@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Animation (the legacy animation component): plays each clip for its length.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,17 +11,14 @@ namespace UnityEngine
 		public bool enabled;
 		public float time;
 		public float speed = 1f;
-		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		internal bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || (wrapMode == WrapMode.Default && clip.isLooping); } }
 	}
 
 	public sealed class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		[SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
 		[SerializeField] List<string> names = new List<string>();
 		[NonSerialized] Dictionary<string, AnimationState> states;
@@ -35,9 +31,7 @@ namespace UnityEngine
 				{
 					states = new Dictionary<string, AnimationState>();
 					for (int i = 0; i < clips.Count; i++)
-						states[names[i]] = new AnimationState { clip = clips[i], name = names[i], wrapMode = wrapMode };
-					if (clip != null && !states.ContainsKey(clip.name))
-						states[clip.name] = new AnimationState { clip = clip, name = clip.name, wrapMode = wrapMode };
+						states[names[i]] = new AnimationState { clip = clips[i], name = names[i] };
 				}
 				return states;
 			}
@@ -47,10 +41,19 @@ namespace UnityEngine
 		{
 			clips.Add(_clip);
 			names.Add(_name);
-			States[_name] = new AnimationState { clip = _clip, name = _name, wrapMode = wrapMode };
+			States[_name] = new AnimationState { clip = _clip, name = _name };
 		}
-		public AnimationClip GetClip(string _name) { AnimationState s = this[_name]; return s != null ? s.clip : null; }
-		public AnimationState this[string _name] { get { AnimationState s; return States.TryGetValue(_name, out s) ? s : null; } }
+		/// The state of a clip added, or of the default clip (also when it was set after the first use).
+		public AnimationState this[string _name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!States.TryGetValue(_name, out s) && clip != null && clip.name == _name)
+					s = States[_name] = new AnimationState { clip = clip, name = _name };
+				return s;
+			}
+		}
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string _name) { AnimationState s = this[_name]; return s != null && s.enabled; }
@@ -110,7 +113,7 @@ namespace UnityEngine
 				if (!s.enabled)
 					continue;
 				s.time += Time.deltaTime * s.speed;
-				if (!s.Loops && (s.time >= s.length || s.time < 0f))
+				if (!s.clip.isLooping && (s.time >= s.length || s.time < 0f))
 				{
 					s.enabled = false;
 					s.time = 0f;
