@@ -37,12 +37,8 @@ namespace UnityEngine
 				return false;
 			if (wait is WaitForSeconds)
 				return Time.time - waitStart >= ((WaitForSeconds)wait).seconds;
-			if (wait is WaitForSecondsRealtime)
-				return Time.realtimeSinceStartup - waitStart >= ((WaitForSecondsRealtime)wait).seconds;
 			if (wait is Coroutine)
 				return ((Coroutine)wait).done;
-			if (wait is CustomYieldInstruction)
-				return !((CustomYieldInstruction)wait).keepWaiting;
 			if (wait is AsyncOperation)
 				return ((AsyncOperation)wait).isDone;
 			return true;
@@ -86,7 +82,7 @@ namespace UnityEngine
 				}
 				wait = top.Current;
 				waitFrame = Time.frameCount;
-				waitStart = wait is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
+				waitStart = Time.time;
 				if (wait is Coroutine && ((Coroutine)wait).done)
 					continue;
 				return;
@@ -103,30 +99,4 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime(float _seconds) { seconds = _seconds; }
-		public override bool keepWaiting { get { return false; } }
-	}
-
-	public abstract class CustomYieldInstruction
-	{
-		public abstract bool keepWaiting { get; }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> _predicate) { predicate = _predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> _predicate) { predicate = _predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 }

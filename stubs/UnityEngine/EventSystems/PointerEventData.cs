@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.EventSystems' event data: BaseEventData, PointerEventData and RaycastResult.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
 	public class BaseEventData
@@ -50,7 +48,6 @@ namespace UnityEngine.EventSystems
 		public GameObject gameObject;
 		/// The camera that sees the hit UI (null for overlay canvases).
 		public Camera module;
-		public float distance;
 		public int index;
 		public int depth;
 		public int sortingOrder;
