@@ -1,28 +1,30 @@
 // Stands in for UnityEngine.RectTransform: a UI rectangle placed by anchors, pivot and size.
-using System;
-
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-
 		[SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
+		[SerializeField] Vector2 m_AnchoredPosition = Vector2.zero;
+		[SerializeField] float m_LocalZ;
 
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { Keep(() => m_AnchorMin = value); } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { Keep(() => m_AnchorMax = value); } }
+		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
+		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 
-		/// Changes the anchors but keeps the anchored position.
-		void Keep(Action _change)
+		/// The local position follows the anchors in the parent's rectangle (when the parent's size changes too).
+		internal override Vector3 LocalPosition
 		{
-			Vector2 a = anchoredPosition;
-			_change();
-			anchoredPosition = a;
+			get { Vector2 r = AnchorReference; return new Vector3(r.x + m_AnchoredPosition.x, r.y + m_AnchoredPosition.y, m_LocalZ); }
+			set
+			{
+				m_AnchoredPosition = (Vector2)value - AnchorReference;
+				m_LocalZ = value.z;
+			}
 		}
 
 		Rect ParentRect { get { RectTransform p = parentT as RectTransform; return p != null ? p.rect : new Rect(0f, 0f, 0f, 0f); } }
@@ -36,17 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector2 anchoredPosition
-		{
-			get { return (Vector2)localPosition - AnchorReference; }
-			set { Vector2 r = AnchorReference; localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z); }
-		}
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-		}
-
 		/// The rectangle in local coordinates (around the pivot).
 		public Rect rect
 		{
@@ -57,12 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetSizeWithCurrentAnchors(Axis _axis, float _size)
-		{
-			Vector2 s = m_SizeDelta;
-			s[(int)_axis] = _size - ParentRect.size[(int)_axis] * (m_AnchorMax[(int)_axis] - m_AnchorMin[(int)_axis]);
-			m_SizeDelta = s;
-		}
 
 		/// Corners in world space: bottom left, top left, top right, bottom right.
 		public void GetWorldCorners(Vector3[] _corners)

@@ -76,15 +76,17 @@ namespace UnityEngine
 		#endregion
 
 		#region Placement
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Vector3 localPosition { get { return LocalPosition; } set { LocalPosition = value; } }
+		/// Where the local position is kept (a RectTransform keeps it relative to its anchors).
+		internal virtual Vector3 LocalPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
-			get { return parentT != null ? parentT.TransformPoint(m_LocalPosition) : m_LocalPosition; }
-			set { m_LocalPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
+			get { return parentT != null ? parentT.TransformPoint(LocalPosition) : LocalPosition; }
+			set { LocalPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
 		}
 		public Quaternion rotation
 		{
@@ -100,13 +102,13 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 _p)
 		{
-			Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, _p);
+			Vector3 p = LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, _p);
 			return parentT != null ? parentT.TransformPoint(p) : p;
 		}
 		public Vector3 InverseTransformPoint(Vector3 _p)
 		{
 			Vector3 p = parentT != null ? parentT.InverseTransformPoint(_p) : _p;
-			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+			p = Quaternion.Inverse(m_LocalRotation) * (p - LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 _d) { return rotation * _d; }
@@ -119,13 +121,14 @@ namespace UnityEngine
 		}
 		public void Rotate(Vector3 _euler) { localRotation = m_LocalRotation * Quaternion.Euler(_euler); }
 
+		/// Takes the place of _o (a Transform becoming a RectTransform).
 		internal void CopyPlacement(Transform _o)
 		{
-			m_LocalPosition = _o.m_LocalPosition;
 			m_LocalRotation = _o.m_LocalRotation;
 			m_LocalScale = _o.m_LocalScale;
 			parentT = _o.parentT;
 			children = _o.children;
+			LocalPosition = _o.LocalPosition;
 			if (parentT != null)
 				parentT.children[parentT.children.IndexOf(_o)] = this;
 			foreach (Transform c in children)
