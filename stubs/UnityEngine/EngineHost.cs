@@ -9,14 +9,14 @@
 //                                    PlayerPrefs, the clock, input, recorded calls: a fresh engine.
 //   EngineHost.NewPrefab(string)     a GameObject that is an asset (no scene, no messages) for Resources.Register
 //                                    or a prefab field; children parented under it become assets too.
-//   EngineHost.BuildAssets(Action)   runs the action with every new GameObject made an asset.
 //   EngineHost.exceptions            what scripts threw (the engine logs and goes on); EngineHost.throwErrors = true
 //                                    rethrows at once instead.
 //   EngineHost.Quit() / Pause(bool)  sends OnApplicationQuit / OnApplicationPause to every active script.
 // Other host calls live beside what they feed:
 //   Screen.SetResolution(w, h, full); Application.persistentDataPath = dir (PlayerPrefs file); SystemInfo.systemMemorySize;
 //   Application.internetReachability; Random.InitState(seed); LayerMask.SetLayerName(layer, name);
-//   SceneManager.Register(index, name, build) then SceneManager.LoadScene(index) to start; Resources.Register(path, asset);
+//   SceneManager.Register(index, name, build) then SceneManager.LoadScene(index) to start (the objects a build makes
+//   wake once all are made, as in a scene load); Resources.Register(path, asset);
 //   Input.PressKey(key) for the next frame; Input.SetMouse(position, pressed), which the EventSystem turns into
 //   pointer/drag/click events on the UI under it; UnityEvent.AddPersistentListener(target, method[, argument]) and
 //   EventTrigger.triggers for handlers the inspector would wire;
@@ -53,6 +53,8 @@ namespace UnityEngine
 		internal static List<Coroutine> routines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static bool buildingAssets;
+		/// The objects made while a scene is built.
+		internal static List<GameObject> building;
 		static Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
 		public static List<Exception> exceptions = new List<Exception>();
@@ -83,13 +85,43 @@ namespace UnityEngine
 				onReset();
 		}
 
-		public static GameObject NewPrefab(string _name) { return new GameObject(_name, false, true); }
-		public static void BuildAssets(Action _build)
+		public static GameObject NewPrefab(string _name)
 		{
-			bool was = buildingAssets;
+			GameObject go = new GameObject(_name, false, true);
+			go.prefab = true;
+			return go;
+		}
+
+		/// Runs a scene's build as a scene load does: every object exists before the first Awake and OnEnable.
+		internal static void BuildScene(Action _build)
+		{
+			List<GameObject> made = new List<GameObject>();
+			building = made;
 			buildingAssets = true;
-			try { _build(); }
-			finally { buildingAssets = was; }
+			try
+			{
+				_build();
+			}
+			finally
+			{
+				building = null;
+				buildingAssets = false;
+			}
+			List<GameObject> woken = new List<GameObject>();
+			foreach (GameObject go in made)
+			{
+				Transform root = go.transform;
+				while (root.parentT != null)
+					root = root.parentT;
+				if (root.gameObject.prefab || go.destroyed)
+					continue;
+				go.isAsset = false;
+				objects.Add(go);
+				woken.Add(go);
+			}
+			foreach (GameObject go in woken)
+				if (go.transform.parentT == null || !woken.Contains(go.transform.parentT.gameObject))
+					ActivationChanged(go, false);
 		}
 
 		public static void Run(float _seconds, float _dt = 1f / 30f)

@@ -11,6 +11,8 @@ namespace UnityEngine
 		/// A prefab or other asset: not in a scene, never active, gets no messages.
 		[NonSerialized] internal bool isAsset;
 		[NonSerialized] internal bool keepOnLoad;
+		/// Made by EngineHost.NewPrefab.
+		[NonSerialized] internal bool prefab;
 
 		public int layer;
 		public string tag = "Untagged";
@@ -26,6 +28,8 @@ namespace UnityEngine
 			components.Add(t);
 			if (!isAsset)
 				EngineHost.objects.Add(this);
+			if (EngineHost.building != null)
+				EngineHost.building.Add(this);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }

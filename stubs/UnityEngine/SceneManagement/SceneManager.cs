@@ -24,7 +24,7 @@ namespace UnityEngine.SceneManagement
 			};
 		}
 
-		/// Host call: _build makes the objects of scene _index (named _name).
+		/// Host call: _build makes the objects of scene _index (named _name); they wake (Awake, OnEnable) once all are made.
 		public static void Register(int _index, string _name, Action _build) { scenes[_index] = new KeyValuePair<string, Action>(_name, _build); }
 
 		/// Loads at once: every object not kept by DontDestroyOnLoad goes, then the scene is built.
@@ -40,7 +40,7 @@ namespace UnityEngine.SceneManagement
 				if (go.transform.parentT == null && !go.keepOnLoad)
 					EngineHost.DestroyNow(go);
 			active = new Scene(_index, scene.Key);
-			scene.Value();
+			EngineHost.BuildScene(scene.Value);
 			if (sceneLoaded != null)
 				sceneLoaded(active, LoadSceneMode.Single);
 		}
