@@ -15,8 +15,6 @@ public static class IronSourceWrapper
 	static IronSourceWrapper()
 	{
 		IronSource.Agent.init();
-		IronSource.Agent.onRewardedVideoOpened += OnVideoOpened;
-		IronSource.Agent.onRewardedVideoClosed += OnVideoClosed;
 		adsActive = true;
 	}
 
@@ -27,7 +25,7 @@ public static class IronSourceWrapper
 
 	public static void ShowVideo()
 	{
-		IronSource.Agent.showRewardedVideo();
+		IronSource.Agent.showRewardedVideo(OnVideoOpened, OnVideoClosed);
 	}
 
 	private static void OnVideoOpened()

@@ -6,6 +6,9 @@ namespace DeadMosquito.AndroidGoodies
 	{
 		public static string openedApplicationDetails { get; private set; }
 
+		/// A fresh start of the engine is a fresh start of the plugin.
+		static AGSettings() { UnityEngine.EngineHost.onReset += () => openedApplicationDetails = null; }
+
 		public static void OpenApplicationDetailsSettings(string _package)
 		{
 			openedApplicationDetails = _package;

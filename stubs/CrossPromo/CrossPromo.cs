@@ -19,6 +19,9 @@ namespace CrossPromo
 		public static bool parentalMode { get; private set; }
 		public static bool shown { get; private set; }
 
+		/// A fresh start of the engine is a fresh start of the SDK.
+		static CrossPromo() { EngineHost.onReset += () => { onButtonClick = () => {}; onNewBannerCountChanged = a => {}; parentalMode = false; shown = false; }; }
+
 		public void Init(bool _parentalMode)
 		{
 			parentalMode = _parentalMode;

@@ -15,6 +15,9 @@ namespace Facebook.Unity
 		public static List<Tuple<float, string, Dictionary<string, object>>> purchases = new List<Tuple<float, string, Dictionary<string, object>>>();
 		public static int appActivations;
 
+		/// A fresh start of the engine is a fresh start of the SDK.
+		static FB() { UnityEngine.EngineHost.onReset += () => { IsInitialized = false; purchases.Clear(); appActivations = 0; }; }
+
 		public static void Init(Action _onInitComplete)
 		{
 			IsInitialized = true;

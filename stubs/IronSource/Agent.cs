@@ -6,15 +6,12 @@ namespace IronSource
 {
 	public static class Agent
 	{
-		public static event Action onRewardedVideoOpened;
-		/// <summary>
-		/// Raised when a video ends: true when it was watched to the end.
-		/// </summary>
-		public static event Action<bool> onRewardedVideoClosed;
-
 		public static bool initialized { get; private set; }
 		public static bool paused { get; private set; }
 		public static int videosShown { get; private set; }
+
+		/// A fresh start of the engine is a fresh start of the SDK.
+		static Agent() { UnityEngine.EngineHost.onReset += () => { initialized = false; paused = false; videosShown = 0; }; }
 
 		public static void init()
 		{
@@ -26,11 +23,15 @@ namespace IronSource
 			return true;
 		}
 
-		public static void showRewardedVideo()
+		/// <summary>
+		/// Plays a video: _onOpened when it starts, _onClosed when it ends, with true when it was
+		/// watched to the end.
+		/// </summary>
+		public static void showRewardedVideo(Action _onOpened, Action<bool> _onClosed)
 		{
 			videosShown++;
-			if(onRewardedVideoOpened != null) onRewardedVideoOpened();
-			if(onRewardedVideoClosed != null) onRewardedVideoClosed(true);
+			_onOpened();
+			_onClosed(true);
 		}
 
 		public static void onApplicationPause(bool _paused)
