@@ -41,15 +41,17 @@ public class SceneInputTests
 	public SceneInputTests()
 	{
 		EngineHost.Reset();
-		new GameObject("camera").AddComponent<Camera>().tag = "MainCamera";
+		new GameObject("camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
 		new GameObject("events").AddComponent<EventSystem>();
 
-		GameObject canvas = new GameObject("canvas", typeof(RectTransform));
+		GameObject canvas = new GameObject("canvas");
+		canvas.AddComponent<RectTransform>();
 		canvas.AddComponent<Canvas>();
-		GameObject input = new GameObject("input", typeof(RectTransform));
+		GameObject input = new GameObject("input");
+		RectTransform rect = input.AddComponent<RectTransform>();
 		input.transform.SetParent(canvas.transform, false);
-		((RectTransform)input.transform).anchorMin = Vector2.zero;
-		((RectTransform)input.transform).anchorMax = Vector2.one;
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = Vector2.one;
 		input.AddComponent<Image>();
 		input.AddComponent<SceneInput>();
 
