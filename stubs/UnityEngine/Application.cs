@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
 	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXPlayer, WindowsEditor }
 
 	public static class Application
@@ -39,8 +41,10 @@ namespace UnityEngine
 		/// The URLs opened and how often Quit was called, for the host to read.
 		public static readonly List<string> openedURLs = new List<string>();
 		public static int quitCalls;
+		/// The device is online unless the host says otherwise.
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		static Application() { EngineHost.onReset += () => { openedURLs.Clear(); quitCalls = 0; targetFrameRate = -1; }; }
+		static Application() { EngineHost.onReset += () => { openedURLs.Clear(); quitCalls = 0; targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }; }
 
 		public static void OpenURL(string _url) { openedURLs.Add(_url); }
 		public static void Quit() { quitCalls++; }
