@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Billing;
+using Store;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class StoreTests : IDisposable
+{
+	readonly List<string> bought = new List<string>();
+
+	public StoreTests()
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = NewDevice();
+		IngameStore.OnPurchase += OnPurchase;
+	}
+
+	public void Dispose()
+	{
+		IngameStore.OnPurchase -= OnPurchase;
+		IngameStore.itemDataCallback = null;
+		BillingService.paid = false;
+	}
+
+	void OnPurchase(string _id, string _sku, string _currency, float _price)
+	{
+		bought.Add(_id + " " + _price);
+	}
+
+	static string NewDevice()
+	{
+		return Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N"));
+	}
+
+	static IapItem Item(string _id)
+	{
+		IapItem item = new IapItem();
+		item.id = _id;
+		return item;
+	}
+
+	/// A new run: what was stored is written on quit, the engine starts afresh and the store is switched on.
+	static void NextRun(params IapItem[] _items)
+	{
+		EngineHost.Quit();
+		EngineHost.Reset();
+		NewStore(_items);
+	}
+
+	static void NewStore(params IapItem[] _items)
+	{
+		GameObject obj = new GameObject("store");
+		obj.SetActive(false);
+		IngameStore store = obj.AddComponent<IngameStore>();
+		store.items = _items;
+		IapCategory cat = new IapCategory();
+		cat.id = "cat";
+		cat.subCategories = new IapSubCategory[] { new IapSubCategory() };
+		store.categories = new IapCategory[] { cat };
+		obj.SetActive(true);
+	}
+
+	/// Every id is known to the game, owned _held times of at most one, and offered without end.
+	static void GameHolds(Func<int> _held)
+	{
+		IngameStore.itemDataCallback = (string _id, out int _current, out int _max, out TimeSpan _left) =>
+		{
+			_current = _held();
+			_max = 1;
+			_left = TimeSpan.MaxValue;
+			return true;
+		};
+	}
+
+	[Fact]
+	public void WalletAddsSpendsRefusesBelowZeroAndIsKeptAcrossRuns()
+	{
+		string device = Application.persistentDataPath;
+		NewStore();
+		Assert.True(IngameStore.AddCoins(100, true));
+		Assert.True(IngameStore.AddDiamonds(5, true));
+		Assert.True(IngameStore.AddCoins(-30, true));
+		Assert.False(IngameStore.AddDiamonds(-6, true));
+		Assert.Equal(70, IngameStore.coins);
+		Assert.Equal(5, IngameStore.diamonds);
+
+		EngineHost.Quit();
+		Application.persistentDataPath = NewDevice();
+		NextRun();
+		Assert.Equal(0, IngameStore.coins);
+
+		Application.persistentDataPath = device;
+		NextRun();
+		Assert.Equal(70, IngameStore.coins);
+		Assert.Equal(5, IngameStore.diamonds);
+	}
+
+	[Fact]
+	public void CoinPurchaseChargesTheWalletAndGrantsTheIdOnlyWhileAffordable()
+	{
+		IapItem item = Item("carpet_03");
+		item.priceCoins = 40;
+		item.requestPopup = false;
+		NewStore(item);
+		IngameStore.AddCoins(50, false);
+
+		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
+		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
+
+		Assert.Equal(10, IngameStore.coins);
+		Assert.Equal(new string[] { "carpet_03 40" }, bought);
+	}
+
+	[Fact]
+	public void MoneyPurchaseGrantsNothingAndLeavesTheStoreNotBusy()
+	{
+		IapItem item = Item("coins_500");
+		item.type = IapType.currency;
+		item.contents.coins = 500;
+		item.sku.google = "coins_500_sku";
+		NewStore(item);
+
+		IngameStore.OnBuy("coins_500", CurrencyType.money);
+
+		Assert.Empty(bought);
+		Assert.Equal(0, IngameStore.coins);
+		Assert.False(IngameStore.busy);
+	}
+
+	[Fact]
+	public void NewItemsAreCountedUntilSeenAlsoInLaterRuns()
+	{
+		GameHolds(() => 0);
+		IapItem a = Item("a");
+		NewStore(a, Item("b"));
+		IngameStore.CountNewItems();
+		Assert.Equal(2, IngameStore.numItemsAvailable);
+
+		IngameStore.MarkAsKnown(a, true);
+		Assert.Equal(1, IngameStore.numItemsAvailable);
+
+		NextRun(Item("a"), Item("b"));
+		IngameStore.CountNewItems();
+		Assert.Equal(1, IngameStore.numItemsAvailable);
+	}
+
+	[Fact]
+	public void OwnedPaidItemIsGrantedAgainAfterALoadOnlyWhenTheGameLacksIt()
+	{
+		BillingService.paid = true;
+		int held = 0;
+		GameHolds(() => held);
+		IapItem item = Item("cat");
+		item.sku.google = "cat_sku";
+		NewStore(item);
+		IngameStore.OnBuy("cat", CurrencyType.money);
+		Assert.Single(bought);
+
+		held = 1;
+		NextRun(Item("cat"));
+		IngameStore.RePurchaseItems();
+		Assert.Single(bought);
+
+		held = 0;
+		IngameStore.RePurchaseItems();
+		Assert.Equal("cat 0", bought[1]);
+	}
+}
