@@ -99,19 +99,39 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void CoinPurchaseChargesTheWalletAndGrantsTheIdOnlyWhileAffordable()
+	public void CoinPurchaseAsksFirstThenChargesTheWalletAndGrantsTheId()
 	{
+		Resources.Register(LocaManager.resourceName, new TextAsset("CONFIRM_BUY_FOR_COINS=Buy this for %COSTS% coins?"));
+		GameObject ui = new GameObject("store ui");
+		ui.SetActive(false);
+		IngameStorePopup popup = new GameObject("popup").AddComponent<IngameStorePopup>();
+		popup.animator = popup.gameObject.AddComponent<Animator>();
+		popup.btnYes = new GameObject("yes");
+		popup.btnNo = new GameObject("no");
+		popup.btnOK = new GameObject("ok");
+		popup.message = popup.gameObject.AddComponent<UnityEngine.UI.Text>();
+		ui.AddComponent<IngameStoreUI>().popup = popup;
+		ui.SetActive(true);
 		IapItem item = Item("carpet_03");
 		item.priceCoins = 40;
-		item.requestPopup = false;
 		NewStore(item);
 		IngameStore.AddCoins(50, false);
 
 		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
-		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
+		Assert.Contains("40", popup.message.text);
+		popup.OnClick("no");
+		Assert.Equal(50, IngameStore.coins);
 
+		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
+		popup.OnClick("yes");
 		Assert.Equal(10, IngameStore.coins);
 		Assert.Equal(new string[] { "carpet_03 40" }, bought);
+
+		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
+		Assert.False(popup.btnYes.activeSelf);
+		popup.OnClick("ok");
+		Assert.Equal(10, IngameStore.coins);
+		Assert.Single(bought);
 	}
 
 	[Fact]
