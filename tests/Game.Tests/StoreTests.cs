@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Billing;
 using Store;
 using UnityEngine;
@@ -23,6 +24,13 @@ public class StoreTests : IDisposable
 		IngameStore.OnPurchase -= OnPurchase;
 		IngameStore.itemDataCallback = null;
 		BillingService.paid = false;
+		ForgetTexts();
+	}
+
+	/// The texts are read again from the registered resource at their next use.
+	static void ForgetTexts()
+	{
+		typeof(LocaManager).GetField("texts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	void OnPurchase(string _id, string _sku, string _currency, float _price)
@@ -101,6 +109,7 @@ public class StoreTests : IDisposable
 	[Fact]
 	public void CoinPurchaseAsksFirstThenChargesTheWalletAndGrantsTheId()
 	{
+		ForgetTexts();
 		Resources.Register(LocaManager.resourceName, new TextAsset("CONFIRM_BUY_FOR_COINS=Buy this for %COSTS% coins?"));
 		GameObject ui = new GameObject("store ui");
 		ui.SetActive(false);
@@ -118,7 +127,7 @@ public class StoreTests : IDisposable
 		IngameStore.AddCoins(50, false);
 
 		IngameStore.OnBuy("carpet_03", CurrencyType.coins);
-		Assert.Contains("40", popup.message.text);
+		Assert.Equal("Buy this for 40 coins?", popup.message.text);
 		popup.OnClick("no");
 		Assert.Equal(50, IngameStore.coins);
 
