@@ -70,7 +70,7 @@ namespace Host
 			string[] path = _name.Split('/');
 			// An open popup covers the screen: only its own buttons can be reached.
 			bool modal = View.Popup() != "none";
-			foreach(Click click in UnityEngine.Object.FindObjectsOfType<Click>())
+			foreach(Click click in Make.All<Click>())
 			{
 				Transform t = click.transform;
 				bool match = true;

@@ -29,6 +29,9 @@ namespace Host
 			Console.Write(View.Describe());
 			Session.Quit();
 			Console.WriteLine("log:      " + UnityEngine.Debug.lines.FindAll(l => l.StartsWith("Error")).Count + " errors, " + EngineHost.exceptions.Count + " script exceptions");
+			if(EngineHost.exceptions.Count > 0){
+				Console.WriteLine("first:    " + EngineHost.exceptions[0]);
+			}
 			return 0;
 		}
 

@@ -24,8 +24,9 @@ namespace Host
 			Domain.Reload();
 			Application.persistentDataPath = _dataPath;
 			RegisterResources();
-			SceneManager.Register(0, "loader", () => { LoaderScene.Build(); Make.Activate(); });
-			SceneManager.Register(1, "main", () => { MainScene.Build(); Make.Activate(); });
+			SceneManager.Register(0, "loader", () => { LoaderScene.Build(); Make.Finish(); });
+			SceneManager.Register(1, "main", () => { MainScene.Build(); Make.Finish(); });
+			SceneManager.sceneLoaded += (_scene, _mode) => StartAnimators();
 			SceneManager.LoadScene(0);
 		}
 
@@ -39,6 +40,17 @@ namespace Host
 			foreach(string file in Directory.GetFiles(folder, "*.txt"))
 			{
 				Resources.Register(Path.GetFileNameWithoutExtension(file), new TextAsset(File.ReadAllText(file)));
+			}
+		}
+
+		/// <summary>
+		/// As the engine enables the animators of a loaded scene, each enters its default state.
+		/// </summary>
+		static void StartAnimators()
+		{
+			foreach(Animator animator in Make.All<Animator>())
+			{
+				animator.Update(0f);
 			}
 		}
 

@@ -21,7 +21,9 @@ namespace Host
 				text.AppendLine("coins:    " + MainScene.ingameUI.valueCoins.txtValue.text);
 				text.AppendLine("diamonds: " + MainScene.ingameUI.valueDiamonds.txtValue.text);
 				text.AppendLine("level:    " + MainScene.ingameUI.txtLevel.text + " (xp " + PlayerData.playerXP + ", bar " + MainScene.ingameUI.imgXpfill.fillAmount.ToString("0.00") + ")");
+				text.AppendLine("buttons:  " + string.Join(", ", EventButtons()));
 			}
+			text.AppendLine("played:   " + PlayerData.totalGameTime.ToString("0") + " s");
 			text.AppendLine("patients: " + string.Join(", ", Patients()));
 			text.AppendLine("popup:    " + Popup());
 			text.AppendLine("store:    " + (StoreShown() ? "open" : "closed"));
@@ -59,10 +61,23 @@ namespace Host
 			return state.IsName("visible") || state.IsName("switch");
 		}
 
-		public static List<string> Patients()
+		/// <summary>
+		/// The HUD's event buttons on screen with their counts.
+		/// </summary>
+		public static List<string> EventButtons()
 		{
 			List<string> list = new List<string>();
-			foreach(AnimalData animal in Object.FindObjectsOfType<AnimalData>())
+			foreach(EventButton button in MainScene.ingameUI.eventButtons.GetComponentsInChildren<EventButton>())
+			{
+				list.Add(button.type + " " + button.count);
+			}
+			return list;
+		}
+
+				public static List<string> Patients()
+		{
+			List<string> list = new List<string>();
+			foreach(AnimalData animal in Make.All<AnimalData>())
 			{
 				list.Add(animal.animalName + " (" + animal.disease + ") in " + (animal.currentRoom != null ? animal.currentRoom.roomName : "none"));
 			}

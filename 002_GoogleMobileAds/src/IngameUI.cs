@@ -244,6 +244,9 @@ public class IngameUI : UIGroup
 			case EventButtonType.newPostcard:
 				UISystem.SetState(UIStateID.postcards, UIStateStyle.standard);
 				break;
+			case EventButtonType.lexicon:
+				UISystem.SetState(UIStateID.lexicon, UIStateStyle.standard);
+				break;
 		}
 	}
 	public static void ShowEventButton(EventButtonType _type, int _count = 1, bool _overrideCount = true, bool _playSoundIfAlreadyVisible = true)

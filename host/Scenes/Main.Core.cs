@@ -11,6 +11,7 @@ namespace Host
 	public static partial class MainScene
 	{
 		public static Camera camera;
+		public static EventSystem eventSystem;
 		public static MusicPlayer music;
 		public static SeasonManager seasons;
 		public static News news;
@@ -41,11 +42,11 @@ namespace Host
 			Make.Fill(Global<PlayerData>(GlobalID.playerData).Set("iconMissedLevelUpReward", Assets.Sprite("icon_levelup")));
 
 			camera = Make.Child<Camera>(null, "Main Camera");
-			camera.tag = "MainCamera";
+			camera.gameObject.tag = "MainCamera";
 			Make.Fill(camera.gameObject.AddComponent<CamControl>());
 			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit"));
 
-			Make.Child<EventSystem>(null, "EventSystem");
+			eventSystem = Make.Child<EventSystem>(null, "EventSystem");
 
 			music = Make.Child<MusicPlayer>(null, "Music");
 			music.gameObject.AddComponent<AudioSource>();

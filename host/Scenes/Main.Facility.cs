@@ -15,7 +15,7 @@ namespace Host
 		{
 			Global<AnimalFactory>(GlobalID.animalFactory);
 			Global<Diseases>(GlobalID.diseases);
-			Global<MinigameManager>(GlobalID.minigames);
+			Global<MinigameManager>(GlobalID.minigames).gameObject.AddComponent<AudioSource>();
 			Global<LootSpawner>(GlobalID.loot).Set("maxSimultaneousBoxes", new SeasonDependentMaximum[]{
 				Serialized.New<SeasonDependentMaximum>("season", Season.none, "maximum", 0),
 				Serialized.New<SeasonDependentMaximum>("season", Season.easter, "maximum", 0),

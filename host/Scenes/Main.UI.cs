@@ -22,7 +22,7 @@ namespace Host
 			Canvas c = Make.Child<Canvas>(ui.transform, "Canvas");
 			canvas = c.transform;
 			ui.canvas = c;
-			ui.eventSystem = Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();
+			ui.eventSystem = eventSystem;
 			ui.dragItem = Make.Object("DragItem", canvas, false);
 			ui.dragItemImage = ui.dragItem.AddComponent<Image>();
 
@@ -127,6 +127,7 @@ namespace Host
 			ingameUI.imgXpfill = Make.Child<Image>(ingameUI.display, "xp");
 
 			ingameUI.eventButtons = Make.Child<EventButtons>(t, "EventButtons");
+			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
 				EventButton button = Make.Child<EventButton>(ingameUI.eventButtons.transform, "event_" + type);

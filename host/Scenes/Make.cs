@@ -16,56 +16,58 @@ namespace Host
 	/// </summary>
 	public static class Make
 	{
-		private static List<KeyValuePair<GameObject, bool>> roots = new List<KeyValuePair<GameObject, bool>>();
+		private static List<GameObject> building = new List<GameObject>();
 
 		/// <summary>
-		/// A new object. A root object waits inactive until Activate, so every component of the
-		/// scene gets its fields before its Awake, as when the engine loads a scene file.
+		/// The root objects of the scene loaded last.
 		/// </summary>
+		public static List<GameObject> roots = new List<GameObject>();
+
 		public static GameObject Object(string _name, Transform _parent, bool _active = true)
 		{
 			GameObject obj = new GameObject(_name);
 			if(_parent != null){
 				obj.transform.SetParent(_parent, false);
-				obj.SetActive(_active);
 			}
 			else{
-				obj.SetActive(false);
-				roots.Add(new KeyValuePair<GameObject, bool>(obj, _active));
+				building.Add(obj);
 			}
+			obj.SetActive(_active);
 			return obj;
 		}
 
 		/// <summary>
-		/// Ends building a scene: fills what is left of every game component of the scene's objects,
-		/// then wakes the roots that are active, in the order they were made, and starts their
-		/// animators.
+		/// Ends building a scene (the engine wakes it after): fills what is left of every game
+		/// component of the scene's objects.
 		/// </summary>
-		public static void Activate()
+		public static void Finish()
 		{
-			List<KeyValuePair<GameObject, bool>> built = new List<KeyValuePair<GameObject, bool>>(roots);
-			roots.Clear();
-			foreach(KeyValuePair<GameObject, bool> root in built)
+			roots = new List<GameObject>(building);
+			building.Clear();
+			foreach(GameObject root in roots)
 			{
-				foreach(MonoBehaviour component in root.Key.GetComponentsInChildren<MonoBehaviour>(true))
+				foreach(MonoBehaviour component in root.GetComponentsInChildren<MonoBehaviour>(true))
 				{
 					if(component.GetType().Assembly == typeof(Game).Assembly){
 						Fill(component);
 					}
 				}
 			}
-			foreach(KeyValuePair<GameObject, bool> root in built)
+		}
+
+		/// <summary>
+		/// Every component of that type in the scene loaded last, inactive ones included.
+		/// </summary>
+		public static List<T> All<T>()
+		{
+			List<T> all = new List<T>();
+			foreach(GameObject root in roots)
 			{
-				root.Key.SetActive(root.Value);
-			}
-			// The engine puts each animator of the loaded scene in its default state.
-			foreach(KeyValuePair<GameObject, bool> root in built)
-			{
-				foreach(Animator animator in root.Key.GetComponentsInChildren<Animator>())
-				{
-					animator.Update(0f);
+				if(root){
+					all.AddRange(root.GetComponentsInChildren<T>(true));
 				}
 			}
+			return all;
 		}
 
 		public static T Child<T>(Transform _parent, string _name, bool _active = true) where T : Component

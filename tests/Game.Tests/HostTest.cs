@@ -9,7 +9,8 @@ using Xunit;
 /// <summary>
 /// Base of the tests that play the game from the host's scenes: each test has its own data
 /// folder; Boot starts the app on it (scene 0, then the main scene up to the start menu), a second
-/// Boot after Quit is the next run on the same saved data.
+/// Boot after Quit is the next run on the same saved data. At the end the engine and the game's
+/// statics are fresh again, as for the next app.
 /// </summary>
 public abstract class HostTest : IDisposable
 {
@@ -62,6 +63,7 @@ public abstract class HostTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
+		Domain.Reload();
 		if(Directory.Exists(dataPath)){
 			Directory.Delete(dataPath, true);
 		}

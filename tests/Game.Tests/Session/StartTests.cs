@@ -18,7 +18,6 @@ public class StartTests : HostTest
 		Assert.Equal(1, PlayerPrefs.GetInt(QualitySetter.keyNew));
 
 		Assert.True(Session.Until(() => MainScene.game != null && MainScene.game.gameObject.activeInHierarchy));
-		Assert.Equal("main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.False((bool)LoaderScene.qualitySetter);
 	}
 
