@@ -148,6 +148,7 @@ public class SessionTests : HostTest
 		Player.Press("close");
 		IngameUI.ShowEventButton(EventButtonType.helper, 2, true, true);
 		Assert.True(Session.Until(() => Player.Sees("event_helper"), 2f));
+		Assert.Contains("helper 2", View.EventButtons());
 		Player.Press("event_helper");
 		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Helpers"), 2f));
 	}
