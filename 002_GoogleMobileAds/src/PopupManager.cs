@@ -127,8 +127,6 @@ public class PopupManager : UIGroup
 			animator.SetBool("show", false);
 		}
 
-		Game.PlaySound(SoundType.button);
-
 	}
 	
 //Apply Next popup data

@@ -161,7 +161,9 @@ public class SessionTests : HostTest
 		StartPlaying();
 		Assert.True(Session.Until(() => View.Music() == "music_ingame", 3f));
 		WaitForPopup();
+		AudioSource.played.Clear();
 		Player.Press("close");
+		Assert.Single(AudioSource.played, "click");
 		AudioSource.played.Clear();
 		Player.Press("quests");
 		Assert.Contains("click", AudioSource.played);

@@ -15,6 +15,7 @@ public class StartTests : HostTest
 		Assert.False(LoaderScene.qualitySetter.objRequest.activeSelf);
 		Session.Frames(1);
 		Assert.Equal("high", PlayerPrefs.GetString("quality"));
+		Assert.True(Session.Until(() => LoaderScene.qualitySetter.progressBar.value > 0f, 1f));
 		Assert.Equal(1, PlayerPrefs.GetInt(QualitySetter.keyNew));
 
 		Assert.True(Session.Until(() => MainScene.game != null && MainScene.game.gameObject.activeInHierarchy));
