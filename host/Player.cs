@@ -48,6 +48,39 @@ namespace Host
 		}
 
 		/// <summary>
+		/// Touches the screen at the point (pixels) and lets go in the next frame.
+		/// </summary>
+		public static void Tap(Vector2 _screen)
+		{
+			Input.SetMouse(_screen, true);
+			Session.Frames(1);
+			Input.SetMouse(_screen, false);
+			Session.Frames(1);
+		}
+
+		/// <summary>
+		/// Taps where the main camera shows the object.
+		/// </summary>
+		public static void Tap(Transform _object)
+		{
+			Tap((Vector2)Camera.main.WorldToScreenPoint(_object.position));
+		}
+
+		/// <summary>
+		/// Touches the screen at _from, moves the finger to _to over the given frames, lets go.
+		/// </summary>
+		public static void Drag(Vector2 _from, Vector2 _to, int _frames = 10)
+		{
+			for(int i=0; i<=_frames; ++i)
+			{
+				Input.SetMouse(Vector2.Lerp(_from, _to, (float)i / _frames), true);
+				Session.Frames(1);
+			}
+			Input.SetMouse(_to, false);
+			Session.Frames(1);
+		}
+
+		/// <summary>
 		/// Whether a button of that name is on screen.
 		/// </summary>
 		public static bool Sees(string _name)

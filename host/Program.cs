@@ -17,7 +17,7 @@ namespace Host
 		public static int Main(string[] _args)
 		{
 			string data = _args.Length > 0 ? _args[0] : DefaultDataPath();
-			UnityEngine.Debug.echo = false;
+			UnityEngine.Debug.echo = Environment.GetEnvironmentVariable("HOST_LOG") != null;
 			Session.Start(data);
 			if(!Session.Until(Session.InStartMenu)){
 				Console.WriteLine("the start menu did not appear");

@@ -15,13 +15,21 @@ namespace Host
 		public static PopupManager popups;
 		public static PopupOptions popupOptions;
 		public static OverlaySwitcher overlay;
+		/// <summary>The full-screen catcher behind the UI: the only UI graphic the pointer hits.</summary>
+		public static SceneInput sceneInput;
 
 		static void BuildUi()
 		{
 			ui = Make.Child<UISystem>(null, "UISystem");
-			Canvas c = Make.Child<Canvas>(ui.transform, "Canvas");
-			canvas = c.transform;
-			ui.canvas = c;
+			GameObject canvasObject = Make.Object("Canvas", ui.transform);
+			canvasObject.AddComponent<RectTransform>();
+			ui.canvas = canvasObject.AddComponent<Canvas>();
+			canvas = canvasObject.transform;
+			sceneInput = Make.Child<SceneInput>(canvas, "SceneInput");
+			RectTransform rect = sceneInput.gameObject.AddComponent<RectTransform>();
+			rect.anchorMin = Vector2.zero;
+			rect.anchorMax = Vector2.one;
+			sceneInput.gameObject.AddComponent<Image>();
 			ui.eventSystem = eventSystem;
 			ui.dragItem = Make.Object("DragItem", canvas, false);
 			ui.dragItemImage = ui.dragItem.AddComponent<Image>();
