@@ -5,7 +5,11 @@ namespace Host
 	/// <summary>
 	/// Scene 1, the main scene, built as the scene file holds it. Each area builds its part in its
 	/// own file (Main.Core, Main.UI, Main.Store, Main.Facility; the data in Data); a later area adds its
-	/// part by implementing one of the partial hooks below in a file of its own.
+	/// part by implementing one of the partial hooks below in a file of its own (e.g. Main.Hospital.cs
+	/// with "static partial void BuildHospital()"), and its data in a Data partial file. A hook runs
+	/// before the scene wakes: it gives the objects already made their data (Make.Find, Set), adds
+	/// its own (Global, Group, Panel, AddRoom, Make.Child, Make.Button); what it leaves empty is
+	/// filled with blanks (Make.Finish).
 	/// </summary>
 	public static partial class MainScene
 	{

@@ -61,6 +61,22 @@ namespace Host
 		}
 
 		/// <summary>
+		/// The first component of that type in the scene being built, inactive ones included (for an
+		/// area's hook to give an object of another area its data).
+		/// </summary>
+		public static T Find<T>()
+		{
+			foreach(GameObject root in building)
+			{
+				T found = root.GetComponentInChildren<T>(true);
+				if(found != null){
+					return found;
+				}
+			}
+			return default(T);
+		}
+
+		/// <summary>
 		/// Every component of that type in the scene loaded last, inactive ones included.
 		/// </summary>
 		public static List<T> All<T>()
