@@ -79,7 +79,7 @@ namespace UnityEngine
 		}
 
 		/// Gives the null serialized fields of a new component what the engine's serialization would: new
-		/// instances of serializable classes, empty arrays and lists.
+		/// instances of serializable classes, empty arrays, lists and strings.
 		internal static void FillSerialized(object _target)
 		{
 			for (Type t = _target.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
@@ -139,7 +139,9 @@ namespace UnityEngine
 						l.Add(Copy(e, _type.GetGenericArguments()[0], _map));
 				return l;
 			}
-			if (_type.IsPrimitive || _type.IsEnum || _type == typeof(string) || (_type.Assembly == engine && _type.IsValueType) || !IsSerializable(_type))
+			if (_type == typeof(string))
+				return _value ?? "";
+			if (_type.IsPrimitive || _type.IsEnum || (_type.Assembly == engine && _type.IsValueType) || !IsSerializable(_type))
 				return _value;
 			if (_value == null && (_type.IsInterface || typeof(Object).IsAssignableFrom(_type)))
 				return null;

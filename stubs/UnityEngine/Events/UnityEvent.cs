@@ -29,7 +29,7 @@ namespace UnityEngine.Events
 			{
 				if (targets[i] == null)
 					continue;
-				object[] args = arguments[i] != null ? new object[] { arguments[i] } : _args;
+				object[] args = !string.IsNullOrEmpty(arguments[i]) ? new object[] { arguments[i] } : _args;
 				System.Reflection.MethodInfo m = null;
 				foreach (System.Reflection.MethodInfo mi in targets[i].GetType().GetMethods())
 					if (mi.Name == methods[i] && mi.GetParameters().Length == args.Length)
