@@ -141,7 +141,7 @@ namespace UnityEngine
 				}
 			Physics.UpdateTriggers();
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-				if (mb.live)
+				if (mb.live && mb.started)
 					mb.Send("Update");
 			foreach (Invocation i in invokes.ToArray())
 				if (i.time <= Time.time && invokes.Contains(i))
@@ -166,7 +166,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-				if (mb.live)
+				if (mb.live && mb.started)
 					mb.Send("LateUpdate");
 			RunRoutines(true);
 			if (onFrameEnd != null)
