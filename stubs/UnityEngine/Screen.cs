@@ -6,6 +6,8 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 
+		static Screen() { EngineHost.onReset += () => SetResolution(1280, 720, true); }
+
 		/// Host call: the screen size in pixels.
 		public static void SetResolution(int _width, int _height, bool _fullscreen)
 		{

@@ -4,5 +4,7 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static int systemMemorySize = 4096;
+
+		static SystemInfo() { EngineHost.onReset += () => systemMemorySize = 4096; }
 	}
 }
