@@ -33,7 +33,7 @@ namespace UnityEngine.EventSystems
 			foreach (Graphic g in EngineHost.Live<Graphic>())
 			{
 				Canvas canvas = g.canvas;
-				if (!g.enabled || !g.raycastTarget || g.rectTransform == null || canvas == null || !Blocks(g.transform))
+				if (!g.enabled || !g.raycastTarget || g.rectTransform == null || canvas == null || !CanvasGroup.Allows(g.transform, cg => cg.blocksRaycasts))
 					continue;
 				Camera cam = canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : (canvas.rootCanvas.worldCamera != null ? canvas.rootCanvas.worldCamera : Camera.main);
 				if (Contains(g.rectTransform, cam, _eventData.position))
@@ -54,19 +54,6 @@ namespace UnityEngine.EventSystems
 				r.index = i;
 				_results[i] = r;
 			}
-		}
-
-		static bool Blocks(Transform _t)
-		{
-			for (Transform t = _t; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.blocksRaycasts)
-						return false;
-					if (g.ignoreParentGroups)
-						return true;
-				}
-			return true;
 		}
 
 		/// Whether the screen point lies in the rectangle: overlay canvases place UI in screen pixels, others through _cam.

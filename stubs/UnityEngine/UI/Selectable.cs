@@ -20,19 +20,6 @@ namespace UnityEngine.UI
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
 		/// Whether a pointer may use it: interactable, and every CanvasGroup above lets it.
-		public bool IsInteractable()
-		{
-			if (!interactable)
-				return false;
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.interactable)
-						return false;
-					if (g.ignoreParentGroups)
-						return true;
-				}
-			return true;
-		}
+		public bool IsInteractable() { return interactable && CanvasGroup.Allows(transform, g => g.interactable); }
 	}
 }
