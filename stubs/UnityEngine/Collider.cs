@@ -1,6 +1,4 @@
-// Stands in for UnityEngine.Collider and its Box/Sphere/Capsule/Mesh kinds: shapes for Physics ray casts and triggers.
-using UnityEngine;
-
+// Stands in for UnityEngine.Collider and its box and sphere kinds: shapes for Physics ray casts and triggers.
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -110,23 +108,4 @@ namespace UnityEngine
 			return true;
 		}
 	}
-
-	/// Cast as its box around the axis.
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-
-		internal override bool Cast(Ray _ray, float _max, out float _distance, out Vector3 _normal)
-		{
-			Vector3 size = Vector3.one * radius * 2f;
-			size[direction] = Mathf.Max(height, radius * 2f);
-			return Box(_ray, _max, center, size, true, out _distance, out _normal);
-		}
-	}
-
-	/// Cast as the box the host gives it (there are no meshes).
-	public class MeshCollider : BoxCollider { }
 }
