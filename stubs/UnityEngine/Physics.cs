@@ -35,7 +35,7 @@ namespace UnityEngine
 			return all.Length > 0;
 		}
 		/// Every hit, nearest first.
-		public static RaycastHit[] RaycastAll(Ray _ray, float _maxDistance, int _layerMask)
+		static RaycastHit[] RaycastAll(Ray _ray, float _maxDistance, int _layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Live())
