@@ -176,7 +176,7 @@ public class IngameUI : UIGroup
 		{
 			OnCurrenciesUpdated(Store.IngameStore.coins, Store.IngameStore.diamonds, false);
 			animator.SetBool("min", _newState == UIStateID.decoMode || _newState == UIStateID.minigame);
-			instance.btnStore.gameObject.SetActive(true);
+			OnTutorialProgress(string.Empty);
 			display.gameObject.SetActive(true);
 			display.localPosition = anchorDisplay.localPosition;
 		}

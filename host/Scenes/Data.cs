@@ -61,7 +61,7 @@ namespace Host
 
 		public static IapItem[] StoreItems()
 		{
-			return new IapItem[]{
+			IapItem[] items = new IapItem[]{
 				Item("coins_small", 0, IapType.currency, -1, -1, 500, 0),
 				Item("diamonds_small", 1, IapType.currency, -1, -1, 0, 20),
 				Item(newsItem, 2, IapType.item, -1, 30, 0, 0),
@@ -69,6 +69,8 @@ namespace Host
 				Item("deco_easter_egg", 3, IapType.item, 200, -1, 0, 0),
 				Item("fullversion", 2, IapType.item, -1, -1, 0, 0),
 			};
+			items[items.Length - 1].sku.google = "com.example.hospital.fullversion";
+			return items;
 		}
 
 		static IapItem Item(string _id, int _subCategory, IapType _type, int _coins, int _diamonds, int _packCoins, int _packDiamonds)

@@ -49,6 +49,21 @@ public class StartTests : HostTest
 		Assert.False(Timer.timeStopped);
 		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
 		Assert.StartsWith("news", View.Popup());
+		Player.Press("close");
+		Assert.True(Player.Sees("IngameUI/store"));
+	}
+
+	[Fact]
+	public void TheHudHasNoStoreButtonOnceTheFullVersionIsOwned()
+	{
+		Boot();
+		Billing.BillingService.paid = true;
+		Store.IngameStore.OnBuy("fullversion", Store.CurrencyType.money);
+		Billing.BillingService.paid = false;
+		StartPlaying();
+		WaitForPopup();
+		Player.Press("close");
+		Assert.False(Player.Sees("IngameUI/store"));
 	}
 
 	[Fact]
