@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// Scene 0, the loader: QualitySetter with its permission panel (text, ok and cancel) and its
+	/// progress bar.
+	/// </summary>
+	public static class LoaderScene
+	{
+		public static QualitySetter qualitySetter;
+
+		public static void Build()
+		{
+			qualitySetter = Make.Child<QualitySetter>(null, "Loader");
+			Canvas canvas = Make.Child<Canvas>(qualitySetter.transform, "Canvas");
+			qualitySetter.objRequest = Make.Object("PermissionPanel", canvas.transform);
+			qualitySetter.requestPopupText = Make.Child<Text>(qualitySetter.objRequest.transform, "Text");
+			Make.Button(qualitySetter.objRequest.transform, "ok", qualitySetter, "OnPopup", "true");
+			Make.Button(qualitySetter.objRequest.transform, "cancel", qualitySetter, "OnPopup", "false");
+			qualitySetter.progressBar = Make.Child<Slider>(canvas.transform, "ProgressBar");
+		}
+	}
+}
