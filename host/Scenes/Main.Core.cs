@@ -41,7 +41,7 @@ namespace Host
 			Make.Fill(Global<PlayerData>(GlobalID.playerData).Set("iconMissedLevelUpReward", Assets.Sprite("icon_levelup")));
 
 			camera = Make.Child<Camera>(null, "Main Camera");
-			camera.tag = "MainCamera";
+			camera.gameObject.tag = "MainCamera";
 			Make.Fill(camera.gameObject.AddComponent<CamControl>());
 			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit"));
 

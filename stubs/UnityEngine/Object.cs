@@ -49,6 +49,24 @@ namespace UnityEngine
 		}
 		#endregion
 
+		#region Find
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			T[] all = FindObjectsOfType<T>();
+			return all.Length > 0 ? all[0] : null;
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
+			foreach (GameObject go in EngineHost.objects.ToArray())
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
+							list.Add((T)(object)c);
+			return list.ToArray();
+		}
+		#endregion
+
 		#region Destroy
 		/// Destroys the object at the end of the frame (or after _delay seconds).
 		public static void Destroy(Object _o) { Destroy(_o, 0f); }

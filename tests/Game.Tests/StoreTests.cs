@@ -15,6 +15,7 @@ public class StoreTests : IDisposable
 	public StoreTests()
 	{
 		EngineHost.Reset();
+		Host.Domain.Reload();
 		Application.persistentDataPath = NewDevice();
 		IngameStore.OnPurchase += OnPurchase;
 	}
