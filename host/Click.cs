@@ -20,10 +20,10 @@ namespace Host
 			foreach(MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				ParameterInfo[] parameters = m.GetParameters();
-				if(m.Name != method || parameters.Length != (argument == null ? 0 : 1)){
+				if(m.Name != method || parameters.Length != (string.IsNullOrEmpty(argument) ? 0 : 1)){
 					continue;
 				}
-				m.Invoke(target, argument == null ? null : new object[]{ Convert.ChangeType(argument, parameters[0].ParameterType) });
+				m.Invoke(target, string.IsNullOrEmpty(argument) ? null : new object[]{ Convert.ChangeType(argument, parameters[0].ParameterType) });
 				return;
 			}
 			throw new MissingMethodException(target.GetType().Name, method);
