@@ -53,11 +53,8 @@ namespace Host
 				"animalPosition", Make.Object("AnimalPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
 			studio.Set("setupInfos", new AnimalPhotoSetup[]{ Serialized.New<AnimalPhotoSetup>("editorID", "portrait", "type", AnimalPhotoType.portrait, "photoWidth", 64, "photoHeight", 64, "aspect", 1f, "photoSets", new PhotoSet[]{ portrait }) });
 
-			// EventButtons, the minigame manager and the reward icons play their sounds through an
-			// AudioSource of their own.
+			// EventButtons plays its sound through an AudioSource of its own.
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
-			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
-			canvas.GetComponentInChildren<UIRewards>(true).gameObject.AddComponent<AudioSource>();
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");

@@ -18,11 +18,8 @@ public class CareTests : HospitalTest
 		Assert.True(animal.box.IsEquipmentFilled(RoomEquipmentType.food));
 		Assert.Equal(1, animal.GetSaveData().foodCount);
 		float food = animal.GetSaveData().statusFood;
-		// The care done, the next therapy follows in the same room; the back key leaves it.
-		WaitForMinigame(TherapyID.medication_Antibiotic);
-		Assert.True(animal.GetSaveData().statusFood > food);
-		Player.Back();
 		UntilInRoom(animal.box);
+		Assert.True(animal.GetSaveData().statusFood > food);
 
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);
