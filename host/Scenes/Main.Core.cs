@@ -16,6 +16,7 @@ namespace Host
 		public static SeasonManager seasons;
 		public static News news;
 		public static RateMyApp rateMyApp;
+		public static PhotoStudio studio;
 
 		static void BuildCore()
 		{
@@ -59,7 +60,7 @@ namespace Host
 			seasons = Make.Child<SeasonManager>(null, "Seasons");
 			seasons.Set("seasons", Data.Seasons()).Set("seasonDependentIds", Data.SeasonDependentIds());
 
-			PhotoStudio studio = Make.Child<PhotoStudio>(null, "PhotoStudio");
+			studio = Make.Child<PhotoStudio>(null, "PhotoStudio");
 			Camera photoCam = Make.Child<Camera>(studio.transform, "PhotoCamera");
 			Make.Fill(studio.Set("photoCam", photoCam));
 
