@@ -25,6 +25,7 @@ namespace Host
 		{
 			BuildCore();
 			BuildUi();
+			BuildInventory();
 			BuildStore();
 			BuildFacility();
 			BuildHospital();
