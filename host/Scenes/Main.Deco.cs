@@ -100,9 +100,11 @@ namespace Host
 		/// </summary>
 		static void SceneInputLayer()
 		{
-			GameObject root = new GameObject("SceneInputCanvas", typeof(RectTransform));
+			GameObject root = new GameObject("SceneInputCanvas");
+			root.AddComponent<RectTransform>();
 			root.AddComponent<Canvas>().sortingOrder = -1;
-			GameObject obj = new GameObject("SceneInput", typeof(RectTransform));
+			GameObject obj = new GameObject("SceneInput");
+			obj.AddComponent<RectTransform>();
 			obj.transform.SetParent(root.transform, false);
 			RectTransform rect = (RectTransform)obj.transform;
 			rect.anchorMin = Vector2.zero;
@@ -143,7 +145,8 @@ namespace Host
 		/// </summary>
 		static GameObject SlotTemplate(Transform _bar, string _name, string _method)
 		{
-			GameObject obj = new GameObject("slot_" + _name, typeof(RectTransform));
+			GameObject obj = new GameObject("slot_" + _name);
+			obj.AddComponent<RectTransform>();
 			obj.transform.SetParent(_bar, false);
 			obj.AddComponent<Slot>();
 			if(_method != null){

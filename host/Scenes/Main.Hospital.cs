@@ -43,9 +43,10 @@ namespace Host
 				}
 			}
 
-			for(int i=0; i<house.transform.childCount; ++i)
+			Room[] rooms = house.GetComponentsInChildren<Room>(true);
+			for(int i=0; i<rooms.Length; ++i)
 			{
-				Furnish(house.transform.GetChild(i).GetComponent<Room>(), i);
+				Furnish(rooms[i], i);
 			}
 			Room(RoomType.reception).Set("__animalFamilies", new AnimalClass[]{ AnimalClass.large_dog, AnimalClass.small_cat });
 
@@ -100,7 +101,7 @@ namespace Host
 			AnimalMover mover = prefab.AddComponent<AnimalMover>();
 			RotationInfo rotation = Serialized.New<RotationInfo>("rotateSpeed", 360f, "directionSpeedIn", 2f, "directionSpeedOut", 2f, "directionMax", 1f);
 			mover.Set("rotationInfoWalk", rotation).Set("rotationInfoStand", rotation);
-			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<SkinnedMeshRenderer>());
+			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<Renderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
 			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
 			Make.Child<AnimalObjects>(prefab.transform, "Objects");

@@ -15,8 +15,6 @@ namespace Host
 		public static PopupManager popups;
 		public static PopupOptions popupOptions;
 		public static OverlaySwitcher overlay;
-		/// <summary>The full-screen catcher behind the UI: the only UI graphic the pointer hits.</summary>
-		public static SceneInput sceneInput;
 
 		static void BuildUi()
 		{
@@ -25,11 +23,6 @@ namespace Host
 			canvasObject.AddComponent<RectTransform>();
 			ui.canvas = canvasObject.AddComponent<Canvas>();
 			canvas = canvasObject.transform;
-			sceneInput = Make.Child<SceneInput>(canvas, "SceneInput");
-			RectTransform rect = sceneInput.gameObject.AddComponent<RectTransform>();
-			rect.anchorMin = Vector2.zero;
-			rect.anchorMax = Vector2.one;
-			sceneInput.gameObject.AddComponent<Image>();
 			ui.eventSystem = eventSystem;
 			ui.dragItem = Make.Object("DragItem", canvas, false);
 			ui.dragItemImage = ui.dragItem.AddComponent<Image>();
