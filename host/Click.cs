@@ -21,7 +21,7 @@ namespace Host
 			foreach(MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				ParameterInfo[] parameters = m.GetParameters();
-				bool hasArgument = argument != null || objectArgument != null;
+				bool hasArgument = !string.IsNullOrEmpty(argument) || objectArgument != null;
 				if(m.Name != method || parameters.Length != (hasArgument ? 1 : 0)){
 					continue;
 				}

@@ -43,9 +43,10 @@ namespace Host
 				}
 			}
 
-			for(int i=0; i<house.transform.childCount; ++i)
+			Room[] rooms = house.GetComponentsInChildren<Room>(true);
+			for(int i=0; i<rooms.Length; ++i)
 			{
-				Furnish(house.transform.GetChild(i).GetComponent<Room>(), i);
+				Furnish(rooms[i], i);
 			}
 			Room(RoomType.reception).Set("__animalFamilies", new AnimalClass[]{ AnimalClass.large_dog, AnimalClass.small_cat });
 
@@ -53,11 +54,8 @@ namespace Host
 				"animalPosition", Make.Object("AnimalPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
 			studio.Set("setupInfos", new AnimalPhotoSetup[]{ Serialized.New<AnimalPhotoSetup>("editorID", "portrait", "type", AnimalPhotoType.portrait, "photoWidth", 64, "photoHeight", 64, "aspect", 1f, "photoSets", new PhotoSet[]{ portrait }) });
 
-			// EventButtons, the minigame manager and the reward icons play their sounds through an
-			// AudioSource of their own.
+			// EventButtons plays its sound through an AudioSource of its own.
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
-			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
-			canvas.GetComponentInChildren<UIRewards>(true).gameObject.AddComponent<AudioSource>();
 			ActionButtonsGroup();
 			ClipboardGroup();
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
@@ -103,7 +101,7 @@ namespace Host
 			AnimalMover mover = prefab.AddComponent<AnimalMover>();
 			RotationInfo rotation = Serialized.New<RotationInfo>("rotateSpeed", 360f, "directionSpeedIn", 2f, "directionSpeedOut", 2f, "directionMax", 1f);
 			mover.Set("rotationInfoWalk", rotation).Set("rotationInfoStand", rotation);
-			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<SkinnedMeshRenderer>());
+			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<Renderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
 			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
 			Make.Child<AnimalObjects>(prefab.transform, "Objects");

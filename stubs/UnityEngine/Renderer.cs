@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Renderer (and the mesh renderer, projector): what would draw, holding its materials.
+// Stands in for UnityEngine.Renderer and Projector: what would draw, holding its materials.
 using System;
 
 namespace UnityEngine
@@ -35,14 +35,8 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
-	public class MeshRenderer : Renderer { }
-
-	public class SkinnedMeshRenderer : Renderer { }
-
 	public sealed class Projector : Behaviour
 	{
 		public Material material;
-		public float fieldOfView = 60f;
-		public float orthographicSize = 10f;
 	}
 }

@@ -31,7 +31,6 @@ namespace UnityEngine.Events
 			AddPersistentListener(_target, _method);
 			objectArguments[objectArguments.Count - 1] = _argument;
 		}
-		public int GetPersistentEventCount() { return targets.Count; }
 
 		protected void InvokePersistent(object[] _args)
 		{
@@ -39,7 +38,7 @@ namespace UnityEngine.Events
 			{
 				if (targets[i] == null)
 					continue;
-				object[] args = objectArguments[i] != null ? new object[] { objectArguments[i] } : arguments[i] != null ? new object[] { arguments[i] } : _args;
+				object[] args = objectArguments[i] != null ? new object[] { objectArguments[i] } : !string.IsNullOrEmpty(arguments[i]) ? new object[] { arguments[i] } : _args;
 				System.Reflection.MethodInfo m = null;
 				foreach (System.Reflection.MethodInfo mi in targets[i].GetType().GetMethods())
 					if (mi.Name == methods[i] && mi.GetParameters().Length == args.Length)
@@ -61,7 +60,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -77,7 +75,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 _arg0)
 		{
 			InvokePersistent(new object[] { _arg0 });

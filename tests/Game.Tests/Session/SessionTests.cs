@@ -113,7 +113,7 @@ public class SessionTests : HostTest
 		Assert.True(Session.Until(() => Store.IngameStore.coins == 100 && Store.IngameStore.diamonds == 2, 10f));
 		Assert.True(Session.Until(() => MainScene.ingameUI.valueCoins.txtValue.text == "100", 5f));
 
-		UIRewards.Add(FlyingObjectType.xp, 140);
+		UIRewards.Add(FlyingObjectType.xp, 141);
 		Assert.True(Session.Until(() => PlayerData.playerLevel == 2, 20f));
 		Restart();
 		StartPlaying();
@@ -148,6 +148,7 @@ public class SessionTests : HostTest
 		Player.Press("close");
 		IngameUI.ShowEventButton(EventButtonType.helper, 2, true, true);
 		Assert.True(Session.Until(() => Player.Sees("event_helper"), 2f));
+		Assert.Contains("helper 2", View.EventButtons());
 		Player.Press("event_helper");
 		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Helpers"), 2f));
 	}
@@ -159,6 +160,10 @@ public class SessionTests : HostTest
 		Assert.True(Session.Until(() => View.Music() == "music_main", 3f));
 		StartPlaying();
 		Assert.True(Session.Until(() => View.Music() == "music_ingame", 3f));
+		WaitForPopup();
+		AudioSource.played.Clear();
+		Player.Press("close");
+		Assert.Single(AudioSource.played, "click");
 		AudioSource.played.Clear();
 		Player.Press("quests");
 		Assert.Contains("click", AudioSource.played);
