@@ -18,7 +18,7 @@ namespace Host
 			inventory = canvas.GetComponentInChildren<Inventory>(true);
 			RectTransform bar = inventory.transform as RectTransform ?? inventory.gameObject.AddComponent<RectTransform>();
 			bar.sizeDelta = new Vector2(120f, Screen.height);
-			bar.position = new Vector3(60f, Screen.height * 0.5f, 0f);
+			bar.localPosition = new Vector3(60f - Screen.width * 0.5f, 0f, 0f);
 			inventory.gameObject.AddComponent<Image>();
 			inventory.gameObject.AddComponent<DropTarget>().Set("__type", DropTargetType.inventory);
 
