@@ -147,6 +147,14 @@ public abstract class MinigameTest : HostTest
 	}
 
 	/// <summary>
+	/// Runs frames until the minigame's screen shows its help: the game waits for the player.
+	/// </summary>
+	protected static void WaitForHelp(MinigameScreenID _screen)
+	{
+		Assert.True(Session.Until(() => MinigameUI.currentScreen == _screen && ((SimpleHelpScreen)MinigameUI.screens[(int)_screen]).helpObject.activeSelf, 3f), "no help on the screen " + _screen);
+	}
+
+	/// <summary>
 	/// Runs frames until the minigame of the therapy is the active one.
 	/// </summary>
 	protected static void WaitForMinigame(TherapyID _therapy)

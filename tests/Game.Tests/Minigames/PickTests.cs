@@ -16,7 +16,7 @@ public class PickTests : MinigameTest
 		WaitForMinigame(TherapyID.pickTick_back);
 		DragItem(ItemVariation.tweezers_std, Over(patient));
 		MinigamePick game = (MinigamePick)MinigameManager.activeGame;
-		Assert.True(Session.Until(() => game.colStart.gameObject.activeInHierarchy && !game.animation.IsPlaying("place"), 3f));
+		WaitForHelp(MinigameScreenID.pick);
 		Vector2 start = Over(game.colStart.gameObject);
 		Vector2 target = Camera.main.WorldToScreenPoint(game.colTarget.transform.position);
 		Swipe(new Vector2[]{ start, start + new Vector2(0f, 150f) });

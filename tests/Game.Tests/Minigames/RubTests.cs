@@ -15,7 +15,7 @@ public class RubTests : MinigameTest
 		WaitForMinigame(TherapyID.ointment_back);
 		DragItem(ItemVariation.ointment_heal_std, Over(patient));
 		GameObject plane = patient.animalObjects.GetObjectComponent<CameraTarget>(AnimalObjectType.rubPosition, AnimalObjectPosition.back).transform.Find("DockingPoint/plane").gameObject;
-		Assert.True(Session.Until(() => MinigameUI.currentScreen == MinigameScreenID.rub && ((SimpleHelpScreen)MinigameUI.screens[(int)MinigameScreenID.rub]).helpObject.activeSelf, 3f));
+		WaitForHelp(MinigameScreenID.rub);
 		Rub(Over(plane), 1f, 60f);
 		Assert.Equal(TherapyID.ointment_back, patient.nextTherapy);
 		Rub(Over(plane), 2.5f, 60f);
