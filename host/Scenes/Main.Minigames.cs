@@ -22,6 +22,14 @@ namespace Host
 			Diseases diseases = globals.GetComponentInChildren<Diseases>(true);
 			diseases.Set("__therapies", Join((Therapy[])diseases.Get("__therapies"), Data.MinigameTherapies()));
 			diseases.Set("__diseases", Join((DiseaseInfo[])diseases.Get("__diseases"), Data.MinigameDiseases()));
+			GameObject found = FxPrefab("FxFound");
+			foreach(DiseaseInfo disease in (DiseaseInfo[])diseases.Get("__diseases"))
+			{
+				foreach(ExaminationPosition position in disease.positions)
+				{
+					position.Set("__examinationSuccessPrefab", found);
+				}
+			}
 			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
 			{
 				foreach(AnimalObject part in animal.GetComponentsInChildren<AnimalObject>(true))
@@ -47,6 +55,7 @@ namespace Host
 			Rub();
 			Disinfection();
 			Pick();
+			Examination();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -236,6 +245,30 @@ namespace Host
 			{
 				game.animation.AddClip(Assets.Animation(clip, 1f), clip);
 			}
+		}
+
+		/// <summary>
+		/// Examination: the animals' examination areas (the back, seen from every side) on their
+		/// objects, the examination screen with its icons and toggle, and the effect of a found area.
+		/// </summary>
+		static void Examination()
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform objects = animal.GetComponentInChildren<AnimalObjects>(true).transform;
+				CameraTarget cam = Make.Child<CameraTarget>(objects, "ExaminationCam_back");
+				cam.transform.localPosition = new Vector3(0f, 0.8f, -2.5f);
+				ExaminationTestPoint point = Serialized.New<ExaminationTestPoint>("orientationIndicator", Make.Object("Orientation_back", objects).transform,
+					"camPosition", cam, "fxPosition", Make.Object("Fx_back", objects).transform, "maxAngleToCam", 179.9f);
+				objects.gameObject.AddComponent<ExaminationAreas>().Set("__areas", new ExaminationArea[]{ Serialized.New<ExaminationArea>("editorID", "back",
+					"position", AnimalObjectPosition.back, "testPoints", new ExaminationTestPoint[]{ point }, "displayPoint", point.fxPosition) });
+			}
+			Minigame<MinigameExamination>(TherapyID.examination, MinigameScreenID.examination, 10, "prefabFxRight", FxPrefab("FxRight"), "prefabFxWrong", FxPrefab("FxWrong"));
+			ExaminationScreen screen = Make.Child<RectTransform>(minigameUI.transform.Find("Screens"), "Screen_examination").gameObject.AddComponent<ExaminationScreen>();
+			screen.Set("__id", MinigameScreenID.examination).Set("iconPrefab", Make.Child<RectTransform>(screen.transform, "Icon").gameObject.AddComponent<Image>().gameObject);
+			screen.toggleButton = Make.Child<ToggleButton>(screen.transform, "toggle_examination_areas");
+			Make.Fill(screen.toggleButton);
+			Make.Fill(screen);
 		}
 
 		/// <summary>
