@@ -25,7 +25,7 @@ namespace Host
 				Therapy(TherapyID.xray, TherapyType.examination, RoomType.xray),
 				Therapy(TherapyID.medication_Anthelmintic, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.wait_standard, TherapyType.wait, RoomType.box).Set("__duration", waitSeconds),
-				Therapy(TherapyID.report, TherapyType.none, RoomType.undef),
+				Therapy(TherapyID.report, TherapyType.discharge, RoomType.undef),
 				Therapy(TherapyID.discharge, TherapyType.discharge, RoomType.undef),
 				Therapy(TherapyID.giveFood, TherapyType.care, RoomType.box),
 				Therapy(TherapyID.giveWater, TherapyType.care, RoomType.box),

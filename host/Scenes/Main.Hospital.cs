@@ -241,6 +241,29 @@ namespace Host
 		}
 
 		/// <summary>
+		/// A patient's status list (clipboard, report): a symbol per status with one icon per level
+		/// (0 to 4 as the Balancing's four thresholds give), the trend arrows, the therapy icon
+		/// template.
+		/// </summary>
+		public static AnimalStatusList StatusList(Transform _parent)
+		{
+			AnimalStatusList list = Make.Child<AnimalStatusList>(_parent, "StatusList");
+			foreach(string status in new string[]{ "Condition", "Care", "FoodQuality", "Comfort" })
+			{
+				Sprite[] icons = new Sprite[5];
+				for(int i=0; i<icons.Length; ++i)
+				{
+					icons[i] = Assets.Sprite("status_" + status + "_" + i);
+				}
+				list.Set("icons" + status, icons).Set("_symbol" + status, Make.Child<Image>(list.transform, status));
+			}
+			list.Set("arrowsConditionTrend", new Sprite[]{ Assets.Sprite("trend_up"), Assets.Sprite("trend_down") });
+			Make.Child<Image>(list.transform, "therapy").gameObject.name = "therapyPrefab";
+			list.Set("therapyPrefab", list.transform.Find("therapyPrefab").gameObject);
+			return Make.Fill(list);
+		}
+
+		/// <summary>
 		/// The clipboard: its texts, the therapy step templates (a tap on a step calls OnStep),
 		/// the status list, the helper costs, and its close, helper and store buttons.
 		/// </summary>
@@ -257,6 +280,7 @@ namespace Host
 				Make.Object("check", step.transform);
 				clipboard.Set(name, step);
 			}
+			clipboard.Set("statusList", StatusList(t));
 			Make.Button(t, "close", clipboard, "OnClose", "false");
 			Make.Button(t, "helper", clipboard, "OnButton", "helper");
 			Make.Button(t, "store", clipboard, "OnButton", "store");

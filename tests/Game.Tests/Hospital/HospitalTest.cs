@@ -42,7 +42,7 @@ public abstract class HospitalTest : MinigameTest
 	{
 		Player.Press("action_therapy");
 		WaitForMinigame(_animal.nextTherapy);
-		DragItem(_item, Over(_animal.animalObjects.GetObjectComponent<Collider>(AnimalObjectType.collider, AnimalObjectPosition.head).gameObject));
+		DragItem(_item, Over(_animal));
 	}
 
 	/// <summary>
