@@ -57,9 +57,35 @@ namespace Host
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
 			ActionButtonsGroup();
 			ClipboardGroup();
+			TimerBoxObject();
+		}
+
+		/// <summary>
+		/// The timer box in the scene, a tap target, and its animator: "closed", "ready" while
+		/// "ready" is set, "open" on the trigger (its end pays the content), "reload" (its end starts
+		/// the next wait). The box opens a minute after the start; its content: coins (often) or
+		/// diamonds.
+		/// </summary>
+		static void TimerBoxObject()
+		{
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
 			timerBox.transform.position = new Vector3(6f, 2f, 10f);
 			timerBox.gameObject.AddComponent<BoxCollider>();
+			AnimatorController controller = new AnimatorController();
+			AnimatorState closed = controller.AddState("closed", 1f, true);
+			AnimatorState ready = controller.AddState("ready", 1f, true);
+			AnimatorState open = controller.AddState("open", 1f, false, LootEvent(LootEventType.timerBoxOpened));
+			AnimatorState reload = controller.AddState("reload", 0.5f, false, LootEvent(LootEventType.timerBoxReload));
+			controller.AddTransition(closed, ready, -1f, new AnimatorCondition(AnimatorConditionMode.If, "ready"));
+			controller.AddTransition(null, open, -1f, new AnimatorCondition(AnimatorConditionMode.If, "open"));
+			controller.AddTransition(open, reload, 1f);
+			controller.AddTransition(reload, closed, 1f);
+			Animator animator = timerBox.gameObject.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			globals.GetComponentInChildren<BoxTimer>(true).Set("animatorBox", animator).Set("secondsToOpen", 60).Set("contents", new BoxContent[]{
+				Serialized.New<BoxContent>("editorID", "coins", "__randomBonus", 3, "coinsMin", 50, "coinsMax", 51, "itemPool", new ItemVariation[0]),
+				Serialized.New<BoxContent>("editorID", "diamonds", "__randomBonus", 0, "diamondsMin", 1, "diamondsMax", 2, "itemPool", new ItemVariation[0]),
+			});
 		}
 
 		/// <summary>
