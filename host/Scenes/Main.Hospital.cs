@@ -116,7 +116,8 @@ namespace Host
 
 		/// <summary>
 		/// A patient's prefab (an asset): AnimalData, AnimalMover, its sound player and animator,
-		/// the orbit box, the animal objects (portrait camera, a collider per body position).
+		/// the orbit box, the door sensor, the animal objects (portrait camera, a collider per body
+		/// position).
 		/// </summary>
 		static GameObject AnimalPrefab(string _name, AnimalClass _family)
 		{
@@ -129,6 +130,10 @@ namespace Host
 			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<SkinnedMeshRenderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
 			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
+			// What the doors sense of the animal passing.
+			GameObject sensor = Make.Object("DoorSensor", prefab.transform);
+			sensor.layer = Door.layer;
+			sensor.AddComponent<BoxCollider>();
 			Make.Child<AnimalObjects>(prefab.transform, "Objects");
 			AnimalPart(prefab, AnimalObjectType.photoPositionPortrait, AnimalObjectPosition.undef).gameObject.AddComponent<CameraTarget>();
 			for(AnimalObjectPosition pos = AnimalObjectPosition.back; pos <= AnimalObjectPosition.head; ++pos)
@@ -179,7 +184,7 @@ namespace Host
 		/// <summary>
 		/// Furnishes a room of the house: its place, the tap collider, the camera targets, the
 		/// indicator; the furniture's one compatibility set with the animal targets, and in a box the
-		/// food, water and clean equipment, the flap with its targets and the outdoor area.
+		/// food, water and clean equipment, the flap with its targets, its door and the outdoor area.
 		/// </summary>
 		static void Furnish(Room _room, int _index)
 		{
@@ -226,6 +231,11 @@ namespace Host
 				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
 				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 2.5f));
 				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 3.5f));
+				Door door = Make.Child<Door>(t, "Door");
+				door.transform.localPosition = new Vector3(0f, 0f, 2f);
+				door.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+				Animators.Plain(door.gameObject);
+				door.parts = new GameObject[]{ Make.Object("Leaf", door.transform) };
 				OutdoorArea area = Make.Child<OutdoorArea>(t, "Outdoor");
 				area.transform.localPosition = new Vector3(0f, 0f, 5f);
 				area.transform.localScale = new Vector3(3f, 2f, 1f);
