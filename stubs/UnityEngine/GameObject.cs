@@ -19,6 +19,11 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string _name) : this(_name, false, EngineHost.buildingAssets) { }
+		public GameObject(string _name, params Type[] _components) : this(_name)
+		{
+			foreach (Type t in _components)
+				AddComponent(t);
+		}
 		internal GameObject(string _name, bool _rect, bool _asset)
 		{
 			name = _name;
