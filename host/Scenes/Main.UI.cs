@@ -19,10 +19,11 @@ namespace Host
 		static void BuildUi()
 		{
 			ui = Make.Child<UISystem>(null, "UISystem");
-			Canvas c = Make.Child<Canvas>(ui.transform, "Canvas");
-			canvas = c.transform;
-			ui.canvas = c;
-			ui.eventSystem = Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();
+			GameObject canvasObject = Make.Object("Canvas", ui.transform);
+			canvasObject.AddComponent<RectTransform>();
+			ui.canvas = canvasObject.AddComponent<Canvas>();
+			canvas = canvasObject.transform;
+			ui.eventSystem = eventSystem;
 			ui.dragItem = Make.Object("DragItem", canvas, false);
 			ui.dragItemImage = ui.dragItem.AddComponent<Image>();
 
@@ -35,6 +36,8 @@ namespace Host
 
 			UIRewards rewards = Group<UIRewards>("Rewards", GlobalID.rewards);
 			rewards.centerObj = Make.Child<RectTransform>(rewards.transform, "Center");
+			rewards.gameObject.AddComponent<AudioSource>();
+			rewards.Set("maxValuePerCoin", 10).Set("maxValuePerDiamond", 1).Set("maxValuePerStar", 10);
 			foreach(FlyingObjectType type in new FlyingObjectType[]{ FlyingObjectType.coin, FlyingObjectType.xp, FlyingObjectType.diamond, FlyingObjectType.item, FlyingObjectType.unlock })
 			{
 				RewardIcon icon = Make.Child<RewardIcon>(rewards.transform, "reward_" + type);
@@ -125,6 +128,7 @@ namespace Host
 			ingameUI.imgXpfill = Make.Child<Image>(ingameUI.display, "xp");
 
 			ingameUI.eventButtons = Make.Child<EventButtons>(t, "EventButtons");
+			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })
 			{
 				EventButton button = Make.Child<EventButton>(ingameUI.eventButtons.transform, "event_" + type);
