@@ -56,6 +56,7 @@ namespace Host
 			Disinfection();
 			Pick();
 			Examination();
+			Bandage();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -272,6 +273,30 @@ namespace Host
 		}
 
 		/// <summary>
+		/// Bandage of the fore leg: the bandage dropped on the animal; the tool with its placement,
+		/// wrapping and removal clips and the sphere to circle (on the minigame layer) dock at the leg.
+		/// </summary>
+		static void Bandage()
+		{
+			string[] clips = new string[]{ "place", "wrap", "remove" };
+			MinigameBandage game = Minigame<MinigameBandage>(TherapyID.bandage_fore, MinigameScreenID.bandage, 10, "__itemType", ItemType.bandage,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore }, "dockingPositionType", AnimalObjectType.bandagePosition,
+				"dockingPosition", AnimalObjectPosition.leg_fore, "clips", clips);
+			DockTarget(AnimalObjectType.bandagePosition, AnimalObjectPosition.leg_fore);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			SphereCollider sphere = Make.Child<SphereCollider>(dock, "sphere");
+			sphere.gameObject.layer = layerMinigame;
+			sphere.transform.localPosition = new Vector3(0f, 0f, 2f);
+			sphere.transform.localScale = Vector3.one * 0.6f;
+			Animation animation = Make.Child<Animation>(dock, "Tool");
+			foreach(string clip in clips)
+			{
+				animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+			game.Set("compabilityObjects", new CompabilityObjects[]{ Compatible(dock.gameObject, sphere.gameObject) });
+		}
+
+		/// <summary>
 		/// A box collider on the minigame layer.
 		/// </summary>
 		static BoxCollider Box(Transform _parent, string _name, Vector3 _position, Vector3 _size)
@@ -412,12 +437,13 @@ namespace Host
 				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -431,6 +457,7 @@ namespace Host
 				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
 				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
 				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
+				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
 			};
 		}
 	}
