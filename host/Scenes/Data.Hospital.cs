@@ -16,6 +16,9 @@ namespace Host
 		/// <summary>Seconds an inpatient waits in its box (wait_standard).</summary>
 		public const float waitSeconds = 20f;
 
+		/// <summary>
+		/// The wait and the discharge are no minigames that follow another one directly.
+		/// </summary>
 		public static Therapy[] Therapies()
 		{
 			return new Therapy[]{
@@ -24,9 +27,9 @@ namespace Host
 				Therapy(TherapyID.vaccination, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.xray, TherapyType.examination, RoomType.xray),
 				Therapy(TherapyID.medication_Anthelmintic, TherapyType.medication, RoomType.box),
-				Therapy(TherapyID.wait_standard, TherapyType.wait, RoomType.box).Set("__duration", waitSeconds),
+				Therapy(TherapyID.wait_standard, TherapyType.wait, RoomType.box).Set("__duration", waitSeconds).Set("__directSwitchCapable", false),
 				Therapy(TherapyID.report, TherapyType.discharge, RoomType.undef),
-				Therapy(TherapyID.discharge, TherapyType.discharge, RoomType.undef),
+				Therapy(TherapyID.discharge, TherapyType.discharge, RoomType.undef).Set("__directSwitchCapable", false),
 				Therapy(TherapyID.giveFood, TherapyType.care, RoomType.box),
 				Therapy(TherapyID.giveWater, TherapyType.care, RoomType.box),
 				Therapy(TherapyID.cleanBox, TherapyType.care, RoomType.box),

@@ -134,6 +134,7 @@ namespace Host
 			// What the doors sense of the animal passing.
 			GameObject sensor = Make.Object("DoorSensor", prefab.transform);
 			sensor.layer = Door.layer;
+			sensor.transform.localScale = Vector3.one * 0.5f;
 			sensor.AddComponent<BoxCollider>();
 			Make.Child<AnimalObjects>(prefab.transform, "Objects");
 			AnimalPart(prefab, AnimalObjectType.photoPositionPortrait, AnimalObjectPosition.undef).gameObject.AddComponent<CameraTarget>();
@@ -230,15 +231,15 @@ namespace Host
 				BoxFlap flap = Make.Child<BoxFlap>(t, "Flap");
 				Animators.Plain(flap.gameObject);
 				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
-				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 2.5f));
-				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 3.5f));
+				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 3.5f));
+				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 4.5f));
 				Door door = Make.Child<Door>(t, "Door");
-				door.transform.localPosition = new Vector3(0f, 0f, 2f);
+				door.transform.localPosition = new Vector3(0f, 0f, 2.5f);
 				door.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 				Animators.Plain(door.gameObject);
 				door.parts = new GameObject[]{ Make.Object("Leaf", door.transform) };
 				OutdoorArea area = Make.Child<OutdoorArea>(t, "Outdoor");
-				area.transform.localPosition = new Vector3(0f, 0f, 5f);
+				area.transform.localPosition = new Vector3(0f, 0f, 6f);
 				area.transform.localScale = new Vector3(3f, 2f, 1f);
 				box.Set("outdoorArea", area);
 			}
@@ -278,9 +279,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A patient's status list (clipboard, report): a symbol per status with one icon per level
-		/// (0 to 4 as the Balancing's four thresholds give), the trend arrows, the therapy icon
-		/// template.
+		/// A patient's status list (clipboard, report): a symbol per status (shown only, it takes no
+		/// touch) with one icon per level (0 to 4 as the Balancing's four thresholds give), the
+		/// trend arrows, the therapy icon template.
 		/// </summary>
 		public static AnimalStatusList StatusList(Transform _parent)
 		{
@@ -292,12 +293,41 @@ namespace Host
 				{
 					icons[i] = Assets.Sprite("status_" + status + "_" + i);
 				}
-				list.Set("icons" + status, icons).Set("_symbol" + status, Make.Child<Image>(list.transform, status));
+				Image symbol = Make.Child<RectTransform>(list.transform, status).gameObject.AddComponent<Image>();
+				symbol.raycastTarget = false;
+				list.Set("icons" + status, icons).Set("_symbol" + status, symbol);
 			}
 			list.Set("arrowsConditionTrend", new Sprite[]{ Assets.Sprite("trend_up"), Assets.Sprite("trend_down") });
-			Make.Child<Image>(list.transform, "therapy").gameObject.name = "therapyPrefab";
-			list.Set("therapyPrefab", list.transform.Find("therapyPrefab").gameObject);
+			list.Set("therapyPrefab", Make.Child<RectTransform>(list.transform, "therapyPrefab").gameObject.AddComponent<Image>().gameObject);
 			return Make.Fill(list);
+		}
+
+		/// <summary>
+		/// The report, a screen of the minigame UI (under its screens' parent): the sheet in the
+		/// middle of the screen takes the stamp, the patient's texts, the status list (its symbols
+		/// animated one by one), the reward counter, the video, check, close and buy-room buttons.
+		/// </summary>
+		public static Report ReportScreen(Transform _screens)
+		{
+			RectTransform sheet = Make.Child<RectTransform>(_screens, "Screen_report");
+			sheet.sizeDelta = new Vector2(500f, 500f);
+			Report report = sheet.gameObject.AddComponent<Report>();
+			report.Set("__id", MinigameScreenID.report);
+			report.gameObject.AddComponent<AudioSource>().clip = Assets.Clip("stamp", 0.5f);
+			report.gameObject.AddComponent<Image>();
+			report.gameObject.AddComponent<DropTarget>().Set("__type", DropTargetType.stamp);
+			report.statusList = StatusList(sheet);
+			foreach(Image symbol in new Image[]{ report.statusList.symbolCondition, report.statusList.symbolFoodQuality, report.statusList.symbolCare, report.statusList.symbolComfort })
+			{
+				symbol.gameObject.AddComponent<Animation>().clip = Assets.Animation("status", 0.5f);
+			}
+			report.rewardValue = Make.Child<AnimatedValue>(sheet, "reward");
+			report.rewardValue.txtValue = Make.Child<Text>(report.rewardValue.transform, "Text");
+			report.btnVideo = Make.Button(sheet, "report_video", report, "OnVideoButton");
+			report.checkButton = Make.Button(sheet, "report_check", report, "OnClose").gameObject;
+			report.closeButton = Make.Button(sheet, "report_close", report, "OnClose").gameObject;
+			report.btnBuyRoom = Make.Button(sheet, "report_buyRoom", report, "OnBuyRoomButton").gameObject;
+			return Make.Fill(report);
 		}
 
 		/// <summary>

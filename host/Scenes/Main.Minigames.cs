@@ -128,6 +128,7 @@ namespace Host
 			minigameUI = canvas.GetComponentInChildren<MinigameUI>(true);
 			GameObject screens = Make.Object("Screens", minigameUI.transform);
 			minigameUI.Set("screensParent", screens);
+			ReportScreen(screens.transform);
 			for(MinigameScreenID id = MinigameScreenID.rub; id < MinigameScreenID.COUNT; ++id)
 			{
 				SimpleHelpScreen screen = Make.Child<SimpleHelpScreen>(screens.transform, "Screen_" + id);

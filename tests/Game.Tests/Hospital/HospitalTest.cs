@@ -9,6 +9,14 @@ using Xunit;
 public abstract class HospitalTest : MinigameTest
 {
 	/// <summary>
+	/// The same random draws in every run: the animal's choices are the same.
+	/// </summary>
+	protected HospitalTest()
+	{
+		UnityEngine.Random.InitState(7);
+	}
+
+	/// <summary>
 	/// Starts playing, closes the news and waits for the first patient in the reception.
 	/// </summary>
 	protected AnimalData FirstPatient()
