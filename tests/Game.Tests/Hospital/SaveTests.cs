@@ -8,12 +8,16 @@ using Xunit;
 public class SaveTests : HospitalTest
 {
 	[Fact]
-	public void ThePatientAndTheRoomsComeBackInTheNextRun()
+	public void ThePatientsAndTheirBoxesEquipmentComeBackInTheNextRun()
 	{
-		AnimalData patient = FirstPatient();
-		string name = patient.animalName;
-		int age = patient.age;
-		Session.Seconds(3f);
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		Player.Press("action_giveFood");
+		WaitForMinigame(TherapyID.giveFood);
+		DragItem(ItemVariation.food_std, SceneSpot());
+		UntilInRoom(animal.box);
+		string name = animal.animalName;
+		int age = animal.age;
+		int box = animal.box.id;
 
 		Restart();
 		StartPlaying();
@@ -21,11 +25,15 @@ public class SaveTests : HospitalTest
 		Assert.NotNull(back);
 		Assert.Equal(name, back.animalName);
 		Assert.Equal(age, back.age);
-		Assert.Equal(Data.firstDisease, back.disease);
-		Assert.Same(MainScene.Room(RoomType.reception), back.currentRoom);
-		Assert.Equal(-1, back.GetSaveData().box);
+		Assert.Equal(DiseaseID.G_gastritis, back.disease);
+		Assert.Equal(TherapyID.medication_Antibiotic, back.nextTherapy);
+		Assert.Equal(box, back.box.id);
+		Assert.Same(back.box, back.currentRoom);
+		Assert.Equal(1, back.GetSaveData().foodCount);
+		Assert.True(back.box.IsEquipmentFilled(RoomEquipmentType.food));
+		Assert.False(back.box.IsEquipmentFilled(RoomEquipmentType.water));
 		Assert.NotNull(back.icon);
-		Assert.Equal(1, MainScene.Room(RoomType.box).level);
+		Assert.Equal(1, MainScene.Room(RoomType.reception).level);
 		Assert.Single(Facility.GetAllAnimals(false));
 	}
 }
