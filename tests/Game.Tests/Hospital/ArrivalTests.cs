@@ -16,6 +16,9 @@ public class ArrivalTests : HospitalTest
 		Assert.Equal(Data.firstDisease, patient.disease);
 		Assert.Equal(TherapyID.examination, patient.nextTherapy);
 		Assert.Same(MainScene.Room(RoomType.reception), patient.currentRoom);
+		Assert.Null(patient.box);
+		Assert.Equal(-1, patient.GetSaveData().box);
+		Assert.Equal("Suspected: Tick", Diseases.GetDiagnosisString(patient.disease, patient.diseasePhase));
 		Assert.NotNull(patient.icon);
 		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 5f));
 	}

@@ -31,7 +31,7 @@ public class TherapyTests : HospitalTest
 		Assert.True(Session.Until(() => animal.diseasePhase == 1, 5f));
 		Assert.Equal(TherapyID.wait_standard, animal.nextTherapy);
 		Assert.Same(animal.box, animal.currentRoom);
-		Assert.Equal("Diagnosis: " + LocaManager.GetString("DISEASE_G_intestinalparasite"), Diseases.GetDiagnosisString(animal.disease, animal.diseasePhase));
+		Assert.Equal("Diagnosis: Intestinal worms", Diseases.GetDiagnosisString(animal.disease, animal.diseasePhase));
 		Assert.False(animal.healed);
 
 		Session.Seconds(Data.waitSeconds - 2f);
