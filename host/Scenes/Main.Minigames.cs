@@ -57,6 +57,7 @@ namespace Host
 			Pick();
 			Examination();
 			Bandage();
+			Suturation();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -210,9 +211,7 @@ namespace Host
 			AnimatorController controller = new AnimatorController();
 			AnimatorState idle = controller.AddState("idle", 1f, true);
 			AnimatorState dab = controller.AddState("dab", 0.3f, true);
-			MinigameAnimatorEvents removed = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
-			removed.type = MinigameAnimatorEventType.Remove;
-			AnimatorState finish = controller.AddState("finish", 0.5f, false, removed);
+			AnimatorState finish = controller.AddState("finish", 0.5f, false, AnimatorEvent(MinigameAnimatorEventType.Remove));
 			AnimatorState gone = controller.AddState("gone", 1f, true);
 			controller.AddTransition(idle, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
 			controller.AddTransition(dab, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
@@ -294,6 +293,45 @@ namespace Host
 				animation.AddClip(Assets.Animation(clip, 1f), clip);
 			}
 			game.Set("compabilityObjects", new CompabilityObjects[]{ Compatible(dock.gameObject, sphere.gameObject) });
+		}
+
+		/// <summary>
+		/// Suturation of the fore leg: the thread dropped on the animal; the wound's two sides (on the
+		/// minigame layer) and the needle's animator dock at the leg; its states follow "stitch" and
+		/// send stitch1-3 as they end, the last one then done.
+		/// </summary>
+		static void Suturation()
+		{
+			MinigameSuturation game = Minigame<MinigameSuturation>(TherapyID.suturation_fore, MinigameScreenID.suturation, 10, "__itemType", ItemType.thread,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore }, "dockingPositionType", AnimalObjectType.suturationPosition,
+				"dockingPosition", AnimalObjectPosition.leg_fore, "stitchMaterials", new Symptom[]{ Symptom.none, Symptom.none, Symptom.none, Symptom.none });
+			DockTarget(AnimalObjectType.suturationPosition, AnimalObjectPosition.leg_fore);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			AnimatorController controller = new AnimatorController();
+			AnimatorState previous = controller.AddState("idle", 1f, true);
+			AnimatorState idle = previous;
+			foreach(MinigameAnimatorEventType stitch in new MinigameAnimatorEventType[]{ MinigameAnimatorEventType.stitch1, MinigameAnimatorEventType.stitch2, MinigameAnimatorEventType.stitch3 })
+			{
+				AnimatorState state = controller.AddState(stitch.ToString(), 0.3f, false, AnimatorEvent(stitch));
+				controller.AddTransition(previous, state, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "stitch", (int)stitch));
+				controller.AddTransition(state, idle, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "stitch", 0));
+				previous = state;
+			}
+			AnimatorState done = controller.AddState("done", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.done));
+			controller.AddTransition(previous, done, 1f);
+			controller.AddTransition(done, controller.AddState("sewn", 1f, true), 1f);
+			Animator animator = Make.Object("Needle", dock).AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("animator", animator)
+				.Set("colLeft", Box(dock, "Left", new Vector3(-0.3f, 0f, 2f), new Vector3(0.3f, 0.3f, 0.05f)))
+				.Set("colRight", Box(dock, "Right", new Vector3(0.3f, 0f, 2f), new Vector3(0.3f, 0.3f, 0.05f)));
+		}
+
+		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
+		{
+			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
+			behaviour.type = _type;
+			return behaviour;
 		}
 
 		/// <summary>
@@ -439,12 +477,13 @@ namespace Host
 				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.suturation_fore, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -459,6 +498,7 @@ namespace Host
 				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
 				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
 				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
+				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
 			};
 		}
 	}
