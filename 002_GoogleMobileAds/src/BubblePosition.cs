@@ -22,7 +22,7 @@ public class BubblePosition : MonoBehaviour
     public void Init()
     {
         // Each bubble picks one of the materials at random; the array must not be empty.
-        GetComponentInChildren<Renderer>().material = materials[UnityEngine.Random.Range(0, materials.Length)];
+        GetComponentInChildren<Renderer>(true).material = materials[UnityEngine.Random.Range(0, materials.Length)];
 
         gameObject.SetActive(false);
         // Stays hidden at zero scale until Show.

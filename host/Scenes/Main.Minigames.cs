@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,6 +59,7 @@ namespace Host
 			Examination();
 			Bandage();
 			Suturation();
+			Wash();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -327,6 +329,40 @@ namespace Host
 				.Set("colRight", Box(dock, "Right", new Vector3(0.3f, 0f, 2f), new Vector3(0.3f, 0.3f, 0.05f)));
 		}
 
+		/// <summary>
+		/// Wash: the shampoo dropped on the animal; the plane to rub and three soap bubbles dock at
+		/// the back; the effect plays its placement and finish clips.
+		/// </summary>
+		static void Wash()
+		{
+			AnimationClip placement = Assets.Animation("placement", 1f), finish = Assets.Animation("finish", 1f);
+			MinigameWash game = Minigame<MinigameWash>(TherapyID.wash, MinigameScreenID.rub, 10, "__itemType", ItemType.shampoo,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.rubPosition,
+				"dockingPosition", AnimalObjectPosition.back, "clipPlacement", placement, "clipFinish", finish);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			GameObject plane = Plane(dock);
+			plane.name = "plane";
+			Animation fx = Make.Child<Animation>(dock, "Fx");
+			fx.AddClip(placement, placement.name);
+			fx.AddClip(finish, finish.name);
+			List<GameObject> objects = new List<GameObject>{ plane };
+			for(int i=0; i<3; ++i)
+			{
+				BubblePosition bubble = Make.Child<BubblePosition>(dock, "Bubble" + i);
+				Make.Child<Renderer>(bubble.transform, "Mesh");
+				Animation animation = bubble.gameObject.AddComponent<Animation>();
+				foreach(string clip in new string[]{ "aniShow", "aniStay", "aniRemove" })
+				{
+					AnimationClip blank = Assets.Animation(clip, clip == "aniStay" ? 2f : 0.5f);
+					animation.AddClip(blank, clip);
+					bubble.Set(clip, blank);
+				}
+				bubble.Set("materials", new Material[]{ new Material() });
+				objects.Add(bubble.gameObject);
+			}
+			game.Set("dockingPoint", dock).Set("fxAnimation", fx).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(objects.ToArray()) });
+		}
+
 		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
 		{
 			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
@@ -478,12 +514,13 @@ namespace Host
 				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.suturation_fore, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.wash, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -499,6 +536,7 @@ namespace Host
 				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
 				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
 				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
+				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report),
 			};
 		}
 	}
