@@ -133,7 +133,7 @@ namespace Host
 			List<Button> upgrades = new List<Button>();
 			for(int level=0; level<3; ++level)
 			{
-				upgrades.Add(Make.Button(decoMode.transform, "upgrade_" + level, decoMode.OnUpgrade));
+				upgrades.Add(Make.Button(decoMode.transform, "upgrade_" + level, decoMode, "OnUpgrade"));
 			}
 			decoMode.Set("btnUpgrade", upgrades.ToArray());
 		}
@@ -160,8 +160,8 @@ namespace Host
 		{
 			foreach(HelperEntry entry in canvas.Find("Helpers").GetComponentsInChildren<HelperEntry>(true))
 			{
-				entry.Set("objAvailable", Make.Button(entry.transform, "hire", entry.OnClick).gameObject);
-				entry.Set("objLowMoney", Make.Button(entry.transform, "tooExpensive", entry.OnClickTooExpensive).gameObject);
+				entry.Set("objAvailable", Make.Button(entry.transform, "hire", entry, "OnClick").gameObject);
+				entry.Set("objLowMoney", Make.Button(entry.transform, "tooExpensive", entry, "OnClickTooExpensive").gameObject);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class DecoModeTests : DecoTest
 	public void DecoModeEmptiesASpotAndPlacesTheOwnedVariation()
 	{
 		Boot();
-		StartPlaying();
+		Play();
 		SelectCarpet();
 		Assert.Equal(new string[]{ "empty", "selected", "buy", "buy" }, Slots().ToArray());
 
@@ -35,5 +35,25 @@ public class DecoModeTests : DecoTest
 		Assert.Equal("carpet_00_01(Clone)", MainScene.carpet.currentDecoObject.name);
 		Assert.Equal(new string[]{ "empty", "selected", "buy", "buy" }, Slots().ToArray());
 		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 0));
+	}
+
+	[Fact]
+	public void ACompletedLexiconCategoryUnlocksTheLockedSpot()
+	{
+		Boot(() => MainScene.canvas.Find("Lexicon").GetComponent<Lexicon>().Set("categories", new LexiconCategory[]{
+			Serialized.New<LexiconCategory>("id", "decos", "locaID", "LEXICON_DECOS", "unlockOnComplete", Data.plantUnlock,
+				"entries", new LexiconEntryInfo[]{ Serialized.New<LexiconEntryInfo>("id", "lexicon_carpet_0", "locaID", "LEXICON_CARPET") }),
+		}));
+		Play();
+		Assert.False(MainScene.plant.gameObject.activeSelf);
+		SelectCarpet();
+		PressSlot(0);
+		PressSlot(1);
+
+		Assert.True(Session.Until(() => MainScene.plant.gameObject.activeSelf && Facility.teleportTarget == null && Facility.teleportStart == null, 5f));
+		Assert.False(MainScene.plant.locked);
+		Assert.Equal(0, MainScene.plant.variation);
+		Assert.Equal(1, MainScene.plant.level);
+		Assert.Equal(1, DecoManager.GetStock(DecoType.plantsindoor, 0));
 	}
 }

@@ -6,11 +6,22 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Base of the deco tests: a tap on a thing of the scene through the screen, and a press on a
+/// Base of the deco tests: playing past the news, a tap on a thing of the scene through the screen, and a press on a
 /// slot button of the deco bar (clones of the slot templates).
 /// </summary>
 public abstract class DecoTest : HostTest
 {
+	/// <summary>
+	/// Starts playing and closes the news popup that follows.
+	/// </summary>
+	protected void Play()
+	{
+		StartPlaying();
+		Assert.StartsWith("news", WaitForPopup());
+		Player.Press("close");
+		Assert.True(Session.Until(() => View.Popup() == "none" && !UISystem.IsTransitionActive()));
+	}
+
 	/// <summary>
 	/// Presses and releases the pointer where the object shows on screen.
 	/// </summary>
