@@ -48,6 +48,7 @@ namespace Host
 
 			DecoModeGroup();
 			HelperButtons();
+			StoreItemPage();
 		}
 
 		/// <summary>
