@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Events.UnityEvent: listeners added in code, plus persistent ones (target and method
-// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets
-// and object arguments).
+// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets).
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +14,6 @@ namespace UnityEngine.Events
 		[SerializeField] List<Object> targets = new List<Object>();
 		[SerializeField] List<string> methods = new List<string>();
 		[SerializeField] List<string> arguments = new List<string>();
-		[SerializeField] List<Object> objectArguments = new List<Object>();
 
 		/// Host call: calls _method on _target (with a string argument, if given) when the event is invoked.
 		public void AddPersistentListener(Object _target, string _method, string _argument = null)
@@ -23,13 +21,6 @@ namespace UnityEngine.Events
 			targets.Add(_target);
 			methods.Add(_method);
 			arguments.Add(_argument);
-			objectArguments.Add(null);
-		}
-		/// Host call: calls _method on _target with an object argument (e.g. the button's own object) when invoked.
-		public void AddPersistentListener(Object _target, string _method, Object _argument)
-		{
-			AddPersistentListener(_target, _method);
-			objectArguments[objectArguments.Count - 1] = _argument;
 		}
 		public int GetPersistentEventCount() { return targets.Count; }
 
@@ -39,7 +30,7 @@ namespace UnityEngine.Events
 			{
 				if (targets[i] == null)
 					continue;
-				object[] args = objectArguments[i] != null ? new object[] { objectArguments[i] } : arguments[i] != null ? new object[] { arguments[i] } : _args;
+				object[] args = arguments[i] != null ? new object[] { arguments[i] } : _args;
 				System.Reflection.MethodInfo m = null;
 				foreach (System.Reflection.MethodInfo mi in targets[i].GetType().GetMethods())
 					if (mi.Name == methods[i] && mi.GetParameters().Length == args.Length)
