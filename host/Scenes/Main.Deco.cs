@@ -38,9 +38,9 @@ namespace Host
 			}
 			Model<DecoObject>(DecoType.plantsindoor, 0, 1).Set("__lexiconID", "lexicon_plant");
 
-			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 0f, 10f), string.Empty).Set("__allowEmpty", true);
+			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 3f, 10f), string.Empty).Set("__allowEmpty", true);
 			Make.Child<DecoObject>(carpet.decoAnchor, "carpet").Set("__id", DecoType.carpet).Set("__level", 1).Set("__variation", 0).Set("__lexiconID", "lexicon_carpet_0");
-			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 0f, 10f), Data.plantUnlock);
+			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 3f, 10f), Data.plantUnlock);
 
 			List<Store.IapItem> items = new List<Store.IapItem>(store.items);
 			items.AddRange(Data.DecoStoreItems());
@@ -148,7 +148,7 @@ namespace Host
 			obj.transform.SetParent(_bar, false);
 			obj.AddComponent<Slot>();
 			if(_method != null){
-				obj.AddComponent<Button>().onClick.AddPersistentListener(decoMode, _method, obj);
+				Make.Wire(obj.AddComponent<Button>(), decoMode, _method).objectArgument = obj;
 			}
 			return obj;
 		}

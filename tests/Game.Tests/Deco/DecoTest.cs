@@ -51,20 +51,13 @@ public abstract class DecoTest : HostTest
 	}
 
 	/// <summary>
-	/// Clicks the slot at that place of the bar, then runs a frame.
+	/// Presses the slot at that place of the bar (several slots share a name), then runs a frame.
 	/// </summary>
 	protected static void PressSlot(int _index)
 	{
-		List<Transform> shown = new List<Transform>();
-		foreach(Transform slot in SlotBar())
-		{
-			if(slot.gameObject.activeSelf){
-				shown.Add(slot);
-			}
-		}
-		Button button = shown[_index].GetComponent<Button>();
-		Assert.True(button != null && button.interactable, shown[_index].name + " is not a button");
-		button.onClick.Invoke();
+		Transform slot = SlotBar().GetChild(_index);
+		Assert.True(slot.gameObject.activeSelf && slot.GetComponent<Click>() != null, slot.name + " is not a button on screen");
+		slot.GetComponent<Click>().Invoke();
 		Session.Frames(1);
 	}
 
