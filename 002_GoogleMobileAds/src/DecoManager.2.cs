@@ -231,7 +231,8 @@ public class DecoManager : IGlobal, IStoreConnectible
       if (ConvertID(_id, out type, out variation))
       {
          AddToStock(type, variation, _count);
-         DecoMode.UpdateSelection(true);
+         if (DecoMode.currentContainer != null)
+            DecoMode.UpdateSelection(true);
          return true;
       }
 
@@ -251,12 +252,13 @@ public class DecoManager : IGlobal, IStoreConnectible
                   // An empty container (variation below zero) is upgraded as the standard
                   // variation 0.
                   int var = Mathf.Max(0, instance.decos[i].container[k].variation);
-                  int used = GetInUse(DecoMode.currentContainer.decoType, var);
+                  // An empty container is about to hold a piece of var as well.
+                  int used = GetInUse(DecoMode.currentContainer.decoType, var) + (var != instance.decos[i].container[k].variation ? 1 : 0);
                   int stock = GetStock(DecoMode.currentContainer.decoType, var);
 
-                  // One extra item is added when the in-use count plus one is below stock; this
-                  // lets the new level's item be counted as owned.
-                  if (used + 1 < stock)
+                  // One item is added when fewer are owned than are placed; this lets the new
+                  // level's item be counted as owned.
+                  if (stock < used)
                      AddToStock(DecoMode.currentContainer.decoType, var, 1);
 
                   // Restored purchases replay bought upgrades and must not fire quest actions a
@@ -281,7 +283,7 @@ public class DecoManager : IGlobal, IStoreConnectible
                if (instance.decos[i].container[k].level == j)
                {
                   int var = Mathf.Max(0, instance.decos[i].container[k].variation);
-                  if (GetInUse(instance.decos[i].type, var) + 1 < GetStock(instance.decos[i].type, var))
+                  if (GetStock(instance.decos[i].type, var) < GetInUse(instance.decos[i].type, var) + (var != instance.decos[i].container[k].variation ? 1 : 0))
                      AddToStock(instance.decos[i].type, var, 1);
 
                   if (!_restored && (instance.decos[i].container[k] is Room))

@@ -56,4 +56,98 @@ public class DecoModeTests : DecoTest
 		Assert.Equal(1, MainScene.plant.level);
 		Assert.Equal(1, DecoManager.GetStock(DecoType.plantsindoor, 0));
 	}
+
+	[Fact]
+	public void ABuyableVariationIsPreviewedRevertedWhenTheStoreClosesAndBought()
+	{
+		Boot();
+		Play();
+		Store.IngameStore.AddCoins(500, true);
+		SelectCarpet();
+		PressSlot(2);
+		Assert.Equal(1, MainScene.carpet.variation);
+		Assert.True(View.StoreShown());
+		Player.Press("IngameStoreUI/close");
+		Assert.Equal(0, MainScene.carpet.variation);
+		Assert.Equal(new string[]{ "empty", "selected", "buy", "buy" }, Slots().ToArray());
+
+		PressSlot(2);
+		Player.Press("buy");
+		Player.Press("StorePopup/yes");
+		Assert.Equal(400, Store.IngameStore.coins);
+		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 1));
+		Player.Press("IngameStoreUI/close");
+		Assert.Equal(1, MainScene.carpet.variation);
+		Assert.Equal(new string[]{ "empty", "available", "selected", "buy" }, Slots().ToArray());
+	}
+
+	[Fact]
+	public void TheUpgradeItemRaisesTheRoomsLevel()
+	{
+		Boot();
+		Play();
+		Store.IngameStore.AddCoins(500, true);
+		Room exam = MainScene.Room(RoomType.examination);
+		Tap(exam.transform);
+		Assert.True(Session.Until(() => Room.selected == exam && UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 5f));
+		Assert.Equal(1, exam.level);
+		Player.Press("upgrade_1");
+		Player.Press("buy");
+		Player.Press("StorePopup/yes");
+		Assert.Equal(2, exam.level);
+		Assert.Equal(200, Store.IngameStore.coins);
+		Assert.False(View.StoreShown());
+		Assert.Equal(1, DecoManager.GetStock(DecoType.furnitureExaminationroom, 0));
+		Assert.False(Player.Sees("upgrade_2"));
+	}
+
+	[Fact]
+	public void AnUpgradeGivesNoSparePiece()
+	{
+		Boot();
+		Play();
+		Store.IngameStore.AddCoins(500, true);
+		Room exam = MainScene.Room(RoomType.examination);
+		Tap(exam.transform);
+		Assert.True(Session.Until(() => Room.selected == exam && UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 5f));
+		MainScene.game.OnPurchase("furnitureExaminationroom_00", string.Empty, "coins", 100f);
+		MainScene.game.OnPurchase("furnitureExaminationroom_00", string.Empty, "coins", 100f);
+		Player.Press("upgrade_1");
+		Player.Press("buy");
+		Player.Press("StorePopup/yes");
+		Assert.Equal(2, exam.level);
+		Assert.Equal(3, DecoManager.GetStock(DecoType.furnitureExaminationroom, 0));
+	}
+
+	[Fact]
+	public void TheStockComesBackInTheNextRun()
+	{
+		Boot();
+		Play();
+		Store.IngameStore.AddCoins(500, true);
+		SelectCarpet();
+		PressSlot(2);
+		Player.Press("buy");
+		Player.Press("StorePopup/yes");
+		Player.Press("IngameStoreUI/close");
+		PressSlot(1);
+		Assert.Equal(0, MainScene.carpet.variation);
+
+		Restart();
+		Play();
+		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 1));
+		SelectCarpet();
+		Assert.Equal(new string[]{ "empty", "selected", "available", "buy" }, Slots().ToArray());
+	}
+
+	[Fact]
+	public void AVariationBoughtOutsideDecoModeLeavesTheHud()
+	{
+		Boot();
+		Play();
+		MainScene.game.OnPurchase("carpet_02", string.Empty, "coins", 150f);
+		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 2));
+		Session.Frames(2);
+		Assert.Equal(UIStateID.ingame, UISystem.currentState);
+	}
 }

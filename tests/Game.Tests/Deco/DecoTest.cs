@@ -12,13 +12,14 @@ using Xunit;
 public abstract class DecoTest : HostTest
 {
 	/// <summary>
-	/// Starts playing and closes the news popup that follows.
+	/// Starts playing and closes the news popup that follows in the first run.
 	/// </summary>
 	protected void Play()
 	{
 		StartPlaying();
-		Assert.StartsWith("news", WaitForPopup());
-		Player.Press("close");
+		if(Session.Until(() => View.Popup() != "none", 2f)){
+			Player.Press("close");
+		}
 		Assert.True(Session.Until(() => View.Popup() == "none" && !UISystem.IsTransitionActive()));
 	}
 
