@@ -440,11 +440,11 @@ public class Helpers : Switchable
 				break;
 		}
 
-		// These two run even when the purchase failed, and the status event then reports the type
-		// as active anyway.
 		instance.UpdateEntry(typeToConfirm);
 
-		OnStatusChange(typeToConfirm, true);
+		// Reported only when the purchase made the helper active.
+		if (IsHelperActive(typeToConfirm))
+			OnStatusChange(typeToConfirm, true);
 
 		return ClosePopupRetval.std;
 	}
@@ -486,8 +486,8 @@ public class Helpers : Switchable
 
 				if (animal == null)
 				{
-					instance.savedata.helperAnimal = 0;
 					Debug.LogError("Helper.UpdateEntry: animal not found: " + instance.savedata.helperAnimal);
+					instance.savedata.helperAnimal = -1;
 					return;
 				}
 
@@ -508,7 +508,7 @@ public class Helpers : Switchable
 				selectedAnimalObject.SetActive(true);
 				btnSelectAnimal.gameObject.SetActive(true);
 				// Selection is only open while no animal is hired, with a saved id of -1.
-				btnSelectAnimal.interactable = (instance.savedata.helperAnimal <= 0);
+				btnSelectAnimal.interactable = (instance.savedata.helperAnimal < 0);
 				noAnimalsObject.SetActive(false);
 			}
 			else

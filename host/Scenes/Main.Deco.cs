@@ -155,15 +155,21 @@ namespace Host
 
 		/// <summary>
 		/// Each helper entry's states: the price to hire (its click hires), too expensive (its click
-		/// opens the diamond shop), active.
+		/// opens the diamond shop), active. The private helper's animal list: the select button
+		/// opens it, a row (a copy of the template, named by the animal's id) picks its animal.
 		/// </summary>
 		static void HelperButtons()
 		{
-			foreach(HelperEntry entry in canvas.Find("Helpers").GetComponentsInChildren<HelperEntry>(true))
+			Helpers helpers = canvas.Find("Helpers").GetComponent<Helpers>();
+			foreach(HelperEntry entry in helpers.GetComponentsInChildren<HelperEntry>(true))
 			{
 				entry.Set("objAvailable", Make.Button(entry.transform, "hire", entry, "OnClick").gameObject);
 				entry.Set("objLowMoney", Make.Button(entry.transform, "tooExpensive", entry, "OnClickTooExpensive").gameObject);
 			}
+			GameObject list = Make.Object("AnimalList", helpers.transform);
+			HelperBoxEntry row = Make.Child<HelperBoxEntry>(list.transform, "AnimalRow");
+			Make.Wire(row, helpers, "OnHelperBoxEntry").objectArgument = row;
+			helpers.Set("animalList", list).Set("prefabAnimalSelection", row.gameObject).Set("btnSelectAnimal", Make.Button(helpers.transform, "selectAnimal", helpers, "ShowAnimals"));
 		}
 	}
 }

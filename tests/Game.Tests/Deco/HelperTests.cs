@@ -5,8 +5,32 @@ using Xunit;
 /// <summary>
 /// D7: helpers hired with diamonds from the helper screen.
 /// </summary>
-public class HelperTests : DecoTest
+public class HelperTests : MinigameTest
 {
+	/// <summary>
+	/// Starts playing and closes the news popup that follows.
+	/// </summary>
+	void Play()
+	{
+		StartPlaying();
+		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
+		Player.Press("close");
+	}
+
+	/// <summary>
+	/// A first patient whose first therapy is in a box, taken there by the therapy button; its
+	/// minigame left by the back key.
+	/// </summary>
+	AnimalData PatientInBox()
+	{
+		AnimalData animal = Patient(DiseaseID.G_gastritis);
+		Player.Press("action_therapy");
+		WaitForMinigame(animal.nextTherapy);
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == animal.box && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
+		return animal;
+	}
+
 	void OpenHelpers()
 	{
 		Player.Press("helper");
@@ -26,17 +50,61 @@ public class HelperTests : DecoTest
 	}
 
 	[Fact]
-	public void HiringTheFoodHelperChargesDiamonds()
+	public void TheHiredFoodHelperFillsTheBowl()
 	{
-		Boot();
-		Play();
+		AnimalData animal = PatientInBox();
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		RoomEquipment bowl = animal.box.currentFurniture.equipments[(int)RoomEquipmentType.food];
+		Assert.Equal(ItemVariation.none, bowl.contentItem);
 		Store.IngameStore.AddDiamonds(12, true);
 		OpenHelpers();
 		Player.Press("helper_food/hire");
 		Assert.StartsWith("simpleRequest: " + LocaManager.GetString("CONFIRM_HELPER_FOOD").Replace("%VALUE%", "5"), WaitForPopup());
 		Player.Press("yes");
 		Assert.Equal(7, Store.IngameStore.diamonds);
-		Assert.True(Helpers.IsHelperActive(HelperType.food));
 		Assert.False(Player.Sees("helper_food/hire"));
+		Assert.True(Session.Until(() => bowl.contentItem == ItemVariation.food_std, 2f), "the bowl was not filled");
+		Session.Frames(1);
+		UnityEngine.UI.Text left = (UnityEngine.UI.Text)MainScene.canvas.Find("Helpers/helper_food").GetComponent<HelperEntry>().Get("txtValueActive");
+		Assert.Equal(LocaManager.GetString("HELPER_LEFT_ACTIONS").Replace("%ACTIONS%", (Balancing.numHelperFoodActions - 1).ToString()), left.text);
+	}
+
+	[Fact]
+	public void ThePrivateHelperIsHiredForTheChosenAnimal()
+	{
+		AnimalData animal = PatientInBox();
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		Store.IngameStore.AddDiamonds(5, true);
+		OpenHelpers();
+		Assert.False(Player.Sees("helper_box/hire"));
+		Player.Press("selectAnimal");
+		Player.Press("AnimalList/" + animal.id);
+		Player.Press("helper_box/hire");
+		Assert.StartsWith("simpleRequest: " + LocaManager.GetString("CONFIRM_HELPER_PRIVATE").Replace("%VALUE%", "5").Replace("%ANIMAL%", animal.animalName), WaitForPopup());
+		Player.Press("yes");
+		Assert.Equal(0, Store.IngameStore.diamonds);
+		Assert.Equal(animal.id, Helpers.helperAnimalID);
+		Assert.True(Helpers.IsHelperActiveOnAnimalAction(HelperType.food, animal.id));
+		Assert.False(MainScene.canvas.Find("Helpers/selectAnimal").GetComponent<UnityEngine.UI.Button>().interactable);
+	}
+
+	[Fact]
+	public void AHelperIsNotReportedHiredWhenThePaymentFails()
+	{
+		Boot();
+		Play();
+		Store.IngameStore.AddDiamonds(5, true);
+		OpenHelpers();
+		Player.Press("helper_water/hire");
+		WaitForPopup();
+		Store.IngameStore.AddDiamonds(-5, true);
+		System.Collections.Generic.List<HelperType> reported = new System.Collections.Generic.List<HelperType>();
+		Helpers.OnStatusChange += (HelperType _type, bool _active) => reported.Add(_type);
+		Player.Press("yes");
+		Assert.False(Helpers.IsHelperActive(HelperType.water));
+		Assert.Empty(reported);
+		Assert.True(Player.Sees("helper_water/tooExpensive"));
 	}
 }
