@@ -4,7 +4,7 @@ namespace Host
 {
 	/// <summary>
 	/// The decorations' data: the store items of the deco variations and of the examination room's
-	/// upgrade.
+	/// upgrade, and of the treat bought when none is left.
 	/// </summary>
 	public static partial class Data
 	{
@@ -21,6 +21,7 @@ namespace Host
 				Item("plantsindoor_00", 3, IapType.item, 50, -1, 0, 0),
 				Item(examUpgrades[0], 3, IapType.item, 300, -1, 0, 0),
 				Item(examUpgrades[1], 3, IapType.item, 300, -1, 0, 0),
+				Item("item_treat_std", 3, IapType.item, 20, -1, 0, 0),
 			};
 		}
 	}

@@ -49,6 +49,9 @@ namespace Host
 			DecoModeGroup();
 			HelperButtons();
 			StoreItemPage();
+			// The inventory's slot of a used-up consumable buys it.
+			GameObject empty = (GameObject)inventory.Get("slotPrefabEmpty");
+			Make.Wire(empty.transform, inventory, "OnBuyButton").objectArgument = empty.GetComponent<Slot>();
 		}
 
 		/// <summary>

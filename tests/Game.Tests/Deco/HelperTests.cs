@@ -5,32 +5,8 @@ using Xunit;
 /// <summary>
 /// D7: helpers hired with diamonds from the helper screen.
 /// </summary>
-public class HelperTests : MinigameTest
+public class HelperTests : DecoTest
 {
-	/// <summary>
-	/// Starts playing and closes the news popup that follows.
-	/// </summary>
-	void Play()
-	{
-		StartPlaying();
-		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
-		Player.Press("close");
-	}
-
-	/// <summary>
-	/// A first patient whose first therapy is in a box, taken there by the therapy button; its
-	/// minigame left by the back key.
-	/// </summary>
-	AnimalData PatientInBox()
-	{
-		AnimalData animal = Patient(DiseaseID.G_gastritis);
-		Player.Press("action_therapy");
-		WaitForMinigame(animal.nextTherapy);
-		Player.Back();
-		Assert.True(Session.Until(() => Room.selected == animal.box && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
-		return animal;
-	}
-
 	void OpenHelpers()
 	{
 		Player.Press("helper");
