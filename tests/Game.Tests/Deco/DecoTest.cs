@@ -6,11 +6,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Base of the deco tests: playing past the news, a patient in its box, a tap on a thing of the
+/// Base of the deco tests: playing past the news, a tap on a thing of the
 /// scene through the screen, and a press on a slot button of the deco bar (clones of the slot
 /// templates).
 /// </summary>
-public abstract class DecoTest : MinigameTest
+public abstract class DecoTest : HospitalTest
 {
 	/// <summary>
 	/// Starts playing and closes the news popup that follows in the first run.
@@ -22,20 +22,6 @@ public abstract class DecoTest : MinigameTest
 			Player.Press("close");
 		}
 		Assert.True(Session.Until(() => View.Popup() == "none" && !UISystem.IsTransitionActive()));
-	}
-
-	/// <summary>
-	/// A first patient whose first therapy is in a box, taken there by the therapy button; its
-	/// minigame left by the back key.
-	/// </summary>
-	protected AnimalData PatientInBox()
-	{
-		AnimalData animal = Patient(DiseaseID.G_gastritis);
-		Player.Press("action_therapy");
-		WaitForMinigame(animal.nextTherapy);
-		Player.Back();
-		Assert.True(Session.Until(() => Room.selected == animal.box && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive() && View.Shows(MainScene.actionButtons), 5f), "the box was not entered");
-		return animal;
 	}
 
 	/// <summary>

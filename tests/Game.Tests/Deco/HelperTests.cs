@@ -28,7 +28,7 @@ public class HelperTests : DecoTest
 	[Fact]
 	public void TheHiredFoodHelperFillsTheBowl()
 	{
-		AnimalData animal = PatientInBox();
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		Player.Back();
 		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
 		RoomEquipment bowl = animal.box.currentFurniture.equipments[(int)RoomEquipmentType.food];
@@ -49,7 +49,7 @@ public class HelperTests : DecoTest
 	[Fact]
 	public void ThePrivateHelperIsHiredForTheChosenAnimal()
 	{
-		AnimalData animal = PatientInBox();
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		Player.Back();
 		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
 		Store.IngameStore.AddDiamonds(5, true);

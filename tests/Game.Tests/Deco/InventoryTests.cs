@@ -16,11 +16,11 @@ public class InventoryTests : DecoTest
 	[Fact]
 	public void ADroppedTreatIsUsedUpAndTheCountIsKept()
 	{
-		AnimalData animal = PatientInBox();
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);
 		Assert.Equal("3", Counter(ItemVariation.treat_std));
-		DragItem(ItemVariation.treat_std, Over(animal.animalObjects.GetObjectComponent<Collider>(AnimalObjectType.collider, AnimalObjectPosition.head).gameObject));
+		DragItem(ItemVariation.treat_std, SceneSpot());
 		Assert.True(Session.Until(() => Inventory.GetItem(ItemVariation.treat_std).count == 2, 5f), "the treat was not used up");
 
 		Restart();
@@ -31,13 +31,17 @@ public class InventoryTests : DecoTest
 	[Fact]
 	public void AUsedUpTreatIsBoughtFromItsSlot()
 	{
-		AnimalData animal = PatientInBox();
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		Store.IngameStore.AddCoins(100, true);
 		Inventory.ConsumeItem(ItemVariation.treat_std, 3);
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);
 		Assert.Equal("0", Counter(ItemVariation.treat_std));
-		Player.Press("SlotEmpty");
+		// The bar's own state ("bar") is not one the player's Press looks for: the slot's click is pressed.
+		Slot empty = SlotOf(ItemVariation.treat_std);
+		Assert.StartsWith("SlotEmpty", empty.name);
+		empty.GetComponent<Click>().Invoke();
+		Session.Frames(1);
 		Player.Press("buy");
 		Player.Press("StorePopup/yes");
 		Assert.Equal(80, Store.IngameStore.coins);
