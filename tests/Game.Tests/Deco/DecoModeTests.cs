@@ -18,6 +18,26 @@ public class DecoModeTests : DecoTest
 		Assert.Same(MainScene.carpet, DecoMode.currentContainer);
 	}
 
+	/// <summary>
+	/// The empty examination room tapped: it opens in deco mode.
+	/// </summary>
+	Room SelectExamRoom()
+	{
+		Room exam = MainScene.Room(RoomType.examination);
+		Tap(exam.transform);
+		Assert.True(Session.Until(() => Room.selected == exam && UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 5f));
+		return exam;
+	}
+
+	/// <summary>
+	/// Buys the item the store shows, answering yes to its popup.
+	/// </summary>
+	static void Buy()
+	{
+		Player.Press("buy");
+		Player.Press("StorePopup/yes");
+	}
+
 	[Fact]
 	public void DecoModeEmptiesASpotAndPlacesTheOwnedVariation()
 	{
@@ -72,8 +92,7 @@ public class DecoModeTests : DecoTest
 		Assert.Equal(new string[]{ "empty", "selected", "buy", "buy" }, Slots().ToArray());
 
 		PressSlot(2);
-		Player.Press("buy");
-		Player.Press("StorePopup/yes");
+		Buy();
 		Assert.Equal(400, Store.IngameStore.coins);
 		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 1));
 		Player.Press("IngameStoreUI/close");
@@ -87,13 +106,10 @@ public class DecoModeTests : DecoTest
 		Boot();
 		Play();
 		Store.IngameStore.AddCoins(500, true);
-		Room exam = MainScene.Room(RoomType.examination);
-		Tap(exam.transform);
-		Assert.True(Session.Until(() => Room.selected == exam && UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 5f));
+		Room exam = SelectExamRoom();
 		Assert.Equal(1, exam.level);
 		Player.Press("upgrade_1");
-		Player.Press("buy");
-		Player.Press("StorePopup/yes");
+		Buy();
 		Assert.Equal(2, exam.level);
 		Assert.Equal(200, Store.IngameStore.coins);
 		Assert.False(View.StoreShown());
@@ -107,14 +123,11 @@ public class DecoModeTests : DecoTest
 		Boot();
 		Play();
 		Store.IngameStore.AddCoins(500, true);
-		Room exam = MainScene.Room(RoomType.examination);
-		Tap(exam.transform);
-		Assert.True(Session.Until(() => Room.selected == exam && UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 5f));
+		Room exam = SelectExamRoom();
 		MainScene.game.OnPurchase("furnitureExaminationroom_00", string.Empty, "coins", 100f);
 		MainScene.game.OnPurchase("furnitureExaminationroom_00", string.Empty, "coins", 100f);
 		Player.Press("upgrade_1");
-		Player.Press("buy");
-		Player.Press("StorePopup/yes");
+		Buy();
 		Assert.Equal(2, exam.level);
 		Assert.Equal(3, DecoManager.GetStock(DecoType.furnitureExaminationroom, 0));
 	}
@@ -127,8 +140,7 @@ public class DecoModeTests : DecoTest
 		Store.IngameStore.AddCoins(500, true);
 		SelectCarpet();
 		PressSlot(2);
-		Player.Press("buy");
-		Player.Press("StorePopup/yes");
+		Buy();
 		Player.Press("IngameStoreUI/close");
 		PressSlot(1);
 		Assert.Equal(0, MainScene.carpet.variation);

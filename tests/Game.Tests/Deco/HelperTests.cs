@@ -44,6 +44,10 @@ public class HelperTests : DecoTest
 		Session.Frames(1);
 		UnityEngine.UI.Text left = (UnityEngine.UI.Text)MainScene.canvas.Find("Helpers/helper_food").GetComponent<HelperEntry>().Get("txtValueActive");
 		Assert.Equal(LocaManager.GetString("HELPER_LEFT_ACTIONS").Replace("%ACTIONS%", (Balancing.numHelperFoodActions - 1).ToString()), left.text);
+
+		Restart();
+		StartPlaying();
+		Assert.True(Helpers.IsHelperActive(HelperType.food));
 	}
 
 	[Fact]
