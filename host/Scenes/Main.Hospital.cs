@@ -35,6 +35,14 @@ namespace Host
 			globals.GetComponentInChildren<Diseases>(true).Set("__therapies", Data.Therapies()).Set("__diseases", Data.Diseases());
 			globals.GetComponentInChildren<Balancing>(true).Set("animalFoodTimes", Data.NeedsTimes()).Set("animalWaterTimes", Data.NeedsTimes()).Set("animalCleanTimes", Data.NeedsTimes());
 
+			// A treat is one care point, the standard food full food quality.
+			foreach(Item item in (Item[])inventory.Get("items"))
+			{
+				if(item.type == ItemType.treat || item.type == ItemType.food){
+					item.Set("__quality", 1f);
+				}
+			}
+
 			for(int i=0; i<house.transform.childCount; ++i)
 			{
 				Furnish(house.transform.GetChild(i).GetComponent<Room>(), i);

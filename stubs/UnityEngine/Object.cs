@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return objectName; }
 		internal virtual void SetName(string _name) { objectName = _name; }
 
-		public int GetInstanceID() { return id; }
-
 		static bool IsNull(Object _o) { return (object)_o == null || _o.destroyed; }
 		public static implicit operator bool(Object _o) { return !IsNull(_o); }
 		public static bool operator ==(Object _a, Object _b)
@@ -51,24 +49,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Destroy
-		/// Destroys the object at the end of the frame (or after _delay seconds).
-		public static void Destroy(Object _o) { Destroy(_o, 0f); }
-		public static void Destroy(Object _o, float _delay)
-		{
-			if (!IsNull(_o))
-				EngineHost.destroyQueue.Add(new EngineHost.Pending(_o, Time.time + _delay));
-		}
-		public static void DestroyImmediate(Object _o) { EngineHost.DestroyNow(_o); }
-		/// Keeps the object's root through scene loads.
-		public static void DontDestroyOnLoad(Object _o)
-		{
-			GameObject go = _o is Component ? ((Component)_o).gameObject : _o as GameObject;
-			if (go != null)
-				go.transform.root.gameObject.keepOnLoad = true;
-		}
-		#endregion
-
 		#region Find
 		public static T FindObjectOfType<T>() where T : Object
 		{
@@ -84,6 +64,26 @@ namespace UnityEngine
 						if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
 							list.Add((T)(object)c);
 			return list.ToArray();
+		}
+		#endregion
+
+		#region Destroy
+		/// Destroys the object at the end of the frame (or after _delay seconds).
+		public static void Destroy(Object _o) { Destroy(_o, 0f); }
+		public static void Destroy(Object _o, float _delay)
+		{
+			if (!IsNull(_o))
+				EngineHost.destroyQueue.Add(new EngineHost.Pending(_o, Time.time + _delay));
+		}
+		/// Keeps the object's root through scene loads.
+		public static void DontDestroyOnLoad(Object _o)
+		{
+			GameObject go = _o is Component ? ((Component)_o).gameObject : _o as GameObject;
+			Transform t = go != null ? go.transform : null;
+			while (t != null && t.parent != null)
+				t = t.parent;
+			if (t != null)
+				t.gameObject.keepOnLoad = true;
 		}
 		#endregion
 	}

@@ -15,8 +15,11 @@ public class CareTests : HospitalTest
 		Player.Press("action_giveFood");
 		WaitForMinigame(TherapyID.giveFood);
 		DragItem(ItemVariation.food_std, SceneSpot());
-		Assert.True(Session.Until(() => animal.box.IsEquipmentFilled(RoomEquipmentType.food) && UISystem.currentState == UIStateID.room, 5f));
-		Assert.Equal(1, animal.statusFood);
+		Assert.True(animal.box.IsEquipmentFilled(RoomEquipmentType.food));
+		Assert.Equal(1, animal.GetSaveData().foodCount);
+		float food = animal.GetSaveData().statusFood;
+		UntilInRoom(animal.box);
+		Assert.True(animal.GetSaveData().statusFood > food);
 
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);

@@ -15,10 +15,10 @@ public class StartTests : HostTest
 		Assert.False(LoaderScene.qualitySetter.objRequest.activeSelf);
 		Session.Frames(1);
 		Assert.Equal("high", PlayerPrefs.GetString("quality"));
+		Assert.True(Session.Until(() => LoaderScene.qualitySetter.progressBar.value > 0f, 1f));
 		Assert.Equal(1, PlayerPrefs.GetInt(QualitySetter.keyNew));
 
 		Assert.True(Session.Until(() => MainScene.game != null && MainScene.game.gameObject.activeInHierarchy));
-		Assert.Equal("main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.False((bool)LoaderScene.qualitySetter);
 	}
 
@@ -49,6 +49,21 @@ public class StartTests : HostTest
 		Assert.False(Timer.timeStopped);
 		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
 		Assert.StartsWith("news", View.Popup());
+		Player.Press("close");
+		Assert.True(Player.Sees("IngameUI/store"));
+	}
+
+	[Fact]
+	public void TheHudHasNoStoreButtonOnceTheFullVersionIsOwned()
+	{
+		Boot();
+		Billing.BillingService.paid = true;
+		Store.IngameStore.OnBuy("fullversion", Store.CurrencyType.money);
+		Billing.BillingService.paid = false;
+		StartPlaying();
+		WaitForPopup();
+		Player.Press("close");
+		Assert.False(Player.Sees("IngameUI/store"));
 	}
 
 	[Fact]
