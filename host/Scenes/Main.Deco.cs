@@ -104,15 +104,13 @@ namespace Host
 		/// </summary>
 		static void SceneInputLayer()
 		{
-			GameObject root = new GameObject("SceneInputCanvas", typeof(RectTransform));
-			root.AddComponent<Canvas>().sortingOrder = -1;
-			GameObject obj = new GameObject("SceneInput", typeof(RectTransform));
-			obj.transform.SetParent(root.transform, false);
-			RectTransform rect = (RectTransform)obj.transform;
+			RectTransform root = Make.Object("SceneInputCanvas", null).AddComponent<RectTransform>();
+			root.gameObject.AddComponent<Canvas>().sortingOrder = -1;
+			RectTransform rect = Make.Child<RectTransform>(root, "SceneInput");
 			rect.anchorMin = Vector2.zero;
 			rect.anchorMax = Vector2.one;
-			obj.AddComponent<Image>();
-			obj.AddComponent<SceneInput>();
+			rect.gameObject.AddComponent<Image>();
+			rect.gameObject.AddComponent<SceneInput>();
 		}
 
 		/// <summary>
@@ -147,8 +145,7 @@ namespace Host
 		/// </summary>
 		static GameObject SlotTemplate(Transform _bar, string _name, string _method)
 		{
-			GameObject obj = new GameObject("slot_" + _name, typeof(RectTransform));
-			obj.transform.SetParent(_bar, false);
+			GameObject obj = Make.Child<RectTransform>(_bar, "slot_" + _name).gameObject;
 			obj.AddComponent<Slot>();
 			if(_method != null){
 				Make.Wire(obj.AddComponent<Button>(), decoMode, _method).objectArgument = obj;

@@ -57,7 +57,12 @@ public abstract class DecoTest : HospitalTest
 	/// </summary>
 	protected static void PressSlot(int _index)
 	{
-		Transform slot = SlotBar().GetChild(_index);
+		List<Transform> all = new List<Transform>();
+		foreach(Transform child in SlotBar())
+		{
+			all.Add(child);
+		}
+		Transform slot = all[_index];
 		Assert.True(slot.gameObject.activeSelf && slot.GetComponent<Click>() != null, slot.name + " is not a button on screen");
 		slot.GetComponent<Click>().Invoke();
 		Session.Frames(1);
