@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Renderer, SkinnedMeshRenderer and Projector: what would draw, holding its materials.
+// Stands in for UnityEngine.Renderer and Projector: what would draw, holding its materials.
 using System;
 
 namespace UnityEngine
@@ -34,8 +34,6 @@ namespace UnityEngine
 		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
-
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public sealed class Projector : Behaviour
 	{
