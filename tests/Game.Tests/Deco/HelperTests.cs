@@ -51,7 +51,7 @@ public class HelperTests : DecoTest
 	}
 
 	[Fact]
-	public void ThePrivateHelperIsHiredForTheChosenAnimal()
+	public void ThePrivateHelperIsHiredForTheChosenAnimalAndDoesItsTherapies()
 	{
 		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		Player.Back();
@@ -68,6 +68,7 @@ public class HelperTests : DecoTest
 		Assert.Equal(animal.id, Helpers.helperAnimalID);
 		Assert.True(Helpers.IsHelperActiveOnAnimalAction(HelperType.food, animal.id));
 		Assert.False(MainScene.canvas.Find("Helpers/selectAnimal").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.True(Session.Until(() => animal.nextTherapy == TherapyID.report, 5f), "the helper did not do the therapies");
 	}
 
 	[Fact]
