@@ -7,6 +7,17 @@ using Xunit;
 /// </summary>
 public class HelperTests : DecoTest
 {
+	/// <summary>
+	/// A patient in its box, the box left for the facility view.
+	/// </summary>
+	AnimalData PatientInBoxLeft()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		return animal;
+	}
+
 	void OpenHelpers()
 	{
 		Player.Press("helper");
@@ -28,9 +39,7 @@ public class HelperTests : DecoTest
 	[Fact]
 	public void TheHiredFoodHelperFillsTheBowl()
 	{
-		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
-		Player.Back();
-		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		AnimalData animal = PatientInBoxLeft();
 		RoomEquipment bowl = animal.box.currentFurniture.equipments[(int)RoomEquipmentType.food];
 		Assert.Equal(ItemVariation.none, bowl.contentItem);
 		Store.IngameStore.AddDiamonds(12, true);
@@ -53,9 +62,7 @@ public class HelperTests : DecoTest
 	[Fact]
 	public void ThePrivateHelperIsHiredForTheChosenAnimalAndDoesItsTherapies()
 	{
-		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
-		Player.Back();
-		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		AnimalData animal = PatientInBoxLeft();
 		Store.IngameStore.AddDiamonds(5, true);
 		OpenHelpers();
 		Assert.False(Player.Sees("helper_box/hire"));
