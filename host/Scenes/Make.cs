@@ -38,8 +38,7 @@ namespace Host
 
 		/// <summary>
 		/// Ends building a scene (the engine wakes it after): fills what is left of every game
-		/// component of the scene's objects. The UI's pictures and labels are placeholders that do
-		/// not catch the pointer (buttons are pressed by name, see Player); only the scene input does.
+		/// component of the scene's objects.
 		/// </summary>
 		public static void Finish()
 		{
@@ -53,10 +52,6 @@ namespace Host
 						Fill(component);
 					}
 				}
-			}
-			foreach(Graphic graphic in All<Graphic>())
-			{
-				graphic.raycastTarget = graphic.GetComponent<SceneInput>() != null;
 			}
 		}
 
