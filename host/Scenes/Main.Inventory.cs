@@ -18,24 +18,26 @@ namespace Host
 			inventory = canvas.GetComponentInChildren<Inventory>(true);
 			RectTransform bar = inventory.transform as RectTransform ?? inventory.gameObject.AddComponent<RectTransform>();
 			bar.sizeDelta = new Vector2(120f, Screen.height);
-			bar.position = new Vector3(60f, Screen.height * 0.5f, 0f);
+			bar.localPosition = new Vector3(60f - Screen.width * 0.5f, 0f, 0f);
 			inventory.gameObject.AddComponent<Image>();
 			inventory.gameObject.AddComponent<DropTarget>().Set("__type", DropTargetType.inventory);
 
 			Transform slots = Make.Child<RectTransform>(inventory.transform, "Slots");
 			inventory.Set("slotParent", slots)
-				.Set("slotPrefab", SlotPrefab("Slot", inventory.transform))
-				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty", inventory.transform))
+				.Set("slotPrefab", SlotPrefab("Slot"))
+				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty"))
 				.Set("items", Data.Items());
 			BarAnimator((AnimatorController)inventory.animator.runtimeAnimatorController);
 		}
 
 		/// <summary>
-		/// A slot: its image takes the pointer, the inventory gets the slot's drag.
+		/// A slot's prefab: its image takes the pointer, the inventory gets the slot's drag.
 		/// </summary>
-		static GameObject SlotPrefab(string _name, Transform _parent)
+		static GameObject SlotPrefab(string _name)
 		{
-			Slot slot = Make.Child<RectTransform>(_parent, _name).gameObject.AddComponent<Slot>();
+			GameObject prefab = EngineHost.NewPrefab(_name);
+			prefab.AddComponent<RectTransform>();
+			Slot slot = prefab.AddComponent<Slot>();
 			slot.image = slot.gameObject.AddComponent<Image>();
 			slot.canvasGroup = slot.gameObject.AddComponent<CanvasGroup>();
 			slot.slotCounter = Make.Child<RectTransform>(slot.transform, "Counter").gameObject;

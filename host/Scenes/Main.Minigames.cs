@@ -29,11 +29,6 @@ namespace Host
 					part.gameObject.layer = layerAnimal;
 				}
 			}
-			globals.GetComponentInChildren<MinigameManager>(true).gameObject.AddComponent<AudioSource>();
-			UIRewards rewards = canvas.GetComponentInChildren<UIRewards>(true);
-			if(rewards.GetComponent<AudioSource>() == null){
-				rewards.gameObject.AddComponent<AudioSource>();
-			}
 			MinigameScreens();
 
 			foreach(TherapyID care in new TherapyID[]{ TherapyID.giveFood, TherapyID.giveWater, TherapyID.giveTreat, TherapyID.cleanBox })
@@ -47,6 +42,11 @@ namespace Host
 			Medication(TherapyID.vaccination, ItemType.vaccine);
 
 			Spirometry();
+			Weigh();
+			Cardio();
+			Rub();
+			Disinfection();
+			Pick();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -61,21 +61,211 @@ namespace Host
 		/// </summary>
 		static void Spirometry()
 		{
-			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
-			{
-				Transform target = AnimalPart(animal, AnimalObjectType.spirometryPosition, AnimalObjectPosition.animal).transform;
-				target.gameObject.AddComponent<CameraTarget>();
-				target.localPosition = new Vector3(0f, 0.5f, -3f);
-			}
 			MinigameSpirometry game = Minigame<MinigameSpirometry>(TherapyID.spirometry, MinigameScreenID.spirometry, 10, "targetValueGood", 0.7f,
 				"clipGood", Assets.Animation("ball_good", 1f));
-			Transform dock = Make.Object("DockingPoint", game.transform).transform;
-			Animation slider = Make.Child<Animation>(dock, "Slider");
-			slider.clip = Assets.Animation("slider", 1f);
+			Transform dock = Device(game, AnimalObjectType.spirometryPosition);
 			Animation ball = Make.Child<Animation>(dock, "Ball");
 			ball.AddClip(Assets.Animation("ball_good", 1f), "ball_good");
 			ParticleSystem particles = Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f);
-			game.Set("dockingPoint", dock).Set("objPlane", Plane(dock)).Set("animationSlider", slider).Set("animationBall", ball).Set("particlesSuccess", particles);
+			game.Set("animationSlider", Clip(dock, "slider")).Set("animationBall", ball).Set("particlesSuccess", particles);
+		}
+
+		/// <summary>
+		/// Weigh: the scale docks at the animal's weigh camera target; its plane sets the slider by
+		/// the finger's sideways place; two green and two red lights.
+		/// </summary>
+		static void Weigh()
+		{
+			MinigameWeigh game = Minigame<MinigameWeigh>(TherapyID.weigh, MinigameScreenID.weigh, 10);
+			Transform dock = Device(game, AnimalObjectType.weighPosition);
+			game.Set("animationScale", Clip(dock, "scale")).Set("animationSlider", Clip(dock, "slider")).Set("animationSlider02", Clip(dock, "slider02"))
+				.Set("lightGreen", new GameObject[]{ Make.Object("Green0", dock), Make.Object("Green1", dock) })
+				.Set("lightRed", new GameObject[]{ Make.Object("Red0", dock), Make.Object("Red1", dock) });
+		}
+
+		/// <summary>
+		/// Cardio: the treadmill in the examination room; the start, speed and stop buttons and the
+		/// monitor dock at the room's camera target, in front of the camera.
+		/// </summary>
+		static void Cardio()
+		{
+			Animation treadmill = Clip(Room(RoomType.examination).transform, "Treadmill");
+			treadmill.gameObject.AddComponent<SpecialObject>().Set("__type", SpecialObjectType.cardioTreadmill);
+			MinigameCardio game = Minigame<MinigameCardio>(TherapyID.cardiogram, MinigameScreenID.cardiogram, 10, "timeForLevel", 1f,
+				"soundsTreadmill", new AudioClip[]{ Assets.Clip("treadmill_start", 1f), Assets.Clip("treadmill_loop", 1f), Assets.Clip("treadmill_stop", 1f) });
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			game.Set("dockingPoint", dock).Set("levelBars", new GameObject[]{ Make.Object("Bar1", dock), Make.Object("Bar2", dock) })
+				.Set("imgMonitor", new GameObject[]{ Monitor(dock, "Monitor0"), Monitor(dock, "Monitor1") })
+				.Set("btnStart", Button3D(dock, Button3DType.cardio_start, -0.6f)).Set("btnSpeed", Button3D(dock, Button3DType.cardio_speed, 0f)).Set("btnStop", Button3D(dock, Button3DType.cardio_stop, 0.6f))
+				.Set("particlesSuccess", Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f));
+		}
+
+		static GameObject Monitor(Transform _parent, string _name)
+		{
+			Renderer renderer = Make.Child<Renderer>(_parent, _name);
+			renderer.material = new Material();
+			return renderer.gameObject;
+		}
+
+		/// <summary>
+		/// A 3-D button on the minigame layer, two units in front of the docking point, beside its
+		/// middle by _x.
+		/// </summary>
+		static Button3D Button3D(Transform _dock, Button3DType _type, float _x)
+		{
+			Button3D button = Make.Child<Button3D>(_dock, _type.ToString());
+			button.gameObject.layer = layerMinigame;
+			button.transform.localPosition = new Vector3(_x, -0.3f, 2f);
+			button.transform.localScale = new Vector3(0.4f, 0.3f, 0.05f);
+			button.gameObject.AddComponent<BoxCollider>();
+			return button.Set("__type", _type);
+		}
+
+		/// <summary>
+		/// The minigame's docking point with its plane, and the animals' camera target of the type
+		/// (in front of the animal) where it docks.
+		/// </summary>
+		static Transform Device(IMinigame _game, AnimalObjectType _target)
+		{
+			DockTarget(_target, AnimalObjectPosition.animal);
+			Transform dock = Make.Object("DockingPoint", _game.transform).transform;
+			_game.Set("dockingPoint", dock).Set("objPlane", Plane(dock));
+			return dock;
+		}
+
+		/// <summary>
+		/// The animals' camera target of the type at the position: where a tool docks and the
+		/// camera looks from, in front of the animal.
+		/// </summary>
+		static void DockTarget(AnimalObjectType _type, AnimalObjectPosition _pos)
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform target = AnimalPart(animal, _type, _pos).transform;
+				target.gameObject.AddComponent<CameraTarget>();
+				target.localPosition = new Vector3(0f, 0.5f, -3f);
+			}
+		}
+
+		/// <summary>
+		/// Rub (ointment on the back): the ointment dropped on the animal, the tool's plane with its
+		/// placement, rub and removal clips docks at the back.
+		/// </summary>
+		static void Rub()
+		{
+			string[] clips = new string[]{ "place", "rub", "remove" };
+			MinigameRub game = Minigame<MinigameRub>(TherapyID.ointment_back, MinigameScreenID.rub, 10, "__itemType", ItemType.ointment,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.rubPosition,
+				"dockingPosition", AnimalObjectPosition.back, "clips", clips);
+			DockTarget(AnimalObjectType.rubPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			GameObject plane = Plane(dock);
+			plane.name = "plane";
+			Animation animation = plane.AddComponent<Animation>();
+			foreach(string clip in clips)
+			{
+				animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+			game.Set("dockingPoint", dock).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(plane) });
+		}
+
+		/// <summary>
+		/// Disinfection of the back: the germicide dropped on the animal; three spots (on the
+		/// minigame layer) before the tool's plane (on the animal layer) dock at the back; the tool's
+		/// animator dabs, and its finish state sends Remove as it ends.
+		/// </summary>
+		static void Disinfection()
+		{
+			MinigameDisinfection game = Minigame<MinigameDisinfection>(TherapyID.disinfection_back, MinigameScreenID.disinfection, 10, "__itemType", ItemType.germicide,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.disinfectionPosition,
+				"dockingPosition", AnimalObjectPosition.back);
+			DockTarget(AnimalObjectType.disinfectionPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			DisinfectionSet set = Make.Child<DisinfectionSet>(dock, "Set");
+			set.plane = Plane(set.transform);
+			set.plane.layer = layerAnimal;
+			set.plane.transform.localPosition = new Vector3(0f, 0f, 2.2f);
+			set.points = new DisinfectionPoint[3];
+			for(int i=0; i<3; ++i)
+			{
+				set.points[i] = Make.Child<DisinfectionPoint>(set.transform, "Point" + i);
+				set.points[i].gameObject.layer = layerMinigame;
+				set.points[i].transform.localPosition = new Vector3(0.3f * (i - 1), 0f, 2f);
+				set.points[i].transform.localScale = new Vector3(0.15f, 0.15f, 0.05f);
+				set.points[i].gameObject.AddComponent<BoxCollider>();
+				set.points[i].Set("spot", Make.Object("Spot", set.points[i].transform, false));
+				Make.Fill(set.points[i]);
+			}
+			GameObject tool = Make.Object("Tool", dock);
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState dab = controller.AddState("dab", 0.3f, true);
+			MinigameAnimatorEvents removed = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
+			removed.type = MinigameAnimatorEventType.Remove;
+			AnimatorState finish = controller.AddState("finish", 0.5f, false, removed);
+			AnimatorState gone = controller.AddState("gone", 1f, true);
+			controller.AddTransition(idle, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
+			controller.AddTransition(dab, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
+			controller.AddTransition(idle, dab, -1f, new AnimatorCondition(AnimatorConditionMode.If, "dab"));
+			controller.AddTransition(dab, idle, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "dab"));
+			controller.AddTransition(finish, gone, 1f);
+			Animator animator = tool.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("toolAnimator", animator).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(set.gameObject) });
+		}
+
+		/// <summary>
+		/// Picking the tick off the back: the tweezers dropped on the animal; the start, the line and
+		/// the target (on the minigame layer) and the tool with its clips dock at the back.
+		/// </summary>
+		static void Pick()
+		{
+			string[] clips = new string[]{ "place", "pick", "remove" };
+			MinigamePick game = Minigame<MinigamePick>(TherapyID.pickTick_back, MinigameScreenID.pick, 10, "__itemType", ItemType.tweezers,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.tickPosition,
+				"dockingPosition", AnimalObjectPosition.back, "clips", clips);
+			DockTarget(AnimalObjectType.tickPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			game.dockingPoint = dock;
+			game.colStart = Box(dock, "Start", new Vector3(-0.4f, 0f, 2f), new Vector3(0.15f, 0.15f, 0.05f));
+			game.colLine = Box(dock, "Line", new Vector3(0f, 0f, 2f), new Vector3(0.8f, 0.1f, 0.05f));
+			game.colTarget = Box(dock, "Target", new Vector3(0.4f, 0f, 1.95f), new Vector3(0.15f, 0.15f, 0.05f));
+			game.transReward = game.colTarget.transform;
+			game.animation = Make.Child<Animation>(dock, "Tool");
+			foreach(string clip in clips)
+			{
+				game.animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+		}
+
+		/// <summary>
+		/// A box collider on the minigame layer.
+		/// </summary>
+		static BoxCollider Box(Transform _parent, string _name, Vector3 _position, Vector3 _size)
+		{
+			BoxCollider box = Make.Child<BoxCollider>(_parent, _name);
+			box.gameObject.layer = layerMinigame;
+			box.transform.localPosition = _position;
+			box.transform.localScale = _size;
+			return box;
+		}
+
+		/// <summary>
+		/// The objects a tool minigame uses for every animal.
+		/// </summary>
+		static CompabilityObjects Compatible(params GameObject[] _objects)
+		{
+			return Serialized.New<CompabilityObjects>("__editorID", "all", "type", AnimalType.all, "__AnimalClass", AnimalClass.all, "__objects", _objects);
+		}
+
+		/// <summary>
+		/// An Animation with one clip of the name.
+		/// </summary>
+		static Animation Clip(Transform _parent, string _name)
+		{
+			Animation animation = Make.Child<Animation>(_parent, _name);
+			animation.clip = Assets.Animation(_name, 1f);
+			return animation;
 		}
 
 		/// <summary>
@@ -185,12 +375,16 @@ namespace Host
 				Therapy(TherapyID.medication_Antacid, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.medication_Painkiller, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.spirometry, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.weigh, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
+				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -199,6 +393,11 @@ namespace Host
 				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wait_standard, TherapyID.report),
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
+				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
+				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
+				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
+				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
+				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
 			};
 		}
 	}
