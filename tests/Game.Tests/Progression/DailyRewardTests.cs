@@ -52,4 +52,13 @@ public class DailyRewardTests : ProgressionTest
 		Assert.False(Player.Sees("collect"));
 		Assert.Equal(50, IngameStore.coins);
 	}
+
+	[Fact]
+	public void TheSameDayAYearLaterIsANewDay()
+	{
+		Boot();
+		Play();
+		LastCollected(DateTime.Now.AddYears(-1));
+		Assert.True(Session.Until(() => Player.Sees("event_dailyBonus(Clone)"), 16f));
+	}
 }

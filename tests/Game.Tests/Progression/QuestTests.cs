@@ -44,4 +44,26 @@ public class QuestTests : ProgressionTest
 		Assert.Equal("30/40", Slot("pool_coins").txtProgress.text);
 		Assert.Equal(1, QuestSystem.GetCompletionCount("quest_coins"));
 	}
+
+	[Fact]
+	public void EachVideoPaysOnceAndAQuestEndsAfterItsRepetitions()
+	{
+		Boot();
+		Play();
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_video") != null && Slot("pool_coins") != null, 2f));
+		int videos = IronSource.Agent.videosShown;
+		PressIn(Slot("quest_video"), "collect");
+		Land();
+		PressIn(Slot("quest_video"), "collect");
+		Land();
+		Assert.Equal(videos + 2, IronSource.Agent.videosShown);
+		Assert.Equal(60, IngameStore.coins);
+
+		PressIn(Slot("pool_coins"), "collect");
+		Land();
+		Session.Seconds(1f);
+		Assert.Null(Slot("pool_coins"));
+		Assert.Equal(1, QuestSystem.GetCompletionCount("pool_coins"));
+	}
 }
