@@ -196,13 +196,17 @@ namespace Host
 			RectTransform row;
 			postcardAlbum.Set("scrollablePage", Page(postcardAlbum.transform, out row));
 			Postcard card = row.gameObject.AddComponent<Postcard>();
-			card.Set("button", Make.Button(card.transform, "button", card, "OnClick"));
+			Button button = Make.Button(card.transform, "button", card, "OnClick");
+			button.image = button.gameObject.AddComponent<Image>();
+			card.Set("button", button);
 
 			List<AnimalPhotoSetup> setups = new List<AnimalPhotoSetup>((AnimalPhotoSetup[])studio.Get("setupInfos") ?? new AnimalPhotoSetup[0]);
 			PhotoSet set = Serialized.New<PhotoSet>("editorID", "postcard", "camPosition", AnimalObjectType.photoPositionPortrait,
 				"animalPosition", Make.Object("PostcardPosition", studio.transform), "animatorState", "photo", "objects", new GameObject[0]);
 			setups.Add(Serialized.New<AnimalPhotoSetup>("editorID", "postcard", "type", AnimalPhotoType.postcard, "photoWidth", 64, "photoHeight", 48, "aspect", 4f / 3f, "photoSets", new PhotoSet[]{ set }));
 			studio.Set("setupInfos", setups.ToArray());
+			// Any discharged patient may send a postcard, the first one surely.
+			globals.GetComponentInChildren<Balancing>(true).Set("__minAverageStateForPostcard", 0f);
 		}
 	}
 }
