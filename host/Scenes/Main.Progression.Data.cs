@@ -9,15 +9,16 @@ namespace Host
 	public static partial class MainScene
 	{
 		/// <summary>
-		/// The story category: collect coins first, then open a loot box and the daily bonus; the
-		/// main pool: collect coins once more, one repetition.
+		/// The story category: collect coins first, then open a loot box, then (once the loot box quest
+		/// is done) the daily bonus; the main pool: collect coins once more, one repetition.
 		/// </summary>
 		static QuestCategory[] QuestCategories()
 		{
 			QuestCategory story = Category("story", 1, 2, false, new QuestInfo[]{
 				Quest("quest_coins", 0, Objective(ActionType.collect_coins, 20, LootBoxType.undef, -1), Reward(RewardType.xp, 5), Reward(RewardType.diamonds, 1)),
 				Quest("quest_loot", 1, Objective(ActionType.collect_loot, 1, LootBoxType.basic, -1), Reward(RewardType.xp, 5)),
-				Quest("quest_daily", 1, Objective(ActionType.collect_daily_bonus, 1, LootBoxType.undef, -1), Reward(RewardType.coins, 10)),
+				Quest("quest_daily", 1, Objective(ActionType.collect_daily_bonus, 1, LootBoxType.undef, -1), Reward(RewardType.coins, 10))
+					.Set("__conditions", new List<Condition>{ Serialized.New<Condition>("type", ConditionType.questCompleted, "valueString", "quest_loot") }),
 			});
 			QuestCategory pool = Category("pool", 0, 3, true, new QuestInfo[]{
 				Quest("pool_coins", -1, Objective(ActionType.collect_coins, 40, LootBoxType.undef, 1), Reward(RewardType.xp, 2)),

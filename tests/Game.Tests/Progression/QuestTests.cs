@@ -32,14 +32,16 @@ public class QuestTests : ProgressionTest
 		Land();
 		Assert.Equal("1", MainScene.ingameUI.valueDiamonds.txtValue.text);
 		Assert.Equal(5, PlayerData.playerXP);
-		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null, 2f));
+		Assert.True(Session.Until(() => Slot("quest_loot") != null, 2f));
 		Assert.Null(Slot("quest_coins"));
+		Assert.Null(Slot("quest_daily"));
 
 		Restart();
 		Play();
 		Player.Press("quests");
-		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null && Slot("pool_coins") != null, 2f));
+		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("pool_coins") != null, 2f));
 		Assert.Null(Slot("quest_coins"));
+		Assert.Null(Slot("quest_daily"));
 		Assert.Null(Slot("quest_video"));
 		Assert.Equal("30/40", Slot("pool_coins").txtProgress.text);
 		Assert.Equal(1, QuestSystem.GetCompletionCount("quest_coins"));
