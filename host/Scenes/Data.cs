@@ -39,49 +39,9 @@ namespace Host
 			return new SeasonDependentID[]{
 				Serialized.New<SeasonDependentID>("id", "deco_xmas_tree", "allowedSeasons", new Season[]{ Season.xmas }),
 				Serialized.New<SeasonDependentID>("id", "deco_easter_egg", "allowedSeasons", new Season[]{ Season.easter }),
+				Serialized.New<SeasonDependentID>("id", xmasTab, "allowedSeasons", new Season[]{ Season.xmas }),
+				Serialized.New<SeasonDependentID>("id", xmasItem, "allowedSeasons", new Season[]{ Season.xmas }),
 			};
-		}
-
-		public static IapCategory[] StoreCategories()
-		{
-			return new IapCategory[]{
-				Category("coins", 0, IapCategoryType.currency),
-				Category("diamonds", 1, IapCategoryType.currency),
-				Category("animals", 2, IapCategoryType.standard),
-				Category("decorations", 3, IapCategoryType.preview),
-			};
-		}
-
-		static IapCategory Category(string _id, int _index, IapCategoryType _style)
-		{
-			IapCategory category = Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "style", _style);
-			category.subCategories = new IapSubCategory[]{ Serialized.New<IapSubCategory>("id", _id, "index", _index, "locaID", "STORE_CATEGORY_" + _id.ToUpper()) };
-			return category;
-		}
-
-		public static IapItem[] StoreItems()
-		{
-			return new IapItem[]{
-				Item("coins_small", 0, IapType.currency, -1, -1, 500, 0),
-				Item("diamonds_small", 1, IapType.currency, -1, -1, 0, 20),
-				Item(newsItem, 2, IapType.item, -1, 30, 0, 0),
-				Item("deco_xmas_tree", 3, IapType.item, 200, -1, 0, 0),
-				Item("deco_easter_egg", 3, IapType.item, 200, -1, 0, 0),
-				Item("fullversion", 2, IapType.item, -1, -1, 0, 0),
-			};
-		}
-
-		static IapItem Item(string _id, int _subCategory, IapType _type, int _coins, int _diamonds, int _packCoins, int _packDiamonds)
-		{
-			Contents contents = new Contents();
-			contents.coins = _packCoins;
-			contents.diamonds = _packDiamonds;
-			contents.ids = new string[0];
-			IapItem item = Serialized.New<IapItem>("id", _id, "subCategory", _subCategory, "type", _type, "priceCoins", _coins, "priceDiamonds", _diamonds, "contents", contents,
-				"locaIdTitle", "STORE_" + _id.ToUpper(), "locaIdDescription", "STORE_" + _id.ToUpper() + "_DESC", "specialOfferTimes", new SpecialOfferTime[0]);
-			item.sku = new SkuData();
-			item.tracking = new TrackingData();
-			return item;
 		}
 	}
 }

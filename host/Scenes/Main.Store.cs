@@ -1,19 +1,27 @@
+using Store;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
 	/// <summary>
-	/// The in-game store: IngameStore on the object Game switches on, and IngameStoreUI with its
-	/// animator.
+	/// The in-game store: IngameStore with its catalogue on the object Game switches on, and
+	/// IngameStoreUI with its background, header (coins, diamonds, close, restore), popup and one
+	/// page per category style (small, overview, standard, preview, currency). Its animator follows
+	/// "mode" (-1 hidden at the start, 0..4 a page) and shows the page of the mode; the hidden state
+	/// tells the UI so (OnAnimatorStateReached). The preview studio has one set, id 0.
 	/// </summary>
 	public static partial class MainScene
 	{
-		public static Store.IngameStore store;
-		public static Store.IngameStoreUI storeUI;
+		public static IngameStore store;
+		public static IngameStoreUI storeUI;
+
+		/// <summary>Entries on one page of a store list: two rows of two.</summary>
+		public const int storeEntriesPerPage = 4;
 
 		static void BuildStore()
 		{
-			store = Make.Child<Store.IngameStore>(null, "IngameStore", false);
+			store = Make.Child<IngameStore>(null, "IngameStore", false);
 			store.categories = Data.StoreCategories();
 			store.items = Data.StoreItems();
 			store.coinsCategory = "coins";
@@ -21,8 +29,322 @@ namespace Host
 			store.fullVersionItem = "fullversion";
 			game.Set("ingameStoreObject", store.gameObject);
 
-			storeUI = Make.Child<Store.IngameStoreUI>(canvas, "IngameStoreUI");
-			storeUI.Set("animator", Animators.Plain(storeUI.gameObject));
+			storeUI = Make.Child<RectTransform>(canvas, "IngameStoreUI").gameObject.AddComponent<IngameStoreUI>();
+			Transform t = storeUI.transform;
+			storeUI.background = Make.Child<IngameStoreBackground>(t, "Background", false);
+			storeUI.panel = Make.Child<RectTransform>(t, "Panel", false);
+			storeUI.header = Make.Object("Header", storeUI.panel);
+			storeUI.textCoins = Make.Child<Text>(storeUI.header.transform, "coins");
+			storeUI.textDiamonds = Make.Child<Text>(storeUI.header.transform, "diamonds");
+			storeUI.btnClose = Make.Button(storeUI.panel, "close", storeUI, "OnClick", "close").gameObject;
+			storeUI.btnRestore = Make.Button(storeUI.panel, "restore", storeUI, "OnClick", "restore").gameObject;
+			storeUI.popup = StorePopup(t);
+
+			GameObject small = StorePage(t, "Small", IapCategoryType.small, false, false);
+			GameObject overview = StorePage(t, "Overview", IapCategoryType.overview, false, false);
+			GameObject standard = StorePage(t, "Standard", IapCategoryType.standard, true, true);
+			GameObject preview = StorePage(t, "Preview", IapCategoryType.preview, true, true);
+			GameObject currency = StorePage(t, "Currency", IapCategoryType.currency, false, true);
+			Make.Button(small.transform, "close", storeUI, "OnClick", "close");
+
+			GameObject[] all = new GameObject[]{ storeUI.panel.gameObject, small, overview, standard, preview, currency };
+			AnimatorController controller = new AnimatorController();
+			OnAnimatorStateReached hidden = ScriptableObject.CreateInstance<OnAnimatorStateReached>();
+			hidden.visible = false;
+			controller.AddState("hidden", 1f, true, hidden, StoreModeShows.Objects(all));
+			controller.AddTransition(null, controller.states[0], -1f, new AnimatorCondition(AnimatorConditionMode.Less, "mode", 0f));
+			StoreMode(controller, "small", 0, all, small);
+			StoreMode(controller, "overview", 1, all, storeUI.panel.gameObject, overview);
+			StoreMode(controller, "standard", 2, all, storeUI.panel.gameObject, standard);
+			StoreMode(controller, "preview", 3, all, storeUI.panel.gameObject, preview);
+			StoreMode(controller, "currency", 4, all, storeUI.panel.gameObject, currency);
+			Animator animator = storeUI.gameObject.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			// The controller's "mode" starts at -1: the store is hidden.
+			animator.SetInteger("mode", -1);
+			storeUI.animator = animator;
+
+			StoreStudioSet set = Make.Child<StoreStudioSet>(globals.GetComponentInChildren<StoreStudio>(true).transform, "Set0");
+			Camera cam = Make.Child<Camera>(set.transform, "Camera");
+			cam.targetTexture = new RenderTexture(256, 256, 16);
+			set.Set("__id", 0).Set("cam", cam).Set("position", Make.Object("Position", set.transform));
+		}
+
+		static void StoreMode(AnimatorController _controller, string _name, int _mode, GameObject[] _all, params GameObject[] _shown)
+		{
+			AnimatorState state = _controller.AddState(_name, 1f, true, StoreModeShows.Objects(_all, _shown));
+			_controller.AddTransition(null, state, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "mode", _mode));
+		}
+
+		/// <summary>
+		/// The confirm popup: yes, no and OK report to the popup; its animator brings it in while
+		/// "show" is set and switches it off once it is out (OnPopupHidden).
+		/// </summary>
+		static IngameStorePopup StorePopup(Transform _parent)
+		{
+			IngameStorePopup popup = Make.Child<IngameStorePopup>(_parent, "StorePopup");
+			popup.message = Make.Child<Text>(popup.transform, "Message");
+			popup.btnYes = Make.Button(popup.transform, "yes", popup, "OnClick", "yes").gameObject;
+			popup.btnNo = Make.Button(popup.transform, "no", popup, "OnClick", "no").gameObject;
+			popup.btnOK = Make.Button(popup.transform, "ok", popup, "OnClick", "ok").gameObject;
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState visible = controller.AddState("visible", 1f, true);
+			AnimatorState disappear = controller.AddState("disappear", Animators.fadeTime, false);
+			AnimatorState hidden = controller.AddState("hidden", 1f, true, ScriptableObject.CreateInstance<OnPopupHidden>());
+			controller.AddTransition(idle, visible, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
+			controller.AddTransition(hidden, visible, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
+			controller.AddTransition(visible, disappear, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "show"));
+			controller.AddTransition(disappear, hidden, 1f);
+			popup.animator = popup.gameObject.AddComponent<Animator>();
+			popup.animator.runtimeAnimatorController = controller;
+			return popup;
+		}
+
+		/// <summary>
+		/// A page of the store: its title and overview button, the list (a scrollable page of two
+		/// rows of two with previous and next buttons) and, as the style asks, the selection of
+		/// the item, the tabs and the special button to deco mode. The small page shows one entry.
+		/// </summary>
+		static GameObject StorePage(Transform _parent, string _name, IapCategoryType _style, bool _selection, bool _tabs)
+		{
+			IngameStorePage page = Make.Child<RectTransform>(_parent, _name, false).gameObject.AddComponent<IngameStorePage>();
+			Transform t = page.transform;
+			page.style = _style;
+			page.title = Make.Child<Text>(t, "Title");
+			page.btnOverview = Make.Button(t, "overview", storeUI, "OnClick", "overview").gameObject;
+			if(_style == IapCategoryType.small){
+				page.singleEntry = StoreEntry(t, "Entry");
+				return page.gameObject;
+			}
+			page.scrollablePage = StoreList(t, _style != IapCategoryType.overview);
+			if(_selection){
+				page.selection = StoreSelection(t);
+			}
+			if(_tabs){
+				Transform tabs = Make.Object("Tabs", t).transform;
+				IngameStoreTab tab = Make.Child<IngameStoreTab>(tabs, "Tab");
+				Make.Wire(tab, tab, "OnClick");
+				tab.objActive = Make.Object("Active", tab.transform);
+				tab.objSelected = Make.Object("Selected", tab.transform);
+				tab.txtLabelActive = Make.Child<Text>(tab.objActive.transform, "Label");
+				tab.txtLabelSelected = Make.Child<Text>(tab.objSelected.transform, "Label");
+				tab.notifierObj = Make.Object("Notifier", tab.transform);
+				tab.txtNotifier = Make.Child<Text>(tab.notifierObj.transform, "Text");
+				page.prefabTab = tab.gameObject;
+				IngameStoreSpecialButton special = Make.Child<IngameStoreSpecialButton>(t, "decoMode");
+				special.id = "decoMode";
+				Make.Wire(special, special, "OnClick");
+			}
+			return page.gameObject;
+		}
+
+		/// <summary>
+		/// The list: viewport, content and four placeholders where the entries of a page stand
+		/// (the list copies the entry for the previous, current and next page), the navigation bar.
+		/// </summary>
+		static ScrollablePage StoreList(Transform _parent, bool _items)
+		{
+			RectTransform viewport = Make.Child<RectTransform>(_parent, "Viewport");
+			viewport.sizeDelta = new Vector2(440f, 400f);
+			ScrollRect scroll = viewport.gameObject.AddComponent<ScrollRect>();
+			RectTransform content = Make.Child<RectTransform>(viewport, "Content");
+			content.sizeDelta = new Vector2(440f, 400f);
+			scroll.content = content;
+			scroll.viewport = viewport;
+			ScrollablePage list = viewport.gameObject.AddComponent<ScrollablePage>();
+			RectTransform entry = (RectTransform)StoreEntry(content, "Entry", _items).transform;
+			entry.sizeDelta = new Vector2(190f, 190f);
+			RectTransform[] placeholders = new RectTransform[storeEntriesPerPage];
+			for(int i=0; i<placeholders.Length; ++i)
+			{
+				placeholders[i] = Make.Child<RectTransform>(content, "Placeholder" + i);
+				placeholders[i].anchoredPosition = new Vector2((i % 2) * 220f, (i / 2) * -220f);
+				placeholders[i].sizeDelta = entry.sizeDelta;
+			}
+			ScrollNavigationBar bar = Make.Child<ScrollNavigationBar>(_parent, "Navigation");
+			bar.btnPrev = Make.Button(bar.transform, "previous", list, "OnPreviousPage").gameObject;
+			bar.btnNext = Make.Button(bar.transform, "next", list, "OnNextPage").gameObject;
+			bar.indicator = Make.Child<Image>(bar.transform, "Indicator").gameObject;
+			bar.spriteActive = Assets.Sprite("page_active");
+			bar.spriteInactive = Assets.Sprite("page_inactive");
+			list.Set("transViewport", viewport).Set("transContent", content).Set("scrollRect", scroll).Set("navigationBar", bar)
+				.Set("prefab", entry).Set("placeholders", placeholders).Set("numRows", 2);
+			return list;
+		}
+
+		/// <summary>
+		/// An entry of a list: a click selects it (an item) or opens it (a category); icon, title,
+		/// count, new-items badge, indicators and, for items, the purchase button.
+		/// </summary>
+		static IngameStoreEntry StoreEntry(Transform _parent, string _name, bool _purchase = true)
+		{
+			IngameStoreEntry entry = Make.Child<RectTransform>(_parent, _name).gameObject.AddComponent<IngameStoreEntry>();
+			Make.Wire(entry, entry, "OnClick");
+			Transform t = entry.transform;
+			entry.objNotifier = Make.Object("Notifier", t);
+			entry.txtNotifier = Make.Child<Text>(entry.objNotifier.transform, "Text");
+			entry.contentCoins = Make.Object("ContentCoins", t);
+			entry.txtContentCoins = Make.Child<Text>(entry.contentCoins.transform, "Text");
+			entry.contentDiamonds = Make.Object("ContentDiamonds", t);
+			entry.txtContentDiamonds = Make.Child<Text>(entry.contentDiamonds.transform, "Text");
+			entry.objCount = Make.Object("Count", t);
+			entry.txtCount = Make.Child<Text>(entry.objCount.transform, "Text");
+			if(_purchase){
+				entry.purchaseButton = StoreButton(t, "buy");
+			}
+			Make.Fill(entry, "purchaseButton");
+			return entry;
+		}
+
+		/// <summary>
+		/// The selected item: its picture (the studio's render or the screenshot), its text with or
+		/// without the countdown, the purchased mark and the two buy buttons (money; coins or
+		/// diamonds).
+		/// </summary>
+		static IngameStoreSelection StoreSelection(Transform _parent)
+		{
+			IngameStoreSelection selection = Make.Child<RectTransform>(_parent, "Selection").gameObject.AddComponent<IngameStoreSelection>();
+			Transform t = selection.transform;
+			selection.transformMask = Make.Child<RectTransform>(t, "Mask");
+			selection.transformMask.sizeDelta = new Vector2(300f, 200f);
+			selection.renderImage = Make.Child<RawImage>(selection.transformMask, "Render");
+			selection.screenshot = Make.Child<RectTransform>(selection.transformMask, "Screenshot").gameObject.AddComponent<Image>();
+			selection.countdown = Make.Object("Countdown", t);
+			selection.textCountdown = Make.Child<Text>(selection.countdown.transform, "Text");
+			selection.btnBuy1 = StoreButton(t, "buy1");
+			selection.btnBuy2 = StoreButton(t, "buy2");
+			Make.Fill(selection);
+			return selection;
+		}
+
+		/// <summary>
+		/// A purchase button with one variant per currency, each showing its price (normal), locked,
+		/// busy, too expensive (leads to the currency) or offline (tells so); "purchased" when the
+		/// item is sold out.
+		/// </summary>
+		static IngameStoreButton StoreButton(Transform _parent, string _name)
+		{
+			IngameStoreButton button = Make.Child<IngameStoreButton>(_parent, _name);
+			button.varMoney = StoreButtonVariant(button, "money");
+			button.varCoins = StoreButtonVariant(button, "coins");
+			button.varDiamonds = StoreButtonVariant(button, "diamonds");
+			button.objPurchased = Make.Object("purchased", button.transform);
+			return button;
+		}
+
+		static IngameStoreButtonVariant StoreButtonVariant(IngameStoreButton _button, string _name)
+		{
+			IngameStoreButtonVariant variant = Make.Child<IngameStoreButtonVariant>(_button.transform, _name);
+			Transform t = variant.transform;
+			variant.objNormal = Make.Button(t, "price", _button, "OnClick").gameObject;
+			variant.objLocked = Make.Object("locked", t);
+			variant.objBusy = Make.Object("busy", t);
+			variant.objTooExpensive = Make.Button(t, "tooExpensive", _button, "OnClickTooExpensiv").gameObject;
+			variant.objOffline = Make.Button(t, "offline", _button, "OnClickOffline").gameObject;
+			foreach(GameObject obj in new GameObject[]{ variant.objNormal, variant.objLocked, variant.objBusy, variant.objTooExpensive })
+			{
+				Make.Child<Text>(obj.transform, "Text");
+			}
+			return variant;
+		}
+	}
+
+	public static partial class Data
+	{
+		/// <summary>
+		/// The store's categories in the overview's order: coin packs, diamond packs, animals,
+		/// items, decorations (standard and, in its season, Christmas; with the way to deco mode).
+		/// Each sub-category's index is the subCategory of its items.
+		/// </summary>
+		public static IapCategory[] StoreCategories()
+		{
+			return new IapCategory[]{
+				StoreCategory("coins", 5, IapCategoryType.currency, StoreTab("coins", 0)),
+				StoreCategory("diamonds", 4, IapCategoryType.currency, StoreTab("diamonds", 1)),
+				StoreCategory("animals", 3, IapCategoryType.standard, StoreTab("animals", 2)),
+				StoreCategory("items", 2, IapCategoryType.standard, StoreTab("items", 3)),
+				StoreCategory("decorations", 1, IapCategoryType.preview, StoreTab("decorations", 4), StoreTab(xmasTab, 5)).Set("specialButtons", new string[]{ "decoMode" }),
+			};
+		}
+
+		/// <summary>The decorations' Christmas tab: a season id (SeasonDependentIds).</summary>
+		public const string xmasTab = "deco_xmas";
+		/// <summary>The decoration sold only at Christmas.</summary>
+		public const string xmasItem = "lantern_05";
+		/// <summary>An offer for the first three days after the install.</summary>
+		public const string offerItem = "animal_koala";
+
+		static IapCategory StoreCategory(string _id, int _priority, IapCategoryType _style, params IapSubCategory[] _subs)
+		{
+			return Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "priority", _priority, "style", _style,
+				"icon", Assets.Sprite("store_" + _id), "subCategories", _subs);
+		}
+
+		static IapSubCategory StoreTab(string _id, int _index)
+		{
+			return Serialized.New<IapSubCategory>("id", _id, "index", _index, "locaID", "STORE_TAB_" + _id.ToUpper());
+		}
+
+		/// <summary>
+		/// The store's items. Coin and diamond packs for money, coins for diamonds; animal types
+		/// (AnimalTypeInfo.storeID), a bundle of an animal and an item for money, the full version
+		/// (hidden, money only); the inventory's items (Item.storeID); deco variations
+		/// ("DecoType_NN"), a box upgrade (DecoInfo.upgradeIds), a locked lamp and the Christmas
+		/// lantern.
+		/// </summary>
+		public static IapItem[] StoreItems()
+		{
+			IapItem[] items = new IapItem[]{
+				StorePack("coins_small", 0, 3, 500, 0).Set("sku", StoreSku("coins_small")),
+				StorePack("coins_big", 0, 2, 3000, 0).Set("sku", StoreSku("coins_big")),
+				StorePack("coins_for_diamonds", 0, 1, 1000, 0).Set("priceDiamonds", 10),
+				StorePack("diamonds_small", 1, 2, 0, 20).Set("sku", StoreSku("diamonds_small")),
+				StorePack("diamonds_big", 1, 1, 0, 120).Set("sku", StoreSku("diamonds_big")),
+				StoreItem(newsItem, 2, 4, -1, 30),
+				StoreItem("animal_labrador", 2, 3, 800, -1),
+				StoreItem(offerItem, 2, 2, 600, -1).Set("specialOfferTimes", new SpecialOfferTime[]{ Serialized.New<SpecialOfferTime>("hoursStart", 0, "hoursEnd", 72) }),
+				StoreItem("bundle_pets", 2, 1, -1, -1).Set("type", IapType.bundle).Set("sku", StoreSku("bundle_pets")),
+				StoreItem("fullversion", 2, 0, -1, -1).Set("hidden", true).Set("sku", StoreSku("fullversion")),
+				StoreItem("item_treat_std", 3, 7, 50, -1).Set("consumable", true),
+				StoreItem("item_bandage_std", 3, 6, 80, -1).Set("consumable", true),
+				StoreItem("item_antibiotic_std", 3, 5, -1, 2).Set("consumable", true),
+				StoreItem("item_germicide_std", 3, 4, 60, -1).Set("consumable", true),
+				StoreItem("item_ointment_heal_std", 3, 3, 70, -1).Set("consumable", true),
+				StoreItem("item_shampoo_std", 3, 2, 40, -1).Set("consumable", true),
+				StoreItem("carpet_01", 4, 5, 300, -1).Set("previewPrefab", Make.Child<Animator>(null, "preview_carpet_01", false).gameObject),
+				StoreItem("carpet_02", 4, 4, 400, -1).Set("screenshot", Assets.Sprite("screenshot_carpet_02")),
+				StoreItem("painting_01", 4, 3, -1, 5),
+				StoreItem("upgrade_box_2", 4, 2, 1000, -1),
+				StoreItem("lamp_01", 4, 1, 200, -1).Set("locked", true),
+				StoreItem(xmasItem, 5, 1, 250, -1),
+			};
+			items[8].contents.ids = new string[]{ "animal_panda", "item_treat_std" };
+			return items;
+		}
+
+		static IapItem StorePack(string _id, int _subCategory, int _priority, int _coins, int _diamonds)
+		{
+			IapItem item = StoreItem(_id, _subCategory, _priority, -1, -1).Set("type", IapType.currency);
+			item.contents.coins = _coins;
+			item.contents.diamonds = _diamonds;
+			return item;
+		}
+
+		static IapItem StoreItem(string _id, int _subCategory, int _priority, int _coins, int _diamonds)
+		{
+			IapItem item = Serialized.New<IapItem>("id", _id, "subCategory", _subCategory, "priority", _priority, "type", IapType.item, "priceCoins", _coins, "priceDiamonds", _diamonds,
+				"locaIdTitle", "STORE_" + _id.ToUpper(), "locaIdDescription", "STORE_" + _id.ToUpper() + "_DESC", "icon", Assets.Sprite("store_" + _id), "specialOfferTimes", new SpecialOfferTime[0]);
+			item.contents.ids = new string[0];
+			return item;
+		}
+
+		static SkuData StoreSku(string _id)
+		{
+			SkuData sku = new SkuData();
+			sku.google = "sku_" + _id;
+			sku.apple = "sku_" + _id;
+			return sku;
 		}
 	}
 }
