@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Store;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,13 +40,13 @@ namespace Host
 			storeUI.btnClose = Make.Button(storeUI.panel, "close", storeUI, "OnClick", "close").gameObject;
 			storeUI.btnRestore = Make.Button(storeUI.panel, "restore", storeUI, "OnClick", "restore").gameObject;
 			storeUI.popup = StorePopup(t);
+			Make.Leave(storeUI, "selection");
 
 			GameObject small = StorePage(t, "Small", IapCategoryType.small, false, false);
 			GameObject overview = StorePage(t, "Overview", IapCategoryType.overview, false, false);
 			GameObject standard = StorePage(t, "Standard", IapCategoryType.standard, true, true);
 			GameObject preview = StorePage(t, "Preview", IapCategoryType.preview, true, true);
-			GameObject currency = StorePage(t, "Currency", IapCategoryType.currency, false, true);
-			Make.Button(small.transform, "close", storeUI, "OnClick", "close");
+			GameObject currency = StorePage(t, "Currency", IapCategoryType.currency, false, false);
 
 			GameObject[] all = new GameObject[]{ storeUI.panel.gameObject, small, overview, standard, preview, currency };
 			AnimatorController controller = new AnimatorController();
@@ -112,14 +113,26 @@ namespace Host
 			Transform t = page.transform;
 			page.style = _style;
 			page.title = Make.Child<Text>(t, "Title");
-			page.btnOverview = Make.Button(t, "overview", storeUI, "OnClick", "overview").gameObject;
+			List<string> empty = new List<string>();
 			if(_style == IapCategoryType.small){
 				page.singleEntry = StoreEntry(t, "Entry");
+				Make.Button(t, "close", storeUI, "OnClick", "close");
+				Make.Leave(page, "scrollablePage", "selection", "prefabTab", "btnOverview");
 				return page.gameObject;
+			}
+			empty.Add("singleEntry");
+			if(_style == IapCategoryType.overview){
+				empty.Add("btnOverview");
+			}
+			else{
+				page.btnOverview = Make.Button(t, "overview", storeUI, "OnClick", "overview").gameObject;
 			}
 			page.scrollablePage = StoreList(t, _style != IapCategoryType.overview);
 			if(_selection){
 				page.selection = StoreSelection(t);
+			}
+			else{
+				empty.Add("selection");
 			}
 			if(_tabs){
 				Transform tabs = Make.Object("Tabs", t).transform;
@@ -136,6 +149,10 @@ namespace Host
 				special.id = "decoMode";
 				Make.Wire(special, special, "OnClick");
 			}
+			else{
+				empty.Add("prefabTab");
+			}
+			Make.Leave(page, empty.ToArray());
 			return page.gameObject;
 		}
 
@@ -193,7 +210,9 @@ namespace Host
 			if(_purchase){
 				entry.purchaseButton = StoreButton(t, "buy");
 			}
-			Make.Fill(entry, "purchaseButton");
+			else{
+				Make.Leave(entry, "purchaseButton");
+			}
 			return entry;
 		}
 
@@ -214,7 +233,6 @@ namespace Host
 			selection.textCountdown = Make.Child<Text>(selection.countdown.transform, "Text");
 			selection.btnBuy1 = StoreButton(t, "buy1");
 			selection.btnBuy2 = StoreButton(t, "buy2");
-			Make.Fill(selection);
 			return selection;
 		}
 

@@ -135,7 +135,7 @@ namespace Host
 			}
 			SpecialOfferButtonControl offer = Make.Child<SpecialOfferButtonControl>(t, "SpecialOffer");
 			offer.Set("objectToDisplay", Make.Button(offer.transform, "specialOffer", offer, "OnButton").gameObject).Set("season", Season.xmas)
-				.Set("targetType", NewsTarget.store).Set("storeTargetItem", "deco_xmas_tree");
+				.Set("targetType", NewsTarget.store).Set("storeTargetItem", Data.xmasItem);
 						GlobalIndicators indicators = Make.Child<GlobalIndicators>(t, "GlobalIndicators");
 			List<GlobalIndicator> list = new List<GlobalIndicator>();
 			foreach(EventButtonType type in new EventButtonType[]{ EventButtonType.newAnimal, EventButtonType.dailyBonus, EventButtonType.helper, EventButtonType.newPostcard, EventButtonType.lexicon })

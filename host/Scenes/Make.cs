@@ -17,6 +17,7 @@ namespace Host
 	public static class Make
 	{
 		private static List<KeyValuePair<GameObject, bool>> roots = new List<KeyValuePair<GameObject, bool>>();
+		private static Dictionary<Component, string[]> left = new Dictionary<Component, string[]>();
 
 		/// <summary>
 		/// A new object. A root object waits inactive until Activate, so every component of the
@@ -49,11 +50,13 @@ namespace Host
 			{
 				foreach(MonoBehaviour component in root.Key.GetComponentsInChildren<MonoBehaviour>(true))
 				{
+					string[] keep;
 					if(component.GetType().Assembly == typeof(Game).Assembly){
-						Fill(component);
+						Fill(component, left.TryGetValue(component, out keep) ? keep : new string[0]);
 					}
 				}
 			}
+			left.Clear();
 			foreach(KeyValuePair<GameObject, bool> root in built)
 			{
 				root.Key.SetActive(root.Value);
@@ -66,6 +69,15 @@ namespace Host
 					animator.Update(0f);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Slots the scene leaves empty on that component: Activate does not fill them.
+		/// </summary>
+		public static T Leave<T>(T _component, params string[] _fields) where T : Component
+		{
+			left[_component] = _fields;
+			return _component;
 		}
 
 		public static T Child<T>(Transform _parent, string _name, bool _active = true) where T : Component
