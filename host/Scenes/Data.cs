@@ -43,5 +43,18 @@ namespace Host
 				Serialized.New<SeasonDependentID>("id", xmasItem, "allowedSeasons", new Season[]{ Season.xmas }),
 			};
 		}
+
+		static IapItem Item(string _id, int _subCategory, IapType _type, int _coins, int _diamonds, int _packCoins, int _packDiamonds)
+		{
+			Contents contents = new Contents();
+			contents.coins = _packCoins;
+			contents.diamonds = _packDiamonds;
+			contents.ids = new string[0];
+			IapItem item = Serialized.New<IapItem>("id", _id, "subCategory", _subCategory, "type", _type, "priceCoins", _coins, "priceDiamonds", _diamonds, "contents", contents,
+				"locaIdTitle", "STORE_" + _id.ToUpper(), "locaIdDescription", "STORE_" + _id.ToUpper() + "_DESC", "specialOfferTimes", new SpecialOfferTime[0]);
+			item.sku = new SkuData();
+			item.tracking = new TrackingData();
+			return item;
+		}
 	}
 }

@@ -28,6 +28,8 @@ namespace Host
 			store.coinsCategory = "coins";
 			store.diamondsCategory = "diamonds";
 			store.fullVersionItem = "fullversion";
+			// The catalogue is as given: what an item leaves empty (a picture, a prefab) stays so.
+			Make.Leave(store, "categories", "items");
 			game.Set("ingameStoreObject", store.gameObject);
 
 			storeUI = Make.Child<RectTransform>(canvas, "IngameStoreUI").gameObject.AddComponent<IngameStoreUI>();
@@ -270,10 +272,17 @@ namespace Host
 
 	public static partial class Data
 	{
+		/// <summary>The decorations' Christmas tab, sold only in its season (SeasonDependentIds).</summary>
+		public const string xmasTab = "deco_xmas";
+		/// <summary>The decoration on the Christmas tab.</summary>
+		public const string xmasItem = "carpet_00";
+		/// <summary>An offer for the first three days after the install.</summary>
+		public const string offerItem = "item_antibiotic_std";
+
 		/// <summary>
 		/// The store's categories in the overview's order: coin packs, diamond packs, animals,
 		/// items, decorations (standard and, in its season, Christmas; with the way to deco mode).
-		/// Each sub-category's index is the subCategory of its items.
+		/// A sub-category's index is the subCategory of its items.
 		/// </summary>
 		public static IapCategory[] StoreCategories()
 		{
@@ -281,22 +290,14 @@ namespace Host
 				StoreCategory("coins", 5, IapCategoryType.currency, StoreTab("coins", 0)),
 				StoreCategory("diamonds", 4, IapCategoryType.currency, StoreTab("diamonds", 1)),
 				StoreCategory("animals", 3, IapCategoryType.standard, StoreTab("animals", 2)),
-				StoreCategory("items", 2, IapCategoryType.standard, StoreTab("items", 3)),
-				StoreCategory("decorations", 1, IapCategoryType.preview, StoreTab("decorations", 4), StoreTab(xmasTab, 5)).Set("specialButtons", new string[]{ "decoMode" }),
+				StoreCategory("items", 2, IapCategoryType.standard, StoreTab("items", 4)),
+				StoreCategory("decorations", 1, IapCategoryType.preview, StoreTab("decorations", 3), StoreTab(xmasTab, 5)).Set("specialButtons", new string[]{ "decoMode" }),
 			};
 		}
 
-		/// <summary>The decorations' Christmas tab: a season id (SeasonDependentIds).</summary>
-		public const string xmasTab = "deco_xmas";
-		/// <summary>The decoration sold only at Christmas.</summary>
-		public const string xmasItem = "lantern_05";
-		/// <summary>An offer for the first three days after the install.</summary>
-		public const string offerItem = "animal_koala";
-
-		static IapCategory StoreCategory(string _id, int _priority, IapCategoryType _style, params IapSubCategory[] _subs)
+		static IapCategory StoreCategory(string _id, int _priority, IapCategoryType _style, params IapSubCategory[] _tabs)
 		{
-			return Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "priority", _priority, "style", _style,
-				"icon", Assets.Sprite("store_" + _id), "subCategories", _subs);
+			return Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "priority", _priority, "style", _style, "subCategories", _tabs);
 		}
 
 		static IapSubCategory StoreTab(string _id, int _index)
@@ -305,56 +306,35 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The store's items. Coin and diamond packs for money, coins for diamonds; animal types
-		/// (AnimalTypeInfo.storeID), a bundle of an animal and an item for money, the full version
-		/// (hidden, money only); the inventory's items (Item.storeID); deco variations
-		/// ("DecoType_NN"), a box upgrade (DecoInfo.upgradeIds), a locked lamp and the Christmas
-		/// lantern.
+		/// The store's items with the game's ids: coin and diamond packs for money and coins for
+		/// diamonds; the animal types (AnimalTypeInfo.storeID; the labrador comes free), a bundle
+		/// of the cat and treats for money, the full version (hidden, money only); the cat is shown in the studio, the bundle
+		/// by a screenshot; the inventory's
+		/// items (Item.storeID) with a first-days offer and a locked one; the Christmas carpet
+		/// ("DecoType_NN"). The decorations' own items join them from the deco area's data.
 		/// </summary>
 		public static IapItem[] StoreItems()
 		{
-			IapItem[] items = new IapItem[]{
-				StorePack("coins_small", 0, 3, 500, 0).Set("sku", StoreSku("coins_small")),
-				StorePack("coins_big", 0, 2, 3000, 0).Set("sku", StoreSku("coins_big")),
-				StorePack("coins_for_diamonds", 0, 1, 1000, 0).Set("priceDiamonds", 10),
-				StorePack("diamonds_small", 1, 2, 0, 20).Set("sku", StoreSku("diamonds_small")),
-				StorePack("diamonds_big", 1, 1, 0, 120).Set("sku", StoreSku("diamonds_big")),
-				StoreItem(newsItem, 2, 4, -1, 30),
-				StoreItem("animal_labrador", 2, 3, 800, -1),
-				StoreItem(offerItem, 2, 2, 600, -1).Set("specialOfferTimes", new SpecialOfferTime[]{ Serialized.New<SpecialOfferTime>("hoursStart", 0, "hoursEnd", 72) }),
-				StoreItem("bundle_pets", 2, 1, -1, -1).Set("type", IapType.bundle).Set("sku", StoreSku("bundle_pets")),
-				StoreItem("fullversion", 2, 0, -1, -1).Set("hidden", true).Set("sku", StoreSku("fullversion")),
-				StoreItem("item_treat_std", 3, 7, 50, -1).Set("consumable", true),
-				StoreItem("item_bandage_std", 3, 6, 80, -1).Set("consumable", true),
-				StoreItem("item_antibiotic_std", 3, 5, -1, 2).Set("consumable", true),
-				StoreItem("item_germicide_std", 3, 4, 60, -1).Set("consumable", true),
-				StoreItem("item_ointment_heal_std", 3, 3, 70, -1).Set("consumable", true),
-				StoreItem("item_shampoo_std", 3, 2, 40, -1).Set("consumable", true),
-				StoreItem("carpet_01", 4, 5, 300, -1).Set("previewPrefab", Make.Child<Animator>(null, "preview_carpet_01", false).gameObject),
-				StoreItem("carpet_02", 4, 4, 400, -1).Set("screenshot", Assets.Sprite("screenshot_carpet_02")),
-				StoreItem("painting_01", 4, 3, -1, 5),
-				StoreItem("upgrade_box_2", 4, 2, 1000, -1),
-				StoreItem("lamp_01", 4, 1, 200, -1).Set("locked", true),
-				StoreItem(xmasItem, 5, 1, 250, -1),
+			IapItem bundle = Item("bundle_pets", 2, IapType.bundle, -1, -1, 0, 0).Set("sku", StoreSku("bundle_pets")).Set("screenshot", Assets.Sprite("screenshot_bundle_pets"));
+			bundle.contents.ids = new string[]{ newsItem, "item_treat_std" };
+			return new IapItem[]{
+				Item("coins_small", 0, IapType.currency, -1, -1, 500, 0).Set("sku", StoreSku("coins_small")).Set("priority", 3),
+				Item("coins_big", 0, IapType.currency, -1, -1, 3000, 0).Set("sku", StoreSku("coins_big")).Set("priority", 2),
+				Item("coins_for_diamonds", 0, IapType.currency, -1, 10, 1000, 0).Set("priority", 1),
+				Item("diamonds_small", 1, IapType.currency, -1, -1, 0, 20).Set("sku", StoreSku("diamonds_small")).Set("priority", 2),
+				Item("diamonds_big", 1, IapType.currency, -1, -1, 0, 120).Set("sku", StoreSku("diamonds_big")).Set("priority", 1),
+				Item(newsItem, 2, IapType.item, -1, 30, 0, 0).Set("priority", 3).Set("previewPrefab", Make.Child<Animator>(null, "preview_" + newsItem, false).gameObject),
+				Item("animal_labrador", 2, IapType.item, 800, -1, 0, 0).Set("priority", 2),
+				bundle.Set("priority", 1),
+				Item("fullversion", 2, IapType.item, -1, -1, 0, 0).Set("hidden", true).Set("sku", StoreSku("fullversion")),
+				Item("item_treat_std", 4, IapType.item, 50, -1, 0, 0).Set("priority", 6),
+				Item("item_bandage_std", 4, IapType.item, 80, -1, 0, 0).Set("priority", 5),
+				Item(offerItem, 4, IapType.item, -1, 2, 0, 0).Set("priority", 4).Set("specialOfferTimes", new SpecialOfferTime[]{ Serialized.New<SpecialOfferTime>("hoursStart", 0, "hoursEnd", 72) }),
+				Item("item_germicide_std", 4, IapType.item, 60, -1, 0, 0).Set("priority", 3),
+				Item("item_shampoo_std", 4, IapType.item, 40, -1, 0, 0).Set("priority", 2),
+				Item("item_thread_std", 4, IapType.item, 70, -1, 0, 0).Set("priority", 1).Set("locked", true),
+				Item(xmasItem, 5, IapType.item, 250, -1, 0, 0),
 			};
-			items[8].contents.ids = new string[]{ "animal_panda", "item_treat_std" };
-			return items;
-		}
-
-		static IapItem StorePack(string _id, int _subCategory, int _priority, int _coins, int _diamonds)
-		{
-			IapItem item = StoreItem(_id, _subCategory, _priority, -1, -1).Set("type", IapType.currency);
-			item.contents.coins = _coins;
-			item.contents.diamonds = _diamonds;
-			return item;
-		}
-
-		static IapItem StoreItem(string _id, int _subCategory, int _priority, int _coins, int _diamonds)
-		{
-			IapItem item = Serialized.New<IapItem>("id", _id, "subCategory", _subCategory, "priority", _priority, "type", IapType.item, "priceCoins", _coins, "priceDiamonds", _diamonds,
-				"locaIdTitle", "STORE_" + _id.ToUpper(), "locaIdDescription", "STORE_" + _id.ToUpper() + "_DESC", "icon", Assets.Sprite("store_" + _id), "specialOfferTimes", new SpecialOfferTime[0]);
-			item.contents.ids = new string[0];
-			return item;
 		}
 
 		static SkuData StoreSku(string _id)

@@ -202,7 +202,7 @@ namespace Store
 
 		protected Text GetTextInChildren(GameObject _obj)
 		{
-			return (_obj != null) ? _obj.GetComponentInChildren<Text>() : null;
+			return (_obj != null) ? _obj.GetComponentInChildren<Text>(true) : null;
 		}
 	}
 }

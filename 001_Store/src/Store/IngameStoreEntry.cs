@@ -179,7 +179,7 @@ namespace Store
 
 			// set variables
 			SetActive(indicatorTemporary, temporary && purchasable);
-			SetActive(indicatorNew, _cat.numNew >= 0 && purchasable);
+			SetActive(indicatorNew, _cat.numNew > 0 && purchasable);
 		    SetActive(indicatorLocked, !purchasable && _cat.lockIfNothingToBuy);
 
 			// push sort value to back of list

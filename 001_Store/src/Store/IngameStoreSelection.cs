@@ -96,8 +96,7 @@ namespace Store
 
 			// time left
 			counter = 0.0f;
-			// tsLeft is still MinValue at this point, so the countdown layout is only reached if
-			// it gets assigned above.
+			tsLeft = item.GetTimeLeft();
 			if (tsLeft != TimeSpan.MinValue && tsLeft != TimeSpan.MaxValue)
 			{
 				textStandard.gameObject.SetActive(false);

@@ -267,8 +267,7 @@ namespace Store
 			if(instance.currentCategory == null || !instance.currentCategory.id.Equals(_cat))
 				instance.currentCategory = IngameStore.GetCategory(_cat);
 
-			// A negative _sub keeps the remembered subcategory. The raw _sub, even when negative,
-			// is still passed on to the page.
+			// A negative _sub keeps the remembered subcategory.
 			if(_sub >= 0)
 				instance.currentSubCategory = _sub;
 
@@ -276,7 +275,7 @@ namespace Store
 				SetMode(instance.currentCategory.style);
 
 			if(instance.currentpage != null)
-				instance.currentpage.SetCategory(instance.currentCategory, _sub, _showBtnOverview);
+				instance.currentpage.SetCategory(instance.currentCategory, instance.currentSubCategory, _showBtnOverview);
 		}
 
 
@@ -292,7 +291,7 @@ namespace Store
 				SetMode(instance.currentCategory.style);
 
 			if(instance.currentpage != null)
-				instance.currentpage.SetCategory(instance.currentCategory, _sub, _showBtnOverview);
+				instance.currentpage.SetCategory(instance.currentCategory, instance.currentSubCategory, _showBtnOverview);
 
 			if(instance.currentpage != null && instance.currentpage.selection != null)
 				instance.currentpage.SelectItem(IngameStore.GetItem(_item, false));

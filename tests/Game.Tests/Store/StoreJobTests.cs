@@ -1,0 +1,244 @@
+using System;
+using Billing;
+using Host;
+using Store;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The store jobs T1-T7 played through the store's UI from the host's start.
+/// </summary>
+public class StoreJobTests : StoreUITest
+{
+	[Fact]
+	public void T1_TheOverviewShowsTheCategoriesWithTheirNewItemsAndACategoryItsTabsAndPages()
+	{
+		Play(Christmas(true));
+		int badge = StoreBadge();
+		Player.Press("IngameUI/store");
+		Assert.Equal(new string[]{ "STORE_CATEGORY_COINS", "STORE_CATEGORY_DIAMONDS", "STORE_CATEGORY_ANIMALS", "STORE_CATEGORY_ITEMS" }, Titles());
+		Assert.Equal("5", Badge(Entry("STORE_CATEGORY_ITEMS")));
+		Player.Press("Overview/Navigation/next");
+		Assert.Equal(new string[]{ "STORE_CATEGORY_DECORATIONS" }, Titles());
+
+		Player.Press("Overview/Navigation/previous");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		Assert.Equal("STORE_CATEGORY_ITEMS", Page().title.text);
+		Assert.Equal(new string[]{ "STORE_ITEM_TREAT_STD", "STORE_ITEM_BANDAGE_STD", "STORE_ITEM_ANTIBIOTIC_STD", "STORE_ITEM_GERMICIDE_STD" }, Titles());
+		Assert.Equal(badge - 4, StoreBadge());
+		Player.Press("Standard/Navigation/next");
+		Assert.Equal(new string[]{ "STORE_ITEM_SHAMPOO_STD", "STORE_ITEM_THREAD_STD" }, Titles());
+		Assert.Equal(badge - 5, StoreBadge());
+		Player.Press("Standard/overview");
+		Assert.Equal(string.Empty, Badge(Entry("STORE_CATEGORY_ITEMS")));
+		Assert.False(Entry("STORE_CATEGORY_ITEMS").indicatorNew.activeSelf);
+
+		Player.Press("Overview/Navigation/next");
+		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
+		Assert.Equal(new string[]{ "STORE_TAB_DECORATIONS", "STORE_TAB_DECO_XMAS" }, Tabs().ConvertAll(t => t.title.text));
+		Tap(Tabs()[1]);
+		Assert.Equal(new string[]{ "STORE_" + Data.xmasItem.ToUpper() }, Titles());
+		Assert.True(Tabs()[1].objSelected.activeSelf);
+	}
+
+	[Fact]
+	public void T2_TheSelectedItemShowsItsPictureTextCountdownAndButtons()
+	{
+		Play();
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
+		IngameStoreSelection selection = Selection();
+		Assert.Equal("STORE_ANIMAL_CAT_DESC", selection.textStandard.text);
+		Assert.True(selection.renderImage.gameObject.activeSelf);
+		Assert.Same(MainScene.globals.GetComponentInChildren<Camera>(true).targetTexture, selection.renderImage.texture);
+		Assert.False(Player.Sees("Selection/buy1/money/price"));
+		Assert.True(Player.Sees("Selection/buy2/diamonds/tooExpensive"));
+		Assert.Equal("30", selection.btnBuy2.varDiamonds.objTooExpensive.GetComponentInChildren<UnityEngine.UI.Text>().text);
+
+		Tap(Entry("STORE_BUNDLE_PETS"));
+		Assert.True(selection.screenshot.gameObject.activeSelf);
+		Assert.False(selection.renderImage.gameObject.activeSelf);
+		Assert.True(Player.Sees("Selection/buy1/money/price"));
+		Assert.False(selection.btnBuy2.gameObject.activeSelf);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Session.Frames(1);
+		Player.Press("Selection/buy1/money/offline");
+		Assert.Equal(LocaManager.GetString("STORE_OFFLINE"), MainScene.storeUI.popup.message.text);
+		Player.Press("StorePopup/ok");
+
+		Player.Press("Standard/overview");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		Tap(Entry("STORE_ITEM_ANTIBIOTIC_STD"));
+		Assert.True(selection.countdown.activeSelf);
+		Assert.StartsWith("71:59:", selection.textCountdown.text);
+		Assert.Equal("STORE_ITEM_ANTIBIOTIC_STD_DESC", selection.textWithCountdown.text);
+		Tap(Entry("STORE_ITEM_TREAT_STD"));
+		Assert.False(selection.countdown.activeSelf);
+		Player.Press("Standard/Navigation/next");
+		Tap(Entry("STORE_ITEM_THREAD_STD"));
+		Assert.True(selection.btnBuy2.varCoins.objLocked.activeSelf);
+		Assert.False(Player.Sees("Selection/buy2/coins/price"));
+	}
+
+	[Fact]
+	public void T3_ACoinPurchaseAsksChargesTheWalletAndGrantsTheItemAndTooExpensiveLeadsToTheCurrency()
+	{
+		Play();
+		IngameStore.AddCoins(100, true);
+		IngameStore.AddDiamonds(12, true);
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
+		Player.Press("Selection/buy2/coins/price");
+		Assert.Equal("Buy this for 50 coins?", MainScene.storeUI.popup.message.text);
+		Player.Press("StorePopup/yes");
+		Assert.Equal("50/12", Header());
+		Assert.Equal(treats + 1, Inventory.GetItem(ItemVariation.treat_std).count);
+		Assert.Equal(Selection().item, Entry("STORE_ITEM_TREAT_STD").item);
+
+		Player.Press("Standard/overview");
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
+		Player.Press("Selection/buy2/diamonds/tooExpensive");
+		Assert.Equal("STORE_CATEGORY_DIAMONDS", Page().title.text);
+		Assert.Equal(IapCategoryType.currency, Page().style);
+
+		Player.Press("Currency/overview");
+		Tap(Entry("STORE_CATEGORY_COINS"));
+		IngameStoreEntry pack = Entry("STORE_COINS_FOR_DIAMONDS");
+		Assert.Equal("1000", pack.txtContentCoins.text);
+		Player.Press(In(pack, "buy/diamonds/price"));
+		Player.Press("StorePopup/yes");
+		Assert.Equal("1050/2", Header());
+		Assert.Equal("1050/2", Hud());
+	}
+
+	[Fact]
+	public void T4_AMoneyPurchaseGrantsNothingAndLeavesTheStoreNotBusyAndRestoreFindsNothing()
+	{
+		Play();
+		Player.Press("Display/coins");
+		Assert.Equal("STORE_CATEGORY_COINS", Page().title.text);
+		Player.Press(In(Entry("STORE_COINS_SMALL"), "buy/money/price"));
+		Assert.Equal("0/0", Header());
+		Assert.False(IngameStore.busy);
+		Assert.True(Player.Sees(In(Entry("STORE_COINS_SMALL"), "buy/money/price")));
+
+		Player.Press("close");
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
+		Tap(Entry("STORE_BUNDLE_PETS"));
+		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
+		Player.Press("Selection/buy1/money/price");
+		Assert.False(IngameStore.busy);
+		Assert.True(Selection().btnBuy1.varMoney.objNormal.activeSelf);
+		Assert.False(Selection().btnBuy1.varMoney.objBusy.activeSelf);
+		Assert.Equal(treats, Inventory.GetItem(ItemVariation.treat_std).count);
+		Assert.False(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
+
+		// The restore button is not shown on this platform; what it calls finds nothing.
+		Assert.False(Player.Sees("restore"));
+		MainScene.storeUI.OnClick("restore");
+		Assert.False(IngameStore.busy);
+		Assert.False(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
+		Assert.False(BillingService.paid);
+	}
+
+	[Fact]
+	public void T5_TheWalletShowsOnTheHudAndInTheStoreAndIsKeptAcrossRuns()
+	{
+		Play();
+		IngameStore.AddDiamonds(12, true);
+		Assert.Equal("0/12", Hud());
+		Player.Press("Display/diamonds");
+		Assert.Equal("STORE_CATEGORY_DIAMONDS", Page().title.text);
+		Assert.Equal("0/12", Header());
+		Player.Press("close");
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_COINS"));
+		Player.Press(In(Entry("STORE_COINS_FOR_DIAMONDS"), "buy/diamonds/price"));
+		Player.Press("StorePopup/yes");
+		Assert.Equal("1000/2", Header());
+		Player.Press("close");
+
+		Restart();
+		StartPlaying();
+		Assert.Equal("1000/2", Hud());
+		Player.Press("IngameUI/store");
+		Assert.Equal("1000/2", Header());
+	}
+
+	[Fact]
+	public void T6_EachKindOfItemShowsWhetherItCanBeBought()
+	{
+		Play(Christmas(false));
+		IngameStore.AddDiamonds(30, true);
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
+		Assert.DoesNotContain("STORE_FULLVERSION", Titles());
+		Assert.True(Entry("STORE_ANIMAL_LABRADOR").indicatorPurchased.activeSelf);
+		Assert.True(Entry("STORE_BUNDLE_PETS").indicatorMoney.activeSelf);
+		Player.Press("Selection/buy2/diamonds/price");
+		Player.Press("StorePopup/yes");
+		Assert.True(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
+		Assert.True(Selection().indicatorPurchased.activeSelf);
+		Assert.DoesNotContain("STORE_BUNDLE_PETS", Titles());
+
+		Player.Press("Standard/overview");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		Assert.True(Entry("STORE_ITEM_ANTIBIOTIC_STD").indicatorTemporary.activeSelf);
+		Player.Press("Standard/Navigation/next");
+		Assert.True(Entry("STORE_ITEM_THREAD_STD").indicatorLocked.activeSelf);
+		Assert.False(Entry("STORE_ITEM_THREAD_STD").indicatorCoins.activeSelf);
+
+		Player.Press("Standard/overview");
+		Player.Press("Overview/Navigation/next");
+		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
+		Assert.Empty(Tabs());
+
+		// Four days after the install the offer of the first three days is over.
+		Session.Quit();
+		Boot(() => PlayerPrefs.SetString(IngameStore.keyInstalled, DateTime.Now.AddDays(-4).Ticks.ToString()));
+		StartPlaying();
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		IngameStoreEntry offer = Entry("STORE_ITEM_ANTIBIOTIC_STD");
+		Assert.False(offer.indicatorTemporary.activeSelf);
+		Assert.False(offer.indicatorDiamonds.activeSelf);
+	}
+
+	[Fact]
+	public void T7_TheSpecialButtonLeadsToDecoModeAndTheStoreClosesByButtonAndBackKeyWithItsSounds()
+	{
+		Play();
+		Player.Press("IngameUI/store");
+		AudioSource.played.Clear();
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
+		Assert.Contains("click", AudioSource.played);
+		Player.Press("close");
+		Assert.False(View.StoreShown());
+		Assert.Contains("page", AudioSource.played);
+		Player.Press("IngameUI/store");
+		Player.Back();
+		Assert.False(View.StoreShown());
+		Assert.Equal(UIStateID.ingame, UISystem.currentState);
+
+		Player.Press("IngameUI/store");
+		Player.Press("Overview/Navigation/next");
+		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
+		Player.Press("Preview/decoMode");
+		Assert.False(View.StoreShown());
+		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 3f));
+		Player.Press("IngameUI/store");
+		Assert.Equal("STORE_CATEGORY_DECORATIONS", Page().title.text);
+		Assert.False(Player.Sees("Preview/overview"));
+		Player.Back();
+		Assert.False(View.StoreShown());
+		Assert.Equal(UIStateID.decoMode, UISystem.currentState);
+
+		// The back key in the game with the store never opened leaves for the start menu.
+		Restart();
+		StartPlaying();
+		Player.Back();
+		Assert.True(Session.Until(Session.InStartMenu, 3f));
+	}
+}
