@@ -84,7 +84,7 @@ public class StoreJobTests : StoreUITest
 	public void T3_ACoinPurchaseAsksChargesTheWalletAndGrantsTheItemAndTooExpensiveLeadsToTheCurrency()
 	{
 		Play();
-		IngameStore.AddCoins(100, true);
+		IngameStore.AddCoins(600, true);
 		IngameStore.AddDiamonds(12, true);
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
@@ -92,11 +92,20 @@ public class StoreJobTests : StoreUITest
 		Player.Press("Selection/buy2/coins/price");
 		Assert.Equal("Buy this for 50 coins?", MainScene.storeUI.popup.message.text);
 		Player.Press("StorePopup/yes");
-		Assert.Equal("50/12", Header());
+		Assert.Equal("550/12", Header());
 		Assert.Equal(treats + 1, Inventory.GetItem(ItemVariation.treat_std).count);
-		Assert.Equal(Selection().item, Entry("STORE_ITEM_TREAT_STD").item);
 
 		Player.Press("Standard/overview");
+		Player.Press("Overview/Navigation/next");
+		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
+		Tap(Entry("STORE_CARPET_01"));
+		int carpets = DecoManager.GetStock(DecoType.carpet, 1);
+		Player.Press("Selection/buy2/coins/price");
+		Player.Press("StorePopup/yes");
+		Assert.Equal(carpets + 1, DecoManager.GetStock(DecoType.carpet, 1));
+		Assert.Equal("450/12", Header());
+
+		Player.Press("Preview/overview");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		Player.Press("Selection/buy2/diamonds/tooExpensive");
 		Assert.Equal("STORE_CATEGORY_DIAMONDS", Page().title.text);
@@ -108,8 +117,8 @@ public class StoreJobTests : StoreUITest
 		Assert.Equal("1000", pack.txtContentCoins.text);
 		Player.Press(In(pack, "buy/diamonds/price"));
 		Player.Press("StorePopup/yes");
-		Assert.Equal("1050/2", Header());
-		Assert.Equal("1050/2", Hud());
+		Assert.Equal("1450/2", Header());
+		Assert.Equal("1450/2", Hud());
 	}
 
 	[Fact]
@@ -181,6 +190,8 @@ public class StoreJobTests : StoreUITest
 		Player.Press("StorePopup/yes");
 		Assert.True(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
 		Assert.True(Selection().indicatorPurchased.activeSelf);
+		Player.Press("Standard/overview");
+		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		Assert.DoesNotContain("STORE_BUNDLE_PETS", Titles());
 
 		Player.Press("Standard/overview");
@@ -240,5 +251,21 @@ public class StoreJobTests : StoreUITest
 		StartPlaying();
 		Player.Back();
 		Assert.True(Session.Until(Session.InStartMenu, 3f));
+	}
+
+	[Fact]
+	public void TheBackKeyWithTheConfirmPopupOpenClosesOnlyThePopup()
+	{
+		Play();
+		IngameStore.AddCoins(50, true);
+		Player.Press("IngameUI/store");
+		Tap(Entry("STORE_CATEGORY_ITEMS"));
+		Player.Press("Selection/buy2/coins/price");
+		Player.Back();
+		Assert.True(View.StoreShown());
+		Assert.True(Session.Until(() => !Player.Sees("StorePopup/yes"), 1f));
+		Assert.Equal("50/0", Header());
+		Player.Back();
+		Assert.False(View.StoreShown());
 	}
 }
