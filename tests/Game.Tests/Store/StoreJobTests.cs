@@ -64,7 +64,7 @@ public class StoreJobTests : StoreUITest
 		Session.Frames(1);
 		Player.Press("Selection/buy1/money/offline");
 		Assert.Equal(LocaManager.GetString("STORE_OFFLINE"), MainScene.storeUI.popup.message.text);
-		Player.Press("StorePopup/ok");
+		Answer("ok");
 
 		Player.Press("Standard/overview");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
@@ -91,7 +91,10 @@ public class StoreJobTests : StoreUITest
 		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
 		Player.Press("Selection/buy2/coins/price");
 		Assert.Equal("Buy this for 50 coins?", MainScene.storeUI.popup.message.text);
-		Player.Press("StorePopup/yes");
+		Answer("no");
+		Assert.Equal("600/12", Header());
+		Player.Press("Selection/buy2/coins/price");
+		Answer("yes");
 		Assert.Equal("550/12", Header());
 		Assert.Equal(treats + 1, Inventory.GetItem(ItemVariation.treat_std).count);
 
@@ -101,7 +104,7 @@ public class StoreJobTests : StoreUITest
 		Tap(Entry("STORE_CARPET_01"));
 		int carpets = DecoManager.GetStock(DecoType.carpet, 1);
 		Player.Press("Selection/buy2/coins/price");
-		Player.Press("StorePopup/yes");
+		Answer("yes");
 		Assert.Equal(carpets + 1, DecoManager.GetStock(DecoType.carpet, 1));
 		Assert.Equal("450/12", Header());
 
@@ -116,7 +119,7 @@ public class StoreJobTests : StoreUITest
 		IngameStoreEntry pack = Entry("STORE_COINS_FOR_DIAMONDS");
 		Assert.Equal("1000", pack.txtContentCoins.text);
 		Player.Press(In(pack, "buy/diamonds/price"));
-		Player.Press("StorePopup/yes");
+		Answer("yes");
 		Assert.Equal("1450/2", Header());
 		Assert.Equal("1450/2", Hud());
 	}
@@ -165,7 +168,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_COINS"));
 		Player.Press(In(Entry("STORE_COINS_FOR_DIAMONDS"), "buy/diamonds/price"));
-		Player.Press("StorePopup/yes");
+		Answer("yes");
 		Assert.Equal("1000/2", Header());
 		Player.Press("close");
 
@@ -187,7 +190,7 @@ public class StoreJobTests : StoreUITest
 		Assert.True(Entry("STORE_ANIMAL_LABRADOR").indicatorPurchased.activeSelf);
 		Assert.True(Entry("STORE_BUNDLE_PETS").indicatorMoney.activeSelf);
 		Player.Press("Selection/buy2/diamonds/price");
-		Player.Press("StorePopup/yes");
+		Answer("yes");
 		Assert.True(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
 		Assert.True(Selection().indicatorPurchased.activeSelf);
 		Player.Press("Standard/overview");
@@ -225,8 +228,10 @@ public class StoreJobTests : StoreUITest
 		AudioSource.played.Clear();
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		Assert.Contains("click", AudioSource.played);
+		Assert.True(MainScene.storeUI.background.gameObject.activeSelf);
 		Player.Press("close");
 		Assert.False(View.StoreShown());
+		Assert.False(MainScene.storeUI.background.gameObject.activeSelf);
 		Assert.Contains("page", AudioSource.played);
 		Player.Press("IngameUI/store");
 		Player.Back();

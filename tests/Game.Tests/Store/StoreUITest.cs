@@ -96,6 +96,15 @@ public abstract class StoreUITest : HostTest
 		Session.Frames(1);
 	}
 
+	/// <summary>
+	/// Presses a button of the store's popup and waits until the popup has gone.
+	/// </summary>
+	protected static void Answer(string _button)
+	{
+		Player.Press("StorePopup/" + _button);
+		Assert.True(Session.Until(() => !MainScene.storeUI.popup.gameObject.activeSelf, 1f));
+	}
+
 	/// <summary>The path of a button inside an entry of the page on screen.</summary>
 	protected static string In(IngameStoreEntry _entry, string _button)
 	{
