@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentT;
@@ -17,17 +15,7 @@ namespace UnityEngine
 
 		#region Hierarchy
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int _index) { return children[_index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform _parent)
-		{
-			for (Transform t = this; t != null; t = t.parentT)
-				if (t == _parent)
-					return true;
-			return false;
-		}
 
 		public void SetParent(Transform _parent) { SetParent(_parent, true); }
 		public void SetParent(Transform _parent, bool _worldPositionStays)
@@ -57,7 +45,6 @@ namespace UnityEngine
 		}
 		static float Div(float _a, float _b) { return _b == 0f ? 0f : _a / _b; }
 
-		public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : EngineHost.RootIndex(go); }
 		public void SetSiblingIndex(int _index)
 		{
 			if (parentT == null)
@@ -66,7 +53,6 @@ namespace UnityEngine
 			parentT.children.Insert(Mathf.Clamp(_index, 0, parentT.children.Count), this);
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// A child by name, or by path "a/b".
 		public Transform Find(string _name)
@@ -90,15 +76,17 @@ namespace UnityEngine
 		#endregion
 
 		#region Placement
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Vector3 localPosition { get { return LocalPosition; } set { LocalPosition = value; } }
+		/// Where the local position is kept (a RectTransform keeps it relative to its anchors).
+		internal virtual Vector3 LocalPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
-			get { return parentT != null ? parentT.TransformPoint(m_LocalPosition) : m_LocalPosition; }
-			set { m_LocalPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
+			get { return parentT != null ? parentT.TransformPoint(LocalPosition) : LocalPosition; }
+			set { LocalPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
 		}
 		public Quaternion rotation
 		{
@@ -108,68 +96,39 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT != null ? Vector3.Scale(parentT.lossyScale, m_LocalScale) : m_LocalScale; } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 _p)
 		{
-			Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, _p);
+			Vector3 p = LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, _p);
 			return parentT != null ? parentT.TransformPoint(p) : p;
 		}
 		public Vector3 InverseTransformPoint(Vector3 _p)
 		{
 			Vector3 p = parentT != null ? parentT.InverseTransformPoint(_p) : _p;
-			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+			p = Quaternion.Inverse(m_LocalRotation) * (p - LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 _d) { return rotation * _d; }
-		public Vector3 InverseTransformDirection(Vector3 _d) { return Quaternion.Inverse(rotation) * _d; }
-		public Vector3 TransformVector(Vector3 _v) { return TransformPoint(_v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 _v) { return InverseTransformPoint(_v) - InverseTransformPoint(Vector3.zero); }
 
 		public void LookAt(Transform _target) { LookAt(_target.position, Vector3.up); }
-		public void LookAt(Vector3 _target) { LookAt(_target, Vector3.up); }
 		public void LookAt(Vector3 _target, Vector3 _up)
 		{
 			if (_target != position)
 				rotation = Quaternion.LookRotation(_target - position, _up);
 		}
-		public void Rotate(Vector3 _euler) { Rotate(_euler, Space.Self); }
-		public void Rotate(float _x, float _y, float _z) { Rotate(new Vector3(_x, _y, _z), Space.Self); }
-		public void Rotate(Vector3 _euler, Space _space)
-		{
-			Quaternion q = Quaternion.Euler(_euler);
-			if (_space == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-		public void Rotate(Vector3 _axis, float _angle) { Rotate(_axis, _angle, Space.Self); }
-		public void Rotate(Vector3 _axis, float _angle, Space _space)
-		{
-			if (_space == Space.Self)
-				localRotation = m_LocalRotation * Quaternion.AngleAxis(_angle, _axis);
-			else
-				rotation = Quaternion.AngleAxis(_angle, _axis) * rotation;
-		}
-		public void RotateAround(Vector3 _point, Vector3 _axis, float _angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(_angle, _axis);
-			position = _point + q * (position - _point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 _v) { Translate(_v, Space.Self); }
-		public void Translate(float _x, float _y, float _z) { Translate(new Vector3(_x, _y, _z), Space.Self); }
-		public void Translate(Vector3 _v, Space _space) { position += _space == Space.Self ? TransformDirection(_v) : _v; }
+		public void Rotate(Vector3 _euler) { localRotation = m_LocalRotation * Quaternion.Euler(_euler); }
 
+		/// Takes the place of _o (a Transform becoming a RectTransform).
 		internal void CopyPlacement(Transform _o)
 		{
-			m_LocalPosition = _o.m_LocalPosition;
 			m_LocalRotation = _o.m_LocalRotation;
 			m_LocalScale = _o.m_LocalScale;
 			parentT = _o.parentT;
 			children = _o.children;
+			LocalPosition = _o.LocalPosition;
 			if (parentT != null)
 				parentT.children[parentT.children.IndexOf(_o)] = this;
 			foreach (Transform c in children)

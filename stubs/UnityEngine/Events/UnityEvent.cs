@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 			methods.Add(_method);
 			arguments.Add(_argument);
 		}
-		public int GetPersistentEventCount() { return targets.Count; }
 
 		protected void InvokePersistent(object[] _args)
 		{
@@ -30,7 +29,7 @@ namespace UnityEngine.Events
 			{
 				if (targets[i] == null)
 					continue;
-				object[] args = arguments[i] != null ? new object[] { arguments[i] } : _args;
+				object[] args = !string.IsNullOrEmpty(arguments[i]) ? new object[] { arguments[i] } : _args;
 				System.Reflection.MethodInfo m = null;
 				foreach (System.Reflection.MethodInfo mi in targets[i].GetType().GetMethods())
 					if (mi.Name == methods[i] && mi.GetParameters().Length == args.Length)
@@ -52,7 +51,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -68,7 +66,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
 		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 _arg0)
 		{
 			InvokePersistent(new object[] { _arg0 });
