@@ -62,8 +62,6 @@ public abstract class HostTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
-		// The scripts are unloaded too: no handler of this run's objects stays on a static event.
-		Domain.Reload();
 		if(Directory.Exists(dataPath)){
 			Directory.Delete(dataPath, true);
 		}
