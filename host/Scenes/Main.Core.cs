@@ -11,6 +11,7 @@ namespace Host
 	public static partial class MainScene
 	{
 		public static Camera camera;
+		public static EventSystem eventSystem;
 		public static MusicPlayer music;
 		public static SeasonManager seasons;
 		public static News news;
@@ -45,7 +46,7 @@ namespace Host
 			Make.Fill(camera.gameObject.AddComponent<CamControl>());
 			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit"));
 
-			Make.Child<EventSystem>(null, "EventSystem");
+			eventSystem = Make.Child<EventSystem>(null, "EventSystem");
 
 			music = Make.Child<MusicPlayer>(null, "Music");
 			music.gameObject.AddComponent<AudioSource>();

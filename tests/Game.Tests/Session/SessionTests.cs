@@ -148,6 +148,7 @@ public class SessionTests : HostTest
 		Player.Press("close");
 		IngameUI.ShowEventButton(EventButtonType.helper, 2, true, true);
 		Assert.True(Session.Until(() => Player.Sees("event_helper"), 2f));
+		Assert.Contains("helper 2", View.EventButtons());
 		Player.Press("event_helper");
 		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Helpers"), 2f));
 	}
@@ -160,7 +161,9 @@ public class SessionTests : HostTest
 		StartPlaying();
 		Assert.True(Session.Until(() => View.Music() == "music_ingame", 3f));
 		WaitForPopup();
+		AudioSource.played.Clear();
 		Player.Press("close");
+		Assert.Single(AudioSource.played, "click");
 		AudioSource.played.Clear();
 		Player.Press("quests");
 		Assert.Contains("click", AudioSource.played);
