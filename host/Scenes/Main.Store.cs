@@ -96,7 +96,6 @@ namespace Host
 			AnimatorState disappear = controller.AddState("disappear", Animators.fadeTime, false);
 			AnimatorState hidden = controller.AddState("hidden", 1f, true, ScriptableObject.CreateInstance<OnPopupHidden>());
 			controller.AddTransition(idle, visible, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
-			controller.AddTransition(hidden, visible, -1f, new AnimatorCondition(AnimatorConditionMode.If, "show"));
 			controller.AddTransition(visible, disappear, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "show"));
 			controller.AddTransition(disappear, hidden, 1f);
 			popup.animator = popup.gameObject.AddComponent<Animator>();
