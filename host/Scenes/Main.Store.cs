@@ -7,10 +7,11 @@ namespace Host
 {
 	/// <summary>
 	/// The in-game store: IngameStore with its catalogue on the object Game switches on, and
-	/// IngameStoreUI with its background, header (coins, diamonds, close, restore), popup and one
-	/// page per category style (small, overview, standard, preview, currency). Its animator follows
-	/// "mode" (-1 hidden at the start, 0..4 a page) and shows the page of the mode; the hidden state
-	/// tells the UI so (OnAnimatorStateReached). The preview studio has one set, id 0.
+	/// IngameStoreUI with its background, close button, header (coins, diamonds, restore), popup and
+	/// one page per category style (small, overview, standard, preview, currency). Its animator
+	/// follows "mode" (-1 hidden at the start, 0..4 a page) and shows the page of the mode (the small
+	/// one without the header); the hidden state tells the UI so (OnAnimatorStateReached). The
+	/// preview studio has one set, id 0.
 	/// </summary>
 	public static partial class MainScene
 	{
@@ -39,7 +40,7 @@ namespace Host
 			storeUI.header = Make.Object("Header", storeUI.panel);
 			storeUI.textCoins = Make.Child<Text>(storeUI.header.transform, "coins");
 			storeUI.textDiamonds = Make.Child<Text>(storeUI.header.transform, "diamonds");
-			storeUI.btnClose = Make.Button(storeUI.panel, "close", storeUI, "OnClick", "close").gameObject;
+			storeUI.btnClose = Make.Button(t, "close", storeUI, "OnClick", "close").gameObject;
 			storeUI.btnRestore = Make.Button(storeUI.panel, "restore", storeUI, "OnClick", "restore").gameObject;
 			storeUI.popup = StorePopup(t);
 			Make.Leave(storeUI, "selection");
@@ -50,17 +51,17 @@ namespace Host
 			GameObject preview = StorePage(t, "Preview", IapCategoryType.preview, true, true);
 			GameObject currency = StorePage(t, "Currency", IapCategoryType.currency, false, false);
 
-			GameObject[] all = new GameObject[]{ storeUI.panel.gameObject, small, overview, standard, preview, currency };
+			GameObject[] all = new GameObject[]{ storeUI.btnClose, storeUI.panel.gameObject, small, overview, standard, preview, currency };
 			AnimatorController controller = new AnimatorController();
 			OnAnimatorStateReached hidden = ScriptableObject.CreateInstance<OnAnimatorStateReached>();
 			hidden.visible = false;
 			controller.AddState("hidden", 1f, true, hidden, StoreModeShows.Objects(all));
 			controller.AddTransition(null, controller.states[0], -1f, new AnimatorCondition(AnimatorConditionMode.Less, "mode", 0f));
-			StoreMode(controller, "small", 0, all, small);
-			StoreMode(controller, "overview", 1, all, storeUI.panel.gameObject, overview);
-			StoreMode(controller, "standard", 2, all, storeUI.panel.gameObject, standard);
-			StoreMode(controller, "preview", 3, all, storeUI.panel.gameObject, preview);
-			StoreMode(controller, "currency", 4, all, storeUI.panel.gameObject, currency);
+			StoreMode(controller, "small", 0, all, storeUI.btnClose, small);
+			StoreMode(controller, "overview", 1, all, storeUI.btnClose, storeUI.panel.gameObject, overview);
+			StoreMode(controller, "standard", 2, all, storeUI.btnClose, storeUI.panel.gameObject, standard);
+			StoreMode(controller, "preview", 3, all, storeUI.btnClose, storeUI.panel.gameObject, preview);
+			StoreMode(controller, "currency", 4, all, storeUI.btnClose, storeUI.panel.gameObject, currency);
 			Animator animator = storeUI.gameObject.AddComponent<Animator>();
 			animator.runtimeAnimatorController = controller;
 			// The controller's "mode" starts at -1: the store is hidden.
@@ -117,7 +118,6 @@ namespace Host
 			List<string> empty = new List<string>();
 			if(_style == IapCategoryType.small){
 				page.singleEntry = StoreEntry(t, "Entry");
-				Make.Button(t, "close", storeUI, "OnClick", "close");
 				Make.Leave(page, "scrollablePage", "selection", "prefabTab", "btnOverview");
 				return page.gameObject;
 			}
@@ -209,7 +209,7 @@ namespace Host
 			entry.objCount = Make.Object("Count", t);
 			entry.txtCount = Make.Child<Text>(entry.objCount.transform, "Text");
 			if(_purchase){
-				entry.purchaseButton = StoreButton(t, "buy");
+				entry.purchaseButton = StoreButton(t, "purchase");
 			}
 			else{
 				Make.Leave(entry, "purchaseButton");
@@ -256,7 +256,7 @@ namespace Host
 		{
 			IngameStoreButtonVariant variant = Make.Child<IngameStoreButtonVariant>(_button.transform, _name);
 			Transform t = variant.transform;
-			variant.objNormal = Make.Button(t, "price", _button, "OnClick").gameObject;
+			variant.objNormal = Make.Button(t, "buy", _button, "OnClick").gameObject;
 			variant.objLocked = Make.Object("locked", t);
 			variant.objBusy = Make.Object("busy", t);
 			variant.objTooExpensive = Make.Button(t, "tooExpensive", _button, "OnClickTooExpensiv").gameObject;

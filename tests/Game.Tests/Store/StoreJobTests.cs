@@ -51,14 +51,14 @@ public class StoreJobTests : StoreUITest
 		Assert.Equal("STORE_ANIMAL_CAT_DESC", selection.textStandard.text);
 		Assert.True(selection.renderImage.gameObject.activeSelf);
 		Assert.Same(MainScene.globals.GetComponentInChildren<Camera>(true).targetTexture, selection.renderImage.texture);
-		Assert.False(Player.Sees("Selection/buy1/money/price"));
+		Assert.False(Player.Sees("Selection/buy1/money/buy"));
 		Assert.True(Player.Sees("Selection/buy2/diamonds/tooExpensive"));
 		Assert.Equal("30", selection.btnBuy2.varDiamonds.objTooExpensive.GetComponentInChildren<UnityEngine.UI.Text>().text);
 
 		Tap(Entry("STORE_BUNDLE_PETS"));
 		Assert.True(selection.screenshot.gameObject.activeSelf);
 		Assert.False(selection.renderImage.gameObject.activeSelf);
-		Assert.True(Player.Sees("Selection/buy1/money/price"));
+		Assert.True(Player.Sees("Selection/buy1/money/buy"));
 		Assert.False(selection.btnBuy2.gameObject.activeSelf);
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Session.Frames(1);
@@ -77,7 +77,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("Standard/Navigation/next");
 		Tap(Entry("STORE_ITEM_THREAD_STD"));
 		Assert.True(selection.btnBuy2.varCoins.objLocked.activeSelf);
-		Assert.False(Player.Sees("Selection/buy2/coins/price"));
+		Assert.False(Player.Sees("Selection/buy2/coins/buy"));
 	}
 
 	[Fact]
@@ -89,11 +89,11 @@ public class StoreJobTests : StoreUITest
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
 		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
-		Player.Press("Selection/buy2/coins/price");
+		Player.Press("Selection/buy2/coins/buy");
 		Assert.Equal("Buy this for 50 coins?", MainScene.storeUI.popup.message.text);
 		Answer("no");
 		Assert.Equal("600/12", Header());
-		Player.Press("Selection/buy2/coins/price");
+		Player.Press("Selection/buy2/coins/buy");
 		Answer("yes");
 		Assert.Equal("550/12", Header());
 		Assert.Equal(treats + 1, Inventory.GetItem(ItemVariation.treat_std).count);
@@ -103,7 +103,7 @@ public class StoreJobTests : StoreUITest
 		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
 		Tap(Entry("STORE_CARPET_01"));
 		int carpets = DecoManager.GetStock(DecoType.carpet, 1);
-		Player.Press("Selection/buy2/coins/price");
+		Player.Press("Selection/buy2/coins/buy");
 		Answer("yes");
 		Assert.Equal(carpets + 1, DecoManager.GetStock(DecoType.carpet, 1));
 		Assert.Equal("450/12", Header());
@@ -118,7 +118,7 @@ public class StoreJobTests : StoreUITest
 		Tap(Entry("STORE_CATEGORY_COINS"));
 		IngameStoreEntry pack = Entry("STORE_COINS_FOR_DIAMONDS");
 		Assert.Equal("1000", pack.txtContentCoins.text);
-		Player.Press(In(pack, "buy/diamonds/price"));
+		Player.Press(In(pack, "purchase/diamonds/buy"));
 		Answer("yes");
 		Assert.Equal("1450/2", Header());
 		Assert.Equal("1450/2", Hud());
@@ -130,17 +130,17 @@ public class StoreJobTests : StoreUITest
 		Play();
 		Player.Press("Display/coins");
 		Assert.Equal("STORE_CATEGORY_COINS", Page().title.text);
-		Player.Press(In(Entry("STORE_COINS_SMALL"), "buy/money/price"));
+		Player.Press(In(Entry("STORE_COINS_SMALL"), "purchase/money/buy"));
 		Assert.Equal("0/0", Header());
 		Assert.False(IngameStore.busy);
-		Assert.True(Player.Sees(In(Entry("STORE_COINS_SMALL"), "buy/money/price")));
+		Assert.True(Player.Sees(In(Entry("STORE_COINS_SMALL"), "purchase/money/buy")));
 
 		Player.Press("close");
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		Tap(Entry("STORE_BUNDLE_PETS"));
 		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
-		Player.Press("Selection/buy1/money/price");
+		Player.Press("Selection/buy1/money/buy");
 		Assert.False(IngameStore.busy);
 		Assert.True(Selection().btnBuy1.varMoney.objNormal.activeSelf);
 		Assert.False(Selection().btnBuy1.varMoney.objBusy.activeSelf);
@@ -167,7 +167,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("close");
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_COINS"));
-		Player.Press(In(Entry("STORE_COINS_FOR_DIAMONDS"), "buy/diamonds/price"));
+		Player.Press(In(Entry("STORE_COINS_FOR_DIAMONDS"), "purchase/diamonds/buy"));
 		Answer("yes");
 		Assert.Equal("1000/2", Header());
 		Player.Press("close");
@@ -189,7 +189,7 @@ public class StoreJobTests : StoreUITest
 		Assert.DoesNotContain("STORE_FULLVERSION", Titles());
 		Assert.True(Entry("STORE_ANIMAL_LABRADOR").indicatorPurchased.activeSelf);
 		Assert.True(Entry("STORE_BUNDLE_PETS").indicatorMoney.activeSelf);
-		Player.Press("Selection/buy2/diamonds/price");
+		Player.Press("Selection/buy2/diamonds/buy");
 		Answer("yes");
 		Assert.True(AnimalFactory.animalInfos[(int)AnimalType.cat].available);
 		Assert.True(Selection().indicatorPurchased.activeSelf);
@@ -265,7 +265,7 @@ public class StoreJobTests : StoreUITest
 		IngameStore.AddCoins(50, true);
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
-		Player.Press("Selection/buy2/coins/price");
+		Player.Press("Selection/buy2/coins/buy");
 		Player.Back();
 		Assert.True(View.StoreShown());
 		Assert.True(Session.Until(() => !Player.Sees("StorePopup/yes"), 1f));
