@@ -101,7 +101,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("Standard/overview");
 		Player.Press("Overview/Navigation/next");
 		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
-		Tap(Entry("STORE_CARPET_01"));
+		Tap(Find("STORE_CARPET_01"));
 		int carpets = DecoManager.GetStock(DecoType.carpet, 1);
 		Player.Press("Selection/buy2/coins/buy");
 		Answer("yes");

@@ -73,6 +73,18 @@ public abstract class StoreUITest : HostTest
 		return Entries().Find(e => e.txtTitle.text == _title);
 	}
 
+	/// <summary>
+	/// The entry of that title, turning the list's pages (next) until it is on screen.
+	/// </summary>
+	protected static IngameStoreEntry Find(string _title)
+	{
+		for(int page=0; page<3 && Entry(_title) == null; ++page)
+		{
+			Player.Press(Page().name + "/Navigation/next");
+		}
+		return Entry(_title);
+	}
+
 	protected static IngameStoreSelection Selection()
 	{
 		return Page().selection;
