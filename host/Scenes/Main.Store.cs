@@ -326,7 +326,7 @@ namespace Host
 				Item("animal_labrador", 2, IapType.item, 800, -1, 0, 0).Set("priority", 2),
 				bundle.Set("priority", 1),
 				Item("fullversion", 2, IapType.item, -1, -1, 0, 0).Set("hidden", true).Set("sku", StoreSku("fullversion")),
-				Item("item_treat_std", 4, IapType.item, 50, -1, 0, 0).Set("priority", 6),
+				Item("item_treat_std", 4, IapType.item, 20, -1, 0, 0).Set("priority", 6),
 				Item("item_bandage_std", 4, IapType.item, 80, -1, 0, 0).Set("priority", 5),
 				Item(offerItem, 4, IapType.item, -1, 2, 0, 0).Set("priority", 4).Set("specialOfferTimes", new SpecialOfferTime[]{ Serialized.New<SpecialOfferTime>("hoursStart", 0, "hoursEnd", 72) }),
 				Item("item_germicide_std", 4, IapType.item, 60, -1, 0, 0).Set("priority", 3),

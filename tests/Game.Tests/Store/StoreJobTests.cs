@@ -90,12 +90,12 @@ public class StoreJobTests : StoreUITest
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
 		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
 		Player.Press("Selection/buy2/coins/buy");
-		Assert.Equal("Buy this for 50 coins?", MainScene.storeUI.popup.message.text);
+		Assert.Equal("Buy this for 20 coins?", MainScene.storeUI.popup.message.text);
 		Answer("no");
 		Assert.Equal("600/12", Header());
 		Player.Press("Selection/buy2/coins/buy");
 		Answer("yes");
-		Assert.Equal("550/12", Header());
+		Assert.Equal("580/12", Header());
 		Assert.Equal(treats + 1, Inventory.GetItem(ItemVariation.treat_std).count);
 
 		Player.Press("Standard/overview");
@@ -106,7 +106,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("Selection/buy2/coins/buy");
 		Answer("yes");
 		Assert.Equal(carpets + 1, DecoManager.GetStock(DecoType.carpet, 1));
-		Assert.Equal("450/12", Header());
+		Assert.Equal("480/12", Header());
 
 		Player.Press("Preview/overview");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
@@ -120,8 +120,8 @@ public class StoreJobTests : StoreUITest
 		Assert.Equal("1000", pack.txtContentCoins.text);
 		Player.Press(In(pack, "purchase/diamonds/buy"));
 		Answer("yes");
-		Assert.Equal("1450/2", Header());
-		Assert.Equal("1450/2", Hud());
+		Assert.Equal("1480/2", Header());
+		Assert.Equal("1480/2", Hud());
 	}
 
 	[Fact]
