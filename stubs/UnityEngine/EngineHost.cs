@@ -140,6 +140,7 @@ namespace UnityEngine
 					mb.Send("Start");
 				}
 			Physics.UpdateTriggers();
+			// A script enabled during the frame gets Start before its first Update or LateUpdate.
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				if (mb.live && mb.started)
 					mb.Send("Update");
