@@ -90,11 +90,10 @@ public abstract class StoreUITest : HostTest
 		return Page().selection;
 	}
 
-	/// <summary>The labels of the category's tabs on screen, and the one selected.</summary>
+	/// <summary>The category's tabs on screen.</summary>
 	protected static List<IngameStoreTab> Tabs()
 	{
-		List<IngameStoreTab> tabs = new List<IngameStoreTab>(Page().GetComponentsInChildren<IngameStoreTab>());
-		return tabs;
+		return new List<IngameStoreTab>(Page().GetComponentsInChildren<IngameStoreTab>());
 	}
 
 	/// <summary>
