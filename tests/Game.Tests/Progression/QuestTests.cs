@@ -32,16 +32,40 @@ public class QuestTests : ProgressionTest
 		Land();
 		Assert.Equal("1", MainScene.ingameUI.valueDiamonds.txtValue.text);
 		Assert.Equal(5, PlayerData.playerXP);
-		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null, 2f));
+		Assert.True(Session.Until(() => Slot("quest_loot") != null, 2f));
 		Assert.Null(Slot("quest_coins"));
+		Assert.Null(Slot("quest_daily"));
 
 		Restart();
 		Play();
 		Player.Press("quests");
-		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("quest_daily") != null && Slot("pool_coins") != null, 2f));
+		Assert.True(Session.Until(() => Slot("quest_loot") != null && Slot("pool_coins") != null, 2f));
 		Assert.Null(Slot("quest_coins"));
+		Assert.Null(Slot("quest_daily"));
 		Assert.Null(Slot("quest_video"));
 		Assert.Equal("30/40", Slot("pool_coins").txtProgress.text);
 		Assert.Equal(1, QuestSystem.GetCompletionCount("quest_coins"));
+	}
+
+	[Fact]
+	public void EachVideoPaysOnceAndAQuestEndsAfterItsRepetitions()
+	{
+		Boot();
+		Play();
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_video") != null && Slot("pool_coins") != null, 2f));
+		int videos = IronSource.Agent.videosShown;
+		PressIn(Slot("quest_video"), "collect");
+		Land();
+		PressIn(Slot("quest_video"), "collect");
+		Land();
+		Assert.Equal(videos + 2, IronSource.Agent.videosShown);
+		Assert.Equal(60, IngameStore.coins);
+
+		PressIn(Slot("pool_coins"), "collect");
+		Land();
+		Session.Seconds(1f);
+		Assert.Null(Slot("pool_coins"));
+		Assert.Equal(1, QuestSystem.GetCompletionCount("pool_coins"));
 	}
 }
