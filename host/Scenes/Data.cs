@@ -39,38 +39,9 @@ namespace Host
 			return new SeasonDependentID[]{
 				Serialized.New<SeasonDependentID>("id", "deco_xmas_tree", "allowedSeasons", new Season[]{ Season.xmas }),
 				Serialized.New<SeasonDependentID>("id", "deco_easter_egg", "allowedSeasons", new Season[]{ Season.easter }),
+				Serialized.New<SeasonDependentID>("id", xmasTab, "allowedSeasons", new Season[]{ Season.xmas }),
+				Serialized.New<SeasonDependentID>("id", xmasItem, "allowedSeasons", new Season[]{ Season.xmas }),
 			};
-		}
-
-		public static IapCategory[] StoreCategories()
-		{
-			return new IapCategory[]{
-				Category("coins", 0, IapCategoryType.currency),
-				Category("diamonds", 1, IapCategoryType.currency),
-				Category("animals", 2, IapCategoryType.standard),
-				Category("decorations", 3, IapCategoryType.preview),
-			};
-		}
-
-		static IapCategory Category(string _id, int _index, IapCategoryType _style)
-		{
-			IapCategory category = Serialized.New<IapCategory>("id", _id, "locaIdTitle", "STORE_CATEGORY_" + _id.ToUpper(), "style", _style);
-			category.subCategories = new IapSubCategory[]{ Serialized.New<IapSubCategory>("id", _id, "index", _index, "locaID", "STORE_CATEGORY_" + _id.ToUpper()) };
-			return category;
-		}
-
-		public static IapItem[] StoreItems()
-		{
-			IapItem[] items = new IapItem[]{
-				Item("coins_small", 0, IapType.currency, -1, -1, 500, 0),
-				Item("diamonds_small", 1, IapType.currency, -1, -1, 0, 20),
-				Item(newsItem, 2, IapType.item, -1, 30, 0, 0),
-				Item("deco_xmas_tree", 3, IapType.item, 200, -1, 0, 0),
-				Item("deco_easter_egg", 3, IapType.item, 200, -1, 0, 0),
-				Item("fullversion", 2, IapType.item, -1, -1, 0, 0),
-			};
-			items[items.Length - 1].sku.google = "com.example.hospital.fullversion";
-			return items;
 		}
 
 		static IapItem Item(string _id, int _subCategory, IapType _type, int _coins, int _diamonds, int _packCoins, int _packDiamonds)
