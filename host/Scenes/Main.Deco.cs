@@ -38,9 +38,9 @@ namespace Host
 			}
 			Model<DecoObject>(DecoType.plantsindoor, 0, 1).Set("__lexiconID", "lexicon_plant");
 
-			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 0f, 10f), string.Empty).Set("__allowEmpty", true);
+			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 3f, 10f), string.Empty).Set("__allowEmpty", true);
 			Make.Child<DecoObject>(carpet.decoAnchor, "carpet").Set("__id", DecoType.carpet).Set("__level", 1).Set("__variation", 0).Set("__lexiconID", "lexicon_carpet_0");
-			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 0f, 10f), Data.plantUnlock);
+			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 3f, 10f), Data.plantUnlock);
 
 			List<Store.IapItem> items = new List<Store.IapItem>(store.items);
 			items.AddRange(Data.DecoStoreItems());
@@ -48,6 +48,9 @@ namespace Host
 
 			DecoModeGroup();
 			HelperButtons();
+			// The inventory's slot of a used-up consumable buys it.
+			GameObject empty = (GameObject)inventory.Get("slotPrefabEmpty");
+			Make.Wire(empty.transform, inventory, "OnBuyButton").objectArgument = empty.GetComponent<Slot>();
 		}
 
 		/// <summary>
@@ -100,17 +103,13 @@ namespace Host
 		/// </summary>
 		static void SceneInputLayer()
 		{
-			GameObject root = new GameObject("SceneInputCanvas");
-			root.AddComponent<RectTransform>();
-			root.AddComponent<Canvas>().sortingOrder = -1;
-			GameObject obj = new GameObject("SceneInput");
-			obj.AddComponent<RectTransform>();
-			obj.transform.SetParent(root.transform, false);
-			RectTransform rect = (RectTransform)obj.transform;
+			RectTransform root = Make.Object("SceneInputCanvas", null).AddComponent<RectTransform>();
+			root.gameObject.AddComponent<Canvas>().sortingOrder = -1;
+			RectTransform rect = Make.Child<RectTransform>(root, "SceneInput");
 			rect.anchorMin = Vector2.zero;
 			rect.anchorMax = Vector2.one;
-			obj.AddComponent<Image>();
-			obj.AddComponent<SceneInput>();
+			rect.gameObject.AddComponent<Image>();
+			rect.gameObject.AddComponent<SceneInput>();
 		}
 
 		/// <summary>
@@ -145,27 +144,31 @@ namespace Host
 		/// </summary>
 		static GameObject SlotTemplate(Transform _bar, string _name, string _method)
 		{
-			GameObject obj = new GameObject("slot_" + _name);
-			obj.AddComponent<RectTransform>();
-			obj.transform.SetParent(_bar, false);
+			GameObject obj = Make.Child<RectTransform>(_bar, "slot_" + _name).gameObject;
 			obj.AddComponent<Slot>();
 			if(_method != null){
-				obj.AddComponent<Button>().onClick.AddPersistentListener(decoMode, _method, obj);
+				Make.Wire(obj.AddComponent<Button>(), decoMode, _method).objectArgument = obj;
 			}
 			return obj;
 		}
 
 		/// <summary>
 		/// Each helper entry's states: the price to hire (its click hires), too expensive (its click
-		/// opens the diamond shop), active.
+		/// opens the diamond shop), active. The private helper's animal list: the select button
+		/// opens it, a row (a copy of the template, named by the animal's id) picks its animal.
 		/// </summary>
 		static void HelperButtons()
 		{
-			foreach(HelperEntry entry in canvas.Find("Helpers").GetComponentsInChildren<HelperEntry>(true))
+			Helpers helpers = canvas.Find("Helpers").GetComponent<Helpers>();
+			foreach(HelperEntry entry in helpers.GetComponentsInChildren<HelperEntry>(true))
 			{
 				entry.Set("objAvailable", Make.Button(entry.transform, "hire", entry, "OnClick").gameObject);
 				entry.Set("objLowMoney", Make.Button(entry.transform, "tooExpensive", entry, "OnClickTooExpensive").gameObject);
 			}
+			GameObject list = Make.Object("AnimalList", helpers.transform);
+			HelperBoxEntry row = Make.Child<HelperBoxEntry>(list.transform, "AnimalRow");
+			Make.Wire(row, helpers, "OnHelperBoxEntry").objectArgument = row;
+			helpers.Set("animalList", list).Set("prefabAnimalSelection", row.gameObject).Set("btnSelectAnimal", Make.Button(helpers.transform, "selectAnimal", helpers, "ShowAnimals"));
 		}
 	}
 }

@@ -17,6 +17,7 @@ namespace Host
 	public static class Make
 	{
 		private static List<GameObject> building = new List<GameObject>();
+		private static Dictionary<Component, string[]> left = new Dictionary<Component, string[]>();
 
 		/// <summary>
 		/// The root objects of the scene loaded last.
@@ -48,11 +49,22 @@ namespace Host
 			{
 				foreach(MonoBehaviour component in root.GetComponentsInChildren<MonoBehaviour>(true))
 				{
+					string[] keep;
 					if(component.GetType().Assembly == typeof(Game).Assembly){
-						Fill(component);
+						Fill(component, left.TryGetValue(component, out keep) ? keep : new string[0]);
 					}
 				}
 			}
+			left.Clear();
+		}
+
+		/// <summary>
+		/// Slots the scene leaves empty on that component: Finish does not fill them.
+		/// </summary>
+		public static T Leave<T>(T _component, params string[] _fields) where T : Component
+		{
+			left[_component] = _fields;
+			return _component;
 		}
 
 		/// <summary>
