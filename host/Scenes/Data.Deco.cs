@@ -4,7 +4,7 @@ namespace Host
 {
 	/// <summary>
 	/// The decorations' data: the store items of the deco variations and of the examination room's
-	/// upgrade.
+	/// upgrade (the treat bought when none is left is in the store's catalogue).
 	/// </summary>
 	public static partial class Data
 	{

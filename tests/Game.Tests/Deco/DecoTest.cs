@@ -6,11 +6,24 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Base of the deco tests: a tap on a thing of the scene through the screen, and a press on a
-/// slot button of the deco bar (clones of the slot templates).
+/// Base of the deco tests: playing past the news, a tap on a thing of the
+/// scene through the screen, and a press on a slot button of the deco bar (clones of the slot
+/// templates).
 /// </summary>
-public abstract class DecoTest : HostTest
+public abstract class DecoTest : HospitalTest
 {
+	/// <summary>
+	/// Starts playing and closes the news popup that follows in the first run.
+	/// </summary>
+	protected void Play()
+	{
+		StartPlaying();
+		if(Session.Until(() => View.Popup() != "none", 2f)){
+			Player.Press("close");
+		}
+		Assert.True(Session.Until(() => View.Popup() == "none" && !UISystem.IsTransitionActive()));
+	}
+
 	/// <summary>
 	/// Presses and releases the pointer where the object shows on screen.
 	/// </summary>
@@ -40,20 +53,18 @@ public abstract class DecoTest : HostTest
 	}
 
 	/// <summary>
-	/// Clicks the slot at that place of the bar, then runs a frame.
+	/// Presses the slot at that place of the bar (several slots share a name), then runs a frame.
 	/// </summary>
 	protected static void PressSlot(int _index)
 	{
-		List<Transform> shown = new List<Transform>();
-		foreach(Transform slot in SlotBar())
+		List<Transform> all = new List<Transform>();
+		foreach(Transform child in SlotBar())
 		{
-			if(slot.gameObject.activeSelf){
-				shown.Add(slot);
-			}
+			all.Add(child);
 		}
-		Button button = shown[_index].GetComponent<Button>();
-		Assert.True(button != null && button.interactable, shown[_index].name + " is not a button");
-		button.onClick.Invoke();
+		Transform slot = all[_index];
+		Assert.True(slot.gameObject.activeSelf && slot.GetComponent<Click>() != null, slot.name + " is not a button on screen");
+		slot.GetComponent<Click>().Invoke();
 		Session.Frames(1);
 	}
 
