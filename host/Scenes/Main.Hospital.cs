@@ -58,9 +58,35 @@ namespace Host
 			ingameUI.eventButtons.gameObject.AddComponent<AudioSource>();
 			ActionButtonsGroup();
 			ClipboardGroup();
+			TimerBoxObject();
+		}
+
+		/// <summary>
+		/// The timer box in the scene, a tap target, and its animator: "closed", "ready" while
+		/// "ready" is set, "open" on the trigger (its end pays the content), "reload" (its end starts
+		/// the next wait). The box opens a minute after the start; its content: coins (often) or
+		/// diamonds.
+		/// </summary>
+		static void TimerBoxObject()
+		{
 			timerBox = Make.Child<TimerBox>(Make.Object("TimerBoxObject", null).transform, "TimerBox");
 			timerBox.transform.position = new Vector3(6f, 2f, 10f);
 			timerBox.gameObject.AddComponent<BoxCollider>();
+			AnimatorController controller = new AnimatorController();
+			AnimatorState closed = controller.AddState("closed", 1f, true);
+			AnimatorState ready = controller.AddState("ready", 1f, true);
+			AnimatorState open = controller.AddState("open", 1f, false, LootEvent(LootEventType.timerBoxOpened));
+			AnimatorState reload = controller.AddState("reload", 0.5f, false, LootEvent(LootEventType.timerBoxReload));
+			controller.AddTransition(closed, ready, -1f, new AnimatorCondition(AnimatorConditionMode.If, "ready"));
+			controller.AddTransition(null, open, -1f, new AnimatorCondition(AnimatorConditionMode.If, "open"));
+			controller.AddTransition(open, reload, 1f);
+			controller.AddTransition(reload, closed, 1f);
+			Animator animator = timerBox.gameObject.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			globals.GetComponentInChildren<BoxTimer>(true).Set("animatorBox", animator).Set("secondsToOpen", 60).Set("contents", new BoxContent[]{
+				Serialized.New<BoxContent>("editorID", "coins", "__randomBonus", 3, "coinsMin", 50, "coinsMax", 51, "itemPool", new ItemVariation[0]),
+				Serialized.New<BoxContent>("editorID", "diamonds", "__randomBonus", 0, "diamondsMin", 1, "diamondsMax", 2, "itemPool", new ItemVariation[0]),
+			});
 		}
 
 		/// <summary>
@@ -91,7 +117,8 @@ namespace Host
 
 		/// <summary>
 		/// A patient's prefab (an asset): AnimalData, AnimalMover, its sound player and animator,
-		/// the orbit box, the animal objects (portrait camera, a collider per body position).
+		/// the orbit box, the door sensor, the animal objects (portrait camera, a collider per body
+		/// position).
 		/// </summary>
 		static GameObject AnimalPrefab(string _name, AnimalClass _family)
 		{
@@ -104,6 +131,11 @@ namespace Host
 			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<Renderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
 			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
+			// What the doors sense of the animal passing.
+			GameObject sensor = Make.Object("DoorSensor", prefab.transform);
+			sensor.layer = Door.layer;
+			sensor.transform.localScale = Vector3.one * 0.5f;
+			sensor.AddComponent<BoxCollider>();
 			Make.Child<AnimalObjects>(prefab.transform, "Objects");
 			AnimalPart(prefab, AnimalObjectType.photoPositionPortrait, AnimalObjectPosition.undef).gameObject.AddComponent<CameraTarget>();
 			for(AnimalObjectPosition pos = AnimalObjectPosition.back; pos <= AnimalObjectPosition.head; ++pos)
@@ -154,7 +186,7 @@ namespace Host
 		/// <summary>
 		/// Furnishes a room of the house: its place, the tap collider, the camera targets, the
 		/// indicator; the furniture's one compatibility set with the animal targets, and in a box the
-		/// food, water and clean equipment, the flap with its targets and the outdoor area.
+		/// food, water and clean equipment, the flap with its targets, its door and the outdoor area.
 		/// </summary>
 		static void Furnish(Room _room, int _index)
 		{
@@ -199,10 +231,15 @@ namespace Host
 				BoxFlap flap = Make.Child<BoxFlap>(t, "Flap");
 				Animators.Plain(flap.gameObject);
 				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
-				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 2.5f));
-				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 3.5f));
+				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 3.5f));
+				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 4.5f));
+				Door door = Make.Child<Door>(t, "Door");
+				door.transform.localPosition = new Vector3(0f, 0f, 2.5f);
+				door.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+				Animators.Plain(door.gameObject);
+				door.parts = new GameObject[]{ Make.Object("Leaf", door.transform) };
 				OutdoorArea area = Make.Child<OutdoorArea>(t, "Outdoor");
-				area.transform.localPosition = new Vector3(0f, 0f, 5f);
+				area.transform.localPosition = new Vector3(0f, 0f, 6f);
 				area.transform.localScale = new Vector3(3f, 2f, 1f);
 				box.Set("outdoorArea", area);
 			}
@@ -242,6 +279,58 @@ namespace Host
 		}
 
 		/// <summary>
+		/// A patient's status list (clipboard, report): a symbol per status (shown only, it takes no
+		/// touch) with one icon per level (0 to 4 as the Balancing's four thresholds give), the
+		/// trend arrows, the therapy icon template.
+		/// </summary>
+		public static AnimalStatusList StatusList(Transform _parent)
+		{
+			AnimalStatusList list = Make.Child<AnimalStatusList>(_parent, "StatusList");
+			foreach(string status in new string[]{ "Condition", "Care", "FoodQuality", "Comfort" })
+			{
+				Sprite[] icons = new Sprite[5];
+				for(int i=0; i<icons.Length; ++i)
+				{
+					icons[i] = Assets.Sprite("status_" + status + "_" + i);
+				}
+				Image symbol = Make.Child<RectTransform>(list.transform, status).gameObject.AddComponent<Image>();
+				symbol.raycastTarget = false;
+				list.Set("icons" + status, icons).Set("_symbol" + status, symbol);
+			}
+			list.Set("arrowsConditionTrend", new Sprite[]{ Assets.Sprite("trend_up"), Assets.Sprite("trend_down") });
+			list.Set("therapyPrefab", Make.Child<RectTransform>(list.transform, "therapyPrefab").gameObject.AddComponent<Image>().gameObject);
+			return Make.Fill(list);
+		}
+
+		/// <summary>
+		/// The report, a screen of the minigame UI (under its screens' parent): the sheet in the
+		/// middle of the screen takes the stamp, the patient's texts, the status list (its symbols
+		/// animated one by one), the reward counter, the video, check, close and buy-room buttons.
+		/// </summary>
+		public static Report ReportScreen(Transform _screens)
+		{
+			RectTransform sheet = Make.Child<RectTransform>(_screens, "Screen_report");
+			sheet.sizeDelta = new Vector2(500f, 500f);
+			Report report = sheet.gameObject.AddComponent<Report>();
+			report.Set("__id", MinigameScreenID.report);
+			report.gameObject.AddComponent<AudioSource>().clip = Assets.Clip("stamp", 0.5f);
+			report.gameObject.AddComponent<Image>();
+			report.gameObject.AddComponent<DropTarget>().Set("__type", DropTargetType.stamp);
+			report.statusList = StatusList(sheet);
+			foreach(Image symbol in new Image[]{ report.statusList.symbolCondition, report.statusList.symbolFoodQuality, report.statusList.symbolCare, report.statusList.symbolComfort })
+			{
+				symbol.gameObject.AddComponent<Animation>().clip = Assets.Animation("status", 0.5f);
+			}
+			report.rewardValue = Make.Child<AnimatedValue>(sheet, "reward");
+			report.rewardValue.txtValue = Make.Child<Text>(report.rewardValue.transform, "Text");
+			report.btnVideo = Make.Button(sheet, "report_video", report, "OnVideoButton");
+			report.checkButton = Make.Button(sheet, "report_check", report, "OnClose").gameObject;
+			report.closeButton = Make.Button(sheet, "report_close", report, "OnClose").gameObject;
+			report.btnBuyRoom = Make.Button(sheet, "report_buyRoom", report, "OnBuyRoomButton").gameObject;
+			return Make.Fill(report);
+		}
+
+		/// <summary>
 		/// The clipboard: its texts, the therapy step templates (a tap on a step calls OnStep),
 		/// the status list, the helper costs, and its close, helper and store buttons.
 		/// </summary>
@@ -258,6 +347,7 @@ namespace Host
 				Make.Object("check", step.transform);
 				clipboard.Set(name, step);
 			}
+			clipboard.Set("statusList", StatusList(t));
 			Make.Button(t, "close", clipboard, "OnClose", "false");
 			Make.Button(t, "helper", clipboard, "OnButton", "helper");
 			Make.Button(t, "store", clipboard, "OnButton", "store");

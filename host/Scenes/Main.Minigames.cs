@@ -22,6 +22,14 @@ namespace Host
 			Diseases diseases = globals.GetComponentInChildren<Diseases>(true);
 			diseases.Set("__therapies", Join((Therapy[])diseases.Get("__therapies"), Data.MinigameTherapies()));
 			diseases.Set("__diseases", Join((DiseaseInfo[])diseases.Get("__diseases"), Data.MinigameDiseases()));
+			GameObject found = FxPrefab("FxFound");
+			foreach(DiseaseInfo disease in (DiseaseInfo[])diseases.Get("__diseases"))
+			{
+				foreach(ExaminationPosition position in disease.positions)
+				{
+					position.Set("__examinationSuccessPrefab", found);
+				}
+			}
 			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
 			{
 				foreach(AnimalObject part in animal.GetComponentsInChildren<AnimalObject>(true))
@@ -47,6 +55,9 @@ namespace Host
 			Rub();
 			Disinfection();
 			Pick();
+			Examination();
+			Bandage();
+			Suturation();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -200,9 +211,7 @@ namespace Host
 			AnimatorController controller = new AnimatorController();
 			AnimatorState idle = controller.AddState("idle", 1f, true);
 			AnimatorState dab = controller.AddState("dab", 0.3f, true);
-			MinigameAnimatorEvents removed = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
-			removed.type = MinigameAnimatorEventType.Remove;
-			AnimatorState finish = controller.AddState("finish", 0.5f, false, removed);
+			AnimatorState finish = controller.AddState("finish", 0.5f, false, AnimatorEvent(MinigameAnimatorEventType.Remove));
 			AnimatorState gone = controller.AddState("gone", 1f, true);
 			controller.AddTransition(idle, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
 			controller.AddTransition(dab, finish, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finish"));
@@ -236,6 +245,93 @@ namespace Host
 			{
 				game.animation.AddClip(Assets.Animation(clip, 1f), clip);
 			}
+		}
+
+		/// <summary>
+		/// Examination: the animals' examination areas (the back, seen from every side) on their
+		/// objects, the examination screen with its icons and toggle, and the effect of a found area.
+		/// </summary>
+		static void Examination()
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Transform objects = animal.GetComponentInChildren<AnimalObjects>(true).transform;
+				CameraTarget cam = Make.Child<CameraTarget>(objects, "ExaminationCam_back");
+				cam.transform.localPosition = new Vector3(0f, 0.8f, -2.5f);
+				ExaminationTestPoint point = Serialized.New<ExaminationTestPoint>("orientationIndicator", Make.Object("Orientation_back", objects).transform,
+					"camPosition", cam, "fxPosition", Make.Object("Fx_back", objects).transform, "maxAngleToCam", 179.9f);
+				objects.gameObject.AddComponent<ExaminationAreas>().Set("__areas", new ExaminationArea[]{ Serialized.New<ExaminationArea>("editorID", "back",
+					"position", AnimalObjectPosition.back, "testPoints", new ExaminationTestPoint[]{ point }, "displayPoint", point.fxPosition) });
+			}
+			Minigame<MinigameExamination>(TherapyID.examination, MinigameScreenID.examination, 10, "prefabFxRight", FxPrefab("FxRight"), "prefabFxWrong", FxPrefab("FxWrong"));
+			ExaminationScreen screen = Make.Child<RectTransform>(minigameUI.transform.Find("Screens"), "Screen_examination").gameObject.AddComponent<ExaminationScreen>();
+			screen.Set("__id", MinigameScreenID.examination).Set("iconPrefab", Make.Child<RectTransform>(screen.transform, "Icon").gameObject.AddComponent<Image>().gameObject);
+			screen.toggleButton = Make.Child<ToggleButton>(screen.transform, "toggle_examination_areas");
+			Make.Fill(screen.toggleButton);
+			Make.Fill(screen);
+		}
+
+		/// <summary>
+		/// Bandage of the fore leg: the bandage dropped on the animal; the tool with its placement,
+		/// wrapping and removal clips and the sphere to circle (on the minigame layer) dock at the leg.
+		/// </summary>
+		static void Bandage()
+		{
+			string[] clips = new string[]{ "place", "wrap", "remove" };
+			MinigameBandage game = Minigame<MinigameBandage>(TherapyID.bandage_fore, MinigameScreenID.bandage, 10, "__itemType", ItemType.bandage,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore }, "dockingPositionType", AnimalObjectType.bandagePosition,
+				"dockingPosition", AnimalObjectPosition.leg_fore, "clips", clips);
+			DockTarget(AnimalObjectType.bandagePosition, AnimalObjectPosition.leg_fore);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			SphereCollider sphere = Make.Child<SphereCollider>(dock, "sphere");
+			sphere.gameObject.layer = layerMinigame;
+			sphere.transform.localPosition = new Vector3(0f, 0f, 2f);
+			sphere.transform.localScale = Vector3.one * 0.6f;
+			Animation animation = Make.Child<Animation>(dock, "Tool");
+			foreach(string clip in clips)
+			{
+				animation.AddClip(Assets.Animation(clip, 1f), clip);
+			}
+			game.Set("compabilityObjects", new CompabilityObjects[]{ Compatible(dock.gameObject, sphere.gameObject) });
+		}
+
+		/// <summary>
+		/// Suturation of the fore leg: the thread dropped on the animal; the wound's two sides (on the
+		/// minigame layer) and the needle's animator dock at the leg; its states follow "stitch" and
+		/// send stitch1-3 as they end, the last one then done.
+		/// </summary>
+		static void Suturation()
+		{
+			MinigameSuturation game = Minigame<MinigameSuturation>(TherapyID.suturation_fore, MinigameScreenID.suturation, 10, "__itemType", ItemType.thread,
+				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore }, "dockingPositionType", AnimalObjectType.suturationPosition,
+				"dockingPosition", AnimalObjectPosition.leg_fore, "stitchMaterials", new Symptom[]{ Symptom.none, Symptom.none, Symptom.none, Symptom.none });
+			DockTarget(AnimalObjectType.suturationPosition, AnimalObjectPosition.leg_fore);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			AnimatorController controller = new AnimatorController();
+			AnimatorState previous = controller.AddState("idle", 1f, true);
+			AnimatorState idle = previous;
+			foreach(MinigameAnimatorEventType stitch in new MinigameAnimatorEventType[]{ MinigameAnimatorEventType.stitch1, MinigameAnimatorEventType.stitch2, MinigameAnimatorEventType.stitch3 })
+			{
+				AnimatorState state = controller.AddState(stitch.ToString(), 0.3f, false, AnimatorEvent(stitch));
+				controller.AddTransition(previous, state, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "stitch", (int)stitch));
+				controller.AddTransition(state, idle, -1f, new AnimatorCondition(AnimatorConditionMode.Equals, "stitch", 0));
+				previous = state;
+			}
+			AnimatorState done = controller.AddState("done", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.done));
+			controller.AddTransition(previous, done, 1f);
+			controller.AddTransition(done, controller.AddState("sewn", 1f, true), 1f);
+			Animator animator = Make.Object("Needle", dock).AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("animator", animator)
+				.Set("colLeft", Box(dock, "Left", new Vector3(-0.3f, 0f, 2f), new Vector3(0.3f, 0.3f, 0.05f)))
+				.Set("colRight", Box(dock, "Right", new Vector3(0.3f, 0f, 2f), new Vector3(0.3f, 0.3f, 0.05f)));
+		}
+
+		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
+		{
+			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
+			behaviour.type = _type;
+			return behaviour;
 		}
 
 		/// <summary>
@@ -318,6 +414,7 @@ namespace Host
 			minigameUI = canvas.GetComponentInChildren<MinigameUI>(true);
 			GameObject screens = Make.Object("Screens", minigameUI.transform);
 			minigameUI.Set("screensParent", screens);
+			ReportScreen(screens.transform);
 			for(MinigameScreenID id = MinigameScreenID.rub; id < MinigameScreenID.COUNT; ++id)
 			{
 				SimpleHelpScreen screen = Make.Child<SimpleHelpScreen>(screens.transform, "Screen_" + id);
@@ -379,12 +476,14 @@ namespace Host
 				Therapy(TherapyID.cardiogram, TherapyType.examination, RoomType.examination),
 				Therapy(TherapyID.ointment_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.disinfection_back, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.suturation_fore, TherapyType.medication, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -398,6 +497,8 @@ namespace Host
 				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
 				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
 				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
+				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
+				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
 			};
 		}
 	}

@@ -9,6 +9,14 @@ using Xunit;
 public abstract class HospitalTest : MinigameTest
 {
 	/// <summary>
+	/// The same random draws in every run: the animal's choices are the same.
+	/// </summary>
+	protected HospitalTest()
+	{
+		UnityEngine.Random.InitState(7);
+	}
+
+	/// <summary>
 	/// Starts playing, closes the news and waits for the first patient in the reception.
 	/// </summary>
 	protected AnimalData FirstPatient()
@@ -42,7 +50,7 @@ public abstract class HospitalTest : MinigameTest
 	{
 		Player.Press("action_therapy");
 		WaitForMinigame(_animal.nextTherapy);
-		DragItem(_item, Over(_animal.animalObjects.GetObjectComponent<Collider>(AnimalObjectType.collider, AnimalObjectPosition.head).gameObject));
+		DragItem(_item, Over(_animal));
 	}
 
 	/// <summary>
