@@ -16,18 +16,18 @@ public class StoreJobTests : StoreUITest
 		Play(Christmas(true));
 		int badge = StoreBadge();
 		Player.Press("IngameUI/store");
-		Assert.Equal(new string[]{ "STORE_CATEGORY_COINS", "STORE_CATEGORY_DIAMONDS", "STORE_CATEGORY_ANIMALS", "STORE_CATEGORY_ITEMS" }, Titles());
+		Assert.Equal(Texts("STORE_CATEGORY_COINS", "STORE_CATEGORY_DIAMONDS", "STORE_CATEGORY_ANIMALS", "STORE_CATEGORY_ITEMS"), Titles());
 		Assert.Equal("5", Badge(Entry("STORE_CATEGORY_ITEMS")));
 		Player.Press("Overview/Navigation/next");
-		Assert.Equal(new string[]{ "STORE_CATEGORY_DECORATIONS" }, Titles());
+		Assert.Equal(Texts("STORE_CATEGORY_DECORATIONS"), Titles());
 
 		Player.Press("Overview/Navigation/previous");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
-		Assert.Equal("STORE_CATEGORY_ITEMS", Page().title.text);
-		Assert.Equal(new string[]{ "STORE_ITEM_TREAT_STD", "STORE_ITEM_BANDAGE_STD", "STORE_ITEM_ANTIBIOTIC_STD", "STORE_ITEM_GERMICIDE_STD" }, Titles());
+		Assert.Equal(LocaManager.GetString("STORE_CATEGORY_ITEMS"), Page().title.text);
+		Assert.Equal(Texts("STORE_ITEM_TREAT_STD", "STORE_ITEM_BANDAGE_STD", "STORE_ITEM_ANTIBIOTIC_STD", "STORE_ITEM_GERMICIDE_STD"), Titles());
 		Assert.Equal(badge - 4, StoreBadge());
 		Player.Press("Standard/Navigation/next");
-		Assert.Equal(new string[]{ "STORE_ITEM_SHAMPOO_STD", "STORE_ITEM_THREAD_STD" }, Titles());
+		Assert.Equal(Texts("STORE_ITEM_SHAMPOO_STD", "STORE_ITEM_THREAD_STD"), Titles());
 		Assert.Equal(badge - 5, StoreBadge());
 		Player.Press("Standard/overview");
 		Assert.Equal(string.Empty, Badge(Entry("STORE_CATEGORY_ITEMS")));
@@ -35,9 +35,9 @@ public class StoreJobTests : StoreUITest
 
 		Player.Press("Overview/Navigation/next");
 		Tap(Entry("STORE_CATEGORY_DECORATIONS"));
-		Assert.Equal(new string[]{ "STORE_TAB_DECORATIONS", "STORE_TAB_DECO_XMAS" }, Tabs().ConvertAll(t => t.title.text));
+		Assert.Equal(Texts("STORE_TAB_DECORATIONS", "STORE_TAB_DECO_XMAS"), Tabs().ConvertAll(t => t.title.text));
 		Tap(Tabs()[1]);
-		Assert.Equal(new string[]{ "STORE_" + Data.xmasItem.ToUpper() }, Titles());
+		Assert.Equal(Texts("STORE_" + Data.xmasItem.ToUpper()), Titles());
 		Assert.True(Tabs()[1].objSelected.activeSelf);
 	}
 
@@ -48,7 +48,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		IngameStoreSelection selection = Selection();
-		Assert.Equal("STORE_ANIMAL_CAT_DESC", selection.textStandard.text);
+		Assert.Equal(LocaManager.GetString("STORE_ANIMAL_CAT_DESC"), selection.textStandard.text);
 		Assert.True(selection.renderImage.gameObject.activeSelf);
 		Assert.Same(MainScene.globals.GetComponentInChildren<Camera>(true).targetTexture, selection.renderImage.texture);
 		Assert.False(Player.Sees("Selection/buy1/money/buy"));
@@ -71,7 +71,7 @@ public class StoreJobTests : StoreUITest
 		Tap(Entry("STORE_ITEM_ANTIBIOTIC_STD"));
 		Assert.True(selection.countdown.activeSelf);
 		Assert.StartsWith("71:59:", selection.textCountdown.text);
-		Assert.Equal("STORE_ITEM_ANTIBIOTIC_STD_DESC", selection.textWithCountdown.text);
+		Assert.Equal(LocaManager.GetString("STORE_ITEM_ANTIBIOTIC_STD_DESC"), selection.textWithCountdown.text);
 		Tap(Entry("STORE_ITEM_TREAT_STD"));
 		Assert.False(selection.countdown.activeSelf);
 		Player.Press("Standard/Navigation/next");
@@ -111,7 +111,7 @@ public class StoreJobTests : StoreUITest
 		Player.Press("Preview/overview");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
 		Player.Press("Selection/buy2/diamonds/tooExpensive");
-		Assert.Equal("STORE_CATEGORY_DIAMONDS", Page().title.text);
+		Assert.Equal(LocaManager.GetString("STORE_CATEGORY_DIAMONDS"), Page().title.text);
 		Assert.Equal(IapCategoryType.currency, Page().style);
 
 		Player.Press("Currency/overview");
@@ -129,7 +129,7 @@ public class StoreJobTests : StoreUITest
 	{
 		Play();
 		Player.Press("Display/coins");
-		Assert.Equal("STORE_CATEGORY_COINS", Page().title.text);
+		Assert.Equal(LocaManager.GetString("STORE_CATEGORY_COINS"), Page().title.text);
 		Player.Press(In(Entry("STORE_COINS_SMALL"), "purchase/money/buy"));
 		Assert.Equal("0/0", Header());
 		Assert.False(IngameStore.busy);
@@ -162,7 +162,7 @@ public class StoreJobTests : StoreUITest
 		IngameStore.AddDiamonds(12, true);
 		Assert.Equal("0/12", Hud());
 		Player.Press("Display/diamonds");
-		Assert.Equal("STORE_CATEGORY_DIAMONDS", Page().title.text);
+		Assert.Equal(LocaManager.GetString("STORE_CATEGORY_DIAMONDS"), Page().title.text);
 		Assert.Equal("0/12", Header());
 		Player.Press("close");
 		Player.Press("IngameUI/store");
@@ -186,7 +186,7 @@ public class StoreJobTests : StoreUITest
 		IngameStore.AddDiamonds(30, true);
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
-		Assert.DoesNotContain("STORE_FULLVERSION", Titles());
+		Assert.DoesNotContain(LocaManager.GetString("STORE_FULLVERSION"), Titles());
 		Assert.True(Entry("STORE_ANIMAL_LABRADOR").indicatorPurchased.activeSelf);
 		Assert.True(Entry("STORE_BUNDLE_PETS").indicatorMoney.activeSelf);
 		Player.Press("Selection/buy2/diamonds/buy");
@@ -195,7 +195,7 @@ public class StoreJobTests : StoreUITest
 		Assert.True(Selection().indicatorPurchased.activeSelf);
 		Player.Press("Standard/overview");
 		Tap(Entry("STORE_CATEGORY_ANIMALS"));
-		Assert.DoesNotContain("STORE_BUNDLE_PETS", Titles());
+		Assert.DoesNotContain(LocaManager.GetString("STORE_BUNDLE_PETS"), Titles());
 
 		Player.Press("Standard/overview");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
@@ -245,7 +245,7 @@ public class StoreJobTests : StoreUITest
 		Assert.False(View.StoreShown());
 		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.decoMode && !UISystem.IsTransitionActive(), 3f));
 		Player.Press("IngameUI/store");
-		Assert.Equal("STORE_CATEGORY_DECORATIONS", Page().title.text);
+		Assert.Equal(LocaManager.GetString("STORE_CATEGORY_DECORATIONS"), Page().title.text);
 		Assert.False(Player.Sees("Preview/overview"));
 		Player.Back();
 		Assert.False(View.StoreShown());

@@ -68,9 +68,16 @@ public abstract class StoreUITest : HostTest
 		return Entries().ConvertAll(e => e.txtTitle.text);
 	}
 
+	/// <summary>The texts of those keys, as the store shows them.</summary>
+	protected static string[] Texts(params string[] _keys)
+	{
+		return System.Array.ConvertAll(_keys, LocaManager.GetString);
+	}
+
+	/// <summary>The entry on screen whose title is the text of that key.</summary>
 	protected static IngameStoreEntry Entry(string _title)
 	{
-		return Entries().Find(e => e.txtTitle.text == _title);
+		return Entries().Find(e => e.txtTitle.text == LocaManager.GetString(_title));
 	}
 
 	/// <summary>
