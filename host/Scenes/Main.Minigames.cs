@@ -60,6 +60,7 @@ namespace Host
 			Bandage();
 			Suturation();
 			Wash();
+			Ultrasonic();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -363,6 +364,43 @@ namespace Host
 			game.Set("dockingPoint", dock).Set("fxAnimation", fx).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(objects.ToArray()) });
 		}
 
+		/// <summary>
+		/// Ultrasonic at the back: the probe's plane, monitor, noise and the target's flip-book dock
+		/// at the back; the probe's animator sends start when placed (and when finished), down when
+		/// lowered and up when raised.
+		/// </summary>
+		static void Ultrasonic()
+		{
+			MinigameUltrasonic game = Minigame<MinigameUltrasonic>(TherapyID.ultrasonic, MinigameScreenID.ultrasonic, 10, "dockingPositionType", AnimalObjectType.ultrasonicPosition);
+			DockTarget(AnimalObjectType.ultrasonicPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			MinigameUltrasonicTarget target = Make.Child<RectTransform>(dock, "Target").gameObject.AddComponent<Image>().gameObject.AddComponent<MinigameUltrasonicTarget>();
+			target.Set("fps", 10f).Set("frameSprites", new Sprite[]{ Assets.Sprite("ultrasonic_0"), Assets.Sprite("ultrasonic_1") });
+			UltrasonicDataset dataset = Serialized.New<UltrasonicDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__symptom", Symptom.none,
+				"__dockingPosition", AnimalObjectPosition.back, "__targetObject", target.gameObject, "__direction", 0.4f);
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState placing = controller.AddState("placing", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.start));
+			AnimatorState ready = controller.AddState("ready", 1f, true);
+			AnimatorState lowering = controller.AddState("lowering", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.down));
+			AnimatorState down = controller.AddState("down", 1f, true);
+			AnimatorState raising = controller.AddState("raising", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.up));
+			AnimatorState finishing = controller.AddState("finishing", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.start));
+			controller.AddTransition(idle, placing, -1f, new AnimatorCondition(AnimatorConditionMode.If, "start"));
+			controller.AddTransition(placing, ready, 1f);
+			controller.AddTransition(ready, finishing, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finished"));
+			controller.AddTransition(ready, lowering, -1f, new AnimatorCondition(AnimatorConditionMode.If, "down"));
+			controller.AddTransition(lowering, down, 1f);
+			controller.AddTransition(down, raising, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "down"));
+			controller.AddTransition(raising, ready, 1f);
+			controller.AddTransition(finishing, controller.AddState("end", 1f, true), 1f);
+			Animator animator = Make.Object("Probe", dock).AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("objPlane", Plane(dock)).Set("noise", Make.Object("Noise", dock)).Set("animator", animator)
+				.Set("monitorImage", Make.Child<RectTransform>(dock, "Monitor").gameObject.AddComponent<Image>()).Set("animationProbeRotation", Clip(dock, "probe_rotation"))
+				.Set("datasets", new UltrasonicDataset[]{ dataset });
+		}
+
 		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
 		{
 			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
@@ -515,12 +553,13 @@ namespace Host
 				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.suturation_fore, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.wash, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.ultrasonic, TherapyType.examination, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash, constipation the ultrasonic.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -537,6 +576,7 @@ namespace Host
 				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
 				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
 				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report),
+				Disease(DiseaseID.G_constipation, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ultrasonic, TherapyID.report),
 			};
 		}
 	}
