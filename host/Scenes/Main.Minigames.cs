@@ -5,8 +5,11 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// The minigames: the minigame UI's screens, and one prefab per therapy, loaded by the therapy's name, built
-	/// from its minigame class with the objects it looks up and blank placeholders for art.
+	/// The minigames: the minigame UI's screens, and one prefab per therapy, loaded by the
+	/// therapy's name, built from its minigame class with the objects it looks up (colliders on the
+	/// minigame and animal layers, docking points on the animals, clips, animators with their event
+	/// states, particles, datasets, 3-D buttons) and blank placeholders for art; the therapies and
+	/// diseases that play them.
 	/// </summary>
 	public static partial class MainScene
 	{
