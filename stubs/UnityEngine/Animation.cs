@@ -113,6 +113,7 @@ namespace UnityEngine
 				if (!s.enabled)
 					continue;
 				s.time += Time.deltaTime * s.speed;
+				s.clip.Apply(transform, s.normalizedTime);
 				if (!s.clip.isLooping && (s.time >= s.length || s.time < 0f))
 				{
 					s.enabled = false;
