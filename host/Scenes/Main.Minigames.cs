@@ -64,6 +64,7 @@ namespace Host
 			Suturation();
 			Wash();
 			Ultrasonic();
+			XRay();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -404,6 +405,54 @@ namespace Host
 				.Set("datasets", new UltrasonicDataset[]{ dataset });
 		}
 
+		/// <summary>
+		/// X-ray: the x-ray room's device (its width clip moves the carriage sideways, its depth clip
+		/// the sensor with the projector forwards, its height clip lowers it), the arrow and scan
+		/// buttons docked in front of the camera, the picture and console clips; the target is the
+		/// animals' x-ray position at the back.
+		/// </summary>
+		static void XRay()
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				AnimalPart(animal, AnimalObjectType.xRayPosition, AnimalObjectPosition.back);
+			}
+			Transform room = Room(RoomType.xray).transform;
+			Animation width = Special(room, SpecialObjectType.xRayObjWidth, Assets.Animation("width", 1f).Move(new Vector3(-1f, 2f, 0f), new Vector3(1f, 2f, 0f)));
+			Animation depth = Special(width.transform, SpecialObjectType.xRayObjDepth, Assets.Animation("depth", 1f).Move(new Vector3(0f, 0f, -1f), new Vector3(0f, 0f, 1f)));
+			Special(depth.transform, SpecialObjectType.xRayObjHeight, Assets.Animation("height", 1f));
+			Projector projector = Make.Child<Projector>(depth.transform, "Projector");
+			projector.gameObject.AddComponent<SpecialObject>().Set("__type", SpecialObjectType.xRayProjector);
+			projector.material = new Material();
+
+			AnimationClip fade = Assets.Animation("fade_out_console", 0.5f), show = Assets.Animation("show_picture", 1f);
+			MinigameXRay game = Minigame<MinigameXRay>(TherapyID.xray, MinigameScreenID.xray, 10, "speed", new Vector2(0.5f, 0.5f), "distTargetMax", 0.2f, "distYellowMax", 0.6f,
+				"clip_fade_out_console", fade, "clip_show_picture", show,
+				"datasets", new XRayDataset[]{ Serialized.New<XRayDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__photo", Assets.Sprite("xray_photo"), "__targetPosition", AnimalObjectPosition.back) });
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			Animation console = Make.Child<Animation>(dock, "Console");
+			console.AddClip(fade, fade.name);
+			console.AddClip(show, show.name);
+			game.Set("dockingPoint", dock).Set("animation", console).Set("picture", Make.Child<RectTransform>(dock, "Picture").gameObject.AddComponent<Image>());
+			Button3D(dock, Button3DType.xray_left, -0.8f);
+			Button3D(dock, Button3DType.xray_right, -0.4f);
+			Button3D(dock, Button3DType.xray_forward, 0f);
+			Button3D(dock, Button3DType.xray_backward, 0.4f);
+			Button3D(dock, Button3DType.xray_scan, 0.8f);
+		}
+
+		/// <summary>
+		/// A room's special object of the type: an Animation playing the clip.
+		/// </summary>
+		static Animation Special(Transform _parent, SpecialObjectType _type, AnimationClip _clip)
+		{
+			Animation animation = Make.Child<Animation>(_parent, _type.ToString());
+			animation.clip = _clip;
+			animation.playAutomatically = false;
+			animation.gameObject.AddComponent<SpecialObject>().Set("__type", _type);
+			return animation;
+		}
+
 		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
 		{
 			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
@@ -562,7 +611,7 @@ namespace Host
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash, constipation the ultrasonic.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash, constipation the ultrasonic, a swallowed object the x-ray.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -580,6 +629,7 @@ namespace Host
 				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
 				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report),
 				Disease(DiseaseID.G_constipation, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ultrasonic, TherapyID.report),
+				Disease(DiseaseID.G_foreignobject_swallowed, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.xray, TherapyID.report),
 			};
 		}
 	}

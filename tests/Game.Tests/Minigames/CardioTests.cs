@@ -27,15 +27,4 @@ public class CardioTests : MinigameTest
 		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
 		Assert.Equal(10, PlayerData.playerXP);
 	}
-
-	static Button3D Button(Button3DType _type)
-	{
-		foreach(Button3D button in Object.FindObjectsOfType<Button3D>())
-		{
-			if(button.type == _type){
-				return button;
-			}
-		}
-		throw new Xunit.Sdk.XunitException("no button " + _type);
-	}
 }

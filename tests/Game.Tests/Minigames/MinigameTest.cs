@@ -147,6 +147,20 @@ public abstract class MinigameTest : HostTest
 	}
 
 	/// <summary>
+	/// The 3-D button of the type in the scene.
+	/// </summary>
+	protected static Button3D Button(Button3DType _type)
+	{
+		foreach(Button3D button in Object.FindObjectsOfType<Button3D>())
+		{
+			if(button.type == _type){
+				return button;
+			}
+		}
+		throw new Xunit.Sdk.XunitException("no button " + _type);
+	}
+
+	/// <summary>
 	/// Runs frames until the minigame's screen shows its help: the game waits for the player.
 	/// </summary>
 	protected static void WaitForHelp(MinigameScreenID _screen)
