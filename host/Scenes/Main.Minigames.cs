@@ -5,8 +5,11 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// The minigames: the minigame UI's screens, and one prefab per therapy, loaded by the therapy's name, built
-	/// from its minigame class with the objects it looks up and blank placeholders for art.
+	/// The minigames: the minigame UI's screens, and one prefab per therapy, loaded by the
+	/// therapy's name, built from its minigame class with the objects it looks up (colliders on the
+	/// minigame and animal layers, docking points on the animals, clips, animators with their event
+	/// states, particles, datasets, 3-D buttons) and blank placeholders for art; the therapies and
+	/// diseases that play them.
 	/// </summary>
 	public static partial class MainScene
 	{
@@ -60,6 +63,8 @@ namespace Host
 			Bandage();
 			Suturation();
 			Wash();
+			Ultrasonic();
+			XRay();
 
 			Minigame<MinigameStroke>(TherapyID.stroke, MinigameScreenID.none, 5, "__startNextTherapy", false);
 
@@ -363,6 +368,91 @@ namespace Host
 			game.Set("dockingPoint", dock).Set("fxAnimation", fx).Set("compabilityObjects", new CompabilityObjects[]{ Compatible(objects.ToArray()) });
 		}
 
+		/// <summary>
+		/// Ultrasonic at the back: the probe's plane, monitor, noise and the target's flip-book dock
+		/// at the back; the probe's animator sends start when placed (and when finished), down when
+		/// lowered and up when raised.
+		/// </summary>
+		static void Ultrasonic()
+		{
+			MinigameUltrasonic game = Minigame<MinigameUltrasonic>(TherapyID.ultrasonic, MinigameScreenID.ultrasonic, 10, "dockingPositionType", AnimalObjectType.ultrasonicPosition);
+			DockTarget(AnimalObjectType.ultrasonicPosition, AnimalObjectPosition.back);
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			MinigameUltrasonicTarget target = Make.Child<RectTransform>(dock, "Target").gameObject.AddComponent<Image>().gameObject.AddComponent<MinigameUltrasonicTarget>();
+			target.Set("fps", 10f).Set("frameSprites", new Sprite[]{ Assets.Sprite("ultrasonic_0"), Assets.Sprite("ultrasonic_1") });
+			UltrasonicDataset dataset = Serialized.New<UltrasonicDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__symptom", Symptom.none,
+				"__dockingPosition", AnimalObjectPosition.back, "__targetObject", target.gameObject, "__direction", 0.4f);
+			AnimatorController controller = new AnimatorController();
+			AnimatorState idle = controller.AddState("idle", 1f, true);
+			AnimatorState placing = controller.AddState("placing", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.start));
+			AnimatorState ready = controller.AddState("ready", 1f, true);
+			AnimatorState lowering = controller.AddState("lowering", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.down));
+			AnimatorState down = controller.AddState("down", 1f, true);
+			AnimatorState raising = controller.AddState("raising", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.up));
+			AnimatorState finishing = controller.AddState("finishing", 0.3f, false, AnimatorEvent(MinigameAnimatorEventType.start));
+			controller.AddTransition(idle, placing, -1f, new AnimatorCondition(AnimatorConditionMode.If, "start"));
+			controller.AddTransition(placing, ready, 1f);
+			controller.AddTransition(ready, finishing, -1f, new AnimatorCondition(AnimatorConditionMode.If, "finished"));
+			controller.AddTransition(ready, lowering, -1f, new AnimatorCondition(AnimatorConditionMode.If, "down"));
+			controller.AddTransition(lowering, down, 1f);
+			controller.AddTransition(down, raising, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "down"));
+			controller.AddTransition(raising, ready, 1f);
+			controller.AddTransition(finishing, controller.AddState("end", 1f, true), 1f);
+			Animator animator = Make.Object("Probe", dock).AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			game.Set("dockingPoint", dock).Set("objPlane", Plane(dock)).Set("noise", Make.Object("Noise", dock)).Set("animator", animator)
+				.Set("monitorImage", Make.Child<RectTransform>(dock, "Monitor").gameObject.AddComponent<Image>()).Set("animationProbeRotation", Clip(dock, "probe_rotation"))
+				.Set("datasets", new UltrasonicDataset[]{ dataset });
+		}
+
+		/// <summary>
+		/// X-ray: the x-ray room's device (its width clip moves the carriage sideways, its depth clip
+		/// the sensor with the projector forwards, its height clip lowers it), the arrow and scan
+		/// buttons docked in front of the camera, the picture and console clips; the target is the
+		/// animals' x-ray position at the back.
+		/// </summary>
+		static void XRay()
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				AnimalPart(animal, AnimalObjectType.xRayPosition, AnimalObjectPosition.back);
+			}
+			Transform room = Room(RoomType.xray).transform;
+			Animation width = Special(room, SpecialObjectType.xRayObjWidth, Assets.Animation("width", 1f).Move(new Vector3(-1f, 2f, 0f), new Vector3(1f, 2f, 0f)));
+			Animation depth = Special(width.transform, SpecialObjectType.xRayObjDepth, Assets.Animation("depth", 1f).Move(new Vector3(0f, 0f, -1f), new Vector3(0f, 0f, 1f)));
+			Special(depth.transform, SpecialObjectType.xRayObjHeight, Assets.Animation("height", 1f));
+			Projector projector = Make.Child<Projector>(depth.transform, "Projector");
+			projector.gameObject.AddComponent<SpecialObject>().Set("__type", SpecialObjectType.xRayProjector);
+			projector.material = new Material();
+
+			AnimationClip fade = Assets.Animation("fade_out_console", 0.5f), show = Assets.Animation("show_picture", 1f);
+			MinigameXRay game = Minigame<MinigameXRay>(TherapyID.xray, MinigameScreenID.xray, 10, "speed", new Vector2(0.5f, 0.5f), "distTargetMax", 0.2f, "distYellowMax", 0.6f,
+				"clip_fade_out_console", fade, "clip_show_picture", show,
+				"datasets", new XRayDataset[]{ Serialized.New<XRayDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__photo", Assets.Sprite("xray_photo"), "__targetPosition", AnimalObjectPosition.back) });
+			Transform dock = Make.Object("DockingPoint", game.transform).transform;
+			Animation console = Make.Child<Animation>(dock, "Console");
+			console.AddClip(fade, fade.name);
+			console.AddClip(show, show.name);
+			game.Set("dockingPoint", dock).Set("animation", console).Set("picture", Make.Child<RectTransform>(dock, "Picture").gameObject.AddComponent<Image>());
+			Button3D(dock, Button3DType.xray_left, -0.8f);
+			Button3D(dock, Button3DType.xray_right, -0.4f);
+			Button3D(dock, Button3DType.xray_forward, 0f);
+			Button3D(dock, Button3DType.xray_backward, 0.4f);
+			Button3D(dock, Button3DType.xray_scan, 0.8f);
+		}
+
+		/// <summary>
+		/// A room's special object of the type: an Animation playing the clip.
+		/// </summary>
+		static Animation Special(Transform _parent, SpecialObjectType _type, AnimationClip _clip)
+		{
+			Animation animation = Make.Child<Animation>(_parent, _type.ToString());
+			animation.clip = _clip;
+			animation.playAutomatically = false;
+			animation.gameObject.AddComponent<SpecialObject>().Set("__type", _type);
+			return animation;
+		}
+
 		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
 		{
 			MinigameAnimatorEvents behaviour = ScriptableObject.CreateInstance<MinigameAnimatorEvents>();
@@ -515,12 +605,13 @@ namespace Host
 				Therapy(TherapyID.bandage_fore, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.suturation_fore, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.wash, TherapyType.medication, RoomType.examination),
+				Therapy(TherapyID.ultrasonic, TherapyType.examination, RoomType.examination),
 			};
 		}
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash, constipation the ultrasonic, a swallowed object the x-ray.
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -537,6 +628,8 @@ namespace Host
 				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
 				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
 				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report),
+				Disease(DiseaseID.G_constipation, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ultrasonic, TherapyID.report),
+				Disease(DiseaseID.G_foreignobject_swallowed, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.xray, TherapyID.report),
 			};
 		}
 	}
