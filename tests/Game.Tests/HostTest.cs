@@ -43,6 +43,18 @@ public abstract class HostTest : IDisposable
 	}
 
 	/// <summary>
+	/// Starts playing and closes the news popup that greets the player in the first run.
+	/// </summary>
+	protected void Play()
+	{
+		StartPlaying();
+		if(Session.Until(() => View.Popup() != "none", 2f)){
+			Player.Press("close");
+		}
+		Assert.True(Session.Until(() => View.Popup() == "none" && Session.InGame(), 3f), "the news did not close");
+	}
+
+	/// <summary>
 	/// Runs frames until a popup is on screen and returns what View shows of it.
 	/// </summary>
 	protected string WaitForPopup()

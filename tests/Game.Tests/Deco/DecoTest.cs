@@ -13,18 +13,6 @@ using Xunit;
 public abstract class DecoTest : HospitalTest
 {
 	/// <summary>
-	/// Starts playing and closes the news popup that follows in the first run.
-	/// </summary>
-	protected void Play()
-	{
-		StartPlaying();
-		if(Session.Until(() => View.Popup() != "none", 2f)){
-			Player.Press("close");
-		}
-		Assert.True(Session.Until(() => View.Popup() == "none" && !UISystem.IsTransitionActive()));
-	}
-
-	/// <summary>
 	/// Presses and releases the pointer where the object shows on screen.
 	/// </summary>
 	protected static void Tap(Transform _target)

@@ -9,19 +9,6 @@ using Xunit;
 /// </summary>
 public abstract class ProgressionTest : HostTest
 {
-	/// <summary>
-	/// Starts playing and closes the news popup that greets the player in the first run.
-	/// </summary>
-	protected void Play()
-	{
-		StartPlaying();
-		if(Session.Until(() => View.Popup() != "none", 2f))
-		{
-			Player.Press("popup_news/close");
-			Assert.True(Session.Until(() => View.Popup() == "none", 2f));
-		}
-	}
-
 	protected static QuestSlot Slot(string _quest)
 	{
 		return Object.FindObjectsOfType<QuestSlot>().FirstOrDefault(_slot => _slot.quest == _quest);

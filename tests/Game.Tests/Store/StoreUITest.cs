@@ -20,11 +20,7 @@ public abstract class StoreUITest : HostTest
 	protected void Play(Action _scene = null)
 	{
 		Boot(_scene);
-		StartPlaying();
-		if(Session.Until(() => View.Popup() != "none", 1f)){
-			Player.Press("close");
-		}
-		Assert.True(Session.Until(() => View.Popup() == "none" && Session.InGame(), 3f));
+		base.Play();
 	}
 
 	/// <summary>
