@@ -56,7 +56,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string _name) { AnimationState s = this[_name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 		/// Plays the clip from its start (or on, if it plays already) and stops the others.

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXPlayer, WindowsEditor }
-
 	public static class Application
 	{
 		static string dataFolder;
@@ -33,7 +31,6 @@ namespace UnityEngine
 		public static string dataPath { get { return persistentDataPath; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string version = "1.0";
 		public static string identifier = "com.example.hospital";
 		public static int targetFrameRate = -1;

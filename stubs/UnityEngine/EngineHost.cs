@@ -4,17 +4,16 @@
 //   EngineHost.Step(float _dt)       runs one frame of _dt seconds: Start, physics triggers, Update, Invoke,
 //                                    coroutines, animators/animations/particles/audio, LateUpdate,
 //                                    end-of-frame coroutines, then the Destroy calls due.
-//   EngineHost.Run(float _seconds, float _dt = 1/30)   Step until _seconds have passed.
 //   EngineHost.Reset()               drops every object, scene and prefab registration, resource, the in-memory
 //                                    PlayerPrefs, the clock, input, recorded calls: a fresh engine.
 //   EngineHost.NewPrefab(string)     a GameObject that is an asset (no scene, no messages) for Resources.Register
 //                                    or a prefab field; children parented under it become assets too.
 //   EngineHost.exceptions            what scripts threw (the engine logs and goes on); EngineHost.throwErrors = true
 //                                    rethrows at once instead.
-//   EngineHost.Quit() / Pause(bool)  sends OnApplicationQuit / OnApplicationPause to every active script.
+//   EngineHost.Quit()                sends OnApplicationQuit to every active script.
 // Other host calls live beside what they feed:
 //   Screen.SetResolution(w, h, full); Application.persistentDataPath = dir (PlayerPrefs file); SystemInfo.systemMemorySize;
-//   Application.internetReachability; Random.InitState(seed); LayerMask.SetLayerName(layer, name);
+//   Application.internetReachability; LayerMask.SetLayerName(layer, name);
 //   SceneManager.Register(index, name, build) then SceneManager.LoadScene(index) to start (the objects a build makes
 //   wake once all are made, as in a scene load); Resources.Register(path, asset);
 //   Input.PressKey(key) for the next frame; Input.SetMouse(position, pressed), which the EventSystem turns into
@@ -23,7 +22,7 @@
 //   assets: new Sprite(name, w, h), new AudioClip(name, length), new AnimationClip(name, length, loop), new TextAsset(text),
 //   Animation.AddClip(clip, name), an AnimatorController (AddState, AddTransition) as Animator.runtimeAnimatorController.
 // What the host can read: Debug.lines, AudioSource.played, AnalyticsEvent.sent, Application.openedURLs and quitCalls,
-// Handheld.activityIndicator, QualitySettings.GetQualityLevel().
+// Handheld.activityIndicator.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -124,12 +123,6 @@ namespace UnityEngine
 					ActivationChanged(go, false);
 		}
 
-		public static void Run(float _seconds, float _dt = 1f / 30f)
-		{
-			for (float t = 0f; t < _seconds - 1E-5f; t += _dt)
-				Step(_dt);
-		}
-
 		public static void Step(float _dt)
 		{
 			Time.Advance(_dt);
@@ -186,7 +179,6 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
-		public static void Pause(bool _paused) { Broadcast("OnApplicationPause", _paused); }
 		#endregion
 
 		#region Frame loop

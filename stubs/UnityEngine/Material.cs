@@ -22,6 +22,5 @@ namespace UnityEngine
 		}
 
 		public void SetTexture(string _name, Texture _texture) { textures[_name] = _texture; }
-		public Texture GetTexture(string _name) { Texture t; return textures.TryGetValue(_name, out t) ? t : null; }
 	}
 }

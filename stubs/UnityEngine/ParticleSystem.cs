@@ -12,7 +12,6 @@ namespace UnityEngine
 			public float duration { get { return ps.duration; } set { ps.duration = value; } }
 			public bool loop { get { return ps.loop; } set { ps.loop = value; } }
 			public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
-			public float startLifetimeMultiplier { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
 		}
 
 		public struct EmissionModule
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 		public bool isPlaying { get { return emitting; } }
 		public bool isEmitting { get { return emitting && emissionEnabled; } }
-		public bool isStopped { get { return !IsAlive(); } }
 
 		public void Play() { Play(true); }
 		public void Play(bool _withChildren)

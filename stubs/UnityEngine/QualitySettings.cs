@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		static QualitySettings() { EngineHost.onReset += () => { level = 2; vSyncCount = 0; }; }
 
-		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int _index) { level = Mathf.Clamp(_index, 0, names.Length - 1); }
 	}
 }

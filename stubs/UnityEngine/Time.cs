@@ -3,21 +3,17 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float scale = 1f;
-
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 
 		internal static void Reset()
 		{
 			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
-			scale = 1f;
 		}
 
 		internal static void Advance(float _dt)
@@ -26,7 +22,7 @@ namespace UnityEngine
 			unscaledDeltaTime = _dt;
 			unscaledTime += _dt;
 			realtimeSinceStartup += _dt;
-			deltaTime = _dt * scale;
+			deltaTime = _dt;
 			time += deltaTime;
 		}
 	}

@@ -5,8 +5,6 @@ namespace UnityEngine.EventSystems
 	{
 		readonly EventSystem system;
 		public BaseEventData(EventSystem _eventSystem) { system = _eventSystem; }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 		public EventSystem eventSystem { get { return system; } }
 	}
 

@@ -56,30 +56,18 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction> calls = new List<UnityAction>();
-
-		public void AddListener(UnityAction _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
-			foreach (UnityAction a in calls.ToArray())
-				a();
 		}
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
 		public void Invoke(T0 _arg0)
 		{
 			InvokePersistent(new object[] { _arg0 });
-			foreach (UnityAction<T0> a in calls.ToArray())
-				a(_arg0);
 		}
 	}
 }

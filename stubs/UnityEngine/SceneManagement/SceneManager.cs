@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 			};
 		}
 
-		public static Scene GetActiveScene() { return active; }
-
 		/// Host call: _build makes the objects of scene _index (named _name); they wake (Awake, OnEnable) once all are made.
 		public static void Register(int _index, string _name, Action _build) { scenes[_index] = new KeyValuePair<string, Action>(_name, _build); }
 
