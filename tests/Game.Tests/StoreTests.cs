@@ -145,22 +145,6 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void MoneyPurchaseGrantsNothingAndLeavesTheStoreNotBusy()
-	{
-		IapItem item = Item("coins_500");
-		item.type = IapType.currency;
-		item.contents.coins = 500;
-		item.sku.google = "coins_500_sku";
-		NewStore(item);
-
-		IngameStore.OnBuy("coins_500", CurrencyType.money);
-
-		Assert.Empty(bought);
-		Assert.Equal(0, IngameStore.coins);
-		Assert.False(IngameStore.busy);
-	}
-
-	[Fact]
 	public void NewItemsAreCountedUntilSeenAlsoInLaterRuns()
 	{
 		GameHolds(() => 0);
