@@ -60,8 +60,6 @@ namespace UnityEngine
 		public int GetInteger(int _id) { object v; return parameters.TryGetValue(_id, out v) && v is int ? (int)v : 0; }
 		public void SetFloat(string _name, float _value) { SetFloat(StringToHash(_name), _value); }
 		public void SetFloat(int _id, float _value) { parameters[_id] = _value; }
-		public float GetFloat(string _name) { return GetFloat(StringToHash(_name)); }
-		public float GetFloat(int _id) { object v; return parameters.TryGetValue(_id, out v) && v is float ? (float)v : 0f; }
 		public void SetTrigger(string _name) { SetTrigger(StringToHash(_name)); }
 		public void SetTrigger(int _id) { triggers.Add(_id); }
 		public void ResetTrigger(string _name) { ResetTrigger(StringToHash(_name)); }

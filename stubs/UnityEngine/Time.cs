@@ -5,14 +5,12 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;
 		}
 
@@ -20,8 +18,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = _dt;
-			unscaledTime += _dt;
-			realtimeSinceStartup += _dt;
 			deltaTime = _dt;
 			time += deltaTime;
 		}

@@ -40,20 +40,11 @@ namespace UnityEngine.EventSystems
 					_results.Add(new RaycastResult
 					{
 						gameObject = g.gameObject,
-						module = cam,
 						depth = order.IndexOf(g.gameObject),
 						sortingOrder = canvas.rootCanvas.sortingOrder,
-						screenPosition = _eventData.position,
-						worldPosition = g.transform.position,
 					});
 			}
 			_results.Sort((a, b) => a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder) : b.depth.CompareTo(a.depth));
-			for (int i = 0; i < _results.Count; i++)
-			{
-				RaycastResult r = _results[i];
-				r.index = i;
-				_results[i] = r;
-			}
 		}
 
 		/// Whether the screen point lies in the rectangle: overlay canvases place UI in screen pixels, others through _cam.
@@ -119,16 +110,11 @@ namespace UnityEngine.EventSystems
 			pointer.delta = Vector2.zero;
 			pointer.dragging = false;
 			pointer.pressPosition = pointer.position;
-			pointer.pointerPressRaycast = pointer.pointerCurrentRaycast;
 			GameObject press = Handler<IPointerDownHandler>(_over);
 			Execute<IPointerDownHandler>(press, h => h.OnPointerDown(pointer));
 			if (press == null)
 				press = Handler<IPointerClickHandler>(_over);
-			float now = Time.unscaledTime;
-			pointer.clickCount = press != null && press == pointer.lastPress && now - pointer.clickTime < 0.3f ? pointer.clickCount + 1 : 1;
-			pointer.clickTime = now;
-			pointer.SetPress(press);
-			pointer.rawPointerPress = _over;
+			pointer.pointerPress = press;
 			pointer.pointerDrag = Handler<IDragHandler>(_over);
 		}
 
@@ -149,7 +135,6 @@ namespace UnityEngine.EventSystems
 				Execute<IPointerUpHandler>(pointer.pointerPress, h => h.OnPointerUp(pointer));
 				pointer.eligibleForClick = false;
 				pointer.pointerPress = null;
-				pointer.rawPointerPress = null;
 			}
 			if (pointer.IsPointerMoving())
 				Execute<IDragHandler>(pointer.pointerDrag, h => h.OnDrag(pointer));
@@ -165,7 +150,6 @@ namespace UnityEngine.EventSystems
 				Execute<IDropHandler>(Handler<IDropHandler>(_over), h => h.OnDrop(pointer));
 			pointer.eligibleForClick = false;
 			pointer.pointerPress = null;
-			pointer.rawPointerPress = null;
 			if (pointer.pointerDrag != null && pointer.dragging)
 				Execute<IEndDragHandler>(pointer.pointerDrag, h => h.OnEndDrag(pointer));
 			pointer.dragging = false;

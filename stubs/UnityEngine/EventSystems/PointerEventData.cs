@@ -18,38 +18,21 @@ namespace UnityEngine.EventSystems
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
 		public RaycastResult pointerCurrentRaycast { get; set; }
-		public RaycastResult pointerPressRaycast { get; set; }
 		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
-		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public GameObject lastPress { get; private set; }
 		public bool dragging { get; set; }
 		public bool eligibleForClick { get; set; }
 		public bool useDragThreshold { get; set; }
-		public int clickCount { get; set; }
-		public float clickTime { get; set; }
 		public int pointerId { get; set; }
 		public InputButton button { get; set; }
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-
-		internal void SetPress(GameObject _press)
-		{
-			if (pointerPress != null)
-				lastPress = pointerPress;
-			pointerPress = _press;
-		}
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		/// The camera that sees the hit UI (null for overlay canvases).
-		public Camera module;
-		public int index;
 		public int depth;
 		public int sortingOrder;
-		public Vector2 screenPosition;
-		public Vector3 worldPosition;
 	}
 }
