@@ -5,19 +5,17 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = 0f;
+			time = deltaTime = 0f;
 			frameCount = 0;
 		}
 
 		internal static void Advance(float _dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = _dt;
 			deltaTime = _dt;
 			time += deltaTime;
 		}

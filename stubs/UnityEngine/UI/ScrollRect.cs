@@ -7,15 +7,10 @@ namespace UnityEngine.UI
 {
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
-
 		public RectTransform content;
 		public RectTransform viewport;
 		public bool horizontal = true;
 		public bool vertical = true;
-		public Vector2 velocity;
-		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
 		RectTransform View { get { return viewport != null ? viewport : transform as RectTransform; } }
 
@@ -42,18 +37,11 @@ namespace UnityEngine.UI
 				return;
 			Vector3 p = content.localPosition;
 			p[_axis] = View.rect.min[_axis] - _value * Mathf.Max(0f, Hidden(_axis)) - content.rect.min[_axis];
-			Move(p);
-		}
-		void Move(Vector3 _localPosition)
-		{
-			Vector2 before = normalizedPosition;
-			content.localPosition = _localPosition;
-			if (normalizedPosition != before)
-				onValueChanged.Invoke(normalizedPosition);
+			content.localPosition = p;
 		}
 
-		public virtual void OnBeginDrag(PointerEventData _eventData) { velocity = Vector2.zero; }
-		public virtual void OnEndDrag(PointerEventData _eventData) { velocity = Vector2.zero; }
+		public virtual void OnBeginDrag(PointerEventData _eventData) { }
+		public virtual void OnEndDrag(PointerEventData _eventData) { }
 		/// Moves the content with the pointer, kept inside the view.
 		public virtual void OnDrag(PointerEventData _eventData)
 		{
@@ -68,8 +56,7 @@ namespace UnityEngine.UI
 					float h = Mathf.Max(0f, Hidden(axis)), min = View.rect.min[axis] - content.rect.min[axis];
 					p[axis] = Mathf.Clamp(p[axis] + d[axis], min - h, min);
 				}
-			velocity = d / Mathf.Max(Time.unscaledDeltaTime, 1E-3f);
-			Move(p);
+			content.localPosition = p;
 		}
 	}
 }
