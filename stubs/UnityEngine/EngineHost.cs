@@ -43,8 +43,7 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float time;
-			public float repeat;
-			public Invocation(MonoBehaviour _owner, string _method, float _time, float _repeat) { owner = _owner; method = _method; time = _time; repeat = _repeat; }
+			public Invocation(MonoBehaviour _owner, string _method, float _time) { owner = _owner; method = _method; time = _time; }
 		}
 
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -140,10 +139,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToArray())
 				if (i.time <= Time.time && invokes.Contains(i))
 				{
-					if (i.repeat > 0f)
-						i.time += i.repeat;
-					else
-						invokes.Remove(i);
+					invokes.Remove(i);
 					if (i.owner)
 						Call(i.owner, FindMessage(i.owner.GetType(), i.method, 0), null);
 				}

@@ -79,13 +79,11 @@ namespace UnityEngine
 		#endregion
 
 		#region Invoke
-		public void Invoke(string _methodName, float _time) { InvokeRepeating(_methodName, _time, 0f); }
-		public void InvokeRepeating(string _methodName, float _time, float _repeatRate)
+		public void Invoke(string _methodName, float _time)
 		{
-			EngineHost.invokes.Add(new EngineHost.Invocation(this, _methodName, Time.time + _time, _repeatRate));
+			EngineHost.invokes.Add(new EngineHost.Invocation(this, _methodName, Time.time + _time));
 		}
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string _methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == _methodName); }
 		#endregion
 	}
 }

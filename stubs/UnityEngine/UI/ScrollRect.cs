@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.UI.ScrollRect: a content rectangle that a drag moves inside the view (no inertia, no elasticity).
-using System;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

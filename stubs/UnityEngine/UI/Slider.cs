@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.UI.Slider: a value between min and max.
-using System;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
