@@ -1,14 +1,10 @@
-// Stands in for UnityEngine.Events.UnityEvent: listeners added in code, plus persistent ones (target and method
-// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets
-// and object arguments).
+// Stands in for UnityEngine.Events.UnityEvent: persistent listeners (target and method name, as the inspector
+// wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets and object arguments).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 _arg0);
-
 	[Serializable]
 	public abstract class UnityEventBase
 	{
