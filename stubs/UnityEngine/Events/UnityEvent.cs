@@ -1,14 +1,10 @@
-// Stands in for UnityEngine.Events.UnityEvent: listeners added in code, plus persistent ones (target and method
-// name, as the inspector wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets
-// and object arguments).
+// Stands in for UnityEngine.Events.UnityEvent: persistent listeners (target and method name, as the inspector
+// wires them; the host adds them with AddPersistentListener; Instantiate remaps their targets and object arguments).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 _arg0);
-
 	[Serializable]
 	public abstract class UnityEventBase
 	{
@@ -56,30 +52,18 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction> calls = new List<UnityAction>();
-
-		public void AddListener(UnityAction _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
-			foreach (UnityAction a in calls.ToArray())
-				a();
 		}
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
 		public void Invoke(T0 _arg0)
 		{
 			InvokePersistent(new object[] { _arg0 });
-			foreach (UnityAction<T0> a in calls.ToArray())
-				a(_arg0);
 		}
 	}
 }
