@@ -1,9 +1,11 @@
-// Stands in for UnityEngine.Random: random numbers.
+// Stands in for UnityEngine.Random: random numbers (seedable by the host through InitState).
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random rnd = new System.Random();
+
+		public static void InitState(int _seed) { rnd = new System.Random(_seed); }
 
 		/// Integer range: the maximum is excluded.
 		public static int Range(int _min, int _max) { return _max <= _min ? _min : rnd.Next(_min, _max); }

@@ -16,6 +16,8 @@ namespace UnityEngine
 		#region Hierarchy
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int _index) { return children[_index]; }
 
 		public void SetParent(Transform _parent) { SetParent(_parent, true); }
 		public void SetParent(Transform _parent, bool _worldPositionStays)
