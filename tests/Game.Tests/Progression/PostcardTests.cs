@@ -24,15 +24,17 @@ public class PostcardTests : ProgressionTest
 	[Fact]
 	public void ADischargedPatientSendsAPostcardWhoseRewardIsCollectedInTheAlbum()
 	{
-		Boot();
-		Play();
-		Assert.True(Session.Until(() => Facility.GetAllAnimals(false).Count > 0, 10f), "no patient arrived");
-		AnimalData patient = Facility.GetAllAnimals(false)[0];
+		AnimalData patient = Patient(DiseaseID.H_mosquitobite);
 		int id = patient.id;
 		Assert.True(Session.Until(() => File.Exists(PhotoStudio.GetSavePath(id, AnimalPhotoType.portrait)), 2f));
 
-		// What the end of the discharge minigame does.
-		patient.OnDischarge();
+		// The report stamped and closed, then the discharge.
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.report);
+		Assert.True(Session.Until(() => MainScene.inventory.GetComponentsInChildren<Slot>().Length > 0, 10f), "no stamp offered");
+		DragItem(ItemVariation.stamp_std, MinigameUI.screens[(int)MinigameScreenID.report].transform.position);
+		Player.Press("report_check");
+		Assert.True(Session.Until(() => !patient && Session.InGame(), 15f), "the patient did not leave");
 		Assert.True(Session.Until(() => File.Exists(PhotoStudio.GetSavePath(id, AnimalPhotoType.postcard)), 2f));
 		Assert.False(File.Exists(PhotoStudio.GetSavePath(id, AnimalPhotoType.portrait)));
 		Assert.True(Session.Until(() => Player.Sees("event_newPostcard(Clone)"), 2f));

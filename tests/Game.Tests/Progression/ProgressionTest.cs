@@ -5,9 +5,9 @@ using Xunit;
 
 /// <summary>
 /// Base of the progression tests: the slots of the quest panel, buttons inside one of several
-/// copies of a prefab, and the rewards landing on the HUD.
+/// copies of a prefab, and the rewards landing on the HUD; the player's finger of the minigames.
 /// </summary>
-public abstract class ProgressionTest : HostTest
+public abstract class ProgressionTest : MinigameTest
 {
 	protected static QuestSlot Slot(string _quest)
 	{
