@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The camera's component. SetMode sets the camera mode and moves the camera to a pose: at once
-/// for a time of 0, else over that time in Update. onTransitionFinished is raised from Update once
-/// the move has arrived, never inside SetMode. In orbital mode CamOrbit drives the camera.
+/// for a time of 0, else over that time in LateUpdate. onTransitionFinished is raised from LateUpdate
+/// once the move has arrived, after every script's Update of that frame, never inside SetMode. In
+/// orbital mode CamOrbit drives the camera.
 /// </summary>
 public class CamControl : MonoBehaviour
 {
@@ -33,7 +34,7 @@ public class CamControl : MonoBehaviour
 		startPosition = GetCurrentPosition();
 	}
 
-	void Update()
+	void LateUpdate()
 	{
 		if(!moving)
 		{

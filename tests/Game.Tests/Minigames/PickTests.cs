@@ -3,16 +3,20 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// M4: the tweezers dropped on the animal, then dragged from the start along the line to the
-/// target; leaving the line starts over.
+/// M4: after the examination the pick starts by itself; the tweezers dropped on the animal, then
+/// dragged from the start along the line to the target; leaving the line starts over.
 /// </summary>
 public class PickTests : MinigameTest
 {
 	[Fact]
-	public void TheTweezersDraggedAlongTheLineToTheTargetPickTheTick()
+	public void AfterTheExaminationTheTweezersDraggedAlongTheLineToTheTargetPickTheTick()
 	{
-		AnimalData patient = Patient(DiseaseID.D_flea);
+		AnimalData patient = Patient(DiseaseID.D_tick_back);
 		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.examination);
+		Tap(Over(patient));
+		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.clipboard && !UISystem.IsTransitionActive() && UIRewards.isEmpty));
+		Player.Press("Clipboard/close");
 		WaitForMinigame(TherapyID.pickTick_back);
 		DragItem(ItemVariation.tweezers_std, Over(patient));
 		MinigamePick game = (MinigamePick)MinigameManager.activeGame;
@@ -24,6 +28,6 @@ public class PickTests : MinigameTest
 
 		Swipe(new Vector2[]{ start, target }, 8);
 		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
-		Assert.Equal(10, PlayerData.playerXP);
+		Assert.Equal(20, PlayerData.playerXP);
 	}
 }
