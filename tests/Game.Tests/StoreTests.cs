@@ -182,4 +182,34 @@ public class StoreTests : IDisposable
 		IngameStore.RePurchaseItems();
 		Assert.Equal("cat 0", bought[1]);
 	}
+
+	[Fact]
+	public void OnlyAnItemThatCanBeBoughtInThatCurrencyIsGrantedAndAHiddenOneForMoney()
+	{
+		BillingService.paid = true;
+		int held = 1;
+		GameHolds(() => held);
+		IapItem soldOut = Item("soldOut");
+		soldOut.priceCoins = 10;
+		IapItem locked = Item("locked");
+		locked.priceCoins = 10;
+		locked.locked = true;
+		IapItem hidden = Item("fullversion");
+		hidden.hidden = true;
+		hidden.requestPopup = false;
+		hidden.sku.google = "full_sku";
+		NewStore(soldOut, locked, hidden);
+		IngameStore.AddCoins(50, false);
+
+		IngameStore.OnBuy("soldOut", CurrencyType.coins);
+		IngameStore.OnBuy("locked", CurrencyType.coins);
+		held = 0;
+		IngameStore.OnBuy("soldOut", CurrencyType.diamonds);
+		IngameStore.OnBuy("soldOut", CurrencyType.money);
+		Assert.Empty(bought);
+		Assert.Equal(50, IngameStore.coins);
+
+		IngameStore.OnBuy("fullversion", CurrencyType.money);
+		Assert.Equal(new string[] { "fullversion 0" }, bought);
+	}
 }

@@ -230,12 +230,14 @@ namespace Store
 		/// <summary>
 		/// Coins and diamonds are charged (after the popup's yes if the item asks for it) and the
 		/// item granted; money goes to the billing service, and the store stays busy until it
-		/// answers.
+		/// answers. An expired, locked or sold-out item, or a currency it has no price in, can't be
+		/// bought; a hidden item (the full version) can.
 		/// </summary>
 		static public void OnBuy(string _id, CurrencyType _currency)
 		{
 			IapItem item = GetItem(_id, false);
-			if (item == null || busy)
+			Availability availability = (item == null) ? Availability.undef : item.GetAvailability();
+			if (item == null || busy || availability == Availability.expired || availability == Availability.locked || availability == Availability.maxPurchased || !IsPriced(item, _currency))
 			{
 				Debug.LogError("IngameStore.OnBuy - can't buy " + _id);
 				return;
@@ -253,6 +255,15 @@ namespace Store
 				IngameStoreUI.Popup.Show(_currency, costs, (bool _yes) => { if (_yes) Pay(item, _currency, costs); });
 			else
 				Pay(item, _currency, costs);
+		}
+
+		static protected bool IsPriced(IapItem _item, CurrencyType _currency)
+		{
+			if (_currency == CurrencyType.coins)
+				return _item.isPurchasableForCoins;
+			if (_currency == CurrencyType.diamonds)
+				return _item.isPurchasableForDiamonds;
+			return _item.isPurchasableForMoney;
 		}
 
 		static protected void Pay(IapItem _item, CurrencyType _currency, int _costs)

@@ -213,11 +213,18 @@ public class StoreJobTests : StoreUITest
 		Session.Quit();
 		Boot(() => PlayerPrefs.SetString(IngameStore.keyInstalled, DateTime.Now.AddDays(-4).Ticks.ToString()));
 		StartPlaying();
+		IngameStore.AddDiamonds(40, true);
 		Player.Press("IngameUI/store");
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
 		IngameStoreEntry offer = Entry("STORE_ITEM_ANTIBIOTIC_STD");
 		Assert.False(offer.indicatorTemporary.activeSelf);
 		Assert.False(offer.indicatorDiamonds.activeSelf);
+		Tap(offer);
+		int antibiotics = Inventory.GetItem(ItemVariation.antibiotic_std).count;
+		Player.Press("Selection/buy2/diamonds/buy");
+		Assert.False(MainScene.storeUI.popup.gameObject.activeSelf);
+		Assert.Equal("0/40", Header());
+		Assert.Equal(antibiotics, Inventory.GetItem(ItemVariation.antibiotic_std).count);
 	}
 
 	[Fact]
