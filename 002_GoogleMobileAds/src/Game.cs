@@ -418,9 +418,15 @@ public class Game : MonoBehaviour
 		}
 		catch(Exception e)
 		{
-			// On a parse failure some globals may already hold loaded data while the rest keep
-			// their previous state; play still starts.
+			// A broken save starts a new game, as an empty one does: every global is reset, also
+			// those that already hold loaded data.
 			Debug.LogWarning("Game.Load(): exception: "+e);
+			for(int i=0; i<globals.Length; ++i)
+			{
+				if(globals[i] != null){
+					globals[i].SetSaveData(string.Empty, saveVersion);
+				}
+			}
 		}
 		instance.playing = true;
 		Store.IngameStore.RePurchaseItems();

@@ -86,6 +86,13 @@ public class StartTests : HostTest
 		Boot();
 		StartPlaying();
 		Assert.True(PlayerData.totalGameTime < 1.0);
+		Session.Seconds(5f);
+		Assert.Empty(EngineHost.exceptions);
+		played = PlayerData.totalGameTime;
+
+		Restart();
+		StartPlaying();
+		Assert.True(PlayerData.totalGameTime >= played);
 	}
 
 	[Fact]
