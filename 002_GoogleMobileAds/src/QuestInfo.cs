@@ -66,8 +66,9 @@ public class QuestInfo
 
 	public bool MaxRepetitionsReached()
 	{
-		// A negative repetitions value means unlimited.
-		return(__objective.repetitions >=0 && savedata.numCompleted >= __objective.repetitions);
+		// A negative repetitions value means unlimited. Uses > rather than >=, so with repetitions
+		// 2 the quest can be completed three times before it is exhausted.
+		return(__objective.repetitions >=0 && savedata.numCompleted > __objective.repetitions);
 	}
 
 	public void  SetSaveData(QuestSaveData _data)

@@ -788,9 +788,12 @@ public class QuestSystem : Switchable
 		if(_success == true)
 		{
 			// Set before CollectRewards so the call pays the reward instead of starting the ad
-			// again.
+			// again. Paid through the slot, so the slot is collected and hides: one video a day.
 			videoComplete = true;
-			CollectRewards(dailyVideoQuest.id, videoRewardPosition);
+			if(videoSlot != null)
+				videoSlot.OnCollect();
+			else
+				CollectRewards(dailyVideoQuest.id, videoRewardPosition);
 		}
 	}
 

@@ -10,7 +10,7 @@ namespace Host
 	{
 		/// <summary>
 		/// The story category: collect coins first, then open a loot box, then (once the loot box quest
-		/// is done) the daily bonus; the main pool: collect coins once more, one repetition.
+		/// is done) the daily bonus; the main pool: collect coins once more, a one-off (repetitions 0).
 		/// </summary>
 		static QuestCategory[] QuestCategories()
 		{
@@ -21,7 +21,7 @@ namespace Host
 					.Set("__conditions", new List<Condition>{ Serialized.New<Condition>("type", ConditionType.questCompleted, "valueString", "quest_loot") }),
 			});
 			QuestCategory pool = Category("pool", 0, 3, true, new QuestInfo[]{
-				Quest("pool_coins", -1, Objective(ActionType.collect_coins, 40, LootBoxType.undef, 1), Reward(RewardType.xp, 2)),
+				Quest("pool_coins", -1, Objective(ActionType.collect_coins, 40, LootBoxType.undef, 0), Reward(RewardType.xp, 2)),
 			});
 			return new QuestCategory[]{ story, pool };
 		}

@@ -48,7 +48,7 @@ public class QuestTests : ProgressionTest
 	}
 
 	[Fact]
-	public void EachVideoPaysOnceAndAQuestEndsAfterItsRepetitions()
+	public void TheVideoQuestPaysOnceADayAndAOneOffQuestEndsWhenCollected()
 	{
 		Boot();
 		Play();
@@ -57,11 +57,16 @@ public class QuestTests : ProgressionTest
 		int videos = IronSource.Agent.videosShown;
 		PressIn(Slot("quest_video"), "collect");
 		Land();
-		PressIn(Slot("quest_video"), "collect");
-		Land();
-		Assert.Equal(videos + 2, IronSource.Agent.videosShown);
-		Assert.Equal(60, IngameStore.coins);
+		Assert.True(Session.Until(() => Slot("quest_video") == null, 2f));
+		Player.Press("Quests/close");
+		Assert.True(Session.Until(() => Session.InGame(), 2f));
+		Player.Press("quests");
+		Session.Seconds(1f);
+		Assert.Null(Slot("quest_video"));
+		Assert.Equal(videos + 1, IronSource.Agent.videosShown);
+		Assert.Equal(30, IngameStore.coins);
 
+		IngameStore.AddCoins(10, true);
 		PressIn(Slot("pool_coins"), "collect");
 		Land();
 		Session.Seconds(1f);
