@@ -196,6 +196,8 @@ namespace Host
 			Make.Button(popupOptions.objButtons.transform, "credits", popupOptions, "OnClick", "credits");
 			Make.Button(popupOptions.objCredits.transform, "buttons", popupOptions, "OnClick", "buttons");
 			popupOptions.qualitySlider = Make.Child<Slider>(popupOptions.objButtons.transform, "quality");
+			// Its steps 0, 1 and 2: low, medium and high.
+			popupOptions.qualitySlider.maxValue = 2f;
 			Make.Wire(popupOptions.qualitySlider, popupOptions, "OnQualitySlider");
 		}
 

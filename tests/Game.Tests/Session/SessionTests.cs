@@ -22,6 +22,7 @@ public class SessionTests : HostTest
 		Assert.True(Session.Until(() => View.Music() == "none", 3f));
 		Player.Slide("quality", 0f);
 		Assert.Equal("low", PlayerPrefs.GetString("quality"));
+		Player.Slide("quality", 2f);
 		Player.Press("credits");
 		Assert.False(Player.Sees("policy"));
 		Player.Press("buttons");
@@ -33,10 +34,10 @@ public class SessionTests : HostTest
 		Assert.False(Options.playMusic);
 		Assert.False(Options.playSounds);
 		Assert.Equal("none", View.Music());
-		Assert.Equal(QualityLevel.low, Game.quality);
+		Assert.Equal(QualityLevel.high, Game.quality);
 		Player.Press("options");
 		WaitForPopup();
-		Assert.Equal(0f, MainScene.popupOptions.qualitySlider.value);
+		Assert.Equal(2f, MainScene.popupOptions.qualitySlider.value);
 		Player.Press("music_on");
 		Assert.True(Session.Until(() => View.Music() == "music_main", 3f));
 	}
