@@ -5,7 +5,7 @@ namespace Host
 {
 	/// <summary>
 	/// Scene 0, the loader: QualitySetter with its permission panel (text, ok and cancel) and its
-	/// progress bar.
+	/// progress bar; kept through the load of the main scene, then faded out and destroyed.
 	/// </summary>
 	public static class LoaderScene
 	{
@@ -14,6 +14,9 @@ namespace Host
 		public static void Build()
 		{
 			qualitySetter = Make.Child<QualitySetter>(null, "Loader");
+			qualitySetter.gameObject.AddComponent<DontDestroy>();
+			qualitySetter.gameObject.AddComponent<CanvasGroup>();
+			qualitySetter.gameObject.AddComponent<AutoFadeOut>().objToDestroy = qualitySetter.gameObject;
 			Canvas canvas = Make.Child<Canvas>(qualitySetter.transform, "Canvas");
 			qualitySetter.objRequest = Make.Object("PermissionPanel", canvas.transform);
 			qualitySetter.requestPopupText = Make.Child<Text>(qualitySetter.objRequest.transform, "Text");

@@ -19,7 +19,10 @@ public class StartTests : HostTest
 		Assert.Equal(1, PlayerPrefs.GetInt(QualitySetter.keyNew));
 
 		Assert.True(Session.Until(() => MainScene.game != null && MainScene.game.gameObject.activeInHierarchy));
-		Assert.False((bool)LoaderScene.qualitySetter);
+		Assert.True(Session.Until(() => !Handheld.activityIndicator, 1f));
+		Assert.False(LoaderScene.qualitySetter.progressBar.gameObject.activeSelf);
+		Assert.Equal(1, QualitySettings.vSyncCount);
+		Assert.True(Session.Until(() => !LoaderScene.qualitySetter, 3f));
 	}
 
 	[Fact]
