@@ -197,7 +197,10 @@ namespace Host
 			CameraTarget cam = Make.Child<CameraTarget>(t, "CamRoom");
 			cam.transform.localPosition = new Vector3(0f, 2f, -4f);
 			_room.Set("colliderObject", collider).Set("camTargets", new CompatibleCamTarget[]{ Serialized.New<CompatibleCamTarget>("target", cam, "family", AnimalClass.all) });
-			_room.Set("camTargetLeave", Make.Child<CameraTarget>(t, "CamLeave"));
+			// Leaving brings back the facility view: the camera where it stands at the start.
+			CameraTarget leave = Make.Child<CameraTarget>(t, "CamLeave");
+			leave.transform.position = camera.transform.position;
+			_room.Set("camTargetLeave", leave);
 
 			Indicator indicator = Make.Child<Indicator>(t, "Indicator");
 			List<IndicatorInfo> markers = new List<IndicatorInfo>();

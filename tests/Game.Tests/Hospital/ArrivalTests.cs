@@ -24,7 +24,7 @@ public class ArrivalTests : HospitalTest
 	}
 
 	[Fact]
-	public void TheNewAnimalButtonEntersTheReceptionAndBackLeavesIt()
+	public void TheNewAnimalButtonEntersTheReceptionBackLeavesItAndATapEntersAnEmptyBoxInDecoMode()
 	{
 		AnimalData patient = FirstPatient();
 		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 5f));
@@ -37,12 +37,7 @@ public class ArrivalTests : HospitalTest
 		Player.Back();
 		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
 		Assert.Equal(CamMode.facility, CamControl.mode);
-	}
 
-	[Fact]
-	public void ATapOnABoxEntersItAndAnEmptyBoxOpensDecoMode()
-	{
-		FirstPatient();
 		Room box = MainScene.Room(RoomType.box);
 		Tap(Camera.main.WorldToScreenPoint(box.transform.Find("Collider").position));
 		Assert.True(Session.Until(() => Room.selected == box && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
