@@ -30,9 +30,9 @@ public class CareTests : HospitalTest
 	}
 
 	[Fact]
-	public void NeedsDrainOverTimeAndTheIndicatorShowsTheNextTherapy()
+	public void NeedsDrainOverTimeAndTheIndicatorShowsTheBiggestLack()
 	{
-		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
+		AnimalData animal = PatientInBox(DiseaseID.G_intestinalparasite);
 		float water = animal.GetSaveData().statusWater;
 		Session.Seconds(6f);
 		Assert.True(animal.GetSaveData().statusWater < water);
@@ -44,6 +44,19 @@ public class CareTests : HospitalTest
 		Transform indicator = animal.box.transform.Find("Indicator");
 		Assert.True(indicator.Find("therapy_medication").gameObject.activeSelf);
 		Assert.False(indicator.Find("marker_thirst").gameObject.activeSelf);
+
+		// The wait after the medication is no therapy need: thirst wins, shown beside the wait's icon.
+		Tap(Camera.main.WorldToScreenPoint(animal.box.transform.Find("Collider").position));
+		UntilInRoom(animal.box);
+		GiveMedication(animal, ItemVariation.anthelmintic_std);
+		Assert.True(Session.Until(() => animal.nextTherapy == TherapyID.wait_standard, 5f));
+		UntilInRoom(animal.box);
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		Session.Frames(10);
+		Assert.True(indicator.Find("marker_thirst").gameObject.activeSelf);
+		Assert.True(indicator.Find("therapy_wait").gameObject.activeSelf);
+		Assert.False(indicator.Find("therapy_medication").gameObject.activeSelf);
 	}
 
 	[Fact]
