@@ -233,6 +233,8 @@ namespace Host
 
 				BoxFlap flap = Make.Child<BoxFlap>(t, "Flap");
 				Animators.Plain(flap.gameObject);
+				// The hatch the player taps, in front of the door.
+				flap.gameObject.AddComponent<BoxCollider>().center = new Vector3(0f, 0f, 2f);
 				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
 				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 3.5f));
 				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 4.5f));

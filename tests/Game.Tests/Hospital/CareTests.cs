@@ -64,10 +64,11 @@ public class CareTests : HospitalTest
 	{
 		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
 		AnimalBox box = animal.box;
-		Player.Press("action_flap");
+		BoxFlap flap = box.GetComponentInChildren<BoxFlap>();
+		Tap(Over(flap.gameObject));
 		Assert.True(box.IsFlapOpen());
-		Assert.True(box.GetComponentInChildren<BoxFlap>().GetComponent<Animator>().GetBool("open"));
-		Player.Press("action_flap");
+		Assert.True(flap.GetComponent<Animator>().GetBool("open"));
+		Tap(Over(flap.gameObject));
 		Assert.False(box.IsFlapOpen());
 	}
 }
