@@ -197,7 +197,10 @@ namespace Host
 			CameraTarget cam = Make.Child<CameraTarget>(t, "CamRoom");
 			cam.transform.localPosition = new Vector3(0f, 2f, -4f);
 			_room.Set("colliderObject", collider).Set("camTargets", new CompatibleCamTarget[]{ Serialized.New<CompatibleCamTarget>("target", cam, "family", AnimalClass.all) });
-			_room.Set("camTargetLeave", Make.Child<CameraTarget>(t, "CamLeave"));
+			// Leaving brings back the facility view: the camera where it stands at the start.
+			CameraTarget leave = Make.Child<CameraTarget>(t, "CamLeave");
+			leave.transform.position = camera.transform.position;
+			_room.Set("camTargetLeave", leave);
 
 			Indicator indicator = Make.Child<Indicator>(t, "Indicator");
 			List<IndicatorInfo> markers = new List<IndicatorInfo>();
@@ -230,6 +233,8 @@ namespace Host
 
 				BoxFlap flap = Make.Child<BoxFlap>(t, "Flap");
 				Animators.Plain(flap.gameObject);
+				// The hatch the player taps, in front of the door.
+				flap.gameObject.AddComponent<BoxCollider>().center = new Vector3(0f, 0f, 2f);
 				Target(flap.transform, AnimalTargetType.flap_inside, new Vector3(0f, 0f, 1.5f));
 				Target(flap.transform, AnimalTargetType.flap_outside, new Vector3(0f, 0f, 3.5f));
 				Target(flap.transform, AnimalTargetType.outside, new Vector3(0f, 0f, 4.5f));
