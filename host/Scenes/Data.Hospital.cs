@@ -68,7 +68,7 @@ namespace Host
 			AnimalNeedsFactors needs = new AnimalNeedsFactors(new AnimalNeedsTimes());
 			AnimalVariationInfo variation = Serialized.New<AnimalVariationInfo>("female", _female, "prefab", _prefab, "texture", Assets.Blank(typeof(UnityEngine.Texture2D), _type + "_tex"), "locaID", "");
 			return Serialized.New<AnimalTypeInfo>("locaID", "ANIMAL_" + _type.ToString().ToUpper(), "storeID", _storeID, "icon", Assets.Sprite("icon_" + _type), "free", _free, "type", _type, "family", _family,
-				"ageMin", 2, "ageMax", 60, "pulse", new PulseInfo(), "factorsFood", needs, "factorsWater", new AnimalNeedsFactors(new AnimalNeedsTimes()), "factorsClean", new AnimalNeedsFactors(new AnimalNeedsTimes()),
+				"ageMin", 2, "ageMax", 60, "pulse", Serialized.New<PulseInfo>("low", 60, "high", 120, "heartFailure", 160), "factorsFood", needs, "factorsWater", new AnimalNeedsFactors(new AnimalNeedsTimes()), "factorsClean", new AnimalNeedsFactors(new AnimalNeedsTimes()),
 				"diseases", new DiseaseID[]{ DiseaseID.D_tick_back, DiseaseID.P_vaccination, DiseaseID.G_intestinalparasite },
 				"variations", new AnimalVariationInfo[]{ variation },
 				"diseaseMaterials", new DiseaseMaterial[]{ Serialized.New<DiseaseMaterial>("symptom", Symptom.none, "matLQ", new UnityEngine.Material(), "matHQ", new UnityEngine.Material()) });

@@ -67,6 +67,7 @@ namespace Host
 			game.Set("globalObject", globals.gameObject)
 				.Set("sounds", new SoundInfo[]{
 					Serialized.New<SoundInfo>("type", SoundType.button, "clip", Assets.Clip("click", 0.2f)),
+					Serialized.New<SoundInfo>("type", SoundType.bad, "clip", Assets.Clip("bad", 0.3f)),
 					Serialized.New<SoundInfo>("type", SoundType.buy, "clip", Assets.Clip("buy", 0.5f)),
 					Serialized.New<SoundInfo>("type", SoundType.page, "clip", Assets.Clip("page", 0.2f)),
 					Serialized.New<SoundInfo>("type", SoundType.unlock, "clip", Assets.Clip("unlock", 0.5f)),

@@ -102,8 +102,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Cardio: the treadmill in the examination room; the start, speed and stop buttons and the
-		/// monitor dock at the room's camera target, in front of the camera.
+		/// Cardio: the treadmill in the examination room; the start, speed and stop buttons, four
+		/// level bars (a bad heart turns the monitor yellow at the third and red at the fourth) and
+		/// the monitor dock at the room's camera target, in front of the camera.
 		/// </summary>
 		static void Cardio()
 		{
@@ -112,7 +113,7 @@ namespace Host
 			MinigameCardio game = Minigame<MinigameCardio>(TherapyID.cardiogram, MinigameScreenID.cardiogram, 10, "timeForLevel", 1f,
 				"soundsTreadmill", new AudioClip[]{ Assets.Clip("treadmill_start", 1f), Assets.Clip("treadmill_loop", 1f), Assets.Clip("treadmill_stop", 1f) });
 			Transform dock = Make.Object("DockingPoint", game.transform).transform;
-			game.Set("dockingPoint", dock).Set("levelBars", new GameObject[]{ Make.Object("Bar1", dock), Make.Object("Bar2", dock) })
+			game.Set("dockingPoint", dock).Set("levelBars", new GameObject[]{ Make.Object("Bar1", dock), Make.Object("Bar2", dock), Make.Object("Bar3", dock), Make.Object("Bar4", dock) })
 				.Set("imgMonitor", new GameObject[]{ Monitor(dock, "Monitor0"), Monitor(dock, "Monitor1") })
 				.Set("btnStart", Button3D(dock, Button3DType.cardio_start, -0.6f)).Set("btnSpeed", Button3D(dock, Button3DType.cardio_speed, 0f)).Set("btnStop", Button3D(dock, Button3DType.cardio_stop, 0.6f))
 				.Set("particlesSuccess", Make.Child<ParticleSystem>(dock, "Success").Set("playOnAwake", false).Set("loop", false).Set("duration", 0.5f).Set("startLifetime", 0.5f));
@@ -280,15 +281,17 @@ namespace Host
 
 		/// <summary>
 		/// Bandage of the fore leg: the bandage dropped on the animal; the tool with its placement,
-		/// wrapping and removal clips and the sphere to circle (on the minigame layer) dock at the leg.
+		/// wrapping and removal clips and the sphere to circle (on the minigame layer) dock at the leg;
+		/// the animals' bandage shows once it is done.
 		/// </summary>
 		static void Bandage()
 		{
 			string[] clips = new string[]{ "place", "wrap", "remove" };
 			MinigameBandage game = Minigame<MinigameBandage>(TherapyID.bandage_fore, MinigameScreenID.bandage, 10, "__itemType", ItemType.bandage,
 				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore }, "dockingPositionType", AnimalObjectType.bandagePosition,
-				"dockingPosition", AnimalObjectPosition.leg_fore, "clips", clips);
+				"dockingPosition", AnimalObjectPosition.leg_fore, "clips", clips, "targetSymptom", Symptom.mesh_bandage_fore);
 			DockTarget(AnimalObjectType.bandagePosition, AnimalObjectPosition.leg_fore);
+			Extension(Symptom.mesh_bandage_fore);
 			Transform dock = Make.Object("DockingPoint", game.transform).transform;
 			SphereCollider sphere = Make.Child<SphereCollider>(dock, "sphere");
 			sphere.gameObject.layer = layerMinigame;
@@ -336,14 +339,16 @@ namespace Host
 
 		/// <summary>
 		/// Wash: the shampoo dropped on the animal; the plane to rub and three soap bubbles dock at
-		/// the back; the effect plays its placement and finish clips.
+		/// the back; the effect plays its placement and finish clips; the animals' dirt (the scurf)
+		/// goes when the wash is finished.
 		/// </summary>
 		static void Wash()
 		{
 			AnimationClip placement = Assets.Animation("placement", 1f), finish = Assets.Animation("finish", 1f);
 			MinigameWash game = Minigame<MinigameWash>(TherapyID.wash, MinigameScreenID.rub, 10, "__itemType", ItemType.shampoo,
 				"__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.back }, "dockingPositionType", AnimalObjectType.rubPosition,
-				"dockingPosition", AnimalObjectPosition.back, "clipPlacement", placement, "clipFinish", finish);
+				"dockingPosition", AnimalObjectPosition.back, "clipPlacement", placement, "clipFinish", finish, "hideSymptomsOnFinish", new Symptom[]{ Symptom.texture_scurf });
+			Extension(Symptom.texture_scurf);
 			Transform dock = Make.Object("DockingPoint", game.transform).transform;
 			GameObject plane = Plane(dock);
 			plane.name = "plane";
@@ -380,7 +385,7 @@ namespace Host
 			Transform dock = Make.Object("DockingPoint", game.transform).transform;
 			MinigameUltrasonicTarget target = Make.Child<RectTransform>(dock, "Target").gameObject.AddComponent<Image>().gameObject.AddComponent<MinigameUltrasonicTarget>();
 			target.Set("fps", 10f).Set("frameSprites", new Sprite[]{ Assets.Sprite("ultrasonic_0"), Assets.Sprite("ultrasonic_1") });
-			UltrasonicDataset dataset = Serialized.New<UltrasonicDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__symptom", Symptom.none,
+			UltrasonicDataset dataset = Serialized.New<UltrasonicDataset>("_editorID", "gastritis_bad", "__animalFamily", AnimalClass.all, "__symptom", Symptom.ultrasonic_gastritis_bad,
 				"__dockingPosition", AnimalObjectPosition.back, "__targetObject", target.gameObject, "__direction", 0.4f);
 			AnimatorController controller = new AnimatorController();
 			AnimatorState idle = controller.AddState("idle", 1f, true);
@@ -409,7 +414,8 @@ namespace Host
 		/// X-ray: the x-ray room's device (its width clip moves the carriage sideways, its depth clip
 		/// the sensor with the projector forwards, its height clip lowers it), the arrow and scan
 		/// buttons docked in front of the camera, the picture and console clips; the target is the
-		/// animals' x-ray position at the back.
+		/// animals' x-ray position at the back, where the swallowed object is seen; the projector's
+		/// light is red far from it, yellow near and green over it.
 		/// </summary>
 		static void XRay()
 		{
@@ -427,8 +433,9 @@ namespace Host
 
 			AnimationClip fade = Assets.Animation("fade_out_console", 0.5f), show = Assets.Animation("show_picture", 1f);
 			MinigameXRay game = Minigame<MinigameXRay>(TherapyID.xray, MinigameScreenID.xray, 10, "speed", new Vector2(0.5f, 0.5f), "distTargetMax", 0.2f, "distYellowMax", 0.6f,
+				"colorRed", Color.red, "colorYellow", Color.yellow, "colorGreen", Color.green,
 				"clip_fade_out_console", fade, "clip_show_picture", show,
-				"datasets", new XRayDataset[]{ Serialized.New<XRayDataset>("_editorID", "all", "__animalFamily", AnimalClass.all, "__photo", Assets.Sprite("xray_photo"), "__targetPosition", AnimalObjectPosition.back) });
+				"datasets", new XRayDataset[]{ Serialized.New<XRayDataset>("_editorID", "foreignobject_swallowed", "__animalFamily", AnimalClass.all, "__symptom", Symptom.xray_foreignobject_swallowed_1, "__photo", Assets.Sprite("xray_photo"), "__targetPosition", AnimalObjectPosition.back) });
 			Transform dock = Make.Object("DockingPoint", game.transform).transform;
 			Animation console = Make.Child<Animation>(dock, "Console");
 			console.AddClip(fade, fade.name);
@@ -451,6 +458,17 @@ namespace Host
 			animation.playAutomatically = false;
 			animation.gameObject.AddComponent<SpecialObject>().Set("__type", _type);
 			return animation;
+		}
+
+		/// <summary>
+		/// A part of the animals shown while they have the symptom.
+		/// </summary>
+		static void Extension(Symptom _symptom)
+		{
+			foreach(GameObject animal in new GameObject[]{ animalPrefab, catPrefab })
+			{
+				Make.Child<AnimalExtension>(animal.transform, _symptom.ToString()).Set("__type", _symptom);
+			}
 		}
 
 		static MinigameAnimatorEvents AnimatorEvent(MinigameAnimatorEventType _type)
@@ -611,7 +629,7 @@ namespace Host
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram, eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage, a wound the suturation, dandruff the wash, constipation the ultrasonic, a swallowed object the x-ray.
+		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram twice (a bad heart the first time, the check after), eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage (worn after), a wound the suturation, dandruff the wash (scurf before), constipation the ultrasonic, a swallowed object the x-ray (each with the symptom its data set is chosen by).
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
@@ -621,16 +639,24 @@ namespace Host
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
 				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),
-				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.report),
+				Disease(DiseaseID.C_heartdisease, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.cardiogram, TherapyID.cardiogram, TherapyID.report).Set("__symptoms", Symptoms(Symptom.cardiogram_bad, -1, 0)),
 				Disease(DiseaseID.D_eczema, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ointment_back, TherapyID.report),
 				Disease(DiseaseID.D_skinrash, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.disinfection_back, TherapyID.report),
 				Disease(DiseaseID.D_flea, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.pickTick_back, TherapyID.report),
-				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report),
+				Disease(DiseaseID.H_bruise_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.bandage_fore, TherapyID.report).Set("__symptoms", Symptoms(Symptom.mesh_bandage_fore, 1, -1)),
 				Disease(DiseaseID.H_wound_fore, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.suturation_fore, TherapyID.report),
-				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report),
-				Disease(DiseaseID.G_constipation, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ultrasonic, TherapyID.report),
-				Disease(DiseaseID.G_foreignobject_swallowed, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.xray, TherapyID.report),
+				Disease(DiseaseID.D_dandruff, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wash, TherapyID.report).Set("__symptoms", Symptoms(Symptom.texture_scurf, -1, 0)),
+				Disease(DiseaseID.G_constipation, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.ultrasonic, TherapyID.report).Set("__symptoms", Symptoms(Symptom.ultrasonic_gastritis_bad, -1, -1)),
+				Disease(DiseaseID.G_foreignobject_swallowed, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.xray, TherapyID.report).Set("__symptoms", Symptoms(Symptom.xray_foreignobject_swallowed_1, -1, -1)),
 			};
+		}
+
+		/// <summary>
+		/// A disease's symptom from its first to its last phase (-1: open).
+		/// </summary>
+		static SymptomInfo[] Symptoms(Symptom _symptom, int _phaseFirst, int _phaseLast)
+		{
+			return new SymptomInfo[]{ Serialized.New<SymptomInfo>("__editorID", _symptom.ToString(), "__symptom", _symptom, "__phaseFirst", _phaseFirst, "__phaseLast", _phaseLast) };
 		}
 	}
 }

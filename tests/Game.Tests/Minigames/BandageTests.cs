@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// M2: the bandage dropped on the animal, then the finger circles the sphere until the bandage is
-/// on; leaving the sphere starts over.
+/// on and shows on the leg; leaving the sphere starts over.
 /// </summary>
 public class BandageTests : MinigameTest
 {
@@ -21,10 +21,14 @@ public class BandageTests : MinigameTest
 		Swipe(new Vector2[]{ centre + new Vector2(50f, 0f), centre + new Vector2(300f, 0f) });
 		Assert.Equal(TherapyID.bandage_fore, patient.nextTherapy);
 
+		GameObject bandage = System.Array.Find(patient.GetComponentsInChildren<AnimalExtension>(true), part => part.type == Symptom.mesh_bandage_fore).gameObject;
+		Assert.False(bandage.activeSelf);
 		Swipe(Circle(centre, 3.5f), 1);
+		Assert.True(bandage.activeSelf);
 		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
 		Assert.Equal(2 + 10, PlayerData.playerXP);
 		Assert.Equal(4, Inventory.GetItem(ItemVariation.bandage_std).count);
+		Assert.True(bandage.activeSelf);
 	}
 
 	/// <summary>

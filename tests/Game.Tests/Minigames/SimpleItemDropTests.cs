@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// M1: an item dropped on the animal is consumed and pays XP; dropped beside it, nothing happens.
+/// M1: an item dropped on the animal is consumed and pays XP; dropped beside it, it is refused
+/// with the bad sound.
 /// </summary>
 public class SimpleItemDropTests : MinigameTest
 {
@@ -18,6 +19,7 @@ public class SimpleItemDropTests : MinigameTest
 		DragItem(ItemVariation.antibiotic_std, beside);
 		Assert.Equal(TherapyID.medication_Antibiotic, MinigameManager.activeGame.therapy);
 		Assert.Equal(5, Inventory.GetItem(ItemVariation.antibiotic_std).count);
+		Assert.Contains("bad", AudioSource.played);
 
 		DragItem(ItemVariation.antibiotic_std, Over(patient));
 		Assert.Equal(4, Inventory.GetItem(ItemVariation.antibiotic_std).count);

@@ -22,6 +22,7 @@ public class UltrasonicTests : MinigameTest
 		Probe(plane, -0.2f);
 		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
 		Assert.Equal(10, PlayerData.playerXP);
+		Assert.DoesNotContain(Debug.lines, line => line.StartsWith("Error"));
 	}
 
 	/// <summary>

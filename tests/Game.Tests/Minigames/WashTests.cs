@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// M6: the shampoo dropped on the animal, then rubbed in long and far enough: the soap bubbles
-/// show and go.
+/// show and go, and so does the dirt.
 /// </summary>
 public class WashTests : MinigameTest
 {
@@ -17,7 +17,11 @@ public class WashTests : MinigameTest
 		DragItem(ItemVariation.shampoo_std, Over(patient));
 		WaitForHelp(MinigameScreenID.rub);
 		Transform dock = patient.animalObjects.GetObjectComponent<CameraTarget>(AnimalObjectType.rubPosition, AnimalObjectPosition.back).transform.Find("DockingPoint");
+		GameObject dirt = System.Array.Find(patient.GetComponentsInChildren<AnimalExtension>(true), part => part.type == Symptom.texture_scurf).gameObject;
+		Assert.True(dirt.activeSelf);
 		Rub(Over(dock.Find("plane").gameObject), 2.5f, 60f);
+		Assert.False(dirt.activeSelf);
+		Assert.Equal(TherapyID.wash, patient.nextTherapy);
 		BubblePosition[] bubbles = dock.GetComponentsInChildren<BubblePosition>(true);
 		Assert.True(Session.Until(() => patient.nextTherapy == TherapyID.report && UIRewards.isEmpty));
 		Assert.Equal(2 + 10, PlayerData.playerXP);
