@@ -30,6 +30,22 @@ namespace Host
 		}
 
 		/// <summary>
+		/// DecoMode's controller: the popups' one, with "selected" (sends selected as it is entered
+		/// and as it is left) from "visible" while the bool "selected" is set; "switch" leaves it too.
+		/// </summary>
+		public static Animator DecoMode(GameObject _obj)
+		{
+			Animator animator = Popups(_obj);
+			AnimatorController controller = (AnimatorController)animator.runtimeAnimatorController;
+			AnimatorState visible = controller.states[3];
+			AnimatorState selected = controller.AddState("selected", 1f, true, Event(UIAnimEventType.selected));
+			controller.AddTransition(visible, selected, -1f, new AnimatorCondition(AnimatorConditionMode.If, "selected"));
+			controller.AddTransition(selected, controller.states.Find(s => s.name == "switch"), -1f, new AnimatorCondition(AnimatorConditionMode.If, "switch"));
+			controller.AddTransition(selected, visible, -1f, new AnimatorCondition(AnimatorConditionMode.IfNot, "selected"));
+			return animator;
+		}
+
+		/// <summary>
 		/// A flying reward icon: "idle"; the trigger "start" plays "grow" (sends visible as it is
 		/// left) into "fly"; "fly" off plays "shrink" (sends hidden as it is left) into "gone".
 		/// </summary>

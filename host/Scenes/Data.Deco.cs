@@ -3,13 +3,16 @@ using Store;
 namespace Host
 {
 	/// <summary>
-	/// The decorations' data: the store items of the deco variations and of the examination room's
-	/// upgrade (the treat bought when none is left is in the store's catalogue).
+	/// The decorations' data: the store items of the deco variations, of the examination room's
+	/// upgrade and of the laboratory's build (the treat bought when none is left is in the store's
+	/// catalogue).
 	/// </summary>
 	public static partial class Data
 	{
 		/// <summary>The store id that builds (index 0) and upgrades (index 1) the examination room.</summary>
 		public static readonly string[] examUpgrades = new string[]{ "examroom_build", "examroom_upgrade" };
+		/// <summary>The store id that builds the laboratory, unfurnished at the start.</summary>
+		public static readonly string[] labUpgrades = new string[]{ "labroom_build" };
 		/// <summary>The unlock id of the locked plant spot.</summary>
 		public const string plantUnlock = "unlock_plant";
 
@@ -21,6 +24,7 @@ namespace Host
 				Item("plantsindoor_00", 3, IapType.item, 50, -1, 0, 0),
 				Item(examUpgrades[0], 3, IapType.item, 300, -1, 0, 0),
 				Item(examUpgrades[1], 3, IapType.item, 300, -1, 0, 0),
+				Item(labUpgrades[0], 3, IapType.item, 300, -1, 0, 0),
 			};
 		}
 	}

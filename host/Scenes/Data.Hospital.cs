@@ -2,9 +2,9 @@ namespace Host
 {
 	/// <summary>
 	/// The hospital's data: two animal types (the labrador free, the cat bought in the store), the
-	/// therapies the diseases use with the rooms they take, and three diseases: an outpatient one
-	/// found after its first therapy, a preventive one and an inpatient one (a medication, then a
-	/// wait in the box).
+	/// therapies the diseases use with the rooms they take, and four diseases: an outpatient one
+	/// found after its first therapy, a preventive one, an inpatient one (a medication, then a
+	/// wait in the box) and one referred until the laboratory its blood sample needs is built.
 	/// </summary>
 	public static partial class Data
 	{
@@ -26,6 +26,7 @@ namespace Host
 				Therapy(TherapyID.pickTick_back, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.vaccination, TherapyType.medication, RoomType.examination),
 				Therapy(TherapyID.xray, TherapyType.examination, RoomType.xray),
+				Therapy(TherapyID.lab_bloodSample, TherapyType.sample, RoomType.laboratory),
 				Therapy(TherapyID.medication_Anthelmintic, TherapyType.medication, RoomType.box),
 				Therapy(TherapyID.wait_standard, TherapyType.wait, RoomType.box).Set("__duration", waitSeconds).Set("__directSwitchCapable", false),
 				Therapy(TherapyID.report, TherapyType.discharge, RoomType.undef),
@@ -50,6 +51,7 @@ namespace Host
 				Disease(DiseaseID.D_tick_back, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.examination, TherapyID.pickTick_back, TherapyID.report),
 				Disease(DiseaseID.P_vaccination, DiagnosisType.preventive, TherapyID.examination, TherapyID.vaccination, TherapyID.report),
 				Disease(DiseaseID.G_intestinalparasite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Anthelmintic, TherapyID.wait_standard, TherapyID.report),
+				Disease(DiseaseID.D_borreliosis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.lab_bloodSample, TherapyID.report),
 			};
 		}
 

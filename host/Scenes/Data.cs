@@ -12,7 +12,9 @@ namespace Host
 		public const string newsItem = "animal_cat";
 
 		/// <summary>
-		/// xp, coins and diamonds paid for each origin (the level-up pays 2 diamonds and 100 coins).
+		/// xp, coins and diamonds paid for each origin (the level-up pays 2 diamonds and 100 coins);
+		/// condition, care, food quality and comfort pay by the status level the report shows (0 to
+		/// 4, as the Balancing's four thresholds give): 5 coins more for each level.
 		/// </summary>
 		public static RewardDataSet[] Rewards()
 		{
@@ -21,7 +23,16 @@ namespace Host
 			{
 				RewardTriplet reward = origin == RewardOrigin.levelUp ? Serialized.New<RewardTriplet>("xp", 0, "coins", 100, "diamonds", 2)
 					: Serialized.New<RewardTriplet>("xp", 10, "coins", 20, "diamonds", origin == RewardOrigin.video ? 1 : 0);
-				sets.Add(Serialized.New<RewardDataSet>("editorID", origin.ToString(), "__origin", origin, "__rewards", new RewardTriplet[]{ reward }));
+				RewardTriplet[] levels = new RewardTriplet[]{ reward };
+				if(origin >= RewardOrigin.condition && origin <= RewardOrigin.comfort)
+				{
+					levels = new RewardTriplet[5];
+					for(int level=0; level<levels.Length; ++level)
+					{
+						levels[level] = Serialized.New<RewardTriplet>("xp", 0, "coins", level * 5, "diamonds", 0);
+					}
+				}
+				sets.Add(Serialized.New<RewardDataSet>("editorID", origin.ToString(), "__origin", origin, "__rewards", levels));
 			}
 			return sets.ToArray();
 		}

@@ -24,7 +24,7 @@ namespace Host
 			List<DecoInfo> decos = new List<DecoInfo>();
 			for(DecoType type = DecoType.furnitureBox; type <= DecoType.furnitureCardioroom; ++type)
 			{
-				decos.Add(Deco(type, type == DecoType.furnitureExaminationroom ? Data.examUpgrades : new string[0], 0));
+				decos.Add(Deco(type, type == DecoType.furnitureExaminationroom ? Data.examUpgrades : type == DecoType.furnitureLaboratory ? Data.labUpgrades : new string[0], 0));
 			}
 			decos.Add(Deco(DecoType.carpet, new string[0], 0, 1, 2));
 			decos.Add(Deco(DecoType.plantsindoor, new string[0], 0));
@@ -115,12 +115,12 @@ namespace Host
 		/// <summary>
 		/// DecoMode's slot bar: one template per slot kind (an owned or selected variation places it,
 		/// a buyable one previews and opens the store), the level display and an upgrade button per
-		/// level; its animator switches between spots.
+		/// level; its animator switches between spots and tells when one is selected.
 		/// </summary>
 		static void DecoModeGroup()
 		{
 			decoMode = canvas.Find("DecoMode").GetComponent<DecoMode>();
-			decoMode.animator.runtimeAnimatorController = Animators.Popups(EngineHost.NewPrefab("DecoModeAnimator")).runtimeAnimatorController;
+			decoMode.animator.runtimeAnimatorController = Animators.DecoMode(EngineHost.NewPrefab("DecoModeAnimator")).runtimeAnimatorController;
 			Transform bar = Make.Object("Slots", decoMode.transform).transform;
 			decoMode.Set("slotBackground", bar.gameObject);
 			decoMode.Set("prefabAvailable", SlotTemplate(bar, "available", "SetVariation"));

@@ -111,6 +111,7 @@ namespace Host
 				case DecoType.furnitureEntrance: return RoomType.reception;
 				case DecoType.furnitureExaminationroom: return RoomType.examination;
 				case DecoType.furnitureXrayroom: return RoomType.xray;
+				case DecoType.furnitureLaboratory: return RoomType.laboratory;
 				default: return RoomType.undef;
 			}
 		}
@@ -215,7 +216,8 @@ namespace Host
 				Make.Child<TherapyIndicator>(indicator.transform, "therapy_" + type).therapy = type;
 			}
 
-			Furniture furniture = _room.GetComponentInChildren<Furniture>(true);
+			// An unfurnished room's furniture is the model that building it places.
+			Furniture furniture = _room.GetComponentInChildren<Furniture>(true) ?? Resources.Load<GameObject>(DecoManager.GetName(_room.decoType, 0, 1)).GetComponent<Furniture>();
 			GameObject set = Make.Object("Set", furniture.transform);
 			List<AnimalTarget> targets = new List<AnimalTarget>();
 			targets.Add(Target(set.transform, AnimalTargetType.std, new Vector3(0f, 0f, 0f)));

@@ -96,6 +96,7 @@ namespace Host
 				Item(ItemType.painkiller, ItemVariation.painkiller_std, true, 5, 2),
 				Item(ItemType.anthelmintic, ItemVariation.anthelmintic_std, true, 5, 2),
 				Item(ItemType.vaccine, ItemVariation.vaccine_std, true, 5, 2),
+				Item(ItemType.syringe, ItemVariation.syringe_std, true, 5, 2),
 				Item(ItemType.bandage, ItemVariation.bandage_std, true, 5, 2),
 				Item(ItemType.germicide, ItemVariation.germicide_std, true, 5, 2),
 				Item(ItemType.tweezers, ItemVariation.tweezers_std, false, 1, 0),

@@ -52,6 +52,8 @@ namespace Host
 			Medication(TherapyID.medication_Painkiller, ItemType.painkiller);
 			Medication(TherapyID.medication_Anthelmintic, ItemType.anthelmintic);
 			Medication(TherapyID.vaccination, ItemType.vaccine);
+			// The blood sample: the syringe dropped on the front leg.
+			Minigame<MinigameSimpleItemDrop>(TherapyID.lab_bloodSample, MinigameScreenID.none, 10, "__itemType", ItemType.syringe, "__itemTargets", new AnimalObjectPosition[]{ AnimalObjectPosition.leg_fore });
 
 			Spirometry();
 			Weigh();
@@ -629,13 +631,13 @@ namespace Host
 
 		/// <summary>
 		/// Diseases whose therapies play the minigames: gastritis takes three medications in the box,
-		/// heartburn a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram twice (a bad heart the first time, the check after), eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage (worn after), a wound the suturation, dandruff the wash (scurf before), constipation the ultrasonic, a swallowed object the x-ray (each with the symptom its data set is chosen by).
+		/// heartburn the antacid and a wait in the box, a mosquito bite only the report; bronchitis spirometry, flatulence the weigh, a heart disease the cardiogram twice (a bad heart the first time, the check after), eczema the ointment, a skin rash the disinfection, fleas the pick, a bruise the bandage (worn after), a wound the suturation, dandruff the wash (scurf before), constipation the ultrasonic, a swallowed object the x-ray (each with the symptom its data set is chosen by).
 		/// </summary>
 		public static DiseaseInfo[] MinigameDiseases()
 		{
 			return new DiseaseInfo[]{
 				Disease(DiseaseID.G_gastritis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Antibiotic, TherapyID.medication_Antacid, TherapyID.medication_Painkiller, TherapyID.report),
-				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.wait_standard, TherapyID.report),
+				Disease(DiseaseID.G_heartburn, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Antacid, TherapyID.wait_standard, TherapyID.report),
 				Disease(DiseaseID.H_mosquitobite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.report),
 				Disease(DiseaseID.I_bronchitis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.spirometry, TherapyID.report),
 				Disease(DiseaseID.G_flatulence, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.weigh, TherapyID.report),

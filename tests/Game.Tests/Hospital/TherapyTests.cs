@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// H7 the clipboard, H8 therapies: a medication advances the phase, a wait counts down in the box
-/// and the patient is healed with the report next.
+/// H7 the clipboard, its step to the unbuilt room; H8 therapies: a medication advances the phase, a
+/// wait counts down in the box and the patient is healed with the report next.
 /// </summary>
 public class TherapyTests : HospitalTest
 {
@@ -24,14 +24,26 @@ public class TherapyTests : HospitalTest
 	}
 
 	[Fact]
+	public void AStepOfTheClipboardLeadsToTheUnbuiltRoomItNeeds()
+	{
+		Patient(DiseaseID.D_borreliosis);
+		Player.Press("action_clipboard");
+		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.clipboard && View.Shows(MainScene.clipboard), 3f));
+		Player.Press("Steps/1");
+		Room lab = MainScene.Room(RoomType.laboratory);
+		Assert.True(Session.Until(() => Room.selected == lab && UISystem.currentState == UIStateID.decoMode && View.StoreShown(), 5f));
+		Assert.Equal(0, lab.level);
+	}
+
+	[Fact]
 	public void AMedicationAdvancesThePhaseAndTheWaitHealsInTheBox()
 	{
-		AnimalData animal = Patient(DiseaseID.G_intestinalparasite);
-		GiveMedication(animal, ItemVariation.anthelmintic_std);
+		AnimalData animal = Patient(DiseaseID.G_heartburn);
+		GiveMedication(animal, ItemVariation.antacid_std);
 		Assert.True(Session.Until(() => animal.diseasePhase == 1, 5f));
 		Assert.Equal(TherapyID.wait_standard, animal.nextTherapy);
 		Assert.Same(animal.box, animal.currentRoom);
-		Assert.Equal("Diagnosis: Intestinal worms", Diseases.GetDiagnosisString(animal.disease, animal.diseasePhase));
+		Assert.Equal("Diagnosis: Heartburn", Diseases.GetDiagnosisString(animal.disease, animal.diseasePhase));
 		Assert.False(animal.healed);
 
 		Session.Seconds(Data.waitSeconds - 2f);

@@ -5,14 +5,12 @@ using Xunit;
 /// <summary>
 /// M14: stroking the animal long and far enough counts a stroke and pays XP.
 /// </summary>
-public class StrokeTests : MinigameTest
+public class StrokeTests : HospitalTest
 {
 	[Fact]
 	public void StrokingTheAnimalCountsAStrokeAndPaysXp()
 	{
-		AnimalData patient = Patient(DiseaseID.G_heartburn);
-		Player.Press("action_therapy");
-		Assert.True(Session.Until(() => Room.selected != null && Room.selected.roomType == RoomType.box && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive()));
+		AnimalData patient = PatientInBox(DiseaseID.G_heartburn);
 		Player.Press("action_stroke");
 		WaitForMinigame(TherapyID.stroke);
 		Vector2 point = Over(patient);
@@ -22,6 +20,6 @@ public class StrokeTests : MinigameTest
 		Assert.Equal(1, patient.strokeCount);
 		Assert.True(Session.Until(() => MinigameManager.activeGame == null && UISystem.currentState == UIStateID.room && UIRewards.isEmpty));
 		Assert.Equal(5, PlayerData.playerXP);
-		Assert.Equal(TherapyID.wait_standard, patient.nextTherapy);
+		Assert.Equal(TherapyID.medication_Antacid, patient.nextTherapy);
 	}
 }
