@@ -47,7 +47,8 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Whether the group is on screen: its animator has brought it in and not yet out.
+		/// Whether the group is on screen: its animator has brought it in and not yet out (the
+		/// inventory's bar stays in as "bar").
 		/// </summary>
 		public static bool Shows(UIGroup _group)
 		{
@@ -58,7 +59,7 @@ namespace Host
 				return true;
 			}
 			AnimatorStateInfo state = _group.animator.GetCurrentAnimatorStateInfo(0);
-			return state.IsName("visible") || state.IsName("switch");
+			return state.IsName("visible") || state.IsName("switch") || state.IsName("bar");
 		}
 
 		/// <summary>

@@ -5,9 +5,10 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// The inventory bar at the left edge of the screen: its items, the slot prefabs whose drag is
-	/// wired to the inventory (begin, drag, end), the bar as a drop target of type inventory, and
-	/// its animator (the bar comes in while "active" is set and sends switched as it goes out).
+	/// The inventory bar at the left edge of the screen: its items, the slot prefabs (a full slot's
+	/// drag wired to the inventory: begin, drag, end; the empty one, of a used-up consumable, is not
+	/// dragged), the bar as a drop target of type inventory, and its animator (the bar comes in
+	/// while "active" is set and sends switched as it goes out).
 	/// </summary>
 	public static partial class MainScene
 	{
@@ -24,16 +25,16 @@ namespace Host
 
 			Transform slots = Make.Child<RectTransform>(inventory.transform, "Slots");
 			inventory.Set("slotParent", slots)
-				.Set("slotPrefab", SlotPrefab("Slot"))
-				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty"))
+				.Set("slotPrefab", SlotPrefab("Slot", true))
+				.Set("slotPrefabEmpty", SlotPrefab("SlotEmpty", false))
 				.Set("items", Data.Items());
 			BarAnimator((AnimatorController)inventory.animator.runtimeAnimatorController);
 		}
 
 		/// <summary>
-		/// A slot's prefab: its image takes the pointer, the inventory gets the slot's drag.
+		/// A slot's prefab: its image takes the pointer, the inventory gets the slot's drag if it has one.
 		/// </summary>
-		static GameObject SlotPrefab(string _name)
+		static GameObject SlotPrefab(string _name, bool _drag)
 		{
 			GameObject prefab = EngineHost.NewPrefab(_name);
 			prefab.AddComponent<RectTransform>();
@@ -43,6 +44,9 @@ namespace Host
 			slot.slotCounter = Make.Child<RectTransform>(slot.transform, "Counter").gameObject;
 			slot.txtCounter = slot.slotCounter.AddComponent<Text>();
 			slot.txtCounter.raycastTarget = false;
+			if(!_drag){
+				return slot.gameObject;
+			}
 			EventTrigger trigger = slot.gameObject.AddComponent<EventTrigger>();
 			Drag(trigger, EventTriggerType.BeginDrag, "OnItemDragBegin");
 			Drag(trigger, EventTriggerType.Drag, "OnItemDrag");

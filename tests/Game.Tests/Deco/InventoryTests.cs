@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// D6: the inventory bar, an item dragged and used up, a used-up consumable bought, the counts kept.
+/// D6: the inventory bar, an item dragged and used up, a used-up consumable not dragged but bought, the counts kept.
 /// </summary>
 public class InventoryTests : DecoTest
 {
@@ -37,11 +37,10 @@ public class InventoryTests : DecoTest
 		Player.Press("action_giveTreat");
 		WaitForMinigame(TherapyID.giveTreat);
 		Assert.Equal("0", Counter(ItemVariation.treat_std));
-		// The bar's own state ("bar") is not one the player's Press looks for: the slot's click is pressed.
-		Slot empty = SlotOf(ItemVariation.treat_std);
-		Assert.StartsWith("SlotEmpty", empty.name);
-		empty.GetComponent<Click>().Invoke();
-		Session.Frames(1);
+		DragItem(ItemVariation.treat_std, SceneSpot());
+		Session.Seconds(1f);
+		Assert.Equal(0, animal.treatCount);
+		Player.Press("SlotEmpty");
 		Player.Press("buy");
 		Player.Press("StorePopup/yes");
 		Assert.Equal(80, Store.IngameStore.coins);
