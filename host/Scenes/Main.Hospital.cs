@@ -332,7 +332,8 @@ namespace Host
 
 		/// <summary>
 		/// The clipboard: its texts, the therapy step templates (a tap on a step calls OnStep),
-		/// the status list, the helper costs, and its close, helper and store buttons.
+		/// the status list, the helper's price (available or too expensive, each with its text), and
+		/// its close, helper and store buttons.
 		/// </summary>
 		static void ClipboardGroup()
 		{
@@ -348,6 +349,14 @@ namespace Host
 				clipboard.Set(name, step);
 			}
 			clipboard.Set("statusList", StatusList(t));
+			DisplayCosts costs = Make.Child<DisplayCosts>(t, "costsHelper");
+			foreach(string name in new string[]{ "objAvailable", "objTooExpensive" })
+			{
+				GameObject price = Make.Object(name, costs.transform);
+				Make.Child<Text>(price.transform, "Text");
+				costs.Set(name, price);
+			}
+			clipboard.Set("costsHelper", costs);
 			Make.Button(t, "close", clipboard, "OnClose", "false");
 			Make.Button(t, "helper", clipboard, "OnButton", "helper");
 			Make.Button(t, "store", clipboard, "OnButton", "store");

@@ -18,6 +18,7 @@ public class TherapyTests : HospitalTest
 		Assert.Equal(animal.age < 24 ? animal.age + " months" : Mathf.RoundToInt(animal.age / 12f) + " years", Text("txtAge"));
 		Assert.Equal("Suspected: " + LocaManager.GetString("DISEASE_G_gastritis"), Text("txtDiagnosis"));
 		Assert.Equal(4, MainScene.clipboard.transform.Find("Steps").childCount - 2);
+		Assert.Equal("5", MainScene.clipboard.transform.Find("costsHelper").GetComponentInChildren<UnityEngine.UI.Text>().text);
 
 		Player.Press("close");
 		UntilInRoom(animal.box);
