@@ -193,7 +193,7 @@ namespace Host
 
 		/// <summary>
 		/// An entry of a list: a click selects it (an item) or opens it (a category); icon, title,
-		/// count, new-items badge, indicators and, for items, the purchase button.
+		/// count, new-items badge, indicators and, for items, their marks and the purchase button.
 		/// </summary>
 		static IngameStoreEntry StoreEntry(Transform _parent, string _name, bool _purchase = true)
 		{
@@ -212,7 +212,8 @@ namespace Host
 				entry.purchaseButton = StoreButton(t, "purchase");
 			}
 			else{
-				Make.Leave(entry, "purchaseButton");
+				// A category's entry has none of an item's marks.
+				Make.Leave(entry, "purchaseButton", "indicatorPurchased", "indicatorStackable", "indicatorCoins", "indicatorDiamonds", "indicatorMoney", "indicatorUnavailable");
 			}
 			return entry;
 		}

@@ -17,7 +17,10 @@ public class StoreJobTests : StoreUITest
 		int badge = StoreBadge();
 		Player.Press("IngameUI/store");
 		Assert.Equal(Texts("STORE_CATEGORY_COINS", "STORE_CATEGORY_DIAMONDS", "STORE_CATEGORY_ANIMALS", "STORE_CATEGORY_ITEMS"), Titles());
-		Assert.Equal("5", Badge(Entry("STORE_CATEGORY_ITEMS")));
+		IngameStoreEntry items = Entry("STORE_CATEGORY_ITEMS");
+		Assert.Equal("5", Badge(items));
+		Assert.All(new GameObject[]{ items.indicatorPurchased, items.indicatorStackable, items.indicatorCoins, items.indicatorDiamonds, items.indicatorMoney, items.indicatorUnavailable },
+			mark => Assert.False(mark != null && mark.activeInHierarchy));
 		Player.Press("Overview/Navigation/next");
 		Assert.Equal(Texts("STORE_CATEGORY_DECORATIONS"), Titles());
 
