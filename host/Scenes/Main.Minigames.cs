@@ -256,7 +256,8 @@ namespace Host
 
 		/// <summary>
 		/// Examination: the animals' examination areas (the back, seen from every side) on their
-		/// objects, the examination screen with its icons and toggle, and the effect of a found area.
+		/// objects, the examination screen with its icons and toggle (its checked and unchecked buttons
+		/// toggle it), and the effect of a found area.
 		/// </summary>
 		static void Examination()
 		{
@@ -274,7 +275,8 @@ namespace Host
 			ExaminationScreen screen = Make.Child<RectTransform>(minigameUI.transform.Find("Screens"), "Screen_examination").gameObject.AddComponent<ExaminationScreen>();
 			screen.Set("__id", MinigameScreenID.examination).Set("iconPrefab", Make.Child<RectTransform>(screen.transform, "Icon").gameObject.AddComponent<Image>().gameObject);
 			screen.toggleButton = Make.Child<ToggleButton>(screen.transform, "toggle_examination_areas");
-			Make.Fill(screen.toggleButton);
+			screen.toggleButton.btnChecked = Make.Button(screen.toggleButton.transform, "checked", screen.toggleButton, "Toggle");
+			screen.toggleButton.btnUnchecked = Make.Button(screen.toggleButton.transform, "unchecked", screen.toggleButton, "Toggle");
 			Make.Fill(screen);
 		}
 

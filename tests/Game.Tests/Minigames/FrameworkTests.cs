@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// M0: the therapy button starts the next therapy's minigame, success chains the next one in the
-/// same room, the back key closes a minigame.
+/// same room, the back key closes a minigame; the "show examination points" option is toggled and
+/// kept in the next run.
 /// </summary>
 public class FrameworkTests : MinigameTest
 {
@@ -29,5 +30,20 @@ public class FrameworkTests : MinigameTest
 		Assert.Equal(TherapyID.medication_Painkiller, patient.nextTherapy);
 		Assert.Equal(5, Inventory.GetItem(ItemVariation.painkiller_std).count);
 		Assert.True(Session.Until(() => Player.Sees("action_therapy"), 3f));
+	}
+
+	[Fact]
+	public void TheExaminationPointsOptionIsToggledAndKeptInTheNextRun()
+	{
+		Patient(DiseaseID.D_tick_back);
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.examination);
+		Assert.True(MinigameManager.showExaminationPoints);
+		Player.Press("toggle_examination_areas/checked");
+		Assert.True(Player.Sees("toggle_examination_areas/unchecked") && !Player.Sees("toggle_examination_areas/checked"));
+
+		Restart();
+		StartPlaying();
+		Assert.False(MinigameManager.showExaminationPoints);
 	}
 }
