@@ -45,7 +45,8 @@ namespace Host
 			camera = Make.Child<Camera>(null, "Main Camera");
 			camera.gameObject.tag = "MainCamera";
 			Make.Fill(camera.gameObject.AddComponent<CamControl>());
-			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit"));
+			// The examination scales a drag by 360 a screen width: a drag across turns the animal once round.
+			Make.Fill(Make.Child<CamOrbit>(globals, "CamOrbit").Set("rotationSpeedH", 1f));
 
 			eventSystem = Make.Child<EventSystem>(null, "EventSystem");
 

@@ -130,7 +130,8 @@ namespace Host
 			mover.Set("rotationInfoWalk", rotation).Set("rotationInfoStand", rotation);
 			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<Renderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
-			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
+			// The examination's camera orbits 3 units around the animal, outside its parts.
+			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit").transform.localScale = Vector3.one * 6f;
 			// What the doors sense of the animal passing.
 			GameObject sensor = Make.Object("DoorSensor", prefab.transform);
 			sensor.layer = Door.layer;
