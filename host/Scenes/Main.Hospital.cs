@@ -131,7 +131,8 @@ namespace Host
 			mover.Set("rotationInfoWalk", rotation).Set("rotationInfoStand", rotation);
 			prefab.AddComponent<AnimalData>().Set("__family", _family).Set("mainRenderer", prefab.AddComponent<Renderer>());
 			prefab.AddComponent<AnimalSoundPlayer>().clips = new AudioClip[0];
-			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit");
+			// The examination's camera orbits 3 units around the animal, outside its parts.
+			Make.Child<CamOrbitInfo>(prefab.transform, "Orbit").transform.localScale = Vector3.one * 6f;
 			// What the doors sense of the animal passing.
 			GameObject sensor = Make.Object("DoorSensor", prefab.transform);
 			sensor.layer = Door.layer;
@@ -339,7 +340,8 @@ namespace Host
 
 		/// <summary>
 		/// The clipboard: its texts, the therapy step templates (a tap on a step calls OnStep),
-		/// the status list, the helper costs, and its close, helper and store buttons.
+		/// the status list, the helper's price (available or too expensive, each with its text), and
+		/// its close, helper and store buttons.
 		/// </summary>
 		static void ClipboardGroup()
 		{
@@ -355,6 +357,14 @@ namespace Host
 				clipboard.Set(name, step);
 			}
 			clipboard.Set("statusList", StatusList(t));
+			DisplayCosts costs = Make.Child<DisplayCosts>(t, "costsHelper");
+			foreach(string name in new string[]{ "objAvailable", "objTooExpensive" })
+			{
+				GameObject price = Make.Object(name, costs.transform);
+				Make.Child<Text>(price.transform, "Text");
+				costs.Set(name, price);
+			}
+			clipboard.Set("costsHelper", costs);
 			Make.Button(t, "close", clipboard, "OnClose", "false");
 			Make.Button(t, "helper", clipboard, "OnButton", "helper");
 			Make.Button(t, "store", clipboard, "OnButton", "store");
