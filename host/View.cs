@@ -48,7 +48,7 @@ namespace Host
 
 		/// <summary>
 		/// Whether the group is on screen: its animator has brought it in and not yet out (the
-		/// inventory's bar stays in as "bar").
+		/// inventory's bar stays in as "bar", deco mode as "selected").
 		/// </summary>
 		public static bool Shows(UIGroup _group)
 		{
@@ -59,7 +59,7 @@ namespace Host
 				return true;
 			}
 			AnimatorStateInfo state = _group.animator.GetCurrentAnimatorStateInfo(0);
-			return state.IsName("visible") || state.IsName("switch") || state.IsName("bar");
+			return state.IsName("visible") || state.IsName("switch") || state.IsName("bar") || state.IsName("selected");
 		}
 
 		/// <summary>
