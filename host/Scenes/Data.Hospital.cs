@@ -3,8 +3,9 @@ namespace Host
 	/// <summary>
 	/// The hospital's data: two animal types (the labrador free, the cat bought in the store), the
 	/// therapies the diseases use with the rooms they take, and four diseases: an outpatient one
-	/// found after its first therapy, a preventive one, an inpatient one (a medication, then a
-	/// wait in the box) and one referred until the laboratory its blood sample needs is built.
+	/// found after its first therapy (its examination looks at the back through the magnifier), a
+	/// preventive one, an inpatient one (a medication, then a wait in the box) and one referred
+	/// until the laboratory its blood sample needs is built.
 	/// </summary>
 	public static partial class Data
 	{
@@ -48,7 +49,8 @@ namespace Host
 		public static DiseaseInfo[] Diseases()
 		{
 			return new DiseaseInfo[]{
-				Disease(DiseaseID.D_tick_back, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.examination, TherapyID.pickTick_back, TherapyID.report),
+				Disease(DiseaseID.D_tick_back, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.examination, TherapyID.pickTick_back, TherapyID.report)
+					.Set("__positions", new ExaminationPosition[]{ Serialized.New<ExaminationPosition>("__position", AnimalObjectPosition.back, "__item", ItemType.magnifier) }),
 				Disease(DiseaseID.P_vaccination, DiagnosisType.preventive, TherapyID.examination, TherapyID.vaccination, TherapyID.report),
 				Disease(DiseaseID.G_intestinalparasite, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.medication_Anthelmintic, TherapyID.wait_standard, TherapyID.report),
 				Disease(DiseaseID.D_borreliosis, DiagnosisType.diagnosisAfterFirstTherapy, TherapyID.lab_bloodSample, TherapyID.report),

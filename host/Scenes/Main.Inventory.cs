@@ -85,7 +85,7 @@ namespace Host
 	{
 		/// <summary>
 		/// The items: care items for every animal (water, food and clean stay, a treat is used up),
-		/// the report's stamp and the consumables of the therapies.
+		/// the report's stamp, the consumables of the therapies and the examination's magnifier.
 		/// </summary>
 		public static Item[] Items()
 		{
@@ -107,6 +107,7 @@ namespace Host
 				Item(ItemType.ointment, ItemVariation.ointment_heal_std, true, 5, 2),
 				Item(ItemType.shampoo, ItemVariation.shampoo_std, true, 5, 2),
 				Item(ItemType.thread, ItemVariation.thread_std, true, 5, 2),
+				Item(ItemType.magnifier, ItemVariation.magnifier_std, false, 1, 0),
 			};
 		}
 

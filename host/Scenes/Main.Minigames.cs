@@ -269,7 +269,10 @@ namespace Host
 				Transform objects = animal.GetComponentInChildren<AnimalObjects>(true).transform;
 				CameraTarget cam = Make.Child<CameraTarget>(objects, "ExaminationCam_back");
 				cam.transform.localPosition = new Vector3(0f, 0.8f, -2.5f);
-				ExaminationTestPoint point = Serialized.New<ExaminationTestPoint>("orientationIndicator", Make.Object("Orientation_back", objects).transform,
+				// The back faces its camera, so it is also seen (its collider on) from there.
+				Transform orientation = Make.Object("Orientation_back", objects).transform;
+				orientation.localRotation = Quaternion.Euler(0f, 180f, 0f);
+				ExaminationTestPoint point = Serialized.New<ExaminationTestPoint>("orientationIndicator", orientation,
 					"camPosition", cam, "fxPosition", Make.Object("Fx_back", objects).transform, "maxAngleToCam", 179.9f);
 				objects.gameObject.AddComponent<ExaminationAreas>().Set("__areas", new ExaminationArea[]{ Serialized.New<ExaminationArea>("editorID", "back",
 					"position", AnimalObjectPosition.back, "testPoints", new ExaminationTestPoint[]{ point }, "displayPoint", point.fxPosition) });

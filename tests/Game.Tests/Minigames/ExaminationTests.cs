@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// M13: a drag turns the animal, a tap beside it examines nothing, the relevant area tapped on
-/// the animal is examined; the diagnosis follows on the clipboard, and closing it goes on to the
-/// next therapy.
+/// the animal is examined with the item it needs; the diagnosis follows on the clipboard, and
+/// closing it goes on to the next therapy.
 /// </summary>
 public class ExaminationTests : MinigameTest
 {
@@ -25,6 +25,9 @@ public class ExaminationTests : MinigameTest
 		Session.Seconds(1f);
 		Assert.Equal(camera, Camera.main.transform.position);
 		Tap(Over(patient));
+		Assert.True(Session.Until(() => MainScene.inventory.GetComponentInChildren<Slot>() != null, 2f), "the camera did not zoom in on the back");
+		Assert.False(patient.examinationAreas.WasFound(AnimalObjectPosition.back));
+		DragItem(ItemVariation.magnifier_std, Over(patient));
 		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.clipboard && !UISystem.IsTransitionActive() && UIRewards.isEmpty));
 		Assert.True(patient.examinationAreas.WasFound(AnimalObjectPosition.back));
 		Assert.Equal(10, PlayerData.playerXP);

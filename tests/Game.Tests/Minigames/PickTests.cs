@@ -15,6 +15,8 @@ public class PickTests : MinigameTest
 		Player.Press("action_therapy");
 		WaitForMinigame(TherapyID.examination);
 		Tap(Over(patient));
+		Assert.True(Session.Until(() => MainScene.inventory.GetComponentInChildren<Slot>() != null, 2f));
+		DragItem(ItemVariation.magnifier_std, Over(patient));
 		Assert.True(Session.Until(() => UISystem.currentState == UIStateID.clipboard && !UISystem.IsTransitionActive() && UIRewards.isEmpty));
 		Player.Press("Clipboard/close");
 		WaitForMinigame(TherapyID.pickTick_back);
