@@ -13,8 +13,10 @@ namespace Host
 		public static readonly string[] examUpgrades = new string[]{ "examroom_build", "examroom_upgrade" };
 		/// <summary>The store id that builds the laboratory, unfurnished at the start.</summary>
 		public static readonly string[] labUpgrades = new string[]{ "labroom_build" };
-		/// <summary>The unlock id of the locked plant spot.</summary>
+		/// <summary>The unlock id of the locked plant spot (the lexicon's dogs category gives it).</summary>
 		public const string plantUnlock = "unlock_plant";
+		/// <summary>The unlock id of the second locked plant spot (a quest's reward).</summary>
+		public const string questPlantUnlock = "unlock_plant_quest";
 
 		public static IapItem[] DecoStoreItems()
 		{

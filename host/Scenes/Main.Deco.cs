@@ -7,7 +7,7 @@ namespace Host
 	/// <summary>
 	/// Decoration: the DecoManager's table (every room type, a carpet with three variations, a
 	/// plant), the deco models registered as resources under "&lt;DecoType&gt;_&lt;variation&gt;_&lt;level&gt;",
-	/// a carpet spot and a locked plant spot in the house, DecoMode with its slot templates, level
+	/// a carpet spot and two locked plant spots in the house, DecoMode with its slot templates, level
 	/// display and upgrade buttons, the scene input behind the UI, and the helper entries' buttons.
 	/// </summary>
 	public static partial class MainScene
@@ -16,6 +16,7 @@ namespace Host
 		public static DecoMode decoMode;
 		public static DecoContainer carpet;
 		public static DecoContainer plant;
+		public static DecoContainer questPlant;
 
 		static partial void BuildDeco()
 		{
@@ -41,6 +42,7 @@ namespace Host
 			carpet = Spot(DecoType.carpet, 101, new Vector3(-2f, 3f, 10f), string.Empty).Set("__allowEmpty", true);
 			Make.Child<DecoObject>(carpet.decoAnchor, "carpet").Set("__id", DecoType.carpet).Set("__level", 1).Set("__variation", 0).Set("__lexiconID", "lexicon_carpet_0");
 			plant = Spot(DecoType.plantsindoor, 102, new Vector3(2f, 3f, 10f), Data.plantUnlock);
+			questPlant = Spot(DecoType.plantsindoor, 103, new Vector3(0f, 3f, 10f), Data.questPlantUnlock);
 
 			List<Store.IapItem> items = new List<Store.IapItem>(store.items);
 			items.AddRange(Data.DecoStoreItems());
@@ -94,6 +96,13 @@ namespace Host
 			collider.AddComponent<BoxCollider>();
 			spot.Set("__id", _id).Set("__decoType", _type).Set("__decoAnchor", anchor).Set("__unlockID", _unlockID).Set("objCollider", collider).Set("clickTargetType", ClickTargetType.deco);
 			spot.Set("__decoCamTarget", Make.Child<CameraTarget>(spot.transform, "CamTarget")).Set("textureTargets", new DecoTextureTarget[0]);
+			// A locked spot's unlock plays its animation, then the camera goes back to the facility view
+			// (where it stands at the start).
+			Animation unlock = Make.Child<Animation>(spot.transform, "Unlock");
+			unlock.clip = Assets.Animation("unlock", 1f);
+			CameraTarget leave = Make.Child<CameraTarget>(spot.transform, "CamLeave");
+			leave.transform.position = camera.transform.position;
+			spot.Set("unlockAnimation", unlock).Set("camTargetLeave", leave);
 			return spot;
 		}
 

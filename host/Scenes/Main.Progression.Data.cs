@@ -10,7 +10,8 @@ namespace Host
 	{
 		/// <summary>
 		/// The story category: collect coins first, then open a loot box, then (once the loot box quest
-		/// is done) the daily bonus; the main pool: collect coins once more, a one-off (repetitions 0).
+		/// is done) the daily bonus; the main pool: collect coins once more, and feed an animal, which
+		/// unlocks the second plant spot; one-offs (repetitions 0).
 		/// </summary>
 		static QuestCategory[] QuestCategories()
 		{
@@ -22,6 +23,7 @@ namespace Host
 			});
 			QuestCategory pool = Category("pool", 0, 3, true, new QuestInfo[]{
 				Quest("pool_coins", -1, Objective(ActionType.collect_coins, 40, LootBoxType.undef, 0), Reward(RewardType.xp, 2)),
+				Quest("pool_feed", -1, Objective(ActionType.feed, 1, LootBoxType.undef, 0), Reward(RewardType.unlock, 1).Set("__stringValue", Data.questPlantUnlock).Set("__spriteValue", Assets.Sprite("unlock_plant"))),
 			});
 			return new QuestCategory[]{ story, pool };
 		}
@@ -65,13 +67,13 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The first patient's animal type, a category whose completion unlocks a badge that no
-		/// spot takes; the cat; the diseases.
+		/// The first patient's animal type, a category whose completion unlocks the plant spot; the
+		/// cat; the diseases.
 		/// </summary>
 		static LexiconCategory[] LexiconCategories()
 		{
 			return new LexiconCategory[]{
-				Serialized.New<LexiconCategory>("id", "dogs", "locaID", "LEXICON_DOGS", "unlockOnComplete", "badge_dogs", "entries", new LexiconEntryInfo[]{
+				Serialized.New<LexiconCategory>("id", "dogs", "locaID", "LEXICON_DOGS", "unlockOnComplete", Data.plantUnlock, "entries", new LexiconEntryInfo[]{
 					LexiconEntry(AnimalType.labrador.ToString()) }),
 				Serialized.New<LexiconCategory>("id", "cats", "locaID", "LEXICON_CATS", "unlockOnComplete", string.Empty, "entries", new LexiconEntryInfo[]{
 					LexiconEntry(AnimalType.cat.ToString()) }),

@@ -52,6 +52,16 @@ public abstract class HostTest : IDisposable
 			Player.Press("close");
 		}
 		Assert.True(Session.Until(() => View.Popup() == "none" && Session.InGame(), 3f), "the news did not close");
+		UntilUnlocked(MainScene.plant);
+	}
+
+	/// <summary>
+	/// Runs frames until the spot is unlocked and the camera, shown it, is back in the facility
+	/// view. The first patient completes the lexicon's dogs category, which unlocks the plant.
+	/// </summary>
+	protected static void UntilUnlocked(DecoContainer _spot)
+	{
+		Assert.True(Session.Until(() => !_spot.locked && CamControl.mode != CamMode.fixedstatic && Facility.teleportStart == null && !UISystem.IsTransitionActive() && Session.InGame(), 10f), _spot.name + " was not unlocked");
 	}
 
 	/// <summary>

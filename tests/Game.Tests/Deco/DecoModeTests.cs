@@ -57,21 +57,19 @@ public class DecoModeTests : DecoTest
 		Assert.Equal(1, DecoManager.GetStock(DecoType.carpet, 0));
 	}
 
+	/// <summary>
+	/// The first patient, a labrador, completes the lexicon's dogs category.
+	/// </summary>
 	[Fact]
 	public void ACompletedLexiconCategoryUnlocksTheLockedSpot()
 	{
-		Boot(() => MainScene.canvas.Find("Lexicon").GetComponent<Lexicon>().Set("categories", new LexiconCategory[]{
-			Serialized.New<LexiconCategory>("id", "decos", "locaID", "LEXICON_DECOS", "unlockOnComplete", Data.plantUnlock,
-				"entries", new LexiconEntryInfo[]{ Serialized.New<LexiconEntryInfo>("id", "lexicon_carpet_0", "locaID", "LEXICON_CARPET") }),
-		}));
-		Play();
+		Boot();
+		StartPlaying();
 		Assert.False(MainScene.plant.gameObject.activeSelf);
-		SelectCarpet();
-		PressSlot(0);
-		PressSlot(1);
-
-		Assert.True(Session.Until(() => MainScene.plant.gameObject.activeSelf && Facility.teleportTarget == null && Facility.teleportStart == null, 5f));
-		Assert.False(MainScene.plant.locked);
+		WaitForPopup();
+		Player.Press("close");
+		UntilUnlocked(MainScene.plant);
+		Assert.True(MainScene.plant.gameObject.activeSelf);
 		Assert.Equal(0, MainScene.plant.variation);
 		Assert.Equal(1, MainScene.plant.level);
 		Assert.Equal(1, DecoManager.GetStock(DecoType.plantsindoor, 0));

@@ -3,10 +3,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// H4 care, H5 needs and indicators, H6 the box flap.
+/// H4 care (and the quest it moves), H5 needs and indicators, H6 the box flap.
 /// </summary>
 public class CareTests : HospitalTest
 {
+	/// <summary>
+	/// Feeding also completes the care quest, whose reward unlocks the second plant spot.
+	/// </summary>
 	[Fact]
 	public void FoodAndATreatFillTheBowlAndRaiseTheStatuses()
 	{
@@ -27,6 +30,17 @@ public class CareTests : HospitalTest
 		Assert.True(Session.Until(() => animal.treatCount > 0, 5f));
 		Assert.Equal(0, animal.GetSaveData().strokeCount);
 		Assert.True(animal.statusCare > 0);
+
+		UntilInRoom(animal.box);
+		Player.Back();
+		Assert.True(Session.Until(() => Room.selected == null && Session.InGame(), 5f));
+		Player.Press("quests");
+		QuestSlot quest = null;
+		Assert.True(Session.Until(() => (quest = System.Array.Find(Object.FindObjectsOfType<QuestSlot>(), _slot => _slot.quest == "pool_feed")) != null, 2f));
+		Assert.Equal("1/1", quest.txtProgress.text);
+		quest.transform.Find("collect").GetComponent<Click>().Invoke();
+		UntilUnlocked(MainScene.questPlant);
+		Assert.Equal(2, DecoManager.GetStock(DecoType.plantsindoor, 0));
 	}
 
 	[Fact]

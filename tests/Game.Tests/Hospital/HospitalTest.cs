@@ -26,6 +26,7 @@ public abstract class HospitalTest : MinigameTest
 		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
 		Player.Press("close");
 		Assert.True(Session.Until(() => Facility.GetAllAnimals(false).Count > 0 && Facility.GetAllAnimals(false)[0].currentRoom != null, 10f), "no patient arrived");
+		UntilUnlocked(MainScene.plant);
 		return Facility.GetAllAnimals(false)[0];
 	}
 

@@ -13,6 +13,7 @@ public class TimerBoxTests : HospitalTest
 		StartPlaying();
 		WaitForPopup();
 		Player.Press("close");
+		UntilUnlocked(MainScene.plant);
 	}
 
 	static void TapBox()

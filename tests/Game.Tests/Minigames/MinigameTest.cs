@@ -21,6 +21,7 @@ public abstract class MinigameTest : HostTest
 		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
 		Player.Press("close");
 		Assert.True(Session.Until(() => Player.Sees("event_newAnimal"), 10f), "no patient arrived");
+		UntilUnlocked(MainScene.plant);
 		Player.Press("event_newAnimal");
 		AnimalData animal = Facility.GetAllAnimals(false)[0];
 		Assert.True(Session.Until(() => Room.selected == animal.currentRoom && UISystem.currentState == UIStateID.room && !UISystem.IsTransitionActive(), 5f), "the room was not entered");

@@ -105,7 +105,7 @@ public class StartTests : HostTest
 		StartPlaying();
 		Assert.True(Session.Until(() => View.Popup() != "none", 2f));
 		Player.Press("close");
-		Session.Seconds(2f);
+		UntilUnlocked(MainScene.plant);
 		Player.Press("home");
 		Assert.True(Session.Until(Session.InStartMenu));
 		Assert.Equal(new string[]{ "StartMenu" }, View.VisibleGroups().ToArray());

@@ -14,8 +14,8 @@ public class StoreJobTests : StoreUITest
 	public void T1_TheOverviewShowsTheCategoriesWithTheirNewItemsAndACategoryItsTabsAndPages()
 	{
 		Play(Christmas(true));
-		int badge = StoreBadge();
 		Player.Press("IngameUI/store");
+		int badge = StoreBadge();
 		Assert.Equal(Texts("STORE_CATEGORY_COINS", "STORE_CATEGORY_DIAMONDS", "STORE_CATEGORY_ANIMALS", "STORE_CATEGORY_ITEMS"), Titles());
 		IngameStoreEntry items = Entry("STORE_CATEGORY_ITEMS");
 		Assert.Equal("5", Badge(items));
