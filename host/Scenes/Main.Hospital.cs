@@ -64,8 +64,8 @@ namespace Host
 		/// <summary>
 		/// The timer box in the scene, a tap target, and its animator: "closed", "ready" while
 		/// "ready" is set, "open" on the trigger (its end pays the content), "reload" (its end starts
-		/// the next wait). The box opens a minute after the start; its content: coins (often) or
-		/// diamonds.
+		/// the next wait). The box opens a minute after the start; its content: coins with a treat
+		/// (often) or diamonds.
 		/// </summary>
 		static void TimerBoxObject()
 		{
@@ -84,7 +84,7 @@ namespace Host
 			Animator animator = timerBox.gameObject.AddComponent<Animator>();
 			animator.runtimeAnimatorController = controller;
 			globals.GetComponentInChildren<BoxTimer>(true).Set("animatorBox", animator).Set("secondsToOpen", 60).Set("contents", new BoxContent[]{
-				Serialized.New<BoxContent>("editorID", "coins", "__randomBonus", 3, "coinsMin", 50, "coinsMax", 51, "itemPool", new ItemVariation[0]),
+				Serialized.New<BoxContent>("editorID", "coins", "__randomBonus", 3, "coinsMin", 50, "coinsMax", 51, "itemPool", new ItemVariation[]{ ItemVariation.treat_std }, "numItemsMin", 1, "numItemsMax", 1),
 				Serialized.New<BoxContent>("editorID", "diamonds", "__randomBonus", 0, "diamondsMin", 1, "diamondsMax", 2, "itemPool", new ItemVariation[0]),
 			});
 		}

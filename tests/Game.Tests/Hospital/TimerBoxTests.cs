@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// H11: the timer box opens when ready and pays its content; before, a video skips the wait once.
+/// H11: the timer box opens when ready and pays its content (coins with a treat, or diamonds);
+/// before, a video skips the wait once.
 /// </summary>
 public class TimerBoxTests : HospitalTest
 {
@@ -26,8 +27,9 @@ public class TimerBoxTests : HospitalTest
 	{
 		Play(0);
 		Assert.True(MainScene.timerBox.GetComponent<Animator>().GetBool("ready"));
+		int treats = Inventory.GetItem(ItemVariation.treat_std).count;
 		TapBox();
-		Assert.True(Session.Until(() => Store.IngameStore.coins == 50 || Store.IngameStore.diamonds == 1, 10f));
+		Assert.True(Session.Until(() => Store.IngameStore.coins == 50 && Inventory.GetItem(ItemVariation.treat_std).count == treats + 1, 10f));
 		Assert.True(Session.Until(() => ((BoxTimerSaveData)MainScene.globals.GetComponentInChildren<BoxTimer>().Get("savedata")).numOpened == 1, 3f));
 	}
 
