@@ -379,14 +379,7 @@ public class Game : MonoBehaviour
 		
 		if(new_game == false)
 		{
-			for(int i=0; i<globals.Length; ++i)
-			{
-				if(globals[i] != null){
-					// Empty data with the stored version resets every global to its starting
-					// state.
-					globals[i].SetSaveData(string.Empty, saveVersion);
-				}
-			}
+			ResetGlobals(saveVersion);
 
 			instance.playing = true;
 			// Store purchases are reapplied after state is set, since setting save data would
@@ -421,15 +414,22 @@ public class Game : MonoBehaviour
 			// A broken save starts a new game, as an empty one does: every global is reset, also
 			// those that already hold loaded data.
 			Debug.LogWarning("Game.Load(): exception: "+e);
-			for(int i=0; i<globals.Length; ++i)
-			{
-				if(globals[i] != null){
-					globals[i].SetSaveData(string.Empty, saveVersion);
-				}
-			}
+			ResetGlobals(saveVersion);
 		}
 		instance.playing = true;
 		Store.IngameStore.RePurchaseItems();
+	}
+
+	private static void ResetGlobals(int _saveVersion)
+	{
+		for(int i=0; i<globals.Length; ++i)
+		{
+			if(globals[i] != null){
+				// Empty data with the stored version resets every global to its starting
+				// state.
+				globals[i].SetSaveData(string.Empty, _saveVersion);
+			}
+		}
 	}
 	#endregion
 
