@@ -1,5 +1,7 @@
 // Stands in for the Android permissions of the AndroidGoodies plugin
-// (DeadMosquito.AndroidGoodies.AGPermissions): every permission is granted.
+// (DeadMosquito.AndroidGoodies.AGPermissions): it answers from the device's state, which the host sets:
+// whether the permissions are granted already, and what the system's dialog answers. A fresh start of the
+// engine is a device that has granted them.
 using System;
 
 namespace DeadMosquito.AndroidGoodies
@@ -18,17 +20,25 @@ namespace DeadMosquito.AndroidGoodies
 			public bool ShouldShowRequestPermissionRationale;
 		}
 
+		/// The device's state: whether the permissions are granted, and what the system's dialog answers.
+		public static bool granted = true;
+		public static PermissionStatus dialogAnswer = PermissionStatus.Granted;
+
+		static AGPermissions() { UnityEngine.EngineHost.onReset += () => { granted = true; dialogAnswer = PermissionStatus.Granted; }; }
+
 		public static bool IsPermissionGranted(string _permission)
 		{
-			return true;
+			return granted;
 		}
 
+		/// The system's dialog: a grant is kept by the device; a denial can be asked again.
 		public static void RequestPermissions(string[] _permissions, Action<PermissionRequestResult[]> _onRequestPermissionsResults)
 		{
+			granted = granted || dialogAnswer == PermissionStatus.Granted;
 			PermissionRequestResult[] results = new PermissionRequestResult[_permissions.Length];
 			for(int i = 0; i < _permissions.Length; ++i)
 			{
-				results[i] = new PermissionRequestResult { Status = PermissionStatus.Granted };
+				results[i] = new PermissionRequestResult { Status = granted ? PermissionStatus.Granted : PermissionStatus.Denied, ShouldShowRequestPermissionRationale = !granted };
 			}
 			_onRequestPermissionsResults(results);
 		}

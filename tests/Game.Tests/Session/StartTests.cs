@@ -1,3 +1,4 @@
+using DeadMosquito.AndroidGoodies;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,33 @@ public class StartTests : HostTest
 		Assert.False(LoaderScene.qualitySetter.progressBar.gameObject.activeSelf);
 		Assert.Equal(1, QualitySettings.vSyncCount);
 		Assert.True(Session.Until(() => !LoaderScene.qualitySetter, 3f));
+	}
+
+	[Fact]
+	public void TheLoaderAsksForTheStoragePermissionOnADeviceWithout()
+	{
+		Session.Start(dataPath);
+		AGPermissions.granted = false;
+		AGPermissions.dialogAnswer = AGPermissions.PermissionStatus.Denied;
+		Session.Frames(1);
+		Assert.True(LoaderScene.qualitySetter.objRequest.activeSelf);
+		Assert.Equal(LocaManager.GetString("PERMISSION_REQUEST"), LoaderScene.qualitySetter.requestPopupText.text);
+		Player.Press("cancel");
+		Assert.Equal(LocaManager.GetString("PERMISSION_DENIED"), LoaderScene.qualitySetter.requestPopupText.text);
+		Player.Press("ok");
+		Assert.Equal(LocaManager.GetString("PERMISSION_DENIED"), LoaderScene.qualitySetter.requestPopupText.text);
+		Assert.True(LoaderScene.qualitySetter.objRequest.activeSelf);
+		Player.Press("cancel");
+		Assert.Equal(1, Application.quitCalls);
+		Session.Seconds(2f);
+		Assert.True(MainScene.game == null);
+
+		Session.Start(dataPath);
+		AGPermissions.granted = false;
+		Session.Frames(1);
+		Player.Press("ok");
+		Assert.False(LoaderScene.qualitySetter.objRequest.activeSelf);
+		Assert.True(Session.Until(Session.InStartMenu));
 	}
 
 	[Fact]
