@@ -24,6 +24,7 @@ public class DisinfectionPoint : MonoBehaviour
 
 		collider.enabled = true;
 		spot.SetActive(false);
+		hit = false;
 	}
 
 	//-----------------------------------------------------------------------------
@@ -36,7 +37,6 @@ public class DisinfectionPoint : MonoBehaviour
 			collider.enabled = false;
 			pointAnimation.Play();
 			spot.SetActive(true);
-			// Reset does not clear hit, so it stays true once set.
 			hit = true;
 			return true;
 		}

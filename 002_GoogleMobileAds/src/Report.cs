@@ -170,7 +170,8 @@ public class Report : IMinigameScreen
 
 			closed = true;
 
-            MinigameManager.OnMinigameFinished(MinigameManager.activeGame.therapy, false, true, true);
+            if (MinigameManager.activeGame != null)
+                MinigameManager.OnMinigameFinished(MinigameManager.activeGame.therapy, false, true, true);
             MinigameUI.Hide();
 
 			Game.PlayClickSound();

@@ -86,21 +86,13 @@ public class SimpleHelpScreen : IMinigameScreen
 	public void SetStartAnchor(Transform _trans)
 	{
 		anchorStart = _trans;
-
-		if (_trans is RectTransform)
-		{
-			anchorStart2D = _trans as RectTransform;
-		}
+		anchorStart2D = _trans as RectTransform;
 	}
 
 	public void SetTargetAnchor(Transform _trans)
 	{
 		anchorTarget = _trans;
-
-		if (_trans is RectTransform)
-		{
-			anchorTarget2D = _trans as RectTransform;
-		}
+		anchorTarget2D = _trans as RectTransform;
 	}
 
 	public void SetAnchors(Transform _start, Transform _target)

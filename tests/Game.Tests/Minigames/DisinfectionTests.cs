@@ -28,4 +28,16 @@ public class DisinfectionTests : MinigameTest
 		Assert.Equal(2 + 10, PlayerData.playerXP);
 		Assert.Equal(4, Inventory.GetItem(ItemVariation.germicide_std).count);
 	}
+
+	[Fact]
+	public void APointResetForTheNextRoundIsNotHit()
+	{
+		DisinfectionPoint point = Make.Fill(new GameObject("Point").AddComponent<DisinfectionPoint>());
+		Collider collider = point.gameObject.AddComponent<BoxCollider>();
+		point.Reset();
+		Assert.True(point.Check(collider));
+		point.Reset();
+		Assert.False(point.hit);
+		Assert.True(collider.enabled);
+	}
 }

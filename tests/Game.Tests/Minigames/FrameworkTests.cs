@@ -33,6 +33,21 @@ public class FrameworkTests : MinigameTest
 	}
 
 	[Fact]
+	public void TheHelpMovedFromAUIAnchorToASceneAnchorPointsAtTheScene()
+	{
+		Boot();
+		SimpleHelpScreen screen = (SimpleHelpScreen)MinigameUI.screens[(int)MinigameScreenID.xray];
+		RectTransform button = Make.Child<RectTransform>(screen.transform, "button");
+		Transform start = new GameObject("start").transform, target = new GameObject("target").transform;
+		start.position = new Vector3(1f, 0.5f, 2f);
+		target.position = new Vector3(-1f, 1f, 2f);
+		screen.SetHelp(button, button, false);
+		screen.SetHelp(start, target, true);
+		Assert.Equal(UISystem.GetUIPosition(start.position), screen.posStart);
+		Assert.Equal(UISystem.GetUIPosition(target.position), screen.posTarget);
+	}
+
+	[Fact]
 	public void TheExaminationPointsOptionIsToggledAndKeptInTheNextRun()
 	{
 		Patient(DiseaseID.D_tick_back);

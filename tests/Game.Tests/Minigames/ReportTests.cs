@@ -51,6 +51,17 @@ public class ReportMinigameTests : MinigameTest
 		Assert.Empty(Facility.GetAllAnimals(false));
 	}
 
+	[Fact]
+	public void TheReportClosedWithNoMinigameActiveIsHidden()
+	{
+		Patient(DiseaseID.H_mosquitobite);
+		MinigameUI.SetScreen(MinigameScreenID.report);
+		Report report = (Report)MinigameUI.screens[(int)MinigameScreenID.report];
+		report.OnClose();
+		Assert.True(Report.closed);
+		Assert.False(report.gameObject.activeSelf);
+	}
+
 	/// <summary>
 	/// The therapy button opens the report; runs frames until it offers the stamp.
 	/// </summary>
