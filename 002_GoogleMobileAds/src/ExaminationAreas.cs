@@ -146,7 +146,7 @@ public class ExaminationAreas : MonoBehaviour
 			if (__areas[x].relevant) max++;
 			if (__areas[x].found && __areas[x].relevant) cur++;
 		}
-		float progress = ((float) cur) / ((float) max);
+		float progress = ((float) cur) / ((float) Mathf.Max(max, 1));
 		MinigameUI.ShowHintProgress(progress, cur.ToString() + "/" + max.ToString());
 	}
 

@@ -68,6 +68,7 @@ public class MinigamePick : MinigameSimpleItemDrop
 		SceneInput.onPointerUp   -= OnDragEnd;
 		SceneInput.onDragBegin   -= OnDrag;
 		SceneInput.onDrag        -= OnDrag;
+		CamControl.onTransitionFinished -= OnCamAtTarget;
 
 		base.OnDestroy();
 	}
