@@ -86,13 +86,23 @@ public class SimpleHelpScreen : IMinigameScreen
 	public void SetStartAnchor(Transform _trans)
 	{
 		anchorStart = _trans;
-		anchorStart2D = _trans as RectTransform;
+		anchorStart2D = null;
+
+		if (_trans is RectTransform)
+		{
+			anchorStart2D = _trans as RectTransform;
+		}
 	}
 
 	public void SetTargetAnchor(Transform _trans)
 	{
 		anchorTarget = _trans;
-		anchorTarget2D = _trans as RectTransform;
+		anchorTarget2D = null;
+
+		if (_trans is RectTransform)
+		{
+			anchorTarget2D = _trans as RectTransform;
+		}
 	}
 
 	public void SetAnchors(Transform _start, Transform _target)
