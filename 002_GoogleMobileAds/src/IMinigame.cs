@@ -56,7 +56,7 @@ public class IMinigame : MonoBehaviour
 			if (!dragActive && idleCounter <= helpDelay) {
 				idleCounter += Time.deltaTime;
 				if (idleCounter >= helpDelay) {
-					((SimpleHelpScreen)screen).ShowHelp(true, useAlternateHelpObject);
+					ShowHelp(true);
 				}
 			}
 		}
@@ -131,7 +131,7 @@ public class IMinigame : MonoBehaviour
 		Inventory.Cleanup();
 		MinigameManager.DelayedDestruction(delayedDestructable);
 		// Counts as success only when the game had reached completion before closing.
-		MinigameManager.OnMinigameFinished(__therapy, phase == MinigamePhase.done || phase == MinigamePhase.waitForRemoval || phase == MinigamePhase.finished, true, true);
+		MinigameManager.OnMinigameFinished(__therapy, phase == MinigamePhase.done || phase == MinigamePhase.waitForRemoval || phase == MinigamePhase.waitForCamBack || phase == MinigamePhase.finished, true, true);
 		phase = MinigamePhase.finished;
 	} 
 

@@ -147,9 +147,8 @@ public class MinigameManager : IGlobal {
 		obj.SetActive(true);			
 		
 		activeGame 						= obj.GetComponent<IMinigame>();
-		// Init receives the stored therapy rather than the argument, and nextTherapy is cleared
-		// afterwards so IsMinigameActive reports false once the game exists.
-		activeGame.Init(instance.nextTherapy, _teleported);
+		// nextTherapy is cleared after Init so IsMinigameActive reports false once the game exists.
+		activeGame.Init(_therapy, _teleported);
 		nextTherapy						= TherapyID.undef;
 		lastAnimal						= Room.selected.animal;
 		activeGameDirectSwitchCapable	= Diseases.therapies[(int)_therapy].directSwitchCapable;

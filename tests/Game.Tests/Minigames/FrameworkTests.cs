@@ -33,6 +33,31 @@ public class FrameworkTests : MinigameTest
 	}
 
 	[Fact]
+	public void TheBackKeyWhileTheCameraReturnsKeepsTheTherapyDone()
+	{
+		AnimalData patient = Patient(DiseaseID.G_gastritis);
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.medication_Antibiotic);
+		DragItem(ItemVariation.antibiotic_std, Over(patient));
+		Assert.True(Session.Until(() => (MinigamePhase)MinigameManager.activeGame.Get("phase") == MinigamePhase.waitForCamBack));
+		Player.Back();
+		Assert.True(Session.Until(() => MinigameManager.activeGame == null && !UISystem.IsTransitionActive()));
+		Assert.Equal(1, patient.diseasePhase);
+		Assert.Equal(TherapyID.medication_Antacid, patient.nextTherapy);
+	}
+
+	[Fact]
+	public void AMinigameWithoutAHelpScreenIdlesPastTheHelpDelay()
+	{
+		Patient(DiseaseID.G_flatulence);
+		((GameObject)Resources.Load(TherapyID.weigh.ToString())).GetComponent<MinigameWeigh>().Set("screenID", MinigameScreenID.none);
+		Player.Press("action_therapy");
+		WaitForMinigame(TherapyID.weigh);
+		Session.Seconds(IMinigame.helpDelay + 1f);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
 	public void TheExaminationPointsOptionIsToggledAndKeptInTheNextRun()
 	{
 		Patient(DiseaseID.D_tick_back);
