@@ -180,9 +180,9 @@ public class MinigameWeigh : IMinigame {
 				if (rotation > 0.01f){
 					idleCounter = 0;
 				}
-				// Speed uses the distance from 1 for both out-of-range cases, so a tilt near 1
-				// barely moves and one near 0 moves at full speed.
-				rotation = Mathf.Clamp01(rotation - Time.deltaTime * GetRotationSpeed(1.0f - rotation));
+				// Speed uses the distance to the end stop the tilt moves toward: 0 here, 1 when
+				// overweight.
+				rotation = Mathf.Clamp01(rotation - Time.deltaTime * GetRotationSpeed(rotation));
 				SetLights(false);
 			} 
 

@@ -38,6 +38,18 @@ public class WeighTests : MinigameTest
 		Assert.True(screen.helpObject.activeSelf);
 	}
 
+	[Fact]
+	public void TheScaleAtItsEndStopTiltsBackWithTheSliderBelowTheWeight()
+	{
+		Patient(DiseaseID.G_flatulence);
+		Transform plane = StartWeigh();
+		Finger(Point(plane, 0.95f), true);
+		Assert.True(Session.Until(() => (float)MinigameManager.activeGame.Get("rotation") == 1f, 3f));
+		Finger(Point(plane, 0.05f), true);
+		Session.Seconds(1f);
+		Assert.True((float)MinigameManager.activeGame.Get("rotation") < 0.5f, "the scale stayed at its end stop");
+	}
+
 	Transform StartWeigh()
 	{
 		Player.Press("action_therapy");
