@@ -82,12 +82,12 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		SetDrag(false);
 		
 		curSphere = compabilityObjects[variation].FindObject("sphere");
-		helpAnchorStart = curSphere.transform;
-		helpAnchorTarget = curSphere.transform;
 		if (curSphere == null) {
 			Debug.LogError("MinigameBandage.Init: no sphere found for " + Room.selected.animal.type + " " + Room.selected.animal.family);
 		}
 		else {
+			helpAnchorStart = curSphere.transform;
+			helpAnchorTarget = curSphere.transform;
 			curSphere.SetActive(false);
 		}
 
@@ -168,6 +168,8 @@ public class MinigameBandage : MinigameSimpleItemDrop
 					posCenter = Camera.main.WorldToScreenPoint(curSphere.transform.position);
 					posDragStart = _data.position - posCenter;
 					progress = 0f;
+					lastAngle = 0f;
+					lastStep = 0;
 					dragActive = true;
 				}
 			}
@@ -263,8 +265,7 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		// play step sounds
 		if (audioStep != null && stepSound != null) {
 			// Steps fire at firstStep + stepWidth * n, e.g. 0.1, 0.25, 0.4 with defaults; lastStep
-			// only grows, so a reset to zero plays no step again until progress passes the next
-			// unplayed threshold.
+			// starts again at 0 with each drag (OnPointerDown).
 			if (_progress >= stepWidth * lastStep + firstStep && Options.playSounds) {
 				audioStep.clip = stepSound;
 				audioStep.loop = false;

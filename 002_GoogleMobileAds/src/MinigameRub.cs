@@ -303,6 +303,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 			// Any drag start or end resets the stroke, so lifting the finger loses all progress.
 			strokeTime = 0f;
 			strokeDistance = 0f;
+			lastStep = 0;
 			if (audioStep != null)
 			{
 				audioStep.pitch = 1f;
@@ -325,8 +326,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 		MinigameUI.ShowHintProgress(_progress, Mathf.CeilToInt(_progress * 100f).ToString() + "%");
 
 		// Step sounds play at firstStep, then every stepWidth, with rising pitch: 0.1, 0.25, 0.4.
-		// lastStep is never reset here, so later strokes play no steps until progress passes the
-		// last threshold.
+		// lastStep starts again at 0 with each stroke (SetDrag).
 		if (audioStep != null && stepSound != null && _progress >= (stepWidth * (float)lastStep + firstStep) && Options.playSounds)
 		{
 			audioStep.clip = stepSound;

@@ -339,6 +339,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 			strokeTime = 0f;
 			strokeDistance = 0f;
 			activeBubbles = 0;
+			lastStep = 0;
 			// audioStep is used here without a null check, unlike in Awake and SetProgress.
 			audioStep.pitch = 1f;
 
@@ -370,8 +371,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 		MinigameUI.ShowHintProgress(_progress, Mathf.CeilToInt(_progress*100).ToString() + "%");
 
 		// A step sound plays at firstStep and then every stepWidth of progress, each one
-		// pitchPerStep higher. lastStep is never reset in the code shown, so later thresholds keep
-		// rising.
+		// pitchPerStep higher. lastStep starts again at 0 with each stroke (SetDrag).
 		if(audioStep!=null && stepSound!=null && _progress>=stepWidth*lastStep+firstStep && Options.playSounds)
 		{
 			audioStep.clip = stepSound;
