@@ -51,6 +51,7 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		SceneInput.onPointerUp -= OnDragEnd;
 		SceneInput.onDragBegin -= OnDrag;
 		SceneInput.onDrag -= OnDrag;
+		CamControl.onTransitionFinished -= OnCamAtTarget;
 
 		base.OnDestroy();
 	}

@@ -89,6 +89,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 		SceneInput.onPointerUp -= OnDragEnd;
 		SceneInput.onDragBegin -= OnDrag;
 		SceneInput.onDrag -= OnDrag;
+		CamControl.onTransitionFinished -= OnCamAtTarget;
 
 		base.OnDestroy();
 	}

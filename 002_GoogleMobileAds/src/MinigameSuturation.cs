@@ -42,6 +42,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
     SceneInput.onPointerUp   -= OnDragEnd;
     SceneInput.onDragBegin   -= OnDrag;
     SceneInput.onDrag        -= OnDrag;
+    CamControl.onTransitionFinished -= OnCamAtTarget;
     base.OnDestroy();
   }
 

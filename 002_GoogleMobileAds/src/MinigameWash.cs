@@ -96,6 +96,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 		SceneInput.onPointerUp -= OnDragEnd;
 		SceneInput.onDragBegin -= OnDrag;
 		SceneInput.onDrag -= OnDrag;
+		CamControl.onTransitionFinished -= OnCamAtTarget;
 
 		base.OnDestroy();
 	}
