@@ -228,9 +228,9 @@ public class Inventory : UIGroup, IStoreConnectible
 		List<ItemSaveData> saveList = new List<ItemSaveData>();
 		for (int i = 0; i < items.Length; ++i)
 		{
-			// Only consumables with stock are written. If nothing qualifies, an empty string is
-			// saved, and loading that runs InitSaveGame, which gives countStart again.
-			if (items[i].consumable && items[i].count > 0)
+			// Every consumable is written, also one used up, so a used-up stock loads as 0 and not
+			// as countStart (an empty string makes loading run InitSaveGame).
+			if (items[i].consumable)
 				saveList.Add(new ItemSaveData(items[i].variation, items[i].count));
 		}
 		if (saveList.Count <= 0)

@@ -29,6 +29,24 @@ public class InventoryTests : DecoTest
 	}
 
 	[Fact]
+	public void UsedUpConsumablesStayUsedUpAfterARestart()
+	{
+		Boot();
+		Play();
+		foreach(ItemVariation variation in System.Enum.GetValues(typeof(ItemVariation)))
+		{
+			Item item = Inventory.GetItem(variation);
+			if(item != null){
+				item.Consume(item.count);
+			}
+		}
+
+		Restart();
+		StartPlaying();
+		Assert.Equal(0, Inventory.GetItem(ItemVariation.treat_std).count);
+	}
+
+	[Fact]
 	public void AUsedUpTreatIsBoughtFromItsSlot()
 	{
 		AnimalData animal = PatientInBox(DiseaseID.G_gastritis);
