@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,6 +27,8 @@ public class QuestSlot : MonoBehaviour, IAnimEventsListener
 
 	bool 	hidden = false;
 	ActionType action;
+	// The clones of the quest shown, removed when the slot gets its quest again.
+	List<RewardLabel> rewardLabels = new List<RewardLabel>();
 
 	public void SetQuest(QuestInfo _info, bool _new)
 	{
@@ -49,8 +52,14 @@ public class QuestSlot : MonoBehaviour, IAnimEventsListener
 			labels[i].gameObject.SetActive(false);
 		}
 
-		// Each reward gets a fresh clone from GetLabel, while the templates stay hidden; labels
-		// are never removed, so repeated calls add more clones.
+		for(int i=0; i<rewardLabels.Count; i++)
+		{
+			Destroy(rewardLabels[i].gameObject);
+		}
+		rewardLabels.Clear();
+
+		// Each reward gets a fresh clone from GetLabel, while the templates stay hidden; the
+		// clones of an earlier call are removed above.
 		for(int i=0; i<_info.numRewardInfos; i++)
 		{
 			RewardLabel label = GetLabel(_info.GetRewardType(i));
@@ -60,6 +69,7 @@ public class QuestSlot : MonoBehaviour, IAnimEventsListener
 				Debug.LogError("QuestSlot.SetQuest: label missing for " + _info.GetRewardType(i).ToString());
 				continue;
 			}
+			rewardLabels.Add(label);
 
 			switch(_info.GetRewardType(i))
 			{

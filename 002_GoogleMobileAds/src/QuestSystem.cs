@@ -396,9 +396,14 @@ public class QuestSystem : Switchable
 			// This has to happen first so that we can leave a mainpool quest with higher prio of state first
 			// mainpool quests have priority over category quests, there can be only one active mainpool at any time
 			QuestInfo info = GetInfo(instance.savedata.active[i]);
+			// An id no longer in the library (e.g. after an update) is dropped from the active list.
+			if (info == null)
+			{
+				instance.savedata.active.RemoveAt(i);
+			}
 			// Quests that set breakOnConditionFail are cancelled once their conditions no longer
 			// hold.
-			if (info.breakOnConditionFail && !ConditionChecker.Check(info.conditions, instance.savedata.active[i]))
+			else if (info.breakOnConditionFail && !ConditionChecker.Check(info.conditions, instance.savedata.active[i]))
 			{
 				info.Break();
 				instance.savedata.active.RemoveAt(i);

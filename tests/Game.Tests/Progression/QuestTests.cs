@@ -73,4 +73,33 @@ public class QuestTests : ProgressionTest
 		Assert.Null(Slot("pool_coins"));
 		Assert.Equal(1, QuestSystem.GetCompletionCount("pool_coins"));
 	}
+
+	[Fact]
+	public void ASlotGivenItsQuestAgainShowsEachRewardOnce()
+	{
+		Boot();
+		Play();
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_coins") != null, 2f));
+		QuestSlot slot = Slot("quest_coins");
+		int labels = slot.GetComponentsInChildren<RewardLabel>().Length;
+		slot.SetQuest(((QuestCategory[])MainScene.questSystem.Get("questCategories"))[0].GetInfo("quest_coins"));
+		Session.Frames(1);
+		Assert.Equal(labels, slot.GetComponentsInChildren<RewardLabel>().Length);
+	}
+
+	[Fact]
+	public void AnActiveQuestGoneFromTheLibraryIsDroppedAndTheSaveLoads()
+	{
+		Boot();
+		Play();
+		IngameStore.AddCoins(10, true);
+		Session.Quit();
+		Boot(() => ((QuestCategory[])MainScene.questSystem.Get("questCategories"))[1].quests[0].Set("__id", "pool_coins_2"));
+		StartPlaying();
+		Assert.Equal(10, IngameStore.coins);
+		Player.Press("quests");
+		Assert.True(Session.Until(() => Slot("quest_coins") != null && Slot("pool_coins_2") != null, 2f));
+		Assert.Equal("10/20", Slot("quest_coins").txtProgress.text);
+	}
 }
