@@ -158,9 +158,10 @@ public class PhotoStudio : MonoBehaviour
         if (setupInfo == null)
         {
             Debug.LogError("AnimalPhotographer.MakePhoto - no setup infos found for " + _type.ToString());
-            // The missing setup is reported immediately through the callback, and the studio is
-            // not activated for this request.
+            // The missing setup is reported immediately through the callback; the studio is
+            // activated for the postcards queued above, if any (with none it switches off again).
             _callback(_animal, null);
+            instance.gameObject.SetActive(true);
             return;
         }
 
@@ -348,6 +349,7 @@ public class PhotoStudio : MonoBehaviour
             if (!texture.LoadImage(bytes))
             {
                 Debug.LogError("PhotoStudio.LoadIcon(): " + _id.ToString() + " type" + _type.ToString() + " could not create texture!");
+                Destroy(texture);
                 return null;
             }
             // Pivot at the centre and 100 pixels per unit.
