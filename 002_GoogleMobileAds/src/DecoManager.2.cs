@@ -560,7 +560,7 @@ public class DecoManager : IGlobal, IStoreConnectible
       {
          for (int j = 0; j < instance.decos[i].container.Count; j++)
          {
-            if (instance.decos[i].container[j].locked)
+            if (instance.decos[i].container[j].locked && (_includeRooms || !(instance.decos[i].container[j] is Room)))
                l.Add(instance.decos[i].container[j]);
          }
       }

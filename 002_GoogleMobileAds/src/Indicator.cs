@@ -72,8 +72,8 @@ public class Indicator : MonoBehaviour
 		activeTherapy = therapyIndicators [(int)_type] != null ? _type : TherapyType.undef;
 		therapyIndicators [(int)activeTherapy].SetActive (true);
 
-		// Wait and undef do not count as an active therapy need.
-		SetValue (IndicatorType.therapy, _type != TherapyType.wait && _type != TherapyType.undef, true);
+		// None, wait and undef do not count as an active therapy need.
+		SetValue (IndicatorType.therapy, _type != TherapyType.none && _type != TherapyType.wait && _type != TherapyType.undef, true);
 	}
 
 	/// <summary>

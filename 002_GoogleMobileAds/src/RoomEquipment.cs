@@ -198,6 +198,7 @@ public class RoomEquipment : MonoBehaviour
 			// enable default particle system(s)
 			else
 			{
+				curParticleSystems.Clear();
 				for(int i=0; i<defaultParticles.Length; ++i)
 					defaultParticles[i].gameObject.SetActive(true);
 			}

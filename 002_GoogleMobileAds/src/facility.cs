@@ -240,9 +240,12 @@ public class Facility : IGlobal
             else
             {
                 Room emptyBox = FindFirstRoomOfType (RoomType.box, Room.selected.animal.family, RoomSearchParameter.onlyEmpty, true);
-                // FindFirstRoomOfType can return null here. It logs an error when no empty box
-                // exists.
-                emptyBox.SetAnimal (Room.selected.animal, true);
+                // FindFirstRoomOfType returns null and logs an error when no empty box exists; the
+                // animal then stays where it is.
+                if (emptyBox != null)
+                {
+                    emptyBox.SetAnimal (Room.selected.animal, true);
+                }
             }
         }
 
@@ -544,8 +547,8 @@ public class Facility : IGlobal
         }
         
         // Example: 4 animals and 8 boxes give base + 16 * factor / 8 = base + 2 * factor. With no
-        // counted box, the float division gives infinity, or NaN when there are also no animals.
-        return Balancing.timespanAnimalSpawnBase + animalCount * animalCount * Balancing.animalSpawFactor / boxCount;
+        // counted box, the division is by one box.
+        return Balancing.timespanAnimalSpawnBase + animalCount * animalCount * Balancing.animalSpawFactor / Mathf.Max (boxCount, 1f);
     }
         
     //==========================================================================================================

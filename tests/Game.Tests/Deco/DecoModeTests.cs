@@ -75,6 +75,19 @@ public class DecoModeTests : DecoTest
 		Assert.Equal(1, DecoManager.GetStock(DecoType.plantsindoor, 0));
 	}
 
+	/// <summary>
+	/// Deco mode's locked spots leave a locked room out.
+	/// </summary>
+	[Fact]
+	public void TheLockedSpotsLeaveOutALockedRoom()
+	{
+		Boot(() => MainScene.Room(RoomType.xray).Set("__unlockID", "unlock_xray"));
+		Room xray = MainScene.Room(RoomType.xray);
+		Assert.True(xray.locked);
+		Assert.Equal(new DecoContainer[]{ MainScene.plant, MainScene.questPlant }, DecoManager.GetLocked(false).ToArray());
+		Assert.Contains(xray, DecoManager.GetLocked(true));
+	}
+
 	[Fact]
 	public void ABuyableVariationIsPreviewedRevertedWhenTheStoreClosesAndBought()
 	{

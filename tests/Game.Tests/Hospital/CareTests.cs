@@ -73,6 +73,51 @@ public class CareTests : HospitalTest
 		Assert.False(indicator.Find("therapy_medication").gameObject.activeSelf);
 	}
 
+	/// <summary>
+	/// A therapy cleared to none is no therapy need: no marker for it.
+	/// </summary>
+	[Fact]
+	public void ATherapyClearedToNoneIsNoNeed()
+	{
+		GameObject obj = new GameObject("Indicator");
+		obj.SetActive(false);
+		GameObject marker = new GameObject("marker_therapy");
+		marker.transform.SetParent(obj.transform, false);
+		Indicator indicator = obj.AddComponent<Indicator>().Set("__indicators", new IndicatorInfo[]{ Serialized.New<IndicatorInfo>("type", IndicatorType.therapy, "indicator", marker) });
+		for(TherapyType type = TherapyType.undef; type < TherapyType.COUNT; ++type)
+		{
+			Make.Child<TherapyIndicator>(obj.transform, "therapy_" + type).therapy = type;
+		}
+		obj.SetActive(true);
+		indicator.SetTherapy(TherapyType.medication);
+		Assert.True(marker.activeSelf);
+		indicator.SetTherapy(TherapyType.none);
+		Assert.Equal(IndicatorType.none, indicator.GetMostImportant());
+		Assert.False(marker.activeSelf);
+	}
+
+	/// <summary>
+	/// A food without particles, dropped after one with them, plays the bowl's own particles.
+	/// </summary>
+	[Fact]
+	public void AFoodWithoutParticlesPlaysTheBowlsOwn()
+	{
+		GameObject bowl = new GameObject("bowl");
+		bowl.SetActive(false);
+		Animators.Plain(bowl);
+		ParticleSystem own = new GameObject("own").AddComponent<ParticleSystem>().Set("playOnAwake", false);
+		own.transform.SetParent(bowl.transform, false);
+		RoomEquipment equipment = bowl.AddComponent<RoomEquipment>().Set("__type", RoomEquipmentType.food).Set("__requiredItemType", ItemType.food);
+		bowl.SetActive(true);
+		GameObject sparkle = EngineHost.NewPrefab("sparkle");
+		sparkle.AddComponent<ParticleSystem>().Set("playOnAwake", false);
+
+		Assert.True(equipment.SetItem(Serialized.New<Item>("__type", ItemType.food, "__variation", ItemVariation.food_meat, "__particlePrefab", sparkle), 1f, true));
+		Assert.False(own.isPlaying);
+		Assert.True(equipment.SetItem(Serialized.New<Item>("__type", ItemType.food, "__variation", ItemVariation.food_std), 1f, true));
+		Assert.True(own.isPlaying);
+	}
+
 	[Fact]
 	public void TheFlapOpensAndClosesWithTheAnimalInside()
 	{
