@@ -41,9 +41,8 @@ public class DecoManager : IGlobal, IStoreConnectible
             if ((parts == null) || (parts.Length < 2))
             {
                Debug.LogError("DecoManager.Init(): deco variation store id invalid: " + decos[i].variations[j].storeID);
-               // This break skips the remaining variations of this deco, not just the bad one, so
-               // they keep their previous variation id.
-               break;
+               // Only the bad variation is skipped; it keeps its previous variation id.
+               continue;
             }
 
             // The number after the first underscore becomes the variation id; a store id such as

@@ -39,7 +39,7 @@ public class DecoMaterialInstance
 
 	public bool Release()
 	{
-		// Returns false once no user holds it; the entry itself stays in the list.
+		// Returns false once no user holds it.
 		return (--count) > 0;
 	}
 }
@@ -100,7 +100,12 @@ public class DecoMaterialManager : MonoBehaviour
 		{
 			if (materialInstances[i].material == _mat)
 			{
-				materialInstances[i].Release();
+				// The last user gone, the created material is destroyed and its entry dropped.
+				if (!materialInstances[i].Release())
+				{
+					Destroy(materialInstances[i].material);
+					materialInstances.RemoveAt(i);
+				}
 				// Runs after each release so that unreferenced assets can be freed.
 				Resources.UnloadUnusedAssets();
 				return;
