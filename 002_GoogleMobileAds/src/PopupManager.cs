@@ -266,13 +266,15 @@ public class PopupManager : UIGroup
 	}
 	
 	/// <summary>
-	/// Back closes only the head popup, with the same result as pressing close.
+	/// Back closes only the head popup, with the same result as pressing close; while a switch or
+	/// hide animation has not yet applied the head, it closes nothing.
 	/// </summary>
 	public bool OnBack()
 	{
 		if(IsPopupOpen())
 		{
-			OnButton("close");
+			if(popupsToShow[0].instance != null)
+				OnButton("close");
 			return true;
 		}
 		

@@ -53,9 +53,11 @@ public class SeasonData
 		switch(dateType)
 		{
 			case SeasonDateType.fixDate:
-				// Fixed dates use the current year, so an event that starts in late December does
-				// not carry over into January.
+				// Fixed dates use the current year, unless last year's event still runs (one that
+				// starts in late December carries over into January).
 				start = new DateTime(DateTime.Now.Year, month, day);
+				if(DateTime.Now <= start.AddYears(-1) + new TimeSpan(duration, 0, 0, 0, 0))
+					start = start.AddYears(-1);
 				end = start + new TimeSpan(duration, 0, 0, 0, 0);
 				break;
 

@@ -28,8 +28,10 @@ public class Switchable : UIGroup
 		if(_show)
 		{
 			activeSwitchable = this;
-			previous.SetAnimator(false, false);
-			next.SetAnimator(false, false);
+			if(previous != null)
+				previous.SetAnimator(false, false);
+			if(next != null)
+				next.SetAnimator(false, false);
 		}
 
 		base.Show(_show, _newState, _lastState, _instant);

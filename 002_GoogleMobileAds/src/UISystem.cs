@@ -473,6 +473,10 @@ public class UISystem : MonoBehaviour
 			newIndex = (newIndex + _direction) % switchOrder.Length;
 		}
 		
+		if(newIndex != index)
+		{
+			SetState(switchOrder[newIndex]);
+		}
 	}
 	
 	public static Vector2 GetUIPosition(Vector3 _pos)

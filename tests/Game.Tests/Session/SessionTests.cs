@@ -74,6 +74,9 @@ public class SessionTests : HostTest
 		Session.Seconds(1f);
 		Assert.StartsWith("news", View.Popup());
 		Player.Press("close");
+		// The back key while the news switches to the second popup closes nothing.
+		Player.Back();
+		Assert.Empty(EngineHost.exceptions);
 		Assert.True(Session.Until(() => View.Popup() == "simpleText: second", 2f));
 		Player.Press("close");
 		Assert.True(Session.Until(() => !MainScene.popups.IsPopupOpen() && View.Popup() == "none", 2f));
@@ -138,6 +141,12 @@ public class SessionTests : HostTest
 		Assert.True(Player.Sees("specialOffer"));
 		Player.Press("specialOffer");
 		Assert.True(View.StoreShown());
+
+		// A season that began last year and runs on over the turn of the year is running.
+		DateTime start = DateTime.Now.AddDays(2);
+		SeasonData turn = Serialized.New<SeasonData>("enabled", true, "dateType", SeasonDateType.fixDate, "day", start.Day, "month", start.Month, "duration", 365);
+		turn.Init();
+		Assert.True(turn.UpdateDate(DateTime.Now));
 	}
 
 	[Fact]
@@ -152,6 +161,20 @@ public class SessionTests : HostTest
 		Assert.Contains("helper 2", View.EventButtons());
 		Player.Press("event_helper");
 		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Helpers"), 2f));
+	}
+
+	[Fact]
+	public void APanelAtTheEndOfItsChainOpensAndTheNavigationTurnsInTheSwitchOrder()
+	{
+		// The quests are the first panel of a chain, with none before them.
+		Boot(() => Make.Leave(MainScene.questSystem.Set("previous", null), "previous"));
+		StartPlaying();
+		WaitForPopup();
+		Player.Press("close");
+		Player.Press("quests");
+		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Quests") && !UISystem.IsTransitionActive(), 2f));
+		MainScene.ui.OnNavigationButton(UIStateID.quests, -1);
+		Assert.True(Session.Until(() => View.VisibleGroups().Contains("Helpers") && UISystem.currentState == UIStateID.helper, 2f));
 	}
 
 	[Fact]
