@@ -176,6 +176,7 @@ namespace Store
 			SetNotifier(category.numNew);
 
 			nextTemporaryItem = category.GetNextTemporaryItem();
+			temporary = nextTemporaryItem != null;
 
 			// set variables
 			SetActive(indicatorTemporary, temporary && purchasable);

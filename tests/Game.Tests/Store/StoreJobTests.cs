@@ -201,6 +201,7 @@ public class StoreJobTests : StoreUITest
 		Assert.DoesNotContain(LocaManager.GetString("STORE_BUNDLE_PETS"), Titles());
 
 		Player.Press("Standard/overview");
+		Assert.True(Entry("STORE_CATEGORY_ITEMS").indicatorTemporary.activeSelf);
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
 		Assert.True(Entry("STORE_ITEM_ANTIBIOTIC_STD").indicatorTemporary.activeSelf);
 		Player.Press("Standard/Navigation/next");
@@ -218,6 +219,7 @@ public class StoreJobTests : StoreUITest
 		StartPlaying();
 		IngameStore.AddDiamonds(40, true);
 		Player.Press("IngameUI/store");
+		Assert.False(Entry("STORE_CATEGORY_ITEMS").indicatorTemporary.activeSelf);
 		Tap(Entry("STORE_CATEGORY_ITEMS"));
 		IngameStoreEntry offer = Entry("STORE_ITEM_ANTIBIOTIC_STD");
 		Assert.False(offer.indicatorTemporary.activeSelf);
