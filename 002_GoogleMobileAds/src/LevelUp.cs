@@ -41,6 +41,11 @@ public class LevelUp : MonoBehaviour
 		counter = -1f;
 	}
 
+	private void			OnDestroy					()
+	{
+		PlayerData.onLevelUp -= OnLevelUp;
+	}
+
 	public void				OnLevelUp					(int _level)
 	{
 		// The event passes the previous level, so one is added to show the new one.

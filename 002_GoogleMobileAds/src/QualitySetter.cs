@@ -197,8 +197,8 @@ public class QualitySetter : MonoBehaviour
 					if (result.Status == AGPermissions.PermissionStatus.Denied)
 					{
 						permissionsDenied = true;
-						// A denial without rationale is tracked as permanent, but both cases show
-						// the same warning.
+						// A denial without rationale is permanent: the system asks no more, so
+						// the same warning's ok opens the app's settings instead.
 						if (!result.ShouldShowRequestPermissionRationale)
 						{
 							permissionsDeniedForever = true;
@@ -209,6 +209,9 @@ public class QualitySetter : MonoBehaviour
 				if (permissionsDenied)
 				{
 					ShowPopup(PermissionRequestMode.warning);
+					// OnPopup's last branch: quit, and on ok open the settings on quit.
+					if (permissionsDeniedForever)
+						popupMode = PermissionRequestMode.off;
 				}
 				else
 				{

@@ -31,7 +31,7 @@ public class RewardedVideoButton : MonoBehaviour
         {
             case RewardedVideoButtonState.free:
             case RewardedVideoButtonState.waiting:
-                if (IronSourceWrapper.IsVideoAvailable())
+                if (IronSourceWrapper.IsVideoAvailable() != (state == RewardedVideoButtonState.free))
                 {
                     SetState(IronSourceWrapper.IsVideoAvailable() ? RewardedVideoButtonState.free : RewardedVideoButtonState.waiting);
                 }

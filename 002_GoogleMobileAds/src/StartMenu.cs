@@ -11,10 +11,15 @@ public class StartMenu : UIGroup
 	public override void Init ()
 	{
 		notifierCrosspromo.SetValue(CrossPromo.CrossPromo.newBannersCount);
-		// Subscribed on every Init and never removed, so repeated Init adds the handler again.
+		// Removed on destroy, so a destroyed menu's notifier is not called.
 		CrossPromo.CrossPromo.onNewBannerCountChanged += notifierCrosspromo.SetValue;
 		btnCrosspromo.gameObject.SetActive(true);
 		base.Init();
+	}
+
+	void OnDestroy ()
+	{
+		CrossPromo.CrossPromo.onNewBannerCountChanged -= notifierCrosspromo.SetValue;
 	}
 
 
