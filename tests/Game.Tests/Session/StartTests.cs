@@ -47,6 +47,18 @@ public class StartTests : HostTest
 
 		Session.Start(dataPath);
 		AGPermissions.granted = false;
+		AGPermissions.dialogAnswer = AGPermissions.PermissionStatus.Denied;
+		AGPermissions.askAgain = false;
+		Session.Frames(1);
+		Player.Press("ok");
+		Assert.Equal(LocaManager.GetString("PERMISSION_DENIED"), LoaderScene.qualitySetter.requestPopupText.text);
+		Player.Press("ok");
+		Assert.Equal(1, Application.quitCalls);
+		Session.Quit();
+		Assert.Equal(Application.identifier, AGSettings.openedApplicationDetails);
+
+		Session.Start(dataPath);
+		AGPermissions.granted = false;
 		Session.Frames(1);
 		Player.Press("ok");
 		Assert.False(LoaderScene.qualitySetter.objRequest.activeSelf);
