@@ -36,6 +36,10 @@ public class ActionButtons : UIGroup
     instance = this;
     Helpers.OnStatusChange += OnHelperStatusChanged;
   }
+  void OnDestroy()
+  {
+    Helpers.OnStatusChange -= OnHelperStatusChanged;
+  }
   // Use this for initialization
   public override void Init()
   {

@@ -61,9 +61,9 @@ public class Fx : MonoBehaviour
 				DestroyInstance ();
 			}
 		} else if (destroyOn == FxDestructionType.soundDone) {
-			// Waits while a delayed sound has not started yet; otherwise the effect would be
-			// destroyed before its audio ever played.
-			if (audio != null && audio.isPlaying == false && audioDelay <= 0) {
+			// Waits while a delayed sound that will play has not started yet; otherwise the effect
+			// would be destroyed before its audio ever played.
+			if (audio != null && audio.isPlaying == false && (audioDelay <= 0 || !Options.playSounds || audio.clip == null)) {
 				DestroyInstance ();
 			}
 		}

@@ -9,7 +9,7 @@ public class FxManager : MonoBehaviour
     /// <summary>
     /// Clones the first prefab whose type matches _type, puts it under _parent and initialises it.
     /// Returns null when the type is missing, has no prefab, or the prefab has no Fx component.
-    /// _pos is not used; the local position is always set to Vector3.one.
+    /// _pos is its local position under _parent.
     /// </summary>
     public static Fx Create (FxType _type, Transform _parent, Vector3 _pos, System.Action<Fx> _onDestroy)
     {
@@ -31,7 +31,7 @@ public class FxManager : MonoBehaviour
 
                 o.transform.localScale = Vector3.one;
                 // The clone is activated, so the prefab may be kept inactive.
-                o.transform.localPosition = Vector3.one;
+                o.transform.localPosition = _pos;
 
                 Fx fx = o.GetComponent<Fx>();
 

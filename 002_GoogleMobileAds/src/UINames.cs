@@ -34,7 +34,8 @@ public class NamesEntry
         this.transform = _transform;
         this.text = this.obj.GetComponentInChildren<Text>();
         this.outline = this.obj.GetComponentInChildren<Outline>();
-        this.shadow = this.obj.GetComponentInChildren<Shadow>();
+        // an outline is a shadow too: the shadow is the first one that is not an outline
+        this.shadow = System.Array.Find(this.obj.GetComponentsInChildren<Shadow>(), s => !(s is Outline));
         // text must be found in the prefab, or this line throws; the later null check on text
         // comes too late to help.
         this.text.text = LocaManager.GetString(_locaID);
@@ -104,6 +105,8 @@ public class UINames : UIGroup
     {
         // check if out of screen
         var pos0 = Camera.main.WorldToViewportPoint(_entry.transform.position);
+        // behind the camera the point is mirrored through the center: such a label is hidden
+        var behind = pos0.z < 0;
         pos0.z = 0;
         // Distance is measured in viewport units, where 0.5 reaches the edge of the screen.
         var distance = Vector3.Distance(pos0, center);
@@ -120,7 +123,7 @@ public class UINames : UIGroup
 
         // Squaring gives a sharper fade. Labels are hidden below alpha 0.05, which is f1 under
         // about 0.22, or d over about 0.47.
-        var alpha = f1 * f1;
+        var alpha = behind ? 0 : f1 * f1;
 
         _entry.obj.SetActive(alpha > 0.05f);
 

@@ -162,7 +162,7 @@ public class UIRewards : UIGroup {
 						// An item is collected right away, with the flag set only when no other
 						// item is still in flight; so a batch of three items passes true only for
 						// the last one that starts.
-						objects[i].Collect( !OnTheWay(FlyingObjectType.item) );
+						objects[i].Collect( !OnTheWay(FlyingObjectType.item, objects[i]) );
 						break;
                     case FlyingObjectType.foodQualityPlus:
                     case FlyingObjectType.foodQualityMinus:
@@ -454,13 +454,14 @@ public class UIRewards : UIGroup {
 		}
 	}
 
-	public static bool OnTheWay (FlyingObjectType _type)
+	public static bool OnTheWay (FlyingObjectType _type, RewardIcon _except = null)
 	{
-		// An icon counts as on its way in every state except shrink, including wait and grow.
+		// An icon other than _except counts as on its way until it is collected, in every state
+		// except shrink, including wait and grow.
 		for (int i = 0; i < instance.objects.Count; ++i)
 		{			
 			// object of given type still flying?
-			if( instance.objects[i].type == _type && instance.objects[i].state != RewardIcon.State.shrink)
+			if( instance.objects[i] != _except && instance.objects[i].type == _type && instance.objects[i].state != RewardIcon.State.shrink && !instance.objects[i].collected)
 			{
 				return true;
 			}

@@ -95,4 +95,13 @@ public class HelperTests : DecoTest
 		Assert.Empty(reported);
 		Assert.True(Player.Sees("helper_water/tooExpensive"));
 	}
+
+	[Fact]
+	public void ADestroyedActionBarNoLongerHearsHelperChanges()
+	{
+		Boot();
+		Object.Destroy(MainScene.canvas.Find("ActionButtons").gameObject);
+		Session.Frames(1);
+		Assert.DoesNotContain(Helpers.OnStatusChange.GetInvocationList(), _handler => _handler.Target is ActionButtons);
+	}
 }
