@@ -87,14 +87,15 @@ public class ActionButtons : UIGroup
       }
     }
 
-    // Buttons count as activated only for a box with an animal; Update calls UpdateButtons(true)
-    // again while this is set, so the buttons are cleared once the UI or the selection goes away.
-    instance.activated = Room.selected != null && Room.selected.animal != null && 
+    // Buttons count as activated only for a box with an animal while the UI is active; Update calls
+    // UpdateButtons(true) again while this is set, so the buttons are cleared once the UI or the
+    // selection goes away.
+    instance.activated = instance.uiActive && Room.selected != null && Room.selected.animal != null && 
       Room.selected.roomType == RoomType.box;
 
     instance.bgMainButtons.enabled = instance.activated;
 
-    if (Room.selected != null && Room.selected.animal != null)
+    if (instance.uiActive && Room.selected != null && Room.selected.animal != null)
     {
       //box
       if (Room.selected.roomType == RoomType.box)
@@ -137,7 +138,7 @@ public class ActionButtons : UIGroup
         HighlightButton(ActionButtonType.giveTreat, false);
       }
     }
-    else
+    else if (instance.uiActive)
     {
       Debug.LogWarning("ActionButtons.UpdateButtons - no animal in selected room!");
     }

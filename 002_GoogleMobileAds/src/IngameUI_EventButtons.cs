@@ -137,11 +137,12 @@ public class EventButtons : MonoBehaviour
                                                               bool _playSoundIfAlreadyVisible)
     {
         GlobalIndicators.Show( _type, _count > 0);
-        // A type that is already on screen only has its counter updated, and its sound plays only
-        // when asked to. Types still queued are not checked, so they can be queued twice.
+        // A type that is already on screen (and not being removed) only has its counter updated, and
+        // its sound plays only when asked to. Types still queued are not checked, so they can be
+        // queued twice.
         for ( int cc = 0; cc < activeButtons.Count; cc++)
         {
-            if ( activeButtons[ cc].type == _type)
+            if ( activeButtons[ cc].type == _type && !activeButtons[ cc].button.remove)
             {
                 if ( _overrideCount)
                 {
@@ -186,20 +187,25 @@ public class EventButtons : MonoBehaviour
     // called from EventButton to signalize a onclick-event
     public void                             OnButton        ( EventButton _button)
     {
+        // the click is ignored while a switch to deco mode is pending, so the button stays
+        if ( UISystem.nextState == UIStateID.decoMode)
+        {
+            return;
+        }
         IngameUI.OnEventButton( _button.type);
         _button.Remove();
     }
 
     /// <summary>
-    /// Only the first active button of the type is removed; queued entries of that type stay
-    /// queued.
+    /// Only the first active button of the type not yet being removed is removed; queued entries of
+    /// that type stay queued.
     /// </summary>
     public void                             RemoveButton    ( EventButtonType _type)
     {
         GlobalIndicators.Show( _type, false);
         for ( int cc = 0; cc < activeButtons.Count; cc++)
         {
-            if ( activeButtons[ cc].type == _type)
+            if ( activeButtons[ cc].type == _type && !activeButtons[ cc].button.remove)
             {
                 activeButtons[ cc].button.Remove();
                 return;

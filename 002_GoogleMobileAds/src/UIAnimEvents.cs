@@ -11,7 +11,7 @@ public class UIAnimEvents : StateMachineBehaviour
 	override public void OnStateEnter(Animator _animator, AnimatorStateInfo _stateInfo, int _layerIndex)
 	{
         // Hidden and selected are sent when their state starts; every other type is sent when its
-        // state ends, so hidden is never sent twice.
+        // state ends, so neither is sent twice.
         if (animEvent == UIAnimEventType.hidden || animEvent == UIAnimEventType.selected)
         {
             _animator.gameObject.GetComponent<IAnimEventsListener>().OnAnimEvent(animEvent);
@@ -21,7 +21,7 @@ public class UIAnimEvents : StateMachineBehaviour
 	// OnStateExit is called when a transition ends and the state machine finishes evaluating this state
 	override public void OnStateExit(Animator _animator, AnimatorStateInfo _stateInfo, int _layerIndex)
 	{
-        if (animEvent != UIAnimEventType.hidden) // send event only on non instant state end!
+        if (animEvent != UIAnimEventType.hidden && animEvent != UIAnimEventType.selected) // send event only on non instant state end!
         {
             _animator.gameObject.GetComponent<IAnimEventsListener>().OnAnimEvent(animEvent);
         }

@@ -117,7 +117,7 @@ public class BoxTimer : IGlobal
         instance = this;
         // Refreshes the indicator objects at once. With no save data yet, ready is false, so the
         // counter shows.
-        UpdateTimer (System.TimeSpan.MinValue);
+        UpdateTimer (System.TimeSpan.Zero);
     }
 
     void Update()
@@ -136,7 +136,7 @@ public class BoxTimer : IGlobal
         }
         else
         {
-            UpdateTimer (System.TimeSpan.MinValue);
+            UpdateTimer (savedata != null ? savedata.timeNext - DateTime.Now : System.TimeSpan.Zero);
         }
     }
     

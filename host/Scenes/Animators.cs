@@ -30,8 +30,8 @@ namespace Host
 		}
 
 		/// <summary>
-		/// DecoMode's controller: the popups' one, with "selected" (sends selected as it is entered
-		/// and as it is left) from "visible" while the bool "selected" is set; "switch" leaves it too.
+		/// DecoMode's controller: the popups' one, with "selected" (sends selected as it is entered)
+		/// from "visible" while the bool "selected" is set; "switch" leaves it too.
 		/// </summary>
 		public static Animator DecoMode(GameObject _obj)
 		{
