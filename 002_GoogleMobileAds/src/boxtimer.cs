@@ -122,7 +122,8 @@ public class BoxTimer : IGlobal
 
     void Update()
     {
-        // The countdown is shown only while closed, not paused by Timer.timeStopped, and loaded.
+        // The countdown runs out only while closed, not paused by Timer.timeStopped, and loaded;
+        // else the label shows the time left (zero before the save is loaded).
         if (closed && !Timer.timeStopped && savedata != null)
         {
             DateTime now = DateTime.Now;
