@@ -89,7 +89,7 @@ public class AnimalBox : Room
 		System.Collections.Generic.List<AnimalTarget> excludes = new System.Collections.Generic.List<AnimalTarget>();
 		// The inside flap target is left out only when the box is not selected, the flap is open
 		// and this animal type may go outside.
-		if (Room.selected != this && flap.open && AnimalFactory.IsAllowedOutside(animal.type))
+		if (Room.selected != this && IsFlapOpen() && AnimalFactory.IsAllowedOutside(animal.type))
 		{
 			excludes.Add(flap.GetTarget(AnimalTargetType.flap_inside));
 		}

@@ -477,6 +477,13 @@ public class AnimalFactory : IGlobal, IStoreConnectible
                         randomList.Add(i);
                 }
 
+                // nothing left to draw (e.g. only inpatient diseases while no box is free): no animal
+                if (randomList.Count <= 0)
+                {
+                    Destroy(newAnimal.gameObject);
+                    return null;
+                }
+
                 // done
                 di = Diseases.diseases[(int) animalInfos[(int) _type].diseases[randomList[UnityEngine.Random.Range(0, randomList.Count)]]];
             }
@@ -715,9 +722,9 @@ public class AnimalFactory : IGlobal, IStoreConnectible
     public static bool IsInpatientPossible(AnimalType _type)
     {
         int freeBoxesTotal = animalInfos[(int) _type] != null ? Facility.CountFreeBoxesForAnimal(animalInfos[(int) _type].family) : 0;
-        // Inpatient diseases are excluded when placing another animal would use up the last box,
-        // or when some animal is already waiting for a box.
-        if (Facility.CountRooms(RoomType.box, 1) <= Facility.GetAllAnimals(false).Count) // if last box
+        // Inpatient diseases are excluded when no box is free for the type's family or none is
+        // left at all, or when some animal is already waiting for a box.
+        if (freeBoxesTotal <= 0 || Facility.CountRooms(RoomType.box, 1) <= Facility.GetAllAnimals(false).Count) // if last box
             return false;
         if (Facility.FindAnimalInBox(null) != null)
             return false;

@@ -99,7 +99,7 @@ public class AnimalMover : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (moveDurationSmooth>0) {
+		if (moveDurationSmooth>=0) {
 			moveTime += Time.deltaTime;
 			rotateTime += Time.deltaTime;
 			// moveDurationSmooth is the end of the move. moveDuration is used only when there was

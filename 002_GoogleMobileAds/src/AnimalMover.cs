@@ -88,15 +88,15 @@ public class MoveData
 	}
 
 	/// <summary>
-	/// Steps by 180 rather than 360, so the result is not a true wrapped angle difference.
+	/// The angle between the rotation and _angle, 0..180.
 	/// </summary>
 	public float DiffAngle(float _angle)
 	{
 		float diff = rot - _angle;
 		while (diff > 180)
-			diff -= 180;
+			diff -= 360;
 		while (diff < -180)
-			diff += 180;
+			diff += 360;
 		return Mathf.Abs(diff);
 	}
 }

@@ -30,10 +30,13 @@ public class CompabilityObjects
 		{
 			for(int i=0; i<_compabilityObjects.Length; i++)
 			{
-				// A match on class alone is enough, even when the type differs.
+				// A match on class alone is enough, even when the type differs; a match on the type
+				// is the best one.
 				if(_compabilityObjects[i].type == _type || _compabilityObjects[i].__AnimalClass == _class)
 				{
 					index = i;
+					if(_compabilityObjects[i].type == _type)
+						break;
 				}
 				else if(index < 0 && _compabilityObjects[i].type == AnimalType.all && _compabilityObjects[i].__AnimalClass == AnimalClass.all)
 				{

@@ -18,6 +18,6 @@ public class ConditionValue
             return 0f;
         if (_ratio >= ratioMax)
             return weight;
-        return weight;
+        return weight * (_ratio - ratioMin) / (ratioMax - ratioMin);
     }
 }

@@ -43,4 +43,23 @@ public class ArrivalTests : HospitalTest
 		Assert.True(Session.Until(() => Room.selected == box && !UISystem.IsTransitionActive(), 5f), "the box was not entered");
 		Assert.Equal(UIStateID.decoMode, UISystem.currentState);
 	}
+
+	/// <summary>
+	/// With the other box only for cats, a second dog gets no inpatient disease; a dog type with
+	/// only inpatient ones sends no dog.
+	/// </summary>
+	[Fact]
+	public void APatientGetsAnInpatientDiseaseOnlyWithABoxFreeForItsFamily()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_intestinalparasite);
+		AnimalBox other = System.Array.Find(MainScene.house.GetComponentsInChildren<AnimalBox>(true), _box => _box != animal.box);
+		other.Set("__animalFamilies", new AnimalClass[]{ AnimalClass.small_cat });
+		Assert.False(AnimalFactory.IsInpatientPossible(AnimalType.labrador));
+		Assert.True(AnimalFactory.IsInpatientPossible(AnimalType.cat));
+
+		AnimalFactory.animalInfos[(int)AnimalType.labrador].diseases = new DiseaseID[]{ DiseaseID.G_intestinalparasite };
+		Session.Seconds(12f);
+		Assert.Empty(EngineHost.exceptions);
+		Assert.Single(Object.FindObjectsOfType<AnimalData>());
+	}
 }

@@ -23,4 +23,40 @@ public class LifeTests : HospitalTest
 		Assert.True(Session.Until(() => mover.mode == AnimalMode.outside, 10f));
 		Assert.True(Session.Until(() => door.parts[0].activeSelf, 10f));
 	}
+
+	[Fact]
+	public void TheAnimalWalksInABoxWithoutAFlap()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_intestinalparasite);
+		animal.box.Set("flap", null);
+		Player.Back();
+		AnimalMover mover = animal.GetComponent<AnimalMover>();
+		Assert.True(Session.Until(() => mover.lastTarget.type != AnimalTargetType.std && mover.lastTarget.type != AnimalTargetType.cage, 120f), "the animal did not walk");
+	}
+
+	/// <summary>
+	/// As on arriving at a target whose orientation counts, facing it already: the turn ends.
+	/// </summary>
+	[Fact]
+	public void ATurnByNoAngleEndsAndATurnTakesTheShortWay()
+	{
+		AnimalData animal = PatientInBox(DiseaseID.G_intestinalparasite);
+		AnimalMover mover = animal.GetComponent<AnimalMover>();
+		mover.MoveTo(mover.lastTarget, true);
+		Assert.True(Session.Until(() => mover.state != AnimalState.walking, 5f), "the animal turns forever");
+
+		MoveData data = new MoveData();
+		data.rot = 100f;
+		Assert.Equal(160f, data.DiffAngle(-100f), 3);
+	}
+
+	[Fact]
+	public void TheFurnitureSetOfTheAnimalsTypeWinsOverOneOfItsFamily()
+	{
+		CompabilityObjects[] sets = new CompabilityObjects[]{
+			Serialized.New<CompabilityObjects>("type", AnimalType.labrador, "__AnimalClass", AnimalClass.large_dog),
+			Serialized.New<CompabilityObjects>("type", AnimalType.all, "__AnimalClass", AnimalClass.large_dog),
+		};
+		Assert.Equal(0, CompabilityObjects.GetBestIndex(AnimalType.labrador, AnimalClass.large_dog, sets));
+	}
 }
