@@ -432,8 +432,7 @@ public class AnimalMover : MonoBehaviour {
 		} else if (target < 0) {
 			direction = Mathf.Clamp(direction - Time.deltaTime * (walk ? rotationInfoWalk.directionSpeedIn : rotationInfoStand.directionSpeedIn), target, 0.0f );
 		} else if(direction >0) {
-			// Positive direction decays at twice the rate of negative direction.
-			direction = Mathf.Clamp(direction - Time.deltaTime * (walk ? rotationInfoWalk.directionSpeedOut : rotationInfoStand.directionSpeedOut)*2.0f, 0.0f, 1.0f );
+			direction = Mathf.Clamp(direction - Time.deltaTime * (walk ? rotationInfoWalk.directionSpeedOut : rotationInfoStand.directionSpeedOut), 0.0f, 1.0f );
 		} else {
 			direction = Mathf.Clamp(direction + Time.deltaTime * (walk ? rotationInfoWalk.directionSpeedOut : rotationInfoStand.directionSpeedOut), -1.0f, 0.0f );
 		}
@@ -561,10 +560,10 @@ public class AnimalMover : MonoBehaviour {
 			trans.eulerAngles = new Vector3(0,_rotY,0);
 		} else {
 			// Pitch comes from the slope of the step: its horizontal length against its vertical
-			// rise. Vector2.Angle returns an unsigned value, so a step down pitches the same way
-			// as a step up.
+			// rise. Vector2.Angle returns an unsigned value, so the rise's sign turns a step down
+			// the other way from a step up.
 			Vector2 vec = new Vector2(Mathf.Sqrt(_diffPos.x * _diffPos.x + _diffPos.z * _diffPos.z), _diffPos.y);
-			trans.eulerAngles = new Vector3(Vector2.Angle(Vector2.right, vec), _rotY, 0);
+			trans.eulerAngles = new Vector3(Mathf.Sign(vec.y) * Vector2.Angle(Vector2.right, vec), _rotY, 0);
 		}
 	}
 	public void SetSpeed(float _speedValue, float _speedAnimator ) {

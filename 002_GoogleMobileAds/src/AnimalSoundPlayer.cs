@@ -39,11 +39,11 @@ using UnityEngine;
 			// Sounds are matched to animation clips by name, ignoring case.
 			if (_clip.name.Equals( clips[a].name, System.StringComparison.OrdinalIgnoreCase)) {
 				audioSource.clip = clips[a];//play clip
-				// Starts slightly past zero. Looping is forced on regardless of _looped.
+				// Starts slightly past zero and loops as the animation clip does.
 				// LateUpdate restarts the sound when the clip changes or its normalized time
 				// wraps.
 				audioSource.time = 0.03f;
-				audioSource.loop = true;
+				audioSource.loop = _looped;
 				audioSource.Play();
 				return;
 			}
