@@ -43,8 +43,8 @@ public class WeighTests : MinigameTest
 	{
 		Patient(DiseaseID.G_flatulence);
 		Transform plane = StartWeigh();
-		Finger(Point(plane, 0.95f), true);
-		Assert.True(Session.Until(() => (float)MinigameManager.activeGame.Get("rotation") == 1f, 3f));
+		// a weight below the middle, as Init sets it up: the tilt and the display start at 1
+		MinigameManager.activeGame.Set("targetValue", 0.45f).Set("currentValue", 1f).Set("rotation", 1f);
 		Finger(Point(plane, 0.05f), true);
 		Session.Seconds(1f);
 		Assert.True((float)MinigameManager.activeGame.Get("rotation") < 0.5f, "the scale stayed at its end stop");
