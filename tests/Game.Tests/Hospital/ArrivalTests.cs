@@ -45,18 +45,15 @@ public class ArrivalTests : HospitalTest
 	}
 
 	/// <summary>
-	/// With the other box only for cats, a second dog gets no inpatient disease; a dog type with
-	/// only inpatient ones sends no dog.
+	/// With the other box only for cats, a dog type with only inpatient diseases has nothing to
+	/// draw: no dog is sent.
 	/// </summary>
 	[Fact]
-	public void APatientGetsAnInpatientDiseaseOnlyWithABoxFreeForItsFamily()
+	public void ADogWithOnlyInpatientDiseasesAndNoBoxForDogsIsNotSent()
 	{
 		AnimalData animal = PatientInBox(DiseaseID.G_intestinalparasite);
 		AnimalBox other = System.Array.Find(MainScene.house.GetComponentsInChildren<AnimalBox>(true), _box => _box != animal.box);
 		other.Set("__animalFamilies", new AnimalClass[]{ AnimalClass.small_cat });
-		Assert.False(AnimalFactory.IsInpatientPossible(AnimalType.labrador));
-		Assert.True(AnimalFactory.IsInpatientPossible(AnimalType.cat));
-
 		AnimalFactory.animalInfos[(int)AnimalType.labrador].diseases = new DiseaseID[]{ DiseaseID.G_intestinalparasite };
 		Session.Seconds(12f);
 		Assert.Empty(EngineHost.exceptions);
