@@ -1,4 +1,4 @@
-using System.Reflection;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -28,8 +28,7 @@ public class FxTests
 		EngineHost.Reset();
 		GameObject prefab = EngineHost.NewPrefab("healed");
 		prefab.AddComponent<Fx>().destroyOn = FxDestructionType.never;
-		FxManager manager = new GameObject("Fx").AddComponent<FxManager>();
-		typeof(FxManager).GetField("infos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, new FxInfo[]{ new FxInfo{ type = FxType.discharge, prefab = prefab } });
+		new GameObject("Fx").AddComponent<FxManager>().Set("infos", new FxInfo[]{ new FxInfo{ type = FxType.discharge, prefab = prefab } });
 
 		Fx fx = FxManager.Create(FxType.discharge, new GameObject("room").transform, new Vector3(2f, 0f, -1f), _fx => {});
 		Assert.Equal(new Vector3(2f, 0f, -1f), fx.transform.localPosition);
