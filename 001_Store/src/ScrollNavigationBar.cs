@@ -38,7 +38,7 @@ public class ScrollNavigationBar : MonoBehaviour
 			currentIndicators = new GameObject[_numPages];
 			for(int i = 0; i < currentIndicators.Length; ++i)
 			{
-				currentIndicators[i] = (GameObject)Instantiate(indicator);
+				currentIndicators[i] = Instantiate(indicator);
 				currentIndicators[i].transform.SetParent(indicator.transform.parent, false);
 				currentIndicators[i].transform.localPosition = Vector3.zero;
 				currentIndicators[i].transform.localRotation = Quaternion.identity;

@@ -156,14 +156,13 @@ namespace Store
 			if (category == null)
 				return;
 
-			// Despite its name, this counts the items that are still available to buy.
-			int numPurchased = 0;
+			int numAvailable = 0;
 			for (int i = 0; i < category.subCategories.Length; ++i)
                 for (int j = 0; j < category.subCategories[i].items.Length; ++j)
                     if (category.subCategories[i].items[j].GetAvailability() == Availability.available)
-                        ++numPurchased;
+                        ++numAvailable;
 
-		    purchasable = (numPurchased > 0);
+		    purchasable = (numAvailable > 0);
 
 		    // init
 			if (icon != null)

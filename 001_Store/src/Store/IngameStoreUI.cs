@@ -49,7 +49,7 @@ namespace Store
 		public GameObject							scroll;
 
 		//Static member data
-		static public	System.Action<IngameStoreSound>	OnPlaySound = (IngameStoreSound _i) => {};
+		static public	System.Action<IngameStoreSound>	OnPlaySound = (IngameStoreSound _sound) => {};
 
 		//Protected member data
 		protected List<IngameStoreEntry>			listEntries = new List<IngameStoreEntry>();
@@ -405,7 +405,7 @@ namespace Store
 		}
 
 
-		public void OnPurchase(string _id, string _sku, string _price, float _costs)
+		public void OnPurchase(string _id, string _sku, string _currency, float _price)
 		{
 			purchased = true;
 		}
