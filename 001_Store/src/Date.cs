@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Store;
 
-///	<summary>Holds and returns the current date (never changes during the runtime)</summary>
+///	<summary>Holds and returns the current date (never changes during a frame)</summary>
 public class Date : MonoBehaviour
 {
 	//Override date in editor

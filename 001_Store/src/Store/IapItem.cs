@@ -18,8 +18,8 @@ namespace Store
 		public IapType type;
 		public Contents contents;
 		public SpecialOfferTime[] specialOfferTimes;
-		public int priceCoins; // if >= 0 allow purchases that accept coins
-		public int priceDiamonds; // if >= 0 allow purchases that accept diamonds
+		public int priceCoins; // if > 0 allow purchases that accept coins
+		public int priceDiamonds; // if > 0 allow purchases that accept diamonds
 		public bool hidden;
 		public bool consumable = false;
 		public bool restoreInEditor = true;
@@ -78,10 +78,10 @@ namespace Store
 		/// <summary>
 		/// if _id is null or empty, function returns <c>false</c>
 		/// if _id == id, function returns <c>true</c>
-		/// if _id == sku.id.Google or sku.id.Apple return <c>true</c>
+		/// if _id == sku.GetID() (the id of the current platform) return <c>true</c>
 		/// else return <c>false</c>
 		/// </summary>
-		/// <param name="_id">id or sku.id.Google or sku.id.Apple</param>
+		/// <param name="_id">id or sku.GetID()</param>
 		/// <returns><c>true</c>, if _id is valid, <c>false</c> otherwise.</returns>
 		public bool HasIdOrSku(string _id)
 		{

@@ -104,8 +104,7 @@ namespace Store
 					str = IngameStore.LocaCallback("STORE_COUNT_COSUMABLE");
 				else
 					str = string.Empty;
-				// A single-purchase item ends with an empty string, which SetText leaves
-				// untouched, so the last text stays visible.
+				// A single-purchase item gets an empty string, which clears the text.
 				txtCount.text = str.Replace("%COUNT%", count.ToString());
 			}
 
@@ -240,8 +239,7 @@ namespace Store
 		public void SetNotifier(int _num)
 		{
 			SetActive(objNotifier, _num > 0);
-			// Notifier text is left alone when the number is zero, but that object is hidden
-			// anyway.
+			// The text is set for zero too, but that object is hidden then.
 			SetText(txtNotifier, _num.ToString());
 		}
 	}
