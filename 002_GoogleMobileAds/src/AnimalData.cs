@@ -262,14 +262,14 @@ public class AnimalData : MonoBehaviour
 		}
 
 		// clear
-		if (box != null && box.currentFurniture.equipments[1] != null)
-			box.currentFurniture.equipments[1].Clear(true);
+		if (box != null && box.currentFurniture.equipments[(int)RoomEquipmentType.food] != null)
+			box.currentFurniture.equipments[(int)RoomEquipmentType.food].Clear(true);
 
-		if (box != null && box.currentFurniture.equipments[2] != null)
-			box.currentFurniture.equipments[2].Clear(true);
+		if (box != null && box.currentFurniture.equipments[(int)RoomEquipmentType.water] != null)
+			box.currentFurniture.equipments[(int)RoomEquipmentType.water].Clear(true);
 
-		if (box != null && box.currentFurniture.equipments[3] != null)
-			box.currentFurniture.equipments[3].SetItem(Inventory.GetItem(ItemVariation.clean_std), 1);
+		if (box != null && box.currentFurniture.equipments[(int)RoomEquipmentType.clean] != null)
+			box.currentFurniture.equipments[(int)RoomEquipmentType.clean].SetItem(Inventory.GetItem(ItemVariation.clean_std), 1);
 
 		// Frees the room before the icon and helper are cleared and the game is saved.
 		currentRoom.SetAnimal(null, false);
@@ -632,13 +632,13 @@ public class AnimalData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Base coins come from origin 2 for healed and 1 otherwise. Status coins and postcard value
-	/// are set only when the animal had a box and stay zero otherwise.
+	/// Base coins come from animalDischargeHealed for healed and animalDischargeReferral otherwise.
+	/// Status coins and postcard value are set only when the animal had a box and stay zero otherwise.
 	/// </summary>
 	public ReportData GetReportData()
 	{
 		reportData = new ReportData();
-		reportData.coinsBase = RewardData.GetCoins((RewardOrigin)(healed ? 2 : 1));
+		reportData.coinsBase = RewardData.GetCoins(healed ? RewardOrigin.animalDischargeHealed : RewardOrigin.animalDischargeReferral);
 		reportData.therapies = Diseases.GetCompletedSpecialIcons(saveData.disease, saveData.diseasePhase);
 		reportData.usedBox = box != null;
 		if (reportData.usedBox)

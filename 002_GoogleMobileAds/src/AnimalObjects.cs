@@ -18,11 +18,11 @@ public class AnimalObjects : MonoBehaviour {
 	void Init () {
 		if (!initialized) {
 			AnimalObject[] ao = GetComponentsInChildren<AnimalObject>(true);
-			// The table has 20 types by 12 positions. Both enum values must stay below these
-			// bounds, or the indexing throws.
-			AnimalObject[][] oA = new AnimalObject[20][];
-			for (int a = 0; a < 20; a ++) {
-				oA[a] = new AnimalObject[12];
+			// The table has one row per AnimalObjectType and one column per AnimalObjectPosition.
+			// Both enum values must stay below their COUNT, or the indexing throws.
+			AnimalObject[][] oA = new AnimalObject[(int)AnimalObjectType.COUNT][];
+			for (int a = 0; a < (int)AnimalObjectType.COUNT; a ++) {
+				oA[a] = new AnimalObject[(int)AnimalObjectPosition.COUNT];
 			}
 			for (int a = 0; a< ao.Length; a ++) {
 				// A duplicate type and position pair keeps the first child found and logs the
@@ -33,19 +33,19 @@ public class AnimalObjects : MonoBehaviour {
 					Debug.LogError ("AnimalObjects.Init - AnimalObject already set: " + ao[a].type + " - " + ao[a].position);
 				}
 			}
-			ReadOnlyCollection<AnimalObject>[] oList = new ReadOnlyCollection<AnimalObject>[20];
-			for (int a = 0; a < 20; a ++ ) {
+			ReadOnlyCollection<AnimalObject>[] oList = new ReadOnlyCollection<AnimalObject>[(int)AnimalObjectType.COUNT];
+			for (int a = 0; a < (int)AnimalObjectType.COUNT; a ++ ) {
 				oList[a] = new ReadOnlyCollection<AnimalObject>( oA[a]);
 			}
 			objects = new ReadOnlyCollection< ReadOnlyCollection<AnimalObject>>(oList);
 
-			Collider[] cList = new Collider[12];
-			for (int a = 0; a < 12; a ++) {
-				// Only objects of type index 1 provide toggleable colliders, indexed by position.
-				if (objects[1][a]!=null) {
-					cList[a] = objects[1][a].GetComponent<Collider>();
+			Collider[] cList = new Collider[(int)AnimalObjectPosition.COUNT];
+			for (int a = 0; a < (int)AnimalObjectPosition.COUNT; a ++) {
+				// Only objects of type collider provide toggleable colliders, indexed by position.
+				if (objects[(int)AnimalObjectType.collider][a]!=null) {
+					cList[a] = objects[(int)AnimalObjectType.collider][a].GetComponent<Collider>();
 					if(cList[a] == null ){
-						Debug.LogError("AnimalObjects.Init - collider not found: " + objects[1][a].type );
+						Debug.LogError("AnimalObjects.Init - collider not found: " + objects[(int)AnimalObjectType.collider][a].type );
 					}
 				}
 			}
@@ -58,7 +58,7 @@ public class AnimalObjects : MonoBehaviour {
 	public void EnableCollider(AnimalObjectPosition _pos, bool _enable) {
 		if (colliders [(int)_pos] != null) {
 			colliders [(int)_pos].enabled = _enable;
-		} else if ((int)_pos !=0) {
+		} else if (_pos != AnimalObjectPosition.undef) {
 			Debug.LogError ("AnimalObjects.Enable - AnimalCollider not set: " + _pos);
 		}
 	}
@@ -92,7 +92,7 @@ public class AnimalObjects : MonoBehaviour {
 	 * 
 	 */
 	public T GetObjectComponent<T>(AnimalObjectType _type) {
-		for (int a = 0; a < 12; a ++) {
+		for (int a = 0; a < (int)AnimalObjectPosition.COUNT; a ++) {
 			if (objects [(int)_type] [a] != null) {
 				return objects [(int)_type] [a].GetComponent<T> ();
 			}
@@ -110,7 +110,7 @@ public class AnimalObjects : MonoBehaviour {
 		Debug.LogError ("AnimalObjects.GetComponent - position " + _pos + " of type " + _type + " not set!");
 		// If the requested position is missing, this falls back to the first set position of the
 		// same type.
-		for (int a = 0; a < 12; a ++) {
+		for (int a = 0; a < (int)AnimalObjectPosition.COUNT; a ++) {
 			if (objects [(int)_type][a] != null) {
 				return objects [(int)_type][a].GetComponent<T> ();
 			}

@@ -136,7 +136,7 @@ public class Diseases : IGlobal
     {
         // The table size must exceed the largest TherapyID value, or indexing by id throws; unused
         // ids stay null.
-        Therapy[] arrTherapies = new Therapy[ 61];
+        Therapy[] arrTherapies = new Therapy[ ( int)TherapyID.COUNT];
         for ( int cc = 0; cc < __therapies.Length; cc++)
         {
             // On a duplicate id the first entry wins and later ones are only logged.
@@ -153,7 +153,7 @@ public class Diseases : IGlobal
         therapies = new ReadOnlyCollection<Therapy>( arrTherapies);
 
         // Same rule as the therapy table: the size must exceed the largest DiseaseID value.
-        DiseaseInfo[] arrDiseases = new DiseaseInfo[ 53];
+        DiseaseInfo[] arrDiseases = new DiseaseInfo[ ( int)DiseaseID.COUNT];
         for ( int cc = 0; cc < __diseases.Length; cc++)
         {
             if ( arrDiseases[ (int)__diseases[ cc].id] == null)

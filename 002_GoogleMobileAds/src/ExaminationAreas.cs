@@ -18,9 +18,9 @@ public class ExaminationAreas : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Lookup table indexed by position value; 12 slots, so every position used by __areas must
-		// cast to 0..11 or the index throws.
-		areas = new ExaminationArea[12];
+		// Lookup table indexed by position value; one slot per AnimalObjectPosition, so every
+		// position used by __areas must be below COUNT or the index throws.
+		areas = new ExaminationArea[(int)AnimalObjectPosition.COUNT];
 		for (int a = 0; a < __areas.Length; a++)
 		{
 			// The first area wins a duplicate position; later ones stay in __areas (and in the

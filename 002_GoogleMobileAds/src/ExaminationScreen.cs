@@ -18,10 +18,10 @@ public class ExaminationScreen : IMinigameScreen {
 	[SerializeField] GameObject iconPrefab;
 
 	/// <summary>
-	/// Twelve slots are indexed by AnimalObjectPosition, so each position's int value must stay
-	/// below 12.
+	/// The slots are indexed by AnimalObjectPosition, so each position's int value must stay
+	/// below COUNT.
 	/// </summary>
-	protected Image[] icons = new Image[12];
+	protected Image[] icons = new Image[(int)AnimalObjectPosition.COUNT];
 
 	public ToggleButton toggleButton;
 

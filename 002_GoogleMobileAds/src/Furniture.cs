@@ -76,7 +76,7 @@ public class Furniture : DecoObject
         else if ( !_newAnimal && _type != AnimalType.undef)
         {
             // check the state of all equipments when switching animals
-            for ( int cc = 1; cc < 4; cc++)
+            for ( int cc = 1; cc < ( int)RoomEquipmentType.COUNT; cc++)
             {
                 if ( equipments[ cc] != null)
                 {
@@ -204,9 +204,9 @@ public class Furniture : DecoObject
         {
             Debug.LogError( "Furniture.InitEquipments - _unsorted == null");
         }
-        // There is one slot per equipment type, so every type value must be below 4. A duplicate
-        // type keeps the first one.
-        RoomEquipment[] arr = new RoomEquipment[ 4];
+        // There is one slot per equipment type, so every type value must be below COUNT. A
+        // duplicate type keeps the first one.
+        RoomEquipment[] arr = new RoomEquipment[ ( int)RoomEquipmentType.COUNT];
         for ( int cc = 0; cc < _unsorted.Count; cc++)
         {
             if ( arr[ ( int)_unsorted[ cc].type] == null)

@@ -10,10 +10,10 @@ using UnityEngine.Analytics;
 public class Game : MonoBehaviour
 {
 	/// <summary>
-	/// Slots are indexed by (int)GlobalID; an id cast at or above 16 throws IndexOutOfRange in
+	/// Slots are indexed by (int)GlobalID; an id cast at or above COUNT throws IndexOutOfRange in
 	/// InitGlobals, Save and Load alike.
 	/// </summary>
-	protected static IGlobal[] globals = new IGlobal[16];
+	protected static IGlobal[] globals = new IGlobal[(int)GlobalID.COUNT];
 	protected static List<IStoreConnectible> storeConnectibles = new List<IStoreConnectible>();
 
 	public const string pathEditorSavegame			= "./Savegames";
@@ -298,7 +298,7 @@ public class Game : MonoBehaviour
 		}
 		// Index i holds the data of the global whose id casts to i; empty string marks an unused
 		// slot.
-		string[] saveGames = new string[16];
+		string[] saveGames = new string[(int)GlobalID.COUNT];
 		for(int i=0; i<globals.Length; i++)
 		{
 			saveGames[i] = globals[i] != null ? globals[i].GetSaveData() : string.Empty;
@@ -316,7 +316,7 @@ public class Game : MonoBehaviour
 				ser.Serialize(writer, saveGames);
 				if(Application.isEditor && instance.saveToFile)
 				{
-					File.WriteAllText("./Savegames/data.txt", writer.ToString());
+					File.WriteAllText(pathEditorSavegame + pathEditorSavegameData, writer.ToString());
 				}
 				else
 				{
@@ -333,7 +333,7 @@ public class Game : MonoBehaviour
 		// data under the current version.
 		if(Application.isEditor && instance.saveToFile)
 		{
-			File.WriteAllText("./Savegames/version.txt", savedataVersion.ToString());
+			File.WriteAllText(pathEditorSavegame + pathEditorSavegameVersion, savedataVersion.ToString());
 		}
 		else
 		{
@@ -359,11 +359,11 @@ public class Game : MonoBehaviour
 		// always comes from PlayerPrefs.
 		if(Application.isEditor && instance.saveToFile)
 		{
-			if(File.Exists("./Savegames/version.txt")){
-				new_game = int.TryParse(File.ReadAllText("./Savegames/version.txt"), out saveVersion);
+			if(File.Exists(pathEditorSavegame + pathEditorSavegameVersion)){
+				new_game = int.TryParse(File.ReadAllText(pathEditorSavegame + pathEditorSavegameVersion), out saveVersion);
 			}
-			if(File.Exists("./Savegames/data.txt")){
-				saveString = File.ReadAllText("./Savegames/data.txt");
+			if(File.Exists(pathEditorSavegame + pathEditorSavegameData)){
+				saveString = File.ReadAllText(pathEditorSavegame + pathEditorSavegameData);
 			}
 		}
 		else

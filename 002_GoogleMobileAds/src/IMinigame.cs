@@ -201,9 +201,9 @@ public class IMinigame : MonoBehaviour
 	/// <returns></returns>
 	public Button3DType GetButtonUnderFinger(Vector2 _pos, bool _press = false)
 	{
-		// The 1024 argument restricts the raycast; the pressed state is set only from normal, so a
-		// held button reports once.
-		GameObject go = SceneInput.Raycast(_pos, 1024, ref hitInfo);
+		// The layer mask restricts the raycast to the minigame layer; the pressed state is set only
+		// from normal, so a held button reports once.
+		GameObject go = SceneInput.Raycast(_pos, MinigameManager.layerMask, ref hitInfo);
 		if (go != null) {
 			Button3D b = go.GetComponent<Button3D>();
 			if (b != null) {

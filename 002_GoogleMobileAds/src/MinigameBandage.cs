@@ -77,8 +77,8 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		// alternate help visual.
 		useAlternateHelpObject = targetRotation < 0f;
 		
-		// Starting the counter at helpDelay suppresses the idle help until a drag resets it to
-		// zero.
+		// Starting the counter at helpDelay shows the idle help as soon as the player's phase
+		// runs; a drag resets it to zero.
 		idleCounter = helpDelay;
 		SetDrag(false);
 		
@@ -158,7 +158,7 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		if (_UI != null && _UI.Count >= 1 && !(_UI.Count == 1 && _UI[0].gameObject == SceneInput.instanceGameObject)) {
 			return;
 		}
-		GameObject go = SceneInput.Raycast(_data.position, 1024);
+		GameObject go = SceneInput.Raycast(_data.position, MinigameManager.layerMask);
 		if (go != null) {
 			if (phase == MinigamePhase.waitForPlayer) {
 				if (go == curSphere) {
@@ -180,7 +180,7 @@ public class MinigameBandage : MinigameSimpleItemDrop
 	public void OnDrag(UnityEngine.EventSystems.PointerEventData _data, IClickable _obj) 
 	{
 		if (dragActive) {
-			GameObject hitObject = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+			GameObject hitObject = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
 			if (hitObject == curSphere) {
 				// Vector2.Angle gives only 0..180 degrees; the cross product sign picks the half,
 				// so angle is mapped onto a full 0..360 range around the marker center.

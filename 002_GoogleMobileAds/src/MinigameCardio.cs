@@ -151,7 +151,7 @@ public class MinigameCardio: IMinigame
 		btnStop.SetState( Button3DState.deactivated );
 		btnSpeed.SetState( Button3DState.deactivated );
 		
-		idleCounter = 3f;	// delay for help display
+		idleCounter = helpDelay;	// delay for help display
 
 		Room.selected.animal.animalObjects.EnableAllColliders(false);
 		CamControl.SetMode(CamMode.move, dockingTarget);

@@ -72,8 +72,8 @@ public class MinigameDisinfection: MinigameSimpleItemDrop
 		// Needs a disinfection set; if none matched, the error above is logged and this line
 		// fails.
 		helpAnchorStart = disinfectionSet.plane.transform;
-		// Three seconds of idle before the help is shown.
-		idleCounter = 3f;	// delay for help display
+		// Starting at helpDelay shows the help as soon as the player's phase runs.
+		idleCounter = helpDelay;	// delay for help display
 		SetDrag( false );
 		lastStep = 0;
 
@@ -154,12 +154,12 @@ public class MinigameDisinfection: MinigameSimpleItemDrop
 
 	protected bool CheckPosition( Vector2 _pos )
 	{
-		// Layer mask 512 is the tool's plane: the tool follows the finger there, while mask 1024
-		// finds the spots.
-		GameObject hit = SceneInput.Raycast( _pos, 512, ref hitInfo );
+		// The tool's plane is on the animal layer: the tool follows the finger there, while the
+		// minigame layer finds the spots.
+		GameObject hit = SceneInput.Raycast( _pos, Game.layerMaskAnimal, ref hitInfo );
 		if (hit == disinfectionSet.plane)
 			toolAnimator.transform.position = hitInfo.point;
-		hit = SceneInput.Raycast( _pos, 1024, ref hitInfo );
+		hit = SceneInput.Raycast( _pos, MinigameManager.layerMask, ref hitInfo );
 		if (hit == null)
 			return false;
 		Collider coll = hit.GetComponent<Collider>();

@@ -164,7 +164,7 @@ public class MinigameExamination : IMinigame
 		// Only a tap that hits no UI, or only the scene input's own object, reaches the 3D
 		// raycast; taps on buttons never examine the animal.
 		if(results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject)){ // not even the background was hit
-			GameObject obj	= SceneInput.Raycast(_data.position, 512);
+			GameObject obj	= SceneInput.Raycast(_data.position, Game.layerMaskAnimal);
 			if(obj != null)
 			{
 				AnimalObject ao	= obj.GetComponent<AnimalObject>();
@@ -230,7 +230,7 @@ public class MinigameExamination : IMinigame
 		// Drops count only while zoomed in on an area and not onto the inventory UI; any miss on
 		// the animal counts as a failure.
 		if(_uiTarget != DropTargetType.inventory && state == ExaminationState.atTarget) {
-			GameObject obj				= SceneInput.Raycast(_mousePos, 512);
+			GameObject obj				= SceneInput.Raycast(_mousePos, Game.layerMaskAnimal);
 			if(obj != null) {
 				AnimalObject ao			= obj.GetComponent<AnimalObject>();
 				if(ao != null) {

@@ -80,7 +80,7 @@ public class MinigamePick : MinigameSimpleItemDrop
 		dockingTarget = Room.selected.animal.animalObjects.GetObjectComponent<CameraTarget>(dockingPositionType, dockingPosition);
 		Game.SetAsParentAndReset(dockingPoint, dockingTarget.transform);
 
-		idleCounter = 3f;
+		idleCounter = helpDelay;
 
 		SetDrag(false);
 
@@ -174,7 +174,7 @@ public class MinigamePick : MinigameSimpleItemDrop
 		// Only start a drag when no UI element was hit, ignoring the scene input catcher itself.
 		if (raycastresults == null || raycastresults.Count < 1 || (raycastresults.Count == 1 && raycastresults[0].gameObject == SceneInput.instanceGameObject))
 		{
-			GameObject	gobj = SceneInput.Raycast(_data.position, 1024);
+			GameObject	gobj = SceneInput.Raycast(_data.position, MinigameManager.layerMask);
 
 			if (gobj != null && phase == MinigamePhase.waitForPlayer && gobj == colStart.gameObject)
 			{
@@ -201,7 +201,7 @@ public class MinigamePick : MinigameSimpleItemDrop
 	{
 		if (dragActive)
 		{
-			GameObject	gobj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+			GameObject	gobj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
 
 			if (gobj == colTarget.gameObject)
 			{

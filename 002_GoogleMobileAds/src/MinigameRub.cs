@@ -123,7 +123,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 		// If no compatibility set matched, curPlane is null and this line throws after the logged
 		// error.
 		helpAnchorStart = curPlane.transform;
-		idleCounter = 3f;
+		idleCounter = helpDelay;
 
 		SetDrag(false);
 		SetPhase(MinigamePhase.waitForItem);
@@ -232,7 +232,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 				SetProgress(0f);
 				if (toolAnimator != null)
 				{
-					if (SceneInput.Raycast(_data.position, 1024, ref hitInfo) == curPlane)
+					if (SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo) == curPlane)
 					{
 						toolAnimator.transform.position = hitInfo.point;
 					}
@@ -254,7 +254,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 				SetDrag(true);
 				ShowHelp(false);
 				idleCounter = 0f;
-				GameObject gobj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+				GameObject gobj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
 				if (gobj == curPlane)
 				{
 					if (toolAnimator != null)
@@ -365,7 +365,7 @@ public class MinigameRub : MinigameSimpleItemDrop
 				break;
 
 			case MinigamePhase.waitForPlayer:
-				idleCounter = 3f;
+				idleCounter = helpDelay;
 				ShowHelp(true);
 				curAnimation.Play(clips[1]);
 				curAnimation[clips[1]].speed = 0f;

@@ -103,7 +103,7 @@ public class MinigameSimpleItemDrop : IMinigame
 			// with a bad sound.
 			if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != AnimalObjectPosition.undef)
 			{
-				GameObject gobj = SceneInput.Raycast(_mousePos, 512);
+				GameObject gobj = SceneInput.Raycast(_mousePos, Game.layerMaskAnimal);
 				if (gobj == null)
 				{
 					OnFailed();

@@ -89,9 +89,9 @@ public class MinigameSpirometry : IMinigame
     CamControl.SetMode(CamMode.move, target);
 
     SetPhase(MinigamePhase.waitForPlayer);
-    // Starts the idle counter at 3, while SetDrag(true) resets it to 0 when the player grabs the
-    // plane.
-    idleCounter = 3.0f;
+    // Starts the idle counter at helpDelay, while SetDrag(true) resets it to 0 when the player grabs
+    // the plane.
+    idleCounter = helpDelay;
     SetDrag(false);
 
     if (dockingPoint != null && dockingPoint.gameObject != null)
@@ -117,7 +117,7 @@ public class MinigameSpirometry : IMinigame
     {
       // The hit point is stored in hitInfo, which SetDrag reads to convert the touch into a slider
       // value.
-      GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+      GameObject obj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
       if (obj != null)
       {
         if (phase == MinigamePhase.waitForPlayer && obj == objPlane)

@@ -116,7 +116,7 @@ public class MinigameStroke : IMinigame
     EventSystem.current.RaycastAll(_data, results);
     if (results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject))
     {
-      GameObject obj = SceneInput.Raycast(_data.position, 512);
+      GameObject obj = SceneInput.Raycast(_data.position, Game.layerMaskAnimal);
       if (obj != null && obj.GetComponent<AnimalObject>() != null)
       {
         dragActive = true;
@@ -133,7 +133,7 @@ public class MinigameStroke : IMinigame
     if(dragActive)
     {
       Vector2 delta = new Vector2(_data.delta.x * dragFactor.x / Screen.width, _data.delta.y * dragFactor.y / Screen.height);
-      GameObject obj = SceneInput.Raycast(_data.position, 512, ref hitInfo);
+      GameObject obj = SceneInput.Raycast(_data.position, Game.layerMaskAnimal, ref hitInfo);
       if (obj != null && obj.GetComponent<AnimalObject>() != null)
       {
         // Time and distance count only for frames where the pointer is over an animal object.

@@ -60,7 +60,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
 
     dockingPoint.gameObject.SetActive(false);
 
-    idleCounter = 3.0f;
+    idleCounter = helpDelay;
     SetDrag(false);
     colLeft.gameObject.SetActive(false);
     colRight.gameObject.SetActive(false);
@@ -84,7 +84,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
       // Only a drop target other than the inventory needs the pointer to hit an animal object.
       if (__itemTargets != null && __itemTargets.Length > 0 && __itemTargets[0] != AnimalObjectPosition.undef)
       {
-        GameObject obj = SceneInput.Raycast(_mousePos, 512);
+        GameObject obj = SceneInput.Raycast(_mousePos, Game.layerMaskAnimal);
         if (obj == null)
         {
           OnFailed();
@@ -127,7 +127,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
     EventSystem.current.RaycastAll(_data, results);
     if (results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject))
     {
-      GameObject obj = SceneInput.Raycast(_data.position, 1024);
+      GameObject obj = SceneInput.Raycast(_data.position, MinigameManager.layerMask);
 
       if (phase == MinigamePhase.waitForPlayer)
       {
@@ -150,7 +150,7 @@ public class MinigameSuturation : MinigameSimpleItemDrop
   {
     if (dragActive)
     {
-      GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+      GameObject obj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
       if (obj != null)
       {
         if (lastCollider       == null || obj != lastCollider.gameObject)

@@ -32,9 +32,9 @@ public class MinigameUI : UIGroup
 
 		// step 1 - store and find all referenced screens
 		IMinigameScreen[] foundSreens = screensParent.GetComponentsInChildren<IMinigameScreen>(true);
-		// Indexed by (int)MinigameScreenID, so every id value must be below 13. Slots left null
+		// Indexed by (int)MinigameScreenID, so every id value must be below COUNT. Slots left null
 		// have no screen.
-		IMinigameScreen[] sreens = new IMinigameScreen[13];
+		IMinigameScreen[] sreens = new IMinigameScreen[(int)MinigameScreenID.COUNT];
 		if (foundSreens != null)
 		{
 			for (int i = 0; i < foundSreens.Length; ++i)
@@ -49,7 +49,7 @@ public class MinigameUI : UIGroup
 		}
 		screens = new System.Collections.ObjectModel.ReadOnlyCollection<IMinigameScreen>(sreens);
 		// step 2 - hide all screens
-		for (int i = 0; i < 13; ++i)
+		for (int i = 0; i < (int)MinigameScreenID.COUNT; ++i)
 		{
 			if (screens[i] != null)
 				screens[i].gameObject.SetActive(false);

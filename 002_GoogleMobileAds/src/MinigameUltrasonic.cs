@@ -114,7 +114,7 @@ public class MinigameUltrasonic : IMinigame
 		// probe; 0.5 is the centre, matching currentDirection 0.
 		animationProbeRotation[animationProbeRotation.clip.name].speed = 0f;
 		animationProbeRotation[animationProbeRotation.clip.name].normalizedTime = 0.5f;
-		idleCounter = 3f;
+		idleCounter = helpDelay;
 
 		// reset interactions
 		SetDrag(false);
@@ -150,7 +150,7 @@ public class MinigameUltrasonic : IMinigame
 		// only interact if no ui objects below or only the scene input object
 		if(castList==null || castList.Count<1 || (castList.Count==1 && castList[0].gameObject==SceneInput.instanceGameObject))
 		{
-			GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+			GameObject obj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
 			if(obj!=null && phase==MinigamePhase.waitForPlayer && obj==objPlane)
 			{
 				SetDrag(true);

@@ -136,7 +136,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 		helpAnchorStart = curPlane.transform;
 
 		// reset vars
-		idleCounter = 3f;
+		idleCounter = helpDelay;
         // Called before SetPhase, so phase still holds its earlier value here when SetDrag checks
         // it.
         SetDrag(false);
@@ -254,7 +254,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 				SetProgress(0);
 				if(toolAnimator!=null)
 				{
-					if(SceneInput.Raycast(_data.position, 1024, ref hitInfo) == curPlane)
+					if(SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo) == curPlane)
 						toolAnimator.transform.position = hitInfo.point;
 				}
 			}
@@ -277,7 +277,7 @@ public class MinigameWash : MinigameSimpleItemDrop
 				SetDrag(true);
 				ShowHelp(false);
 				idleCounter = 0f;
-				GameObject obj = SceneInput.Raycast(_data.position, 1024, ref hitInfo);
+				GameObject obj = SceneInput.Raycast(_data.position, MinigameManager.layerMask, ref hitInfo);
 				if(obj == curPlane)
 				{
 					// set animator and move object
@@ -419,9 +419,9 @@ public class MinigameWash : MinigameSimpleItemDrop
 				break;
 
 			case MinigamePhase.waitForPlayer:
-				// A value of 3 makes the idle counter start as already idle, so the particles stay
-				// off until the first stroke when paticlesDelay is at most 3.
-				idleCounter = 3f;
+				// Starting at helpDelay makes the idle counter start as already idle, so the particles
+				// stay off until the first stroke when paticlesDelay is at most helpDelay.
+				idleCounter = helpDelay;
 				ShowHelp(true);
 				SetProgress(0);
 				break;

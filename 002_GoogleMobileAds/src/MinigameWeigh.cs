@@ -154,7 +154,7 @@ public class MinigameWeigh : IMinigame {
 		SetPhase(MinigamePhase.waitForPlayer);
 
 		// A nonzero start value; every phase branch below resets it to 0.
-		idleCounter = 3.0f;
+		idleCounter = helpDelay;
 		// Runs while the phase is still the one set above, so dragActive is cleared and no stale
 		// drag carries over from a previous run.
 		SetDrag(false);

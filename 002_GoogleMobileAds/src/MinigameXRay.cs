@@ -176,7 +176,7 @@ public class MinigameXRay : IMinigame {
 		aniHeight[aniHeight.clip.name].speed = 1;
 		aniHeight.Stop();
 
-		idleCounter = 3.0f;
+		idleCounter = helpDelay;
 			
 		// Turns off animal colliders so scene raycasts reach the device buttons instead of the
 		// animal.

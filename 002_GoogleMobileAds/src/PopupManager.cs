@@ -223,7 +223,7 @@ public class PopupManager : UIGroup
 		if(_type == UIAnimEventType.switched)
 		{
 			Apply();
-			animator.SetInteger("switch_mode", 0);
+			animator.SetInteger("switch_mode", (int)PopupSwitchMode.std);
 		}
 		else
 			if(_type == UIAnimEventType.leftHide || _type == UIAnimEventType.hidden)

@@ -35,9 +35,9 @@ public class RewardData : MonoBehaviour
 	public void Awake()
 	{
 		instance = this;
-		// One entry per RewardOrigin value, indexed by its int value; an origin at 12 or above
+		// One entry per RewardOrigin value, indexed by its int value; an origin at COUNT or above
 		// would go out of range.
-		sorted = new RewardDataSet[12];
+		sorted = new RewardDataSet[(int)RewardOrigin.COUNT];
 		for (int i=0; i<data.Length; i++)
 		{
 			if (sorted[(int)data[i].origin] == null)

@@ -70,7 +70,7 @@ public class RewardIcon : MonoBehaviour
         var diff = targetPos - startPos;
         // Flight time grows with distance: a path half the screen diagonal lasts 0.5 * 1.2 = 0.6.
         // If the positions are equal the time is zero.
-        flyDuration = diff.magnitude / UIRewards.screenDiagonal * 1.2f;
+        flyDuration = diff.magnitude / UIRewards.screenDiagonal * UIRewards.timeToFlyMax;
 
         state = State.wait;
     }

@@ -52,16 +52,15 @@ public class SeasonManager : MonoBehaviour
 		formatWithDays = LocaManager.GetString("TIMER_FORMAT_WITH_DAYS");
 		formatWithoutDays = LocaManager.GetString("TIMER_FORMAT_WITHOUT_DAYS");
 
-		// Indexed by the Season value, which assumes Season has exactly three values starting at
-		// 0, with none at 0.
-		seasonsInOrder = new SeasonData[3];
+		// Indexed by the Season value, which assumes Season's values run from 0 (none) to COUNT.
+		seasonsInOrder = new SeasonData[(int)Season.COUNT];
 
 		year = DateTime.Now.Year;
 
 		foreach(SeasonData data in seasons)
 			seasonsInOrder[(int)data.type] = data;
 
-		for(int i=0; i<3; ++i)
+		for(int i=0; i<(int)Season.COUNT; ++i)
 		{
 			// Seasons missing from the inspector get an empty entry so lookups by Season never hit
 			// null.

@@ -74,9 +74,9 @@ public class UISystem : MonoBehaviour
         timerPerformanceChange = -1f;
         frameRateStd = Application.targetFrameRate;
 
-		// States are indexed by their id value, so every UIStateID must be below 16; duplicates
+		// States are indexed by their id value, so every UIStateID must be below COUNT; duplicates
 		// keep the first entry.
-		UIStateData[] toSortStates = new UIStateData[16];
+		UIStateData[] toSortStates = new UIStateData[(int)UIStateID.COUNT];
 
 		for(int i=0; i<__states.Length; i++)
 		{
