@@ -548,7 +548,7 @@ public class AnimalData : MonoBehaviour
 			mover.SetSymptoms(curSymptoms);
 			UpdateSymptoms();
 			if (Diseases.GetType(nextTherapy) == TherapyType.wait)
-				saveData.statusWait = Game.editorMode && Diseases.skipWaitInEditor ? 1 : (float)Diseases.therapies[(int)nextTherapy].duration;
+				saveData.statusWait = Game.editorMode && Diseases.skipWaitInEditor ? 1 : Diseases.therapies[(int)nextTherapy].duration;
 			else if (IsHelperTherapyPossible())
 				OnTherapy(true);
             else if(currentRoom.indicator != null)
@@ -679,8 +679,8 @@ public class AnimalData : MonoBehaviour
 	public float GetRelCareState()
 	{
 		// Returns 2, above the normal 0..1 range, so the helper always counts as fully cared for.
-		return id == Helpers.helperAnimalID ? (float)2 :       // care maximum for the personal helper
-			(saveData.strokeCount + saveData.treatCount) / (float)Balancing.maxCare;
+		return id == Helpers.helperAnimalID ? 2f :       // care maximum for the personal helper
+			(saveData.strokeCount + saveData.treatCount) / Balancing.maxCare;
 	}
 
 	#endregion

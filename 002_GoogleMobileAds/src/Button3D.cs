@@ -22,7 +22,6 @@ public class Button3D : MonoBehaviour
     public void SetState (Button3DState _state)
     {
         state = _state;
-        Animation a = GetComponent<Animation>();
 
         // Exactly one of the three objects matches a given state. Unassigned objects are skipped,
         // and any other state hides all three.

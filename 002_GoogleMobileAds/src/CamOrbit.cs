@@ -88,11 +88,10 @@ public class CamOrbit : IGlobal
 		rotH = _rotH;
 		rotV = _rotV;
 
-		float rotHh = rotH;
 		float xzFactor = Mathf.Cos(Mathf.Deg2Rad*rotV);
-		float x = xzFactor * Mathf.Cos(Mathf.Deg2Rad*rotHh) * size.x * 0.5f;
+		float x = xzFactor * Mathf.Cos(Mathf.Deg2Rad*rotH) * size.x * 0.5f;
 		float y = Mathf.Sin(Mathf.Deg2Rad*rotV) * size.y * 0.5f;
-		float z = -xzFactor * Mathf.Sin(Mathf.Deg2Rad*rotHh) * size.z * 0.5f;
+		float z = -xzFactor * Mathf.Sin(Mathf.Deg2Rad*rotH) * size.z * 0.5f;
 
 		cam.transform.localPosition = new Vector3(x, y, z);
 		cam.transform.LookAt(instance.transform);

@@ -126,7 +126,7 @@ public class DailyReward : Switchable
         // Example with 7 entries and 9 collected: activEntry is 2 and offset is 7, so days 7 to 13
         // are shown and days 7 and 8 are marked collected.
         activEntry = savedata.numCollected % entries.Length;
-        int offset = ((int)(savedata.numCollected / entries.Length)) * entries.Length;
+        int offset = (savedata.numCollected / entries.Length) * entries.Length;
 
         for (int i = 0; i < entries.Length; i++)
         {

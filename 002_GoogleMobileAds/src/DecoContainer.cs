@@ -219,9 +219,6 @@ public class DecoContainer : ClickTarget
 			}
 		}
 
-		bool newVar = currentDecoObject == null || currentDecoObject.variation != _var;
-
-
 		if (currentDecoObject != null)
 		{
 			Destroy(currentDecoObject.gameObject);

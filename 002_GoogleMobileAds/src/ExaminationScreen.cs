@@ -47,7 +47,7 @@ public class ExaminationScreen : IMinigameScreen {
 		// are shown.
 		iconPrefab.gameObject.SetActive(false);
 		for (int i = 0; i < icons.Length; i++) {
-			GameObject obj = (GameObject)Instantiate(iconPrefab);
+			GameObject obj = Instantiate(iconPrefab);
 			icons[i] = obj.GetComponent<Image>();
 			obj.transform.SetParent(iconPrefab.transform.parent, false);
 			obj.transform.localScale = Vector3.one;

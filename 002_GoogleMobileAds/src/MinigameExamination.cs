@@ -79,11 +79,11 @@ public class MinigameExamination : IMinigame
 				for(int i = 0; i<positions.Length; ++i) {
 					animal.examinationAreas.SetRelevant(positions[i].position, true);
 				}
-				((ExaminationScreen)(object)screen).SetAreas(animal.examinationAreas);
+				((ExaminationScreen)screen).SetAreas(animal.examinationAreas);
 				animal.examinationAreas.UpdateHintProgress();
-				((ExaminationScreen)(object)screen).Init();
-				((ExaminationScreen)(object)screen).OnToggle(MinigameManager.showExaminationPoints);
-				((ExaminationScreen)(object)screen).Hide(false);
+				((ExaminationScreen)screen).Init();
+				((ExaminationScreen)screen).OnToggle(MinigameManager.showExaminationPoints);
+				((ExaminationScreen)screen).Hide(false);
 			} else {
 				Debug.LogError("MinigameExamination.Init: screen could not set areas!");
 			}
@@ -143,7 +143,7 @@ public class MinigameExamination : IMinigame
 			// and taps are accepted.
 			if(camProgress <= 0) {
 				CamOrbit.LerpToTarget(camTarget, camProgress);
-				((ExaminationScreen)(object)screen).Hide(false);
+				((ExaminationScreen)screen).Hide(false);
 				state = ExaminationState.free;
 			}
 			else {
@@ -180,7 +180,7 @@ public class MinigameExamination : IMinigame
 						camProgress 		= 0;
 						CamOrbit.FreezeLerpStart();
 						camTarget 			= new MovePosition(animal.examinationAreas.GetCamPosition(lastTappedPosition));
-						((ExaminationScreen)(object)screen).Hide(true);
+						((ExaminationScreen)screen).Hide(true);
 						animal.SetTrigger(MoverTigger.tap, true);
 						state				= ExaminationState.zoomIn;
 						Game.PlayClickSound();

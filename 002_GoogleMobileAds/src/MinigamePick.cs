@@ -259,8 +259,6 @@ public class MinigamePick : MinigameSimpleItemDrop
 	protected void SetProgress(float _progress)
 	{
 		// Scrubbing clip 1 by time works because its speed was set to 0 in the player phase.
-		AnimationState	state	 = animation[clips[1]];
-		AnimationClip	clip	 = animation[clips[1]].clip;
 		animation[clips[1]].time = _progress * animation[clips[1]].length;
 
 		// Percent text rounds up, so 0.001 shows 1%.

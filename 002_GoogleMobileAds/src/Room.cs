@@ -319,7 +319,7 @@ public class Room : DecoContainer
         }
 
         // The deco button is hidden when DecoManager reports no options for this room.
-        IngameUI.HideDecoButton((!DecoManager.OptionsAvailable(this)) ? true : false);
+        IngameUI.HideDecoButton(!DecoManager.OptionsAvailable(this));
 
 
         if (animal != null)

@@ -99,10 +99,8 @@ public class UIRewards : UIGroup {
 
 	public override void Init ()
 	{
-		float a = UnityEngine.Screen.width;
-		float b = UnityEngine.Screen.height;
 		// The screen diagonal is taken once here, so later resolution changes are not picked up.
-		UIRewards.screenDiagonal = new Vector2 (a, b).magnitude;
+		UIRewards.screenDiagonal = new Vector2 (UnityEngine.Screen.width, UnityEngine.Screen.height).magnitude;
 
         // set also center of group as screen center for calculation
         // of icon positions... finding and destroying center collider transform
