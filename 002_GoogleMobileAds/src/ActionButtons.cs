@@ -117,22 +117,23 @@ public class ActionButtons : UIGroup
 
       //on/off highlight (do not with static calls)
       //therapy
-      bool napping = SetTherapy(Facility.IsNextTherapyPossibile(Room.selected.animal) ?
+      bool therapyShown = SetTherapy(Facility.IsNextTherapyPossibile(Room.selected.animal) ?
         Diseases.therapies[(int)Room.selected.animal.nextTherapy] : Diseases.therapies[(int)TherapyID.wait_standard]);
       if(_updateHghtlights)
       { 
         // Highlighting happens only on full updates; the once-per-second refresh from Update only
         // sets the therapy image and visibility.
-        HighlightButton(ActionButtonType.therapy, napping);
+        HighlightButton(ActionButtonType.therapy, therapyShown);
 
         // Only one button is highlighted at a time, in priority order therapy, water, food, clean.
-        // Once a button lights up, resting becomes false and the later buttons are turned off.
+        // Once a button lights up, noneHighlighted becomes false and the later buttons are turned
+        // off.
         // Example: with water filled and food empty, food lights up and clean does not.
-        bool resting = !napping;
+        bool noneHighlighted = !therapyShown;
         //other buttons
-        resting = !HighlightButton(ActionButtonType.giveWater, !Room.selected.IsEquipmentFilled(RoomEquipmentType.water) && resting) && resting;
-        resting = !HighlightButton(ActionButtonType.giveFood, !Room.selected.IsEquipmentFilled(RoomEquipmentType.food) && resting) && resting;
-        resting = !HighlightButton(ActionButtonType.clean, !Room.selected.IsEquipmentFilled(RoomEquipmentType.clean) && resting) && resting;
+        noneHighlighted = !HighlightButton(ActionButtonType.giveWater, !Room.selected.IsEquipmentFilled(RoomEquipmentType.water) && noneHighlighted) && noneHighlighted;
+        noneHighlighted = !HighlightButton(ActionButtonType.giveFood, !Room.selected.IsEquipmentFilled(RoomEquipmentType.food) && noneHighlighted) && noneHighlighted;
+        noneHighlighted = !HighlightButton(ActionButtonType.clean, !Room.selected.IsEquipmentFilled(RoomEquipmentType.clean) && noneHighlighted) && noneHighlighted;
 
         HighlightButton(ActionButtonType.stroke, false);
         HighlightButton(ActionButtonType.giveTreat, false);

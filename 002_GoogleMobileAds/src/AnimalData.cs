@@ -328,8 +328,8 @@ public class AnimalData : MonoBehaviour
 	{
 		saveData = _data;
 
-		Therapy nextTherapy = Diseases.GetTherapy(saveData.disease, saveData.diseasePhase);
-		this.nextTherapy = nextTherapy != null ? nextTherapy.id : TherapyID.undef;
+		Therapy therapy = Diseases.GetTherapy(saveData.disease, saveData.diseasePhase);
+		nextTherapy = therapy != null ? therapy.id : TherapyID.undef;
 		curSymptoms = new ReadOnlyCollection<Symptom>(Diseases.GetSymptoms(saveData.disease, saveData.diseasePhase));
 		mover.enabled = true;
 		mover.SetSymptoms(curSymptoms);

@@ -364,7 +364,7 @@ public class AnimalFactory : IGlobal, IStoreConnectible
     {
         // Types that have already appeared; only used once every available type has appeared at
         // least once.
-        List<AnimalType> notUsed = new List<AnimalType>();
+        List<AnimalType> usedTypes = new List<AnimalType>();
 
         for (int i = 0; i < animalInfos.Count; i++)
         {
@@ -380,12 +380,12 @@ public class AnimalFactory : IGlobal, IStoreConnectible
                 return animalInfos[i].type;
 
             // otherwise add to random reserve list
-            notUsed.Add(animalInfos[i].type);
+            usedTypes.Add(animalInfos[i].type);
         }
 
         // all animal types have been played with so draw from the the reserve list
-        if (notUsed.Count > 0)
-            return notUsed[UnityEngine.Random.Range(0, notUsed.Count)];
+        if (usedTypes.Count > 0)
+            return usedTypes[UnityEngine.Random.Range(0, usedTypes.Count)];
 
         Debug.LogError("AnimalFactory.GetRandomAnimalType: no type possible");
         // Reached when no type is available; GenerateAnimal(undef) then depends on the table

@@ -126,26 +126,26 @@ public class AnimalMover : MonoBehaviour {
 					curData.rot = moveRot;
 					UpdateDirection(0.0f,Time.deltaTime);
 				}
-				float antim = 0.0f;
+				float wayRel = 0.0f;
 				if (fadeIn) {
 					if (moveTime <= accelerationDuration) {
 						// SmootherLerp rises from 0 to 1 with zero slope at both ends, so the
 						// start of a walk eases in instead of jumping to full speed.
-						antim = accWayRel * SmootherLerp(moveTime / accelerationDuration);
+						wayRel = accWayRel * SmootherLerp(moveTime / accelerationDuration);
 					} else {
 						// After the ramp the remaining fraction (1 - accWayRel) is spread linearly
-						// over the rest of moveDurationSmooth, so antim reaches 1 exactly when
+						// over the rest of moveDurationSmooth, so wayRel reaches 1 exactly when
 						// moveTime reaches moveDurationSmooth.
-						antim = accWayRel + ((1.0f - accWayRel) * (moveTime - accelerationDuration) / (moveDurationSmooth - accelerationDuration));
+						wayRel = accWayRel + ((1.0f - accWayRel) * (moveTime - accelerationDuration) / (moveDurationSmooth - accelerationDuration));
 					}
 				} else {
-					antim = moveTime / moveDuration;
+					wayRel = moveTime / moveDuration;
 				}
 				// lastPos keeps the previous frame's position so SetEulers can pitch the body
 				// along the actual step.
 				lastPos = curData.pos;
 
-				curData.pos = Vector3.Lerp(startData.pos, targetData.pos, antim);
+				curData.pos = Vector3.Lerp(startData.pos, targetData.pos, wayRel);
 			}
 			SetEulers( curData.pos-lastPos, curData.rot);
 			trans.position = curData.pos;

@@ -87,18 +87,18 @@ public class DecoManager : IGlobal, IStoreConnectible
             // The stock rebuilt from the scene containers in Init is kept aside so that, after
             // loading, every type and variation ends up with at least as many owned as are placed
             // in the scene.
-            DecoManagerSaveData o = savedata;
+            DecoManagerSaveData placed = savedata;
             savedata = (DecoManagerSaveData)serializer.Deserialize(xmlReader);
 
-            for (int i = 0; i < o.stock.Count; i++)
+            for (int i = 0; i < placed.stock.Count; i++)
             {
-               int num = GetStock(o.stock[i].type, o.stock[i].variation);
+               int loadedCount = GetStock(placed.stock[i].type, placed.stock[i].variation);
                // Only raise the loaded count; a saved count already at or above the placed count
                // is kept as is, so saved purchases are never reduced.
-               if (o.stock[i].count <= num)
+               if (placed.stock[i].count <= loadedCount)
                   continue;
 
-               AddToStock(o.stock[i].type, o.stock[i].variation, o.stock[i].count - num);
+               AddToStock(placed.stock[i].type, placed.stock[i].variation, placed.stock[i].count - loadedCount);
             }
          }
 

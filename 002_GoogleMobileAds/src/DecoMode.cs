@@ -257,9 +257,9 @@ public class DecoMode : UIGroup
 
                             // A locked variation with no stock shows as locked; once stock exists
                             // it is listed like an owned one.
-                            bool isEmpty = (instance.currentVariations[i].locked && DecoManager.GetStock(_container.decoType, instance.currentVariations[i].variationID) <= 0);
+                            bool isLocked = (instance.currentVariations[i].locked && DecoManager.GetStock(_container.decoType, instance.currentVariations[i].variationID) <= 0);
 
-                            if (isEmpty)
+                            if (isLocked)
                             {
                                 slot = Game.InstantiatePrefab<Slot>(instance.prefabLocked, instance.prefabLocked.transform.parent, true);
 

@@ -397,10 +397,10 @@ public class Facility : IGlobal
     {
         for (int i = 0; i < instance.houses.Length; i++)
         {
-            AnimalData if_found = instance.houses[i].FindAnimalInBox (_box);
-            if (if_found != null)
+            AnimalData animal = instance.houses[i].FindAnimalInBox (_box);
+            if (animal != null)
             {
-                return if_found;
+                return animal;
             }
         }
         return null;

@@ -351,7 +351,7 @@ public class Game : MonoBehaviour
 	}
 	public static void Load()
 	{
-		bool new_game = true;
+		bool loadSave = true;
 		int saveVersion = -1;
 		string saveString = string.Empty;
 
@@ -360,7 +360,7 @@ public class Game : MonoBehaviour
 		if(Application.isEditor && instance.saveToFile)
 		{
 			if(File.Exists(pathEditorSavegame + pathEditorSavegameVersion)){
-				new_game = int.TryParse(File.ReadAllText(pathEditorSavegame + pathEditorSavegameVersion), out saveVersion);
+				loadSave = int.TryParse(File.ReadAllText(pathEditorSavegame + pathEditorSavegameVersion), out saveVersion);
 			}
 			if(File.Exists(pathEditorSavegame + pathEditorSavegameData)){
 				saveString = File.ReadAllText(pathEditorSavegame + pathEditorSavegameData);
@@ -374,10 +374,10 @@ public class Game : MonoBehaviour
 		// Versions below 2, a missing version (-1) or empty data all start fresh rather than
 		// parsing old formats.
 		if(saveVersion < 2 || string.IsNullOrEmpty(saveString)){
-			new_game = false;
+			loadSave = false;
 		}
 		
-		if(new_game == false)
+		if(loadSave == false)
 		{
 			ResetGlobals(saveVersion);
 

@@ -160,12 +160,12 @@ public class Helpers : Switchable
 				// can be indexed; the existing counts are kept.
 				if (savedata.leftActions.Length < (int)HelperType.COUNT)
 				{
-					int[] tmp = new int[(int)HelperType.COUNT];
+					int[] padded = new int[(int)HelperType.COUNT];
 					for (int i = 0; i < savedata.leftActions.Length; i++)
 					{
-						tmp[i] = savedata.leftActions[i];
+						padded[i] = savedata.leftActions[i];
 					}
-					savedata.leftActions = tmp;
+					savedata.leftActions = padded;
 				}
 			}
 		}
@@ -218,23 +218,23 @@ public class Helpers : Switchable
 	{
 		// Entries are collected, inactive ones included, into a table indexed by their type; a
 		// second entry of the same type is logged and ignored.
-		HelperEntry[] tmp = GetComponentsInChildren<HelperEntry>(true);
-		HelperEntry[] ini = new HelperEntry[(int)HelperType.COUNT];
-		if (tmp != null)
+		HelperEntry[] found = GetComponentsInChildren<HelperEntry>(true);
+		HelperEntry[] byType = new HelperEntry[(int)HelperType.COUNT];
+		if (found != null)
 		{
-			for (int i = 0; i < tmp.Length; i++)
+			for (int i = 0; i < found.Length; i++)
 			{
-				if (ini[(int)tmp[i].type] == null)
+				if (byType[(int)found[i].type] == null)
 				{
-					ini[(int)tmp[i].type] = tmp[i];
+					byType[(int)found[i].type] = found[i];
 				}
 				else
 				{
-					Debug.LogError("Helpers.Awake - Helper already set: " + tmp[i].type.ToString());
+					Debug.LogError("Helpers.Awake - Helper already set: " + found[i].type.ToString());
 				}
 			}
 		}
-		entries = new ReadOnlyCollection<HelperEntry>(ini);
+		entries = new ReadOnlyCollection<HelperEntry>(byType);
 
 		// These lines assume an entry exists for food, water, clean and box; a missing one leaves
 		// a null slot here.

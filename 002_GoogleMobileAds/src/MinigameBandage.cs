@@ -152,10 +152,10 @@ public class MinigameBandage : MinigameSimpleItemDrop
 		if (dragActive) {
 			return;
 		}
-		List<UnityEngine.EventSystems.RaycastResult> _UI = new List<UnityEngine.EventSystems.RaycastResult>() ;
-		UnityEngine.EventSystems.EventSystem.current.RaycastAll(_data, _UI); 
+		List<UnityEngine.EventSystems.RaycastResult> results = new List<UnityEngine.EventSystems.RaycastResult>() ;
+		UnityEngine.EventSystems.EventSystem.current.RaycastAll(_data, results); 
 		// A press on any UI element other than the scene input surface is ignored.
-		if (_UI != null && _UI.Count >= 1 && !(_UI.Count == 1 && _UI[0].gameObject == SceneInput.instanceGameObject)) {
+		if (results != null && results.Count >= 1 && !(results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject)) {
 			return;
 		}
 		GameObject go = SceneInput.Raycast(_data.position, MinigameManager.layerMask);
@@ -200,9 +200,9 @@ public class MinigameBandage : MinigameSimpleItemDrop
 						progress = Mathf.Clamp01(progress + (angle + 360f - lastAngle) / targetRotation);
 					}
 					else if (angle > lastAngle && angle - lastAngle < 180f) {
-						float tmp = progress;
+						float progressBefore = progress;
 						progress = Mathf.Clamp01(progress + (angle - lastAngle) / targetRotation);
-						if (progress < tmp) { // should not go back, alternate-test 
+						if (progress < progressBefore) { // should not go back, alternate-test 
 							return;
 						}
 					}
@@ -215,9 +215,9 @@ public class MinigameBandage : MinigameSimpleItemDrop
 						progress = Mathf.Clamp01(progress + (lastAngle + 360f - angle) / -targetRotation);
 					}
 					else if (angle < lastAngle && lastAngle - angle < 180f) {
-						float tmp = progress;
+						float progressBefore = progress;
 						progress = Mathf.Clamp01(progress + (lastAngle - angle) / -targetRotation);
-						if (progress < tmp) { // should not go back, alternate-test 
+						if (progress < progressBefore) { // should not go back, alternate-test 
 							return;
 						}
 					}

@@ -59,7 +59,7 @@ public class MinigameDischarge: IMinigame
 		base.Update();
 	}
 
-	public void OnFxDone( Fx _type )
+	public void OnFxDone( Fx _fx )
 	{
 		// Any finished effect ends the minigame; the effect type is not checked.
 		phase = MinigamePhase.done;

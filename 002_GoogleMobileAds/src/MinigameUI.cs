@@ -31,23 +31,23 @@ public class MinigameUI : UIGroup
 		currentScreen = MinigameScreenID.none;	// in case we left a room with improperly unset screen, let's zero here
 
 		// step 1 - store and find all referenced screens
-		IMinigameScreen[] foundSreens = screensParent.GetComponentsInChildren<IMinigameScreen>(true);
+		IMinigameScreen[] foundScreens = screensParent.GetComponentsInChildren<IMinigameScreen>(true);
 		// Indexed by (int)MinigameScreenID, so every id value must be below COUNT. Slots left null
 		// have no screen.
-		IMinigameScreen[] sreens = new IMinigameScreen[(int)MinigameScreenID.COUNT];
-		if (foundSreens != null)
+		IMinigameScreen[] screensById = new IMinigameScreen[(int)MinigameScreenID.COUNT];
+		if (foundScreens != null)
 		{
-			for (int i = 0; i < foundSreens.Length; ++i)
+			for (int i = 0; i < foundScreens.Length; ++i)
 			{
 				// With duplicate ids, the first screen found is kept and later ones are only
 				// logged.
-				if (sreens[(int)foundSreens[i].id] == null)
-					sreens[(int)foundSreens[i].id] = foundSreens[i];
+				if (screensById[(int)foundScreens[i].id] == null)
+					screensById[(int)foundScreens[i].id] = foundScreens[i];
 				else
-					Debug.LogError("MinigameUI.Awake - screen already set: " + foundSreens[i].id);
+					Debug.LogError("MinigameUI.Awake - screen already set: " + foundScreens[i].id);
 			}
 		}
-		screens = new System.Collections.ObjectModel.ReadOnlyCollection<IMinigameScreen>(sreens);
+		screens = new System.Collections.ObjectModel.ReadOnlyCollection<IMinigameScreen>(screensById);
 		// step 2 - hide all screens
 		for (int i = 0; i < (int)MinigameScreenID.COUNT; ++i)
 		{

@@ -260,11 +260,11 @@ public class MinigameWeigh : IMinigame {
 
 
 	public void OnDrag(PointerEventData _data, IClickable _obj) {
-		List<RaycastResult> ray = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(_data, ray);
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(_data, results);
 		// Scene raycasting runs only when no UI element other than the scene input catcher is
 		// under the pointer.
-		if (ray == null || ray.Count < 1 || (ray.Count == 1 && ray[0].gameObject == SceneInput.instanceGameObject)){
+		if (results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject)){
 			GameObject hitTest = SceneInput.Raycast(_data.position, LayerMask.GetMask("Minigame"), ref hitInfo);
 			// Dragging starts only on the slider plane and only while waiting for the player.
 			if (hitTest != null && phase == MinigamePhase.waitForPlayer && hitTest == objPlane) {

@@ -266,9 +266,9 @@ public class MinigameXRay : IMinigame {
 			return;
 		}
 		
-		List<RaycastResult> ray = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(_data, ray);
-		if (ray == null || ray.Count < 1 || (ray.Count == 1 && ray[0].gameObject == SceneInput.instanceGameObject)){
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(_data, results);
+		if (results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject)){
 			lastButton = GetButtonUnderFinger(_data.position, true);
 			if (lastButton == Button3DType.xray_scan) {
 				// Scanning lowers the sensor and fades out the console; Update moves on once
@@ -301,10 +301,10 @@ public class MinigameXRay : IMinigame {
 		if (lastButton == Button3DType.undef) {
 			return;
 		}
-		List<RaycastResult> ray = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(_data, ray);
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(_data, results);
 		idleCounter = 0;
-		if (ray == null || ray.Count < 1 || (ray.Count == 1 && ray[0].gameObject == SceneInput.instanceGameObject)) {
+		if (results == null || results.Count < 1 || (results.Count == 1 && results[0].gameObject == SceneInput.instanceGameObject)) {
 			// Sliding off the pressed button releases it, as a real button would.
 			if (lastButton != GetButtonUnderFinger(_data.position, false)) {
 				ResetLastButton();

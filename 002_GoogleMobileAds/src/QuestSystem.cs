@@ -504,9 +504,9 @@ public class QuestSystem : Switchable
 
 	public static void AddSlot(QuestInfo _info, bool _new)
 	{
-		QuestSlot quest = Game.InstantiatePrefab<QuestSlot>(instance.entryPrefab, instance.entryPrefab.transform.parent);
-		quest.SetQuest(_info, _new);
-		instance.slots.Add (quest);
+		QuestSlot slot = Game.InstantiatePrefab<QuestSlot>(instance.entryPrefab, instance.entryPrefab.transform.parent);
+		slot.SetQuest(_info, _new);
+		instance.slots.Add (slot);
 	}
 
     #region actions

@@ -86,8 +86,8 @@ public class RewardData : MonoBehaviour
 		return GetDiamonds(_origin, 0);
 	}
 
-	public static int GetDiamonds(RewardOrigin _type, int _level)
+	public static int GetDiamonds(RewardOrigin _origin, int _level)
 	{
-		return ((_level < sorted[(int)_type].rewards.Length) ? sorted[(int)_type].rewards[_level].diamonds : 0);
+		return ((_level < sorted[(int)_origin].rewards.Length) ? sorted[(int)_origin].rewards[_level].diamonds : 0);
 	}
 }

@@ -385,10 +385,10 @@ public class Room : DecoContainer
             {
                 if (Diseases.GetType(animal.nextTherapy) == TherapyType.examination || !Diseases.diseases[(int)animal.disease].inpatient)
                 {
-                    Room recaption = Facility.FindFirstRoomOfType(RoomType.reception, animal.family, RoomSearchParameter.onlyEmpty);
-                    if (recaption != null)
+                    Room reception = Facility.FindFirstRoomOfType(RoomType.reception, animal.family, RoomSearchParameter.onlyEmpty);
+                    if (reception != null)
                     {
-                        Facility.TeleportTo(recaption, animal);
+                        Facility.TeleportTo(reception, animal);
                         return;
                     }
                     else

@@ -87,13 +87,13 @@ public class UIRewards : UIGroup {
         instance = this;
         
         //load all prefabs of sub-elements
-        var cFoodRewards = GetComponentsInChildren<RewardIcon>(true);
-        for (int i = 0; i < cFoodRewards.Length; i++)
+        var rewardIcons = GetComponentsInChildren<RewardIcon>(true);
+        for (int i = 0; i < rewardIcons.Length; i++)
         {
             // Each prefab is indexed by its own type, so two children with the same type leave
             // only the last one registered.
-            prefabs[(int)cFoodRewards[i].type] = cFoodRewards[i].gameObject;
-            cFoodRewards[i].InitPrefab();
+            prefabs[(int)rewardIcons[i].type] = rewardIcons[i].gameObject;
+            rewardIcons[i].InitPrefab();
         }
 	}
 
@@ -363,14 +363,14 @@ public class UIRewards : UIGroup {
         // add some objects of same type in line with same delay between the appearance.
 
         UnityEngine.GameObject obj;
-        RewardIcon cmp;
+        RewardIcon rewardIcon;
 
         // Every icon created by this one call shares the same id, icon and value.
         for (int i = _count - 1 ; i >= 0 ; --i)
 		{			
 	        // create new object
             obj = UIRewards.Instantiate(_type);
-			cmp = obj.GetComponent<RewardIcon>();
+			rewardIcon = obj.GetComponent<RewardIcon>();
 
             //  when no sound for this type plays, set playsound flag
             if(Options.playSounds)
@@ -386,22 +386,22 @@ public class UIRewards : UIGroup {
             }
             
             // set delay to start simultaneous bouncing with two rewards sequences:
-            float z = (_type == FlyingObjectType.unlock) ? UIRewards.waitEndUnlock : UIRewards.waitEndUnlock;
+            float waitEndDuration = (_type == FlyingObjectType.unlock) ? UIRewards.waitEndUnlock : UIRewards.waitEndUnlock;
 			
             // first, when empty
 			if (UIRewards.instance.objects.Count <= 0 || UIRewards.instance.objects[UIRewards.instance.objects.Count-1].counter >= 0)
 			{
                 // The start point is jittered by up to randRadius (20) pixels so icons in one
                 // batch do not stack on top of each other.
-                cmp.Init (_id, _icon, _value, _pos + UnityEngine.Random.insideUnitCircle*UIRewards.randRadius, UIRewards.GetTarget(_type), UIRewards.instance.transform, -timeBetweenItems, z);
+                rewardIcon.Init (_id, _icon, _value, _pos + UnityEngine.Random.insideUnitCircle*UIRewards.randRadius, UIRewards.GetTarget(_type), UIRewards.instance.transform, -timeBetweenItems, waitEndDuration);
 			}
 			else
 			{
 				// if list is not empty and last item was in obj_wait state or later, start new delay
-                cmp.Init (_id, _icon, _value, _pos + UnityEngine.Random.insideUnitCircle*UIRewards.randRadius, UIRewards.GetTarget(_type), UIRewards.instance.transform, UIRewards.instance.objects[UIRewards.instance.objects.Count-1].counter - timeBetweenItems, z);
+                rewardIcon.Init (_id, _icon, _value, _pos + UnityEngine.Random.insideUnitCircle*UIRewards.randRadius, UIRewards.GetTarget(_type), UIRewards.instance.transform, UIRewards.instance.objects[UIRewards.instance.objects.Count-1].counter - timeBetweenItems, waitEndDuration);
 			}
 
-			UIRewards.instance.objects.Add(cmp);
+			UIRewards.instance.objects.Add(rewardIcon);
 		}
 	}
 
