@@ -7,7 +7,7 @@ using System;
 public class AnimalMover : MonoBehaviour {
 	/** Current animation state. */
 	public AnimalState state { get; protected set; }
-	/** Current animation state. */
+	/** Previous animation state. */
 	public AnimalState lastState { get; protected set; }
 	/** Last target the animal reached. */
 	public AnimalTarget lastTarget { get; protected set; }

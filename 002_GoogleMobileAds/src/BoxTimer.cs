@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 //==========================================================================================================
-// TimerBox is a box that you have to wait for before you can open it.
+// BoxTimer is a box that you have to wait for before you can open it.
 //==========================================================================================================
 
 public class BoxTimerSaveData

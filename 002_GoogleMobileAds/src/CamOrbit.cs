@@ -42,7 +42,7 @@ public class CamOrbit : IGlobal
 		instance.transform.localPosition = _pos;
 		instance.transform.rotation = _rot;
 		size = _size;
-		// Lowest local height, half the box's full height below center.
+		// Lowest local height, the box's full height below center.
 		bottom = -size.y;
 		cam = _cam;
 		// Parent and field of view are saved so ReleaseCam can restore them.

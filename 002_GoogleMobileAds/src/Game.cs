@@ -271,7 +271,7 @@ public class Game : MonoBehaviour
 			if(globals[(int)id] == null)
 			{
 				_array[i].Init();
-				// Components with id none are still initialised but get no slot, so they are never
+				// Components with id undef are still initialised but get no slot, so they are never
 				// saved or loaded.
 				if(_array[i].id != GlobalID.undef)
 				{

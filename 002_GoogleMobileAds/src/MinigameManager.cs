@@ -147,7 +147,7 @@ public class MinigameManager : IGlobal {
 		obj.SetActive(true);			
 		
 		activeGame 						= obj.GetComponent<IMinigame>();
-		// nextTherapy is cleared after Init so IsMinigameActive reports false once the game exists.
+		// nextTherapy is cleared after Init; from then on activeGame alone keeps IsMinigameActive true.
 		activeGame.Init(_therapy, _teleported);
 		nextTherapy						= TherapyID.undef;
 		lastAnimal						= Room.selected.animal;

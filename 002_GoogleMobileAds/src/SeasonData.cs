@@ -110,8 +110,8 @@ public class SeasonData
 		int		epact = (century - century / 4 - (8 * century + 13) / 25 + 19 * golden + 15) % 30;
 		int		fullMoon = epact - epact / 28 * (1 - epact / 28 * (29 / (epact + 1)) * ((21 - golden) / 11));
 		int		sundayOffset = fullMoon - (_year + _year / 4 + fullMoon + 2 - century + century / 4) % 7;
-		// sundayOffset counts days from 1 March; for 2024 it gives 31, so month = 3 + 71/44 = 4
-		// and day = 31 + 28 - 31 = 28, which is the Easter date before the correction below.
+		// sundayOffset counts days from 28 March; for 2024 it gives 3, so month = 3 + 43/44 = 3
+		// and day = 3 + 28 = 31, which is 31 March.
 		int		month = 3 + (sundayOffset + 40) / 44;
 		// month/4 is 1 only for April, which subtracts March's 31 days.
 		int		day = sundayOffset + 28 - 31 * (month / 4);
